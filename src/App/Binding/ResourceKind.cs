@@ -1,0 +1,18 @@
+namespace App.Binding
+{
+	/// <summary>
+	/// The values 0 through 7 are the same as those of ResourceDisplayType, which can be cast to
+	/// this type.
+	/// </summary>
+	internal enum ResourceKind : int
+	{
+		Generic = 0,
+		Domain = 1,
+		Server = 2,
+		Share = 3,
+		File = 4,
+		Group = 5,
+		Network = 6,
+		Root = 7
+    }
+}

@@ -1,0 +1,139 @@
+using System;
+using System.IO;
+using System.Text;
+using App.Binding;
+using Localization;
+using Support;
+
+#region Using Directives
+
+#endregion Using Directives
+
+namespace App.Tree
+{
+    internal partial class ReportExporter : TaskBase
+    {
+        /// <summary>
+        /// Defaults to an empty target path with exported files included; BeginExport overwrites
+        /// all three fields before the task starts.
+        /// </summary>
+        public ReportExporter() : base()
+        {
+            ehx = string.Empty;
+            ehy = true;
+        }
+
+        #region Internal Methods
+
+        /// <summary>
+        /// The export flag is not stored: exported files are always included because ehy is set to
+        /// true unconditionally.
+        /// </summary>
+        internal void BeginExport(CopySetRegistry layoutSet, bool export, string filePath)
+        {
+            ehw = layoutSet;
+            ehy = true;
+            ehx = filePath;
+            zg();
+        }
+
+        #endregion Internal Methods
+
+        #region Protected Fields
+
+        #endregion Protected Fields
+
+        #region Protected Methods
+
+        #region Override Methods
+
+        internal override void Run()
+        {
+            // The handler is registered for the whole run so archive messages surface as task
+            // messages; it is removed after the try block, so it is detached even when the export
+            // fails.
+            ArchiveStore.AddNotified(new EventHandler<ArchiveStore.ArchiveEventArgs>(OnArchiveNotified));
+
+            try
+            {
+                string serializedData = ehw.BuildSummary();
+                ArchiveStore fileWriter = new ArchiveStore(ehx, ArchiveStore.OpenMode.Write);
+                fileWriter.basePath = CopyScheduler.DataRoot;
+                // The timestamp string is used as the folder name inside the archive, so the
+                // summary and every exported file land under the same entry prefix.
+                string timestampString = DateTime.Now.ToString(StringTable.GetString159());
+                byte[] serializedBufferData = Encoding.UTF8.GetBytes(serializedData);
+                fileWriter.AddBytes(timestampString, serializedBufferData, StringTable.jbn(), true);
+                bool cancel = false;
+                int numExports = 0;
+                if (ehy == true)
+                {
+                    // Only the top level of the export folder is scanned; subfolders are not
+                    // archived.
+                    foreach (string currentPath in Directory.GetFiles(CopyScheduler.GetExportRoot(), StringTable.icd(), SearchOption.TopDirectoryOnly))
+                    {
+                        // Cancellation is checked before each file, so a cancel leaves the files
+                        // added so far in the archive and stops further adds.
+                        if (cancel = zf()) { break; }
+                        fileWriter.AddFile(timestampString, currentPath, false);
+                        ++numExports;
+                    }
+                }
+                // The archive is closed before reporting so the file is complete on disk,
+                // including in the cancelled case.
+                fileWriter.Close();
+                string lb = Environment.NewLine;
+
+                if (cancel == false)
+                {
+                    // Counts come from the in-memory registry rather than the written archive, so
+                    // they describe what was summarised, not what was read back.
+                    int numCopySets = ehw.AbsoluteCopySets.Count;
+                    int numSequences = ehw.CopyGroups.Count;
+                    int numSteps = 0;
+                    foreach (CopyGroup progressSequence in ehw.CopyGroups)
+                    {
+                        numSteps += progressSequence.att.Count;
+                    }
+                    int numSelections = ehw.Credentials.Count;
+                    int numObjects = ehw.Entries.Count;
+
+                    zb(StringTable.jbo() + lb
+                        + StringTable.gqu() + ehx + lb
+                        + StringTable.jbp() + lb
+                        + StringTable.gqu() + TextHelper.esn(StringTable.ggv() , numCopySets) + StringTable.GetString33()
+                            + TextHelper.esn(StringTable.ggx() , numSequences) + StringTable.GetString33()
+                            + TextHelper.esn(StringTable.ggy() , numSteps) + StringTable.gjc() + lb
+                        + StringTable.gqu() + TextHelper.esn(StringTable.jbq() , numSelections) + StringTable.GetString33()
+                            + TextHelper.esn(StringTable.jbr() , numObjects) + StringTable.GetString33()
+                            + TextHelper.esn(StringTable.jbs() , numExports) + StringTable.GetString158());
+                }
+                else
+                {
+                    zc(StringTable.jbt() + lb + StringTable.gqu() + ehx + lb + StringTable.jbu());
+                    // A cancelled export leaves a partial archive, which is deleted here after
+                    // reporting.
+                    BitCopy.Utilities.eqn(ehx, true);
+                }
+
+            }
+            catch (Exception error)
+            {
+                // Any failure while building or writing is reported as a message; the archive may
+                // be left partly written.
+                zc(StringTable.jbv() + ehx + StringTable.hny() + error.Message);
+            }
+
+            ArchiveStore.RemoveNotified(new EventHandler<ArchiveStore.ArchiveEventArgs>(OnArchiveNotified));
+        }
+
+        private void OnArchiveNotified(object sender , ArchiveStore.ArchiveEventArgs args)
+        {
+            zc(args.Message);
+        }
+
+        #endregion Override Methods
+
+        #endregion Protected Methods
+    }
+}

@@ -1,0 +1,607 @@
+using App.Binding;
+using App.Tree;
+using BitCopy;
+using Localization;
+using Support;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace Support {
+	/// <summary>
+	/// Notification payload for a changed relative copy set; Recursive tells handlers whether the
+	/// change also covers its children.
+	/// </summary>
+	internal class CopySetChangedArgs : EventArgs {
+		private RelativeCopySet copySet;
+
+		private bool recursive;
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal RelativeCopySet CopySet() {
+			return copySet;
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal void CopySet( RelativeCopySet value ) {
+			copySet = value;
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal bool Recursive() {
+			return recursive;
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal void Recursive( bool value ) {
+			recursive = value;
+		}
+
+		internal CopySetChangedArgs( RelativeCopySet value, bool value2 ) {
+			CopySet( value );
+			Recursive( value2 );
+		}
+	}
+}
+
+namespace App.Binding {
+	internal class NodeBinding : NodeEventArgs {
+		private ScheduledCopyJob filter;
+
+		private ItemSourceKind handler;
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal ScheduledCopyJob Filter() {
+			return filter;
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal void Filter( ScheduledCopyJob value ) {
+			filter = value;
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal ItemSourceKind Handler() {
+			return handler;
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal void Handler( ItemSourceKind value ) {
+			handler = value;
+		}
+
+		internal NodeBinding( ReminderNode value, ScheduledCopyJob value2, ItemSourceKind value3 )
+		:
+		base( value ) {
+			Filter( value2 );
+			Handler( value3 );
+		}
+	}
+}
+
+namespace Support {
+	/// <summary>
+	/// Wraps a copy set, group or link as one tree node. The three constructors are the only way to
+	/// set the target, so it is always one of those types or null.
+	/// </summary>
+	internal abstract class CopyNodeBase {
+		protected object target;
+
+		/// <summary>
+		/// Stores the instance as given; each node reads through to it, so changes made via SetFlag
+		/// land on the wrapped object.
+		/// </summary>
+		protected CopyNodeBase( CopySet value ) {
+			target = value;
+		}
+
+		protected CopyNodeBase( CopyGroup value ) {
+			target = value;
+		}
+
+		protected CopyNodeBase( CopySetLink value ) {
+			target = value;
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal object GetTarget() {
+			return target;
+		}
+
+		/// <summary>
+		/// Only absolute copy sets, links and groups have a name here; a relative copy set or an
+		/// unknown target gives an empty string.
+		/// </summary>
+		[System.Runtime.CompilerServices.SpecialName]
+		internal string GetTargetName() {
+			var output = string.Empty;
+
+			if ( target is AbsoluteCopySet ) {
+				output = ( ( AbsoluteCopySet )target ).blz;
+			} else if ( target is CopySetLink ) {
+				output = ( ( CopySetLink )target ).avo;
+			} else if ( target is CopyGroup ) {
+				output = ( ( CopyGroup )target ).atx;
+			}
+
+			return output;
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal bool IsCopySet() {
+			return ( GetTarget() is CopySet );
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal bool IsFileCopy() {
+			return ( GetTarget() is CopySetLink );
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal bool IsDirectoryCopy() {
+			return ( GetTarget() is CopyGroup );
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal bool IsRelativeCopySet() {
+			return ( GetTarget() is RelativeCopySet );
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal bool IsAbsoluteCopySet() {
+			return ( GetTarget() is AbsoluteCopySet );
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal bool GetFlag() {
+			var output = false;
+
+			if ( target is CopySet ) {
+				output = ( ( CopySet )target ).Enabled;
+			} else if ( target is CopyGroup ) {
+				output = ( ( CopyGroup )target ).atv;
+			} else if ( target is CopySetLink ) {
+				output = ( ( CopySetLink )target ).avf;
+			}
+
+			return output;
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal void SetFlag( bool value ) {
+			if ( target is CopySet ) {
+				( ( CopySet )target ).Enabled = value;
+
+			} else if ( target is CopyGroup ) {
+				( ( CopyGroup )target ).atv = value;
+			} else if ( target is CopySetLink ) {
+				( ( CopySetLink )target ).avf = value;
+			}
+		}
+
+		/// <summary>
+		/// The first matching type wins, so the absolute check must stay ahead of the relative one
+		/// if a target could match both.
+		/// </summary>
+		[System.Runtime.CompilerServices.SpecialName]
+		internal string GetKindLabel() {
+			var output = string.Empty;
+
+			if ( target is AbsoluteCopySet ) {
+				output = StringTable.ggv();
+			} else if ( target is RelativeCopySet ) {
+				output = StringTable.ggw();
+			} else if ( target is CopyGroup ) {
+				output = StringTable.ggx();
+			} else if ( target is CopySetLink ) {
+				output = StringTable.ggy();
+			}
+
+			return output;
+		}
+
+		/// <summary>
+		/// The group check runs after the absolute copy set one and overwrites its result if the
+		/// target is both. A link's path is its avq().blu wrapped between two StringTable strings.
+		/// </summary>
+		[System.Runtime.CompilerServices.SpecialName]
+		internal string GetFullPath() {
+			var output = string.Empty;
+			var absoluteCopySet = target as AbsoluteCopySet;
+
+			if ( absoluteCopySet != null ) {
+				output = absoluteCopySet.blu;
+			}
+
+			var copyGroup = target as CopyGroup;
+
+			if ( copyGroup != null ) {
+				output = copyGroup.atu;
+			} else {
+				var copySetLink = target as CopySetLink;
+
+				if ( copySetLink != null ) {
+					output = string.Concat( StringTable.ftl(), copySetLink.avq().blu, StringTable.GetString142() );
+				}
+			}
+
+			return output;
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal string GetDisplayPath() {
+			var output = string.Empty;
+			var copySet = target as CopySet;
+
+			if ( copySet != null ) {
+				output = copySet.DisplayPath();
+			} else {
+				var copyGroup = target as CopyGroup;
+
+				if ( copyGroup != null ) {
+					output = copyGroup.atu;
+				} else {
+					var copySetLink = target as CopySetLink;
+
+					if ( copySetLink != null ) {
+						output = copySetLink.awf();
+					}
+				}
+			}
+
+			return output;
+		}
+
+		/// <summary>
+		/// Only absolute copy sets and links carry this item; every other target gives null.
+		/// </summary>
+		[System.Runtime.CompilerServices.SpecialName]
+		internal CopyItem GetTimestamp() {
+			CopyItem output = null;
+			var absoluteCopySet = target as AbsoluteCopySet;
+
+			if ( absoluteCopySet != null ) {
+				output = absoluteCopySet.bmq();
+			} else {
+				var copySetLink = target as CopySetLink;
+
+				if ( copySetLink != null ) {
+					output = copySetLink.avs();
+				}
+			}
+
+			return output;
+		}
+
+		/// <summary>
+		/// For a link this returns avv(), the same value GetChecksum returns.
+		/// </summary>
+		[System.Runtime.CompilerServices.SpecialName]
+		internal string GetHash() {
+			var output = string.Empty;
+			var copySet = target as CopySet;
+
+			if ( copySet != null ) {
+				output = copySet.GetSourceDirectory();
+			} else {
+				var copySetLink = target as CopySetLink;
+
+				if ( copySetLink != null ) {
+					output = copySetLink.avv();
+				}
+			}
+
+			return output;
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal string GetChecksum() {
+			var output = string.Empty;
+			var copySet = target as CopySet;
+
+			if ( copySet != null ) {
+				output = copySet.SourcePath2();
+			} else {
+				var copySetLink = target as CopySetLink;
+
+				if ( copySetLink != null ) {
+					output = copySetLink.avv();
+				}
+			}
+
+			return output;
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal string GetOwner() {
+			var output = string.Empty;
+			var copySet = target as CopySet;
+
+			if ( copySet != null ) {
+				output = copySet.GetSourceRoot();
+			} else {
+				var copySetLink = target as CopySetLink;
+
+				if ( copySetLink != null ) {
+					output = copySetLink.awa();
+				}
+			}
+
+			return output;
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal CopyItem GetModified() {
+			CopyItem output = null;
+			var absoluteCopySet = target as AbsoluteCopySet;
+
+			if ( absoluteCopySet != null ) {
+				output = absoluteCopySet.bmr();
+			} else {
+				var copySetLink = target as CopySetLink;
+
+				if ( copySetLink != null ) {
+					output = copySetLink.avw();
+				}
+			}
+
+			return output;
+		}
+
+		/// <summary>
+		/// For a link this returns avz(), the same value GetAttributes returns.
+		/// </summary>
+		[System.Runtime.CompilerServices.SpecialName]
+		internal string GetPermissions() {
+			var output = string.Empty;
+			var copySet = target as CopySet;
+
+			if ( copySet != null ) {
+				output = copySet.GetTargetDirectory();
+			} else {
+				var copySetLink = target as CopySetLink;
+
+				if ( copySetLink != null ) {
+					output = copySetLink.avz();
+				}
+			}
+
+			return output;
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal string GetAttributes() {
+			var output = string.Empty;
+			var copySet = target as CopySet;
+
+			if ( copySet != null ) {
+				output = copySet.TargetPath2();
+			} else {
+				var copySetLink = target as CopySetLink;
+
+				if ( copySetLink != null ) {
+					output = copySetLink.avz();
+				}
+			}
+
+			return output;
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal string GetLabel() {
+			var output = string.Empty;
+			var copySet = target as CopySet;
+
+			if ( copySet != null ) {
+				output = copySet.GetTargetRoot();
+			} else {
+				var copySetLink = target as CopySetLink;
+
+				if ( copySetLink != null ) {
+					output = copySetLink.awb();
+				}
+			}
+
+			return output;
+		}
+
+		/// <summary>
+		/// Anything that is not a copy set reports 0.
+		/// </summary>
+		[System.Runtime.CompilerServices.SpecialName]
+		internal int GetSubCount() {
+			var output = 0;
+			var copySet = target as CopySet;
+
+			if ( copySet != null ) {
+				output = copySet.Depth();
+			}
+
+			return output;
+		}
+
+		/// <summary>
+		/// For copy sets this counts direct children only; groups count their att entries.
+		/// </summary>
+		[System.Runtime.CompilerServices.SpecialName]
+		internal int GetChildCount() {
+			var output = 0;
+			var copySet = target as CopySet;
+
+			if ( copySet != null ) {
+				output = copySet.Children.Count();
+			} else {
+				var copyGroup = target as CopyGroup;
+
+				if ( copyGroup != null ) {
+					output = copyGroup.att.Count;
+				}
+			}
+
+			return output;
+		}
+
+		/// <summary>
+		/// Starts at 1 so the node counts itself. Copy sets add each child's CountNodes() total,
+		/// while a group adds only its direct att entries. Example: a group with 3 entries gives 4.
+		/// </summary>
+		[System.Runtime.CompilerServices.SpecialName]
+		internal int CountDescendants() {
+			var output = 1;
+			var copySet = target as CopySet;
+
+			if ( copySet != null ) {
+				foreach ( CopySet item in copySet.Children ) {
+					output += item.CountNodes();
+				}
+			} else {
+				var copyGroup = target as CopyGroup;
+
+				if ( copyGroup != null ) {
+					output += copyGroup.att.Count;
+				}
+			}
+
+			return output;
+		}
+		/// <summary>
+		/// Trims both sides and ignores case. Example: " Docs" and "docs " are equal. A null
+		/// argument throws on Trim.
+		/// </summary>
+		internal static bool NamesEqual( string value1, string value2 ) {
+			
+			return ( string.Compare( value1.Trim(), value2.Trim(), true ) == 0 );
+		}
+		/// <summary>
+		/// Accepts only a single path segment: empty names, invalid file or path characters, both
+		/// separators, the path list separator and the volume separator are all rejected. The
+		/// checks short-circuit left to right, so TextHelper.esp sees the value first.
+		/// </summary>
+		internal static bool IsValidName( string fileName ) {
+			return ( !( TextHelper.esp( fileName ) ) && fileName.Length > 0 &&
+				fileName.IndexOfAny( Path.GetInvalidFileNameChars() ) < 0 &&
+				fileName.IndexOfAny( Path.GetInvalidPathChars() ) < 0 &&
+				!fileName.Contains( Path.AltDirectorySeparatorChar ) &&
+				!fileName.Contains( Path.DirectorySeparatorChar ) &&
+				!fileName.Contains( Path.PathSeparator ) &&
+				!fileName.Contains( Path.VolumeSeparatorChar ) );
+		}
+	}
+}
+
+namespace App.Tree {
+	/// <summary>
+	/// Tree view of the copy structure. Each call builds fresh wrappers, so two nodes for the same
+	/// target are distinct objects.
+	/// </summary>
+	internal class CopyNode : CopyNodeBase {
+		[System.Runtime.CompilerServices.SpecialName]
+		internal CopyNode GetParent() {
+			var copySet = target as CopySet;
+
+			if ( copySet != null && copySet.Parent != null ) {
+				return new CopyNode( copySet.Parent );
+			}
+
+			var copySetLink = target as CopySetLink;
+
+			return ( copySetLink != null ) ? new CopyNode( copySetLink.auw ) : null;
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal IEnumerable<CopyNode> GetChildren() {
+			var copyGroup = target as CopyGroup;
+
+			if ( copyGroup != null ) {
+				foreach ( var item in copyGroup.att ) {
+					yield return new CopyNode( item );
+				}
+			} else {
+				var copySet = target as CopySet;
+
+				if ( copySet != null ) {
+					foreach ( var item in copySet.Children ) {
+						yield return new CopyNode( item );
+					}
+				}
+			}
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal IEnumerable<CopyNode> GetLinkedChildren() {
+			var copyGroup = target as CopyGroup;
+
+			if ( copyGroup != null ) {
+				foreach ( var item in copyGroup.att ) {
+					yield return new CopyNode( item );
+				}
+			}
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal CopyNode GetRoot() {
+			var parent = this;
+
+			while ( parent.GetParent() != null ) {
+				parent = parent.GetParent();
+			}
+
+			return parent;
+		}
+
+		internal CopyNode( CopySet value )
+		: base( value ) { }
+
+		internal CopyNode( CopyGroup value )
+		: base( value ) { }
+
+		internal CopyNode( CopySetLink value )
+		: base( value ) { }
+	}
+}
+
+namespace Support {
+	internal class CopyNodeEventArgs : EventArgs {
+		private CopyNode node;
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal CopyNode Node() {
+			return node;
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal void Node( CopyNode value ) {
+			node = value;
+		}
+
+		internal CopyNodeEventArgs( CopyNode value ) {
+			Node( value );
+		}
+	}
+}
+
+namespace App.Tree {
+	/// <summary>
+	/// Carries the node together with which directory kind of its copy set changed.
+	/// </summary>
+	internal class DirectoryEventArgs : CopyNodeEventArgs {
+		private CopySet.DirectoryType directoryType;
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal CopySet.DirectoryType DirectoryType() {
+			return directoryType;
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal void DirectoryType( CopySet.DirectoryType value ) {
+			directoryType = value;
+		}
+
+		internal DirectoryEventArgs( CopyNode value, CopySet.DirectoryType value2 )
+		:
+		base( value ) {
+			DirectoryType( value2 );
+		}
+	}
+}
