@@ -26,10 +26,10 @@ namespace BitCopy
 			this.okButton.Anchor = (AnchorStyles.Bottom | AnchorStyles.Right);
 			this.okButton.DialogResult = DialogResult.OK;
 			this.okButton.Location = new Point(297, 191);
-			this.okButton.Name = StringTable.StringAt456();
+			this.okButton.Name = StringTable.GetString456();
 			this.okButton.Size = new Size(75, 23);
 			this.okButton.TabIndex = 11;
-			this.okButton.Text = StringTable.StringAt457();
+			this.okButton.Text = StringTable.GetString457();
 			this.okButton.UseVisualStyleBackColor = true;
 			this.okButton.Click += new EventHandler(this.OkButton_Click);
 			this.promptLabel.Anchor = (AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);

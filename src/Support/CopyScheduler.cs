@@ -313,7 +313,7 @@ namespace Support
 
     internal static string CreateUniqueId()
     {
-      return System.Guid.NewGuid().ToString(StringTable.GetString49());
+      return System.Guid.NewGuid().ToString();
     }
 
     internal static void PauseAll(bool stopRunners)

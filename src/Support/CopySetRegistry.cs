@@ -68,7 +68,7 @@ namespace Support
             var text = string.Empty;
 
             foreach (CopyGroup2 credential in Credentials) {
-                text = text+Environment.NewLine+StringTable.GetString726 ()+credential.Serialize ();
+                text = text+Environment.NewLine+StringTable.GetString725 ()+credential.Serialize ();
             }
 
             foreach (var item in Entries) {
@@ -76,14 +76,14 @@ namespace Support
             }
 
             foreach (AbsoluteCopySet copySet in AbsoluteCopySets) {
-                text = text+Environment.NewLine+StringTable.GetString727 ()+copySet.Serialize ();
+                text = text+Environment.NewLine+StringTable.GetString723 ()+copySet.Serialize ();
             }
 
             foreach (CopyGroup group in CopyGroups) {
                 text =
                     text
                     +Environment.NewLine
-                    +StringTable.GetString728 ()
+                    +StringTable.GetString724 ()
                     +group.Serialize ();
             }
 
@@ -282,8 +282,7 @@ namespace Support
         {
             return Guid
                   .NewGuid ()
-                  .ToString (
-                       StringTable.GetString49 ());
+                  .ToString ();
         }
 
         internal AbsoluteCopySet FindCopySetByName (string name)
