@@ -237,7 +237,7 @@ namespace BitCopy {
 		/// setting.
 		/// </summary>
 		internal void RefreshTooltipState() {
-			tipToolTip.Active=CopyScheduler.Config.Debug;
+			tipToolTip.Active=CopyScheduler.Config.ShowTrayNotifications;
 			set_visibility(CopyScheduler.Config.ShowAdBar);
 		}
 
@@ -245,7 +245,7 @@ namespace BitCopy {
 		/// Returns without a pick in design time, which leaves ad_index at -1.
 		/// </summary>
 		internal void PickRandomAd() {
-			if(CopyScheduler.IsDesignTime())
+			if(CopyScheduler.IsDesignTime)
 				return;
 			// rng.Next(n) returns 0 to n-1, so ad_index is never -1 here. If every entry had
 			// category None this loop would never end.

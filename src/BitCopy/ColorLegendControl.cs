@@ -29,13 +29,13 @@ namespace BitCopy {
 		}
 
 		/// <summary>
-		/// Copies the shown color into old_labelColor and returns true only when the two differed,
+		/// Copies the shown color into Value and returns true only when the two differed,
 		/// so the caller knows whether anything changed.
 		/// </summary>
 		internal bool ApplyLegendColor() {
 			bool opt=false;
-			if(legend.old_labelColor!=LegendColor) {
-				legend.old_labelColor=LegendColor;
+			if(legend.Value!=LegendColor) {
+				legend.Value=LegendColor;
 				opt=true;
 			}
 			return opt;
@@ -84,13 +84,13 @@ namespace BitCopy {
 			// The next line reads legend before the null check below, so a null setting throws
 			// here.
 			string tip=legend.new_toolTip;
-			if(!TextHelper.isNullOrWhitespace(tip))
+			if(!TextHelper.IsNullOrWhiteSpace(tip))
 				tip+=Environment.NewLine;
 			tip+=StringTable.GetString321();
 			this.tipToolTip.SetToolTip(this.labelControl,tip);
 
 			if(legend!=null) {
-				LegendColor=legend.old_labelColor;
+				LegendColor=legend.Value;
 				LegendText=legend.new_text;
 			}
 			RefreshTooltipState();
@@ -142,7 +142,7 @@ namespace BitCopy {
 		/// Tooltips are shown only when debug mode is on.
 		/// </summary>
 		internal void RefreshTooltipState() {
-			tipToolTip.Active=CopyScheduler.Config.Debug;
+			tipToolTip.Active=CopyScheduler.Config.ShowTrayNotifications;
 		}
 
 		protected override void Dispose(bool disposing) {

@@ -75,11 +75,11 @@ namespace BitCopy
 
         private void AdjustChildren()
         {
-            checkedAllItemsBox1.ItemCount = () => checkedListBox1.Items.Count;
-            checkedAllItemsBox1.CheckedItemCount = () => CheckedItemCount;
-            checkedAllItemsBox1.ItemCheckChanged = CheckAll;
-            checkedAllItemsBox1.ItemsText = StringTable.GetString334();
-            checkedAllItemsBox1.Refresh(false);
+            checkedAllItemsBox1.GetItemCount = () => checkedListBox1.Items.Count;
+            checkedAllItemsBox1.GetCheckedCount = () => CheckedItemCount;
+            checkedAllItemsBox1.SetAllChecked = CheckAll;
+            checkedAllItemsBox1.Text = StringTable.GetString334();
+            checkedAllItemsBox1.RefreshState(false);
         }
 
         private void AddChild(ColumnEntry info)
@@ -95,7 +95,7 @@ namespace BitCopy
         /// </summary>
         private void CheckAll(Boolean value)
         {
-            busy.IsBusy = true;
+            busy.SetBusy(true);
 
             CheckState checkState = value ? CheckState.Checked : CheckState.Unchecked;
 
@@ -103,7 +103,7 @@ namespace BitCopy
             { checkedListBox1.SetItemCheckState(index, checkState); }
 
             CheckedFlags = value ? AllValues : 0;
-            busy.IsBusy = false;
+            busy.SetBusy(false);
             OnSelectionChanged();
         }
 
@@ -130,7 +130,7 @@ namespace BitCopy
         {
             if (IsPrepared)
             {
-                if (!busy.IsBusy)
+                if (!busy.IsBusy())
                 {
                     // The entry is taken from SelectedItem, which relies on CheckOnClick having
                     // selected the clicked row; a keyboard or programmatic check of a non-selected
@@ -149,7 +149,7 @@ namespace BitCopy
                             CheckedFlags &= ~info.Flag;
                         }
 
-                        checkedAllItemsBox1.Refresh(false);
+                        checkedAllItemsBox1.RefreshState(false);
                         OnSelectionChanged();
                     }
                 }

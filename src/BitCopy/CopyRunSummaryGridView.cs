@@ -76,7 +76,7 @@ namespace BitCopy
                 List<CopyItem2> list = node.GetAllJobs();
                 // Newest first, matching the descending date sort set in LoadItems so the header
                 // arrow agrees with the order.
-                list = list.OrderByDescending(f => f.Stamp).ToList();
+                list = list.OrderByDescending(f => f.TimeStamp).ToList();
                 LoadItems(list);
             }
             else
@@ -97,7 +97,7 @@ namespace BitCopy
             // Must follow the items assignment and precede selection, since selection and
             // invalidation look rows up through itemIndexes.
             RebuildIndex();
-            ApplyHiddenRowsFilter(CopyScheduler.Config.ShowHiddenRuns());
+            ApplyHiddenRowsFilter(CopyScheduler.Config.ShowHiddenRuns);
             RefreshLayout();
             // Runs after the hidden filter so a hidden run is never chosen as the first selection.
             SelectFirstVisibleRow();
@@ -123,33 +123,33 @@ namespace BitCopy
             {
                 // Tooltip order: note first, then the date, the marked suffix on the same line,
                 // then the duration on its own line.
-                if (!TextHelper.IsBlank(item.Note))
+                if (!TextHelper.IsNullOrWhiteSpace(item.Note))
                     e.ToolTipText = StringTable.NoteTipPrefix() + item.Note + StringTable.GetString150();
-                DateTime date = Utilities.StampToDateTime(item.Stamp);
-                e.ToolTipText = TextHelper.AppendLine(e.ToolTipText, date.ToString(StringTable.DateTipFormat()));
-                if (item.IsMarked)
+                DateTime date = Utilities.StampToDateTime(item.TimeStamp);
+                e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, date.ToString(StringTable.DateTipFormat()));
+                if (item.Predict)
                     e.ToolTipText += StringTable.MarkedTip();
                 // A negative duration is skipped, so only zero or positive durations are shown.
                 if (item.Duration >= TimeSpan.Zero)
-                    e.ToolTipText = TextHelper.AppendLine(e.ToolTipText, StringTable.DurationTipPrefix() + TimeFormatter.FormatDuration(item.Duration, true));
+                    e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, StringTable.DurationTipPrefix() + TimeFormatter.FormatDuration(item.Duration, true));
             }
             else
             {
                 if (e.ColumnIndex == itemsColumn)
                 {
-                    e.ToolTipText = TextHelper.AppendLine(e.ToolTipText, FormatCountLine(item.AddedItems, StringTable.AddedLabel()));
-                    e.ToolTipText = TextHelper.AppendLine(e.ToolTipText, FormatCountLine(item.UpdatedItems, StringTable.UpdatedLabel()));
-                    e.ToolTipText = TextHelper.AppendLine(e.ToolTipText, FormatCountLine(item.RemovedItems, StringTable.RemovedLabel()));
+                    e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, FormatCountLine(item.CopyCount, StringTable.AddedLabel()));
+                    e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, FormatCountLine(item.UpdatedCount, StringTable.UpdatedLabel()));
+                    e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, FormatCountLine(item.DeletedCount, StringTable.RemovedLabel()));
                 }
                 else
                 {
                     // Other columns get no tooltip; their cell text already says everything.
                     if (e.ColumnIndex != bytesColumn)
                         return;
-                    e.ToolTipText = TextHelper.AppendLine(e.ToolTipText, FormatBytesLine(item.TotalBytes, StringTable.TotalLabel(), true));
-                    e.ToolTipText = TextHelper.AppendLine(e.ToolTipText, FormatBytesLine(item.AddedBytes, StringTable.AddedLabel()));
-                    e.ToolTipText = TextHelper.AppendLine(e.ToolTipText, FormatBytesLine(item.UpdatedBytes, StringTable.UpdatedLabel()));
-                    e.ToolTipText = TextHelper.AppendLine(e.ToolTipText, FormatBytesLine(item.RemovedBytes, StringTable.RemovedLabel()));
+                    e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, FormatBytesLine(item.TotalSize, StringTable.TotalLabel(), true));
+                    e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, FormatBytesLine(item.CopySize, StringTable.AddedLabel()));
+                    e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, FormatBytesLine(item.UpdatedSize, StringTable.UpdatedLabel()));
+                    e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, FormatBytesLine(item.DeletedSize, StringTable.RemovedLabel()));
                 }
             }
         }
@@ -175,14 +175,14 @@ namespace BitCopy
             CopyItem2 item = items[e.RowIndex];
             if (e.ColumnIndex == dateColumn)
             {
-                DateTime date = Utilities.StampToDateTime(item.Stamp);
-                e.Value = TimeHelper.FormatDate(date);
+                DateTime date = Utilities.StampToDateTime(item.TimeStamp);
+                e.Value = TimeHelper.FormatForDisplay(date);
             }
             else
             {
                 if (e.ColumnIndex == kindColumn)
                 {
-                    e.Value = TimeHelper.FormatKind(item.Kind);
+                    e.Value = TimeHelper.HasValue(item.Schedule);
                     return;
                 }
                 if (e.ColumnIndex == hiddenColumn)
@@ -199,7 +199,7 @@ namespace BitCopy
                 }
                 if (e.ColumnIndex == bytesColumn)
                 {
-                    e.Value = item.TotalBytes;
+                    e.Value = item.TotalSize;
                     return;
                 }
                 if (e.ColumnIndex == issuesColumn)
@@ -222,7 +222,7 @@ namespace BitCopy
                 CopyItem2 item = items[e.RowIndex];
                 // Every valued cell gets a back colour, so marked runs stand out across the whole
                 // row.
-                e.CellStyle.BackColor = !item.IsMarked ? BackgroundColor : CopyScheduler.Config.Colors.MarkedRowColor;
+                e.CellStyle.BackColor = !item.Predict ? BackgroundColor : CopyScheduler.Config.DefaultBackColor;
                 if (e.ColumnIndex == itemsColumn)
                 {
                     if ((long) e.Value < 0L)
@@ -245,7 +245,7 @@ namespace BitCopy
         {
             // Reads the direction already flipped by ReverseColumnSortParams, so the flip must
             // come before this call.
-            items = sortParams.Ascending ? items.OrderBy(key).ToList() : items.OrderByDescending(key).ToList();
+            items = sortParams.AscendingOrder ? items.OrderBy(key).ToList() : items.OrderByDescending(key).ToList();
         }
         protected override void OnColumnHeaderMouseClick(DataGridViewCellMouseEventArgs e)
         {
@@ -261,19 +261,19 @@ namespace BitCopy
             }
             ReverseColumnSortParams(e.ColumnIndex);
             if (e.ColumnIndex == dateColumn)
-                SortItems(f => f.Stamp);
+                SortItems(f => f.TimeStamp);
             else if (e.ColumnIndex == kindColumn)
-                SortItems(f => TimeHelper.FormatKind(f.Kind) + f.Stamp);
+                SortItems(f => TimeHelper.HasValue(f.Schedule) + f.TimeStamp);
             else if (e.ColumnIndex == hiddenColumn)
-                SortItems(f => f.IsHidden + f.Stamp);
+                SortItems(f => f.IsHidden + f.TimeStamp);
             else if (e.ColumnIndex == itemsColumn)
                 SortItems(f => f.TotalItems);
             else if (e.ColumnIndex == bytesColumn)
-                SortItems(f => f.TotalBytes);
+                SortItems(f => f.TotalSize);
             else if (e.ColumnIndex == issuesColumn)
                 SortItems(f => f.Issues.Count);
             else if (e.ColumnIndex == modeColumn)
-                SortItems(f => CopyModeExtensions.GetCopyModeLabel(f.Mode) + f.Stamp);
+                SortItems(f => CopyModeExtensions.GetCopyModeLabel(f.Mode) + f.TimeStamp);
             else
                 return;
             RebuildIndex();
@@ -292,7 +292,7 @@ namespace BitCopy
         {
             // The setting is read from config each time; the showHidden argument is not what
             // decides visibility.
-            bool show = CopyScheduler.Config.ShowHiddenRuns();
+            bool show = CopyScheduler.Config.ShowHiddenRuns;
             foreach (DataGridViewRow dataGridViewRow in Rows)
             {
                 // Rows beyond items have no backing run and are left as they are.
@@ -318,7 +318,7 @@ namespace BitCopy
         }
         private void UpdateRowVisibility()
         {
-            bool show = CopyScheduler.Config.ShowHiddenRuns();
+            bool show = CopyScheduler.Config.ShowHiddenRuns;
             for (int i = 0; i < items.Count; ++i)
             {
                 CopyItem2 item = items[i];
@@ -343,7 +343,7 @@ namespace BitCopy
             foreach (DataGridViewRow dataGridViewRow in Rows)
             {
                 // Indexes items by row, so the row count must not exceed items here.
-                if (items[dataGridViewRow.Index].IsFiltered)
+                if (items[dataGridViewRow.Index].IsDeleted)
                     dataGridViewRow.Visible = false;
             }
             if (CurrentRow == null || !CurrentRow.Visible)
@@ -376,7 +376,7 @@ namespace BitCopy
                 EnsureCurrentRowVisible(true);
             }
         }
-        internal override void FitColumnWidths()
+        internal override void RefreshLayout()
         {
             if (Columns.Count <= 0)
                 return;

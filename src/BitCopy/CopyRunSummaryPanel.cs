@@ -84,7 +84,7 @@ namespace BitCopy
         internal void ApplyToolTipSettings()
         {
             // One setting drives both the button tooltip and the grid cell tooltips.
-            toolTip.Active = grid.ShowCellToolTips = CopyScheduler.Config.ShowToolTips;
+            toolTip.Active = grid.ShowCellToolTips = CopyScheduler.Config.ShowTrayNotifications;
         }
         internal void SelectItem(CopyItem2 item)
         {

@@ -147,25 +147,25 @@ namespace BitCopy
         internal virtual string ToConfigString()
         {
             string result = string.Empty;
-            result += StringTable.COPYLINK_ENABLED_TOKEN() + this.Enabled.ToString();
-            result += StringTable.GetString112();
-            result += StringTable.COPYLINK_EXPANDED_TOKEN() + this.Expanded.ToString();
-            result += StringTable.GetString112();
-            result += StringTable.COPYLINK_SOURCE_DIRECTORY_TOKEN() + ConfigSerializer.SerializeField(this.SourcePath);
-            result += StringTable.GetString112();
-            result += StringTable.COPYLINK_TARGET_DIRECTORY_TOKEN() + ConfigSerializer.SerializeField(this.TargetPath);
-            result += StringTable.GetString112();
+            result += ConfigSerializer.Serialize(StringTable.COPYLINK_ENABLED(), this.Enabled);
+            result += FIELD_SEPARATOR;
+            result += ConfigSerializer.Serialize(StringTable.COPYLINK_EXPANDED(), this.Expanded);
+            result += FIELD_SEPARATOR;
+            result += ConfigSerializer.Serialize(StringTable.COPYLINK_SOURCE_DIRECTORY(), ConfigSerializer.SerializeField(this.SourcePath));
+            result += FIELD_SEPARATOR;
+            result += ConfigSerializer.Serialize(StringTable.COPYLINK_TARGET_DIRECTORY(), ConfigSerializer.SerializeField(this.TargetPath));
+            result += FIELD_SEPARATOR;
             result += ConfigSerializer.Serialize(StringTable.COPYLINK_INCLUDESUBDIRS(), this.IncludeSubdirectories);
-            result += StringTable.GetString112();
+            result += FIELD_SEPARATOR;
             result += ConfigSerializer.SerializeEnum(StringTable.COPYLINK_FILEFILTERUSAGE(), this.FilterUsage);
-            result += StringTable.GetString112();
-            result += StringTable.COPYLINK_PATTERN_TOKEN() + this.Filter.ToConfigString();
-            result += StringTable.GetString112();
-            result += StringTable.COPYLINK_COPYSTATS_TOKEN() + this.Statistics.ToConfigString();
+            result += FIELD_SEPARATOR;
+            result += ConfigSerializer.Serialize(StringTable.COPYLINK_PATTERN(), this.Filter.ToConfigString());
+            result += FIELD_SEPARATOR;
+            result += ConfigSerializer.Serialize(StringTable.COPYLINK_COPYSTATS(), this.Statistics.ToConfigString());
             foreach (RelativeCopySet relativeCopySet in this.Children)
             {
-                result += StringTable.GetString112();
-                result += StringTable.COPYLINK_CHILDREN_TOKEN() + ConfigSerializer.SerializeField(relativeCopySet.ToConfigString());
+                result += FIELD_SEPARATOR;
+                result += ConfigSerializer.Serialize(StringTable.COPYLINK_CHILDREN(), ConfigSerializer.SerializeField(relativeCopySet.ToConfigString()));
             }
             return result;
         }
@@ -262,7 +262,7 @@ namespace BitCopy
                 string result = string.Empty;
                 for (CopySet lcs = this; lcs != null; lcs = lcs.Parent)
                 {
-                    if (TextHelper.IsNullOrTrimEmpty(lcs.SourcePath))
+                    if (TextHelper.IsNullOrWhiteSpace(lcs.SourcePath))
                         return string.Empty;
                     result = Path.Combine(lcs.SourcePath, result);
                 }
@@ -296,7 +296,7 @@ namespace BitCopy
                 string result = string.Empty;
                 for (CopySet lcs = this; lcs != null; lcs = lcs.Parent)
                 {
-                    if (TextHelper.IsNullOrTrimEmpty(lcs.GetTargetBase()))
+                    if (TextHelper.IsNullOrWhiteSpace(lcs.GetTargetBase()))
                         return result;
                     result = Path.Combine(lcs.GetTargetBase(), result);
                 }
@@ -329,17 +329,17 @@ namespace BitCopy
         }
 
         /// <summary>
-        /// Prompting for a missing drive defaults to on when the root has no SourceDevice.
+        /// Prompting for a missing drive defaults to on when the root has no source item.
         /// </summary>
         internal bool CheckSourcePath(string caption)
         {
-            bool prompt = (this.Root.SourceDevice != null) ? this.Root.SourceDevice.PromptWhenMissing : true;
+            bool prompt = (this.Root.GetSourceItem() != null) ? this.Root.GetSourceItem().PromptWhenMissing : true;
             return ValidateDirectory(caption, this.SourcePath2, true, prompt, true);
         }
 
         internal bool CheckTargetPath(string caption)
         {
-            bool prompt = (this.Root.TargetDevice != null) ? this.Root.TargetDevice.PromptWhenMissing : true;
+            bool prompt = (this.Root.GetTargetItem() != null) ? this.Root.GetTargetItem().PromptWhenMissing : true;
             return ValidateDirectory(caption, this.TargetPath2, false, prompt, true);
         }
 
@@ -350,14 +350,14 @@ namespace BitCopy
         /// </summary>
         private bool ValidateDirectory(string caption, string path, bool isSource, bool prompt = true, bool log = true)
         {
-            if (TextHelper.IsNullOrTrimEmpty(path))
+            if (TextHelper.IsNullOrWhiteSpace(path))
                 return false;
 
             bool result = true;
             string root = Utilities.GetRootPath(path);
             while (!Utilities.IsPathAvailable(root, -1))
             {
-                if (this.Root.IsCancelled || !prompt || !MainForm.Instance.AskForMissingPath(MainForm.Instance, StringTable.MSG_PATH_MISSING_TITLE(), TextHelper.Combine(caption, (isSource ? StringTable.SOURCE_LABEL() : StringTable.TARGET_LABEL()) + StringTable.MSG_PATH_MISSING_1() + root + StringTable.MSG_PATH_MISSING_2())))
+                if (this.Root.IsCancelled || !prompt || !MainForm.Instance.AskForMissingPath(MainForm.Instance, StringTable.MSG_PATH_MISSING_TITLE(), TextHelper.AppendNonEmptyString(caption, (isSource ? StringTable.SOURCE_LABEL() : StringTable.TARGET_LABEL()) + StringTable.MSG_PATH_MISSING_1() + root + StringTable.MSG_PATH_MISSING_2())))
                 {
                     result = false;
 
@@ -408,7 +408,7 @@ namespace BitCopy
             if (!this.Enabled && inScope)
                 CopyScheduler.WriteLog(StringTable.MSG_ERROR_COPYLINK() + this.DisplayPath + StringTable.MSG_COPYLINK_DISABLED());
 
-            bool result = (this.Enabled && !TextHelper.IsEmpty(this.GetSourceDirectory()) && !TextHelper.IsEmpty(this.GetTargetDirectory()));
+            bool result = (this.Enabled && !TextHelper.IsNullOrEmpty(this.GetSourceDirectory()) && !TextHelper.IsNullOrEmpty(this.GetTargetDirectory()));
             if (result)
             {
                 result = this.VerifySource(true);
@@ -554,7 +554,7 @@ namespace BitCopy
 
                 // Guards against copying a file onto itself and onto a target the job reports as
                 // in use.
-                if (doit && Utilities.PathsEqual(src, tgt))
+                if (doit && Utilities.PathEquals(src, tgt))
                     doit = false;
                 if (doit && job.IsFileInUse(tgt))
                     doit = false;
@@ -729,7 +729,7 @@ namespace BitCopy
                         throw new ApplicationException(StringTable.MSG_BAD_RELATIVE() + relative + StringTable.GetString158());
                     result = Path.Combine(destination, relative);
                 }
-                if (TextHelper.IsEmpty(result))
+                if (TextHelper.IsNullOrEmpty(result))
                     throw new ApplicationException(StringTable.MSG_FILE_ERR() + path + StringTable.MSG_NOT_UNDER() + basePath + StringTable.MSG_MAPPED_TO() + destination + StringTable.GetString158());
             }
             return result;
@@ -799,7 +799,7 @@ namespace BitCopy
                 this.IsReady = Utilities.IsPathAvailable(this.SourcePath2, -1);
             if (this.Parent == null && lookupGroup && this.Root.LookupSourceGroup && !this.IsReady)
             {
-                CopyGroup2 group = CopyScheduler.CopyRegistry.FindGroup(this.SourcePath2);
+                CopyGroup2 group = CopyScheduler.CopyRegistry.FindLongestGroupPrefix(this.SourcePath2);
                 if (group != null && group.TryConnect(false))
                     this.IsReady = Utilities.IsPathAvailable(this.SourcePath2, -1);
             }
@@ -818,7 +818,7 @@ namespace BitCopy
             bool result = Utilities.IsPathAvailable(Utilities.GetRootPath(this.TargetPath2), -1);
             if (this.Parent == null && lookupGroup && this.Root.LookupTargetGroup && !result)
             {
-                CopyGroup2 group = CopyScheduler.CopyRegistry.FindGroup(this.TargetPath2);
+                CopyGroup2 group = CopyScheduler.CopyRegistry.FindLongestGroupPrefix(this.TargetPath2);
                 if (group != null && group.TryConnect(false))
                     result = Utilities.IsPathAvailable(this.TargetPath2, -1);
             }
@@ -1003,7 +1003,7 @@ namespace BitCopy
         internal bool ShouldCopy(FileSystemInfo file, bool forEachSource)
         {
             bool result = false;
-            if (forEachSource ? (!TextHelper.IsNullOrTrimEmpty(this.RootTargetDirectory) && !Utilities.IsSameOrInside(file.FullName, this.RootTargetDirectory)) : (!TextHelper.IsNullOrTrimEmpty(this.RootSourceDirectory) && !Utilities.IsSameOrInside(file.FullName, this.RootSourceDirectory)))
+            if (forEachSource ? (!TextHelper.IsNullOrWhiteSpace(this.RootTargetDirectory) && !Utilities.IsSameOrInside(file.FullName, this.RootTargetDirectory)) : (!TextHelper.IsNullOrWhiteSpace(this.RootSourceDirectory) && !Utilities.IsSameOrInside(file.FullName, this.RootSourceDirectory)))
             {
                 string path = forEachSource ? this.RootSourceDirectory : this.RootTargetDirectory;
                 if (this.FilterUsage == FileFilterUsage.ReplaceParent || this.Parent == null)
@@ -1077,7 +1077,7 @@ namespace BitCopy
                 string result = string.Empty;
                 for (CopySet lcs = this; lcs != null; lcs = lcs.Parent)
                 {
-                    if (TextHelper.IsNullOrTrimEmpty(lcs.GetTargetDirectory()))
+                    if (TextHelper.IsNullOrWhiteSpace(lcs.GetTargetDirectory()))
                         return string.Empty;
                     result = Path.Combine(lcs.GetTargetDirectory(), result);
                 }
@@ -1115,7 +1115,7 @@ namespace BitCopy
                 string result = string.Empty;
                 for (CopySet lcs = this; lcs != null; lcs = lcs.Parent)
                 {
-                    if (TextHelper.IsNullOrTrimEmpty(lcs.GetSourceDirectory()))
+                    if (TextHelper.IsNullOrWhiteSpace(lcs.GetSourceDirectory()))
                         return string.Empty;
                     result = Path.Combine(lcs.GetSourceDirectory(), result);
                 }
@@ -1133,7 +1133,7 @@ namespace BitCopy
                 {
                     string previous = text;
                     text = (lcs.Parent == null) ? lcs.Root.Name : lcs.GetSourceDirectory();
-                    if (!TextHelper.IsNullOrTrimEmpty(previous))
+                    if (!TextHelper.IsNullOrWhiteSpace(previous))
                         text = text + StringTable.PATH_SEPARATOR() + previous;
                 }
                 return text;

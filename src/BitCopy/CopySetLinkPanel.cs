@@ -38,8 +38,8 @@ namespace BitCopy
         /// </summary>
         private void OnSourceChanged(object sender, EventArgs e)
         {
-            mItem.Source = uxSourcePicker.SelectedItem;
-            mItem.SourceSubPath = uxSourcePicker.GetPathText();
+            mItem.SetSourceItem(uxSourcePicker.SelectedItem);
+            mItem.SourcePath = uxSourcePicker.GetPathText();
             // When source and target name the same storage item, the other picker is redrawn so it
             // reflects the new sub-path.
             if( uxSourcePicker.SelectedItem != null && uxDestPicker.SelectedItem == uxSourcePicker.SelectedItem )
@@ -52,8 +52,8 @@ namespace BitCopy
 
         private void OnDestChanged(object sender, EventArgs e)
         {
-            mItem.Target = uxDestPicker.SelectedItem;
-            mItem.TargetSubPath = uxDestPicker.GetPathText();
+            mItem.SetTargetItem(uxDestPicker.SelectedItem);
+            mItem.TargetPath = uxDestPicker.GetPathText();
             if( uxSourcePicker.SelectedItem != null && uxDestPicker.SelectedItem == uxSourcePicker.SelectedItem )
             {
                 uxSourcePicker.RefreshDisplay();
@@ -86,25 +86,25 @@ namespace BitCopy
         /// exit.
         /// </summary>
         private void OnDestChanged(CopySetLink value) {
-            mChangeListener.DoNotNotify(true);
+            mChangeListener.SetBusy(true);
 
             mItem = value;
             if(mItem != null) {
-                uxSourcePicker.Load( Usage.Src, mItem.Source, string.Empty, mItem.SourceSubPath, true, true, true );
+                uxSourcePicker.Load( Usage.Src, mItem.GetSourceItem(), string.Empty, mItem.SourcePath, true, true, true );
                 // Differs from the source load only in the sixth argument, true for source and
                 // false for target.
-                uxDestPicker.Load( Usage.Dst, mItem.Target, string.Empty, mItem.TargetSubPath, true, false, true );
+                uxDestPicker.Load( Usage.Dst, mItem.GetTargetItem(), string.Empty, mItem.TargetPath, true, false, true );
             } else {
                 uxSourcePicker.Load( Usage.Src, null, string.Empty, string.Empty, false, false, true );
                 uxDestPicker.Load( Usage.Dst, null, string.Empty, string.Empty, false, false, true );
             }
             OnSetLinkUnitChanged();
-            mChangeListener.DoNotNotify(false);
+            mChangeListener.SetBusy(false);
         }
 
         internal void RefreshFromSettings()
         {
-            bool showToolTips = CopyScheduler.Config.ShowToolTips;
+            bool showToolTips = CopyScheduler.Config.ShowTrayNotifications;
             uxToolTip.Active = showToolTips;
             uxSourcePicker.SetToolTipActive(showToolTips);
             uxDestPicker.SetToolTipActive(showToolTips);
@@ -132,7 +132,7 @@ namespace BitCopy
 
         private void OnCopyLinkChangedEvents()
         {
-            if( !mChangeListener.IsNotifyDisabled() )
+            if( !mChangeListener.IsBusy() )
             {
                 mOnLinkChangedEvents?.Invoke(this, new EventArgs());
             }
@@ -144,16 +144,16 @@ namespace BitCopy
         /// </summary>
         private void onSourceClear(object sender, EventArgs e)
         {
-            mItem.Source = null;
-            mItem.SourceSubPath = string.Empty;
+            mItem.SetSourceItem(null);
+            mItem.SourcePath = string.Empty;
             OnDestChanged( mItem );
             OnCopyLinkChangedEvents();
         }
 
         private void onTargetClear(object sender, EventArgs e)
         {
-            mItem.Target = null;
-            mItem.TargetSubPath = string.Empty;
+            mItem.SetTargetItem(null);
+            mItem.TargetPath = string.Empty;
             OnDestChanged( mItem );
             OnCopyLinkChangedEvents();
         }

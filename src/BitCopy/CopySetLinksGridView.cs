@@ -122,7 +122,7 @@ namespace BitCopy
             mAllLinks = links ?? new List<CopySetLink>();
             // Initial order is by set name followed by target count, the same key used when
             // sorting the set column.
-            mAllLinks = mAllLinks.OrderBy( l => l.GetCopySet().Name + l.TargetCount.ToString() ).ToList();
+            mAllLinks = mAllLinks.OrderBy( l => l.CopySet.Name + l.LinkCount.ToString() ).ToList();
 
             SetColumnSortParams( dSource, true );
 
@@ -147,7 +147,7 @@ namespace BitCopy
         /// </summary>
         private void SortListOfLinks<T>( Func<CopySetLink, T> compareMethod )
         {
-            mAllLinks = ( sortParams.Asc
+            mAllLinks = ( sortParams.AscendingOrder
                 ? mAllLinks.OrderBy(compareMethod)
                 : mAllLinks.OrderByDescending( compareMethod ) ).ToList();
         }
@@ -168,13 +168,13 @@ namespace BitCopy
 
             ReverseColumnSortParams( e.ColumnIndex );
             if( e.ColumnIndex == dSource )
-                SortListOfLinks( l => l.GetCopySet().Name + l.TargetCount.ToString() );
+                SortListOfLinks( l => l.CopySet.Name + l.LinkCount.ToString() );
             else if( e.ColumnIndex == dEnabled )
-                SortListOfLinks( l => l.Used.ToString() + l.GetCopySet().Name );
+                SortListOfLinks( l => l.Enabled.ToString() + l.CopySet.Name );
             else if( e.ColumnIndex == dUsed )
-                SortListOfLinks( l => l.SourceError );
+                SortListOfLinks( l => l.GetSourcePath() );
             else if( e.ColumnIndex == dDestColWidth )
-                SortListOfLinks( l => l.TargetError );
+                SortListOfLinks( l => l.GetTargetPath() );
             else
                 return;
 
@@ -202,13 +202,13 @@ namespace BitCopy
 
             // A tooltip is shown only when the link's path differs from the set's default
             // directory, which matches the blue highlight in OnCellFormatting.
-            if( e.ColumnIndex == dUsed && link.SourceError != link.GetCopySet().GetSourceDirectory() )
+            if( e.ColumnIndex == dUsed && link.GetSourcePath() != link.CopySet.GetSourceDirectory() )
             {
-                e.ToolTipText = StringTable.CourseSourcePath + Environment.NewLine + StringTable.FullPathSource + link.GetCopySet().GetSourceDirectory();
+                e.ToolTipText = StringTable.CourseSourcePath + Environment.NewLine + StringTable.FullPathSource + link.CopySet.GetSourceDirectory();
             }
-            else if( e.ColumnIndex == dDestColWidth && link.TargetError != link.GetCopySet().GetTargetDirectory() )
+            else if( e.ColumnIndex == dDestColWidth && link.GetTargetPath() != link.CopySet.GetTargetDirectory() )
             {
-                e.ToolTipText = StringTable.CourseTargetPath + Environment.NewLine + StringTable.FullPathDest + link.GetCopySet().GetTargetDirectory();
+                e.ToolTipText = StringTable.CourseTargetPath + Environment.NewLine + StringTable.FullPathDest + link.CopySet.GetTargetDirectory();
             }
         }
 
@@ -225,17 +225,17 @@ namespace BitCopy
             CopySetLink link = mAllLinks[e.RowIndex];
             if( e.ColumnIndex == dSource )
             {
-                e.Value = link.GetCopySet().Name;
+                e.Value = link.CopySet.Name;
                 // The count suffix appears only when the set has more than one target.
-                if( link.TargetCount > 1 )
-                    e.Value += string.Format( StringTable.OneOf , link.TargetCount );
+                if( link.LinkCount > 1 )
+                    e.Value += string.Format( StringTable.OneOf , link.LinkCount );
             }
             else if( e.ColumnIndex == dEnabled )
-                e.Value = link.Used;
+                e.Value = link.Enabled;
             else if( e.ColumnIndex == dUsed )
-                e.Value = link.SourceError;
+                e.Value = link.GetSourcePath();
             else if( e.ColumnIndex == dDestColWidth )
-                e.Value = link.TargetError;
+                e.Value = link.GetTargetPath();
         }
 
         protected override void OnCellValueChanged(DataGridViewCellEventArgs e)
@@ -247,11 +247,11 @@ namespace BitCopy
 
             // Toggling Used here flips the model value and does not read the cell, so each
             // value-change event must correspond to exactly one user toggle.
-            if( !mNeedsSaveFlag.IsNotifyDisabled() )
+            if( !mNeedsSaveFlag.IsBusy() )
             {
                 CopySetLink link = mAllLinks[e.RowIndex];
                 if( e.ColumnIndex == dEnabled )
-                    link.Used = !link.Used;
+                    link.Enabled = !link.Enabled;
             }
         }
 
@@ -263,8 +263,8 @@ namespace BitCopy
                     return;
 
                 CopySetLink link = mAllLinks[e.RowIndex];
-                if( ( ( e.ColumnIndex == dUsed) && link.SourceError != link.GetCopySet().GetSourceDirectory() ) 
-                    || ( ( e.ColumnIndex == dDestColWidth ) && link.TargetError != link.GetCopySet().GetTargetDirectory() )) {
+                if( ( ( e.ColumnIndex == dUsed) && link.GetSourcePath() != link.CopySet.GetSourceDirectory() ) 
+                    || ( ( e.ColumnIndex == dDestColWidth ) && link.GetTargetPath() != link.CopySet.GetTargetDirectory() )) {
                         e.CellStyle.ForeColor = Color.Blue;
                 }
             }

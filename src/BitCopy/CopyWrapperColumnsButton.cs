@@ -43,7 +43,7 @@ namespace BitCopy
             // states, so this must run before CheckedFlags is read from it.
             OnColumnsNeeded();
             form.CheckedFlags = (UInt32)columns;
-            form.SetTooltipActive(CopyScheduler.AppSettings.EnableToolTip);
+            form.SetTooltipActive(CopyScheduler.Config.ShowTrayNotifications);
             // Show with an owner keeps the pop-up above the parent form; it is modeless, so
             // results arrive only through SelectionChanged.
             form.Show(FindForm());
@@ -81,7 +81,7 @@ namespace BitCopy
 
         internal void UpdateToolTipActive()
         {
-            SettingsButtonToolTip.Active = CopyScheduler.AppSettings.EnableToolTip;
+            SettingsButtonToolTip.Active = CopyScheduler.Config.ShowTrayNotifications;
         }
 
         protected override void Dispose(bool disposing)

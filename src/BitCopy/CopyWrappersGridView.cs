@@ -194,7 +194,7 @@ namespace BitCopy {
 		}
 		internal void SetUpGrid() {
 			base.VirtualMode = true;
-			base.BeginUpdate();
+			base.SuspendDrawing();
 			this.expandAllMenuItem.Click += new EventHandler(this.OnExpandAllClick);
 			this.collapseAllMenuItem.Click += new EventHandler(this.OnCollapseAllClick);
 			this.cancelCopyMenuItem.Click += new EventHandler(this.OnCancelCopyClick);
@@ -265,7 +265,7 @@ namespace BitCopy {
 			this.SetColumnToolTip(this.filterColumn, "Filters are the comma-separated file selection strings that determine the source files" + Environment.NewLine + "This text box is editable even while copying is in progress, and the new string will be applied without cancellation of any current copying operation, so caution is warranted." + this.Caption());
 			this.AddFilterColumn(this.filterColumn);
 			this.SetSearchEnabled(true);
-			UserSettings.AddStateChanged(new EventHandler<EventArgs>(this.OnSettingsChanged));
+			UserSettings.StateChanged += new EventHandler<EventArgs>(this.OnSettingsChanged);
 			this.RefreshLayout();
 		}
 		private Color GetRowBackColor(int row) {
@@ -320,7 +320,7 @@ namespace BitCopy {
 			if (item != null) {
 				CopySetLink link = item.GetTarget() as CopySetLink;
 				if (link != null) {
-					this.SelectCopySet((CopySet)link.GetCopySet());
+					this.SelectCopySet((CopySet)link.CopySet);
 					return;
 				}
 			}
@@ -352,21 +352,21 @@ namespace BitCopy {
 					RelativeCopySet relativeCopySet = copySet.AddChild(false);
 					// The root's edit lock stays held for the whole modal dialog and is released
 					// on both OK and Cancel. An exception from the dialog would leave it set.
-					copySet.Root().EditLock.Set(true);
+					copySet.Root.Lock.SetBusy(true);
 					EditCopySetDialog dialog = new EditCopySetDialog();
 					dialog.IsFromParent = true;
 					dialog.EditedCopySet = relativeCopySet;
 					if (dialog.ShowDialog(this.FindForm()) == DialogResult.OK) {
 						copySet.Children.Add(relativeCopySet);
 						copySet.Expanded = true;
-						CopyScheduler.CopyRegistry.MarkModified();
+						CopyScheduler.PublishStatus();
 						this.Reload(false, true);
 						this.SelectCopySet(copySet);
 						this.CenterCurrentRow();
-						CopyScheduler.LogAndNotify("A new relative copy set \"" + relativeCopySet.DisplayPath() + StringTable.GetString158());
+						CopyScheduler.LogAndNotify("A new relative copy set \"" + relativeCopySet.DisplayPath + StringTable.GetString158());
 						result = true;
 					}
-					copySet.Root().EditLock.Set(false);
+					copySet.Root.Lock.SetBusy(false);
 					return result;
 				}
 			}
@@ -378,7 +378,7 @@ namespace BitCopy {
 			if (e.Button == MouseButtons.Right && e.RowIndex >= 0) {
 				// The search text is cleared before the right-clicked row is selected, so a search
 				// filter cannot redirect the selection.
-				this.SearchText(string.Empty);
+				this.SearchText = string.Empty;
 				this.SelectRow(e.RowIndex, e.ColumnIndex);
 				ReminderNode item = this.items[e.RowIndex];
 				this.PrepareContextMenu(item);
@@ -415,12 +415,12 @@ namespace BitCopy {
 			bool visible = false;
 			AbsoluteCopySet absoluteCopySet = item.GetTarget() as AbsoluteCopySet;
 			if (absoluteCopySet != null) {
-				List<CopySetLink> list = CopyScheduler.CopyRegistry.GetLinks(absoluteCopySet.StorageId);
+				List<CopySetLink> list = CopyScheduler.CopyRegistry.FindResourcesByName(absoluteCopySet.Id);
 				foreach (CopySetLink link in list) {
 					ToolStripMenuItem toolStripMenuItem = new ToolStripMenuItem();
-					toolStripMenuItem.Name = link.GetName() + "mneUndoCopySetRevertTreeActions";
+					toolStripMenuItem.Name = link.DisplayName() + "mneUndoCopySetRevertTreeActions";
 					toolStripMenuItem.Size = new System.Drawing.Size(159, 22);
-					toolStripMenuItem.Text = link.GetName();
+					toolStripMenuItem.Text = link.DisplayName();
 					toolStripMenuItem.Tag = link;
 					toolStripMenuItem.Click += this.OnLinkItemClick;
 					this.linksMenuItem.DropDownItems.Add(toolStripMenuItem);
@@ -478,7 +478,7 @@ namespace BitCopy {
 				if (item != null) {
 					CopySet target = item.GetTarget() as CopySet;
 					if (target != null) {
-						string text = "Copying not allowed! The copy set \"" + target.DisplayPath() + "\" must remain idle during the copy operation";
+						string text = "Copying not allowed! The copy set \"" + target.DisplayPath + "\" must remain idle during the copy operation";
 						// A paste is refused if the target is the tracked set itself, holds its
 						// source directory, contains the tracked set, or if either root is
 						// deleted.
@@ -491,23 +491,23 @@ namespace BitCopy {
 							return;
 						}
 						if (target.HasSelfOrAncestor(tracked)) {
-							DialogHelper.ShowMessage(this, text + " because it contains the copy set \"" + tracked.DisplayPath() + "\".", null, StringTable.GetString10(), false);
+							DialogHelper.ShowMessage(this, text + " because it contains the copy set \"" + tracked.DisplayPath + "\".", null, StringTable.GetString10(), false);
 							return;
 						}
-						if (target.Root().IsDeleted()) {
+						if (target.Root.IsDeleted()) {
 							DialogHelper.ShowMessage(this, text + StringTable.RootDeletedSuffix(), null, StringTable.GetString10(), false);
 							return;
 						}
-						if (tracked.Root().IsDeleted()) {
-							DialogHelper.ShowMessage(this, StringTable.RelativeSetPrefix() + tracked.Root().DisplayPath() + StringTable.RelativeSetDeletedSuffix(), null, StringTable.GetString10(), false);
+						if (tracked.Root.IsDeleted()) {
+							DialogHelper.ShowMessage(this, StringTable.RelativeSetPrefix() + tracked.Root.DisplayPath + StringTable.RelativeSetDeletedSuffix(), null, StringTable.GetString10(), false);
 							return;
 						}
-						if (mode != RelativeTracker.TrackMode.Move || DialogHelper.Confirm(this, StringTable.MoveConfirmPrefix() + tracked.DisplayPath() + StringTable.MoveConfirmMiddle() + target.DisplayPath() + StringTable.MoveConfirmSuffix())) {
+						if (mode != RelativeTracker.TrackMode.Move || DialogHelper.Confirm(this, StringTable.MoveConfirmPrefix() + tracked.DisplayPath + StringTable.MoveConfirmMiddle() + target.DisplayPath + StringTable.MoveConfirmSuffix())) {
 							// The paste inserts a fresh set built from the tracked parameters,
 							// with its statistics reset. A Move then removes the original from its
 							// old parent, so the set is effectively re-created rather than
 							// relocated.
-							RelativeCopySet relativeCopySet = new RelativeCopySet(tracked.GetSetParams());
+							RelativeCopySet relativeCopySet = new RelativeCopySet(tracked.ToConfigString());
 							relativeCopySet.Parent = target;
 							target.Children.Add(relativeCopySet);
 							relativeCopySet.ResetStatistics();
@@ -520,7 +520,7 @@ namespace BitCopy {
 							} else if (mode == RelativeTracker.TrackMode.Move) {
 								text2 = StringTable.MovedSuffix();
 							}
-							CopyScheduler.LogAndNotify(StringTable.RelativeSetPrefix() + tracked.DisplayPath() + " to be queued" + text2 + " in \"" + target.DisplayPath() + "\".");
+							CopyScheduler.LogAndNotify(StringTable.RelativeSetPrefix() + tracked.DisplayPath + " to be queued" + text2 + " in \"" + target.DisplayPath + "\".");
 							// Tracking ends after a successful paste, so each copy or move pastes
 							// only once.
 							tracker.StopTracking(false);
@@ -551,7 +551,7 @@ namespace BitCopy {
 		}
 		protected override void OnKeyDown(KeyEventArgs e) {
 			if (e.KeyCode == Keys.Apps) {
-				this.SearchText(string.Empty);
+				this.SearchText = string.Empty;
 				if (base.CurrentCell != null) {
 					Rectangle cellDisplayRectangle = this.GetCellDisplayRectangle(base.CurrentCell.ColumnIndex, base.CurrentCell.RowIndex, false);
 					ReminderNode item = this.GetCurrentItem();
@@ -657,11 +657,11 @@ namespace BitCopy {
 					if (item.IsCopySet()) {
 						// The count shown leaves out the node itself. For example, 4 descendants
 						// are shown as 3 sets.
-						e.ToolTipText = string.Concat("Collapse the tree expanded from this wrapper to show the ", TextHelper.Pluralize(StringTable.CopySetWord(), count - 1), StringTable.GetString158());
+						e.ToolTipText = string.Concat("Collapse the tree expanded from this wrapper to show the ", TextHelper.FormatCount(StringTable.CopySetWord(), count - 1), StringTable.GetString158());
 						return;
 					}
 					if (item.IsDirectoryCopy()) {
-						e.ToolTipText = string.Concat("Collapse the tree expanded from this wrapper to show the ", TextHelper.Pluralize(StringTable.DirectoryWord(), count - 1), StringTable.GetString158());
+						e.ToolTipText = string.Concat("Collapse the tree expanded from this wrapper to show the ", TextHelper.FormatCount(StringTable.DirectoryWord(), count - 1), StringTable.GetString158());
 						return;
 					}
 				} else {
@@ -677,14 +677,14 @@ namespace BitCopy {
 					if (item.GetTarget() is CopySetLink) {
 						e.ToolTipText = "Source and Target Set";
 					}
-					if (CopyScheduler.IsTracing()) {
-						e.ToolTipText = TextHelper.JoinLines(e.ToolTipText, string.Format("ID: {0}", item.IsLocked()));
+					if (CopyScheduler.IsTracing) {
+						e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, string.Format("ID: {0}", item.IsLocked()));
 					}
 					if (item.HasAnyAbsoluteCopy()) {
 						CopyItem2 job = item.GetTarget2().GetCurrentJob();
 						if (job != null) {
 							string waiting = job.IsQueued ? "Copying is waiting in queue. " : string.Empty;
-							e.ToolTipText = TextHelper.JoinLines(e.ToolTipText, string.Concat(CopyModeExtensions.GetCopyModeLabel(job.Mode), waiting, "Refer to this label on the first wrapper in the copying directories to determine when this operation will run."));
+							e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, string.Concat(CopyModeExtensions.GetCopyModeLabel(job.Mode), waiting, "Refer to this label on the first wrapper in the copying directories to determine when this operation will run."));
 							return;
 						}
 					}
@@ -696,12 +696,12 @@ namespace BitCopy {
 					if (e.ColumnIndex == this.sourceDeviceColumn) {
 						CopyItem device = item.GetTimestamp();
 						if (device != null) {
-							e.ToolTipText = string.Concat(StringTable.StorageLabel(), device.GetDeviceName(), ": ", device.GetDescription());
+							e.ToolTipText = string.Concat(StringTable.StorageLabel(), device.DisplayName(), ": ", device.DisplayPath());
 							return;
 						}
 					} else if (e.ColumnIndex == this.nextTimeColumn) {
 						string text = dataGridViewCell.Value as string;
-						if (!TextHelper.IsBlank(text)) {
+						if (!TextHelper.IsNullOrWhiteSpace(text)) {
 							DateTime dateTime = TimeFormatter.ParseLocal(text);
 							e.ToolTipText = dateTime.ToString(StringTable.FullDateTimeFormat());
 							return;
@@ -715,13 +715,13 @@ namespace BitCopy {
 					} else {
 						if (e.ColumnIndex == this.sourceColumn) {
 							CopySetLink link = item.GetTarget() as CopySetLink;
-							if (link != null && link.GetSourcePath() != link.GetCopySet().GetSourceDirectory()) {
+							if (link != null && link.GetSourcePath() != link.CopySet.GetSourceDirectory()) {
 								e.ToolTipText = string.Concat(new string[]
 								{
 									"The original source directory changed after the last successful load or save of the copy set tree",
 									Environment.NewLine,
 									StringTable.OriginalSourceLabel(),
-									link.GetCopySet().GetSourceRoot(),
+									link.CopySet.GetSourceRoot(),
 									StringTable.GetString158()
 								});
 							}
@@ -730,29 +730,29 @@ namespace BitCopy {
 								CopyItem2 job = item.GetCurrentJob();
 								// The start time uses invariant culture with the table's time
 								// format. DateTime.MinValue means the job has not started.
-								string started = (job != null && job.StartTime > DateTime.MinValue) ? string.Concat(StringTable.StartedAtText(), job.StartTime.ToString(StringTable.TimeFormat(), CultureInfo.InvariantCulture)) : string.Empty;
+								string started = (job != null && job.StartedAt > DateTime.MinValue) ? string.Concat(StringTable.StartedAtText(), job.StartedAt.ToString(StringTable.TimeFormat(), CultureInfo.InvariantCulture)) : string.Empty;
 								text = string.Concat(StringTable.CopyRunningText(), started, StringTable.GetString158());
 							} else if (!item.IsCopyable()) {
 								text = StringTable.NotCopyableHint();
 							}
-							e.ToolTipText = TextHelper.JoinLines(e.ToolTipText, text);
+							e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, text);
 							return;
 						}
 						if (e.ColumnIndex == this.targetDeviceColumn) {
 							CopyItem device = item.GetModified();
 							if (device != null) {
-								e.ToolTipText = string.Concat(StringTable.StorageLabel(), device.GetDeviceName(), ": ", device.GetDescription());
+								e.ToolTipText = string.Concat(StringTable.StorageLabel(), device.DisplayName(), ": ", device.DisplayPath());
 								return;
 							}
 						} else if (e.ColumnIndex == this.targetColumn) {
 							CopySetLink link = item.GetTarget() as CopySetLink;
-							if (link != null && link.GetTargetPath() != link.GetCopySet().GetTargetDirectory()) {
+							if (link != null && link.GetTargetPath() != link.CopySet.GetTargetDirectory()) {
 								e.ToolTipText = string.Concat(new string[]
 								{
 									"The original target directory changed after the last successful load or save of the copy set tree.",
 									Environment.NewLine,
 									StringTable.OriginalTargetLabel(),
-									link.GetCopySet().GetTargetRoot(),
+									link.CopySet.GetTargetRoot(),
 									StringTable.GetString158()
 								});
 								return;
@@ -760,14 +760,14 @@ namespace BitCopy {
 						} else if (e.ColumnIndex == this.fileCountColumn || e.ColumnIndex == this.fileSizeColumn) {
 							if (item.GetDetails() != null) {
 								CopyStatistics statistics = item.GetDetails();
-								if (!TextHelper.IsBlank(statistics.LastCopyTimestamp)) {
+								if (!TextHelper.IsNullOrWhiteSpace(statistics.LastCopyTimestamp)) {
 									string totals = string.Empty;
 									if (item.GetChildCount() > 0) {
 										totals = StringTable.TotalsPrefix();
 										if (e.ColumnIndex == this.fileCountColumn) {
-											totals = string.Concat(totals, StringTable.TotalCountLabel(), statistics.TotalCount());
+											totals = string.Concat(totals, StringTable.TotalCountLabel(), statistics.TotalCount);
 										} else {
-											totals = string.Concat(totals, StringTable.TotalSizeLabel(), Utilities.FormatBytesFriendlyString(statistics.TotalSize(), 1));
+											totals = string.Concat(totals, StringTable.TotalSizeLabel(), Utilities.FormatByteSize(statistics.TotalSize, 1));
 										}
 									}
 									e.ToolTipText = string.Format(StringTable.StatisticsTooltipFormat(), statistics.Scheduled ? StringTable.ScheduledText() : StringTable.ManualText(), statistics.Predict ? StringTable.PredictedText() : "Enable", TimeFormatter.NormalizeDate(statistics.LastCopyTimestamp), totals);
@@ -817,7 +817,7 @@ namespace BitCopy {
 				return;
 			}
 			if (e.ColumnIndex == this.iconColumn) {
-				e.Value = CopySetResources.Instance().GetImage(item);
+				e.Value = CopySetResources.Instance.GetImage(item);
 				return;
 			}
 			if (e.ColumnIndex == this.pathColumn) {
@@ -904,12 +904,12 @@ namespace BitCopy {
 				Color color = Color.Blue;
 				if (e.ColumnIndex == this.sourceColumn) {
 					CopySetLink link = item.GetTarget() as CopySetLink;
-					if (link != null && link.GetSourcePath() != link.GetCopySet().GetSourceDirectory()) {
+					if (link != null && link.GetSourcePath() != link.CopySet.GetSourceDirectory()) {
 						e.CellStyle.ForeColor = color;
 					}
 				} else if (e.ColumnIndex == this.targetColumn) {
 					CopySetLink link = item.GetTarget() as CopySetLink;
-					if (link != null && link.GetTargetPath() != link.GetCopySet().GetTargetDirectory()) {
+					if (link != null && link.GetTargetPath() != link.CopySet.GetTargetDirectory()) {
 						e.CellStyle.ForeColor = color;
 					}
 				} else if (e.ColumnIndex == this.fileCountColumn) {
@@ -924,7 +924,7 @@ namespace BitCopy {
 					// Sizes are shown in friendly units to one decimal place. A negative or
 					// non-long value shows blank.
 					if (e.Value is long && (long)e.Value >= 0L) {
-						e.Value = Utilities.FormatBytesFriendlyString((long)e.Value, 1);
+						e.Value = Utilities.FormatByteSize((long)e.Value, 1);
 					} else {
 						e.Value = string.Empty;
 					}
@@ -938,7 +938,7 @@ namespace BitCopy {
 			this.EnsureRowVisible(row, true);
 		}
 		private void SortBy<T>(Func<ReminderNode, T> keySelector, bool ascending) {
-			this.items = CopyScheduler.CopyRegistry.GetSortedNodes<T>(keySelector, ascending);
+			this.items = CopyScheduler.CopyRegistry.SortAllEntries<T>(keySelector, ascending);
 		}
 		private void SortByText<T>(Func<ReminderNode, T> keySelector, bool ascending) {
 			// The text key is lower-cased and followed by the display path after a '|' separator,
@@ -957,7 +957,7 @@ namespace BitCopy {
 			base.ReverseColumnSortParams(e.ColumnIndex);
 			// ReverseColumnSortParams flips the stored direction first, so the negation gives the
 			// order actually applied on this click.
-			bool ascending = !base.sortParams.ascending;
+			bool ascending = !base.sortParams.AscendingOrder;
 			if (e.ColumnIndex == this.expandColumn) {
 				this.SortBy<int>((ReminderNode item) => item.CountDescendants(), ascending);
 			} else if (e.ColumnIndex == this.iconColumn) {
@@ -1000,7 +1000,7 @@ namespace BitCopy {
 			if (selectedItem != null && this.rowIndexByKey.ContainsKey(selectedItem.GetTarget())) {
 				// selectionFlag suppresses ItemSelected here because the same item stays selected
 				// and only its row moved.
-				this.selectionFlag.Run(() => this.SelectRow(this.rowIndexByKey[selectedItem.GetTarget()], selectedColumn));
+				this.selectionFlag.ApplyBeforeAction(() => this.SelectRow(this.rowIndexByKey[selectedItem.GetTarget()], selectedColumn));
 			} else {
 				this.SelectRow(0, DefaultColumn);
 			}
@@ -1010,7 +1010,7 @@ namespace BitCopy {
 		internal void UnhookHandlers() {
 			this.unhooked = true;
 			this.progressTimer.Enabled = false;
-			this.selectionFlag.Set(true);
+			this.selectionFlag.SetBusy(true);
 			this.SetSearchEnabled(false);
 			this.expandAllMenuItem.Click -= this.OnExpandAllClick;
 			this.collapseAllMenuItem.Click -= this.OnCollapseAllClick;
@@ -1028,7 +1028,7 @@ namespace BitCopy {
 			this.rescanFullMenuItem.Click -= this.OnRescanFullClick;
 			// Unsubscribing with a new delegate works because delegates compare by target and
 			// method.
-			UserSettings.RemoveStateChanged(new EventHandler<EventArgs>(this.OnSettingsChanged));
+			UserSettings.StateChanged -= new EventHandler<EventArgs>(this.OnSettingsChanged);
 		}
 		private void RebuildRowIndex() {
 			this.rowIndexByKey.Clear();
@@ -1047,23 +1047,23 @@ namespace BitCopy {
 				CopyScheduler.StopRunners(false);
 			}
 			CopyScheduler.PauseAll(false);
-			CopyScheduler.CopyRegistry.Synchronize();
+			CopyScheduler.CopyRegistry.SortEverything();
 			base.SuspendDrawing();
-			this.selectionFlag.Set(true);
+			this.selectionFlag.SetBusy(true);
 			base.CurrentCell = null;
 			// Rows are cleared and CurrentCell is nulled while selectionFlag is set, so the grid's
 			// own selection events during the rebuild raise no ItemSelected.
 			base.Rows.Clear();
 			// The reload always restores path order, ascending by display path, and resets the
 			// header sort marker to match, whatever column was sorted before.
-			this.items = CopyScheduler.CopyRegistry.GetSortedNodes<string>((ReminderNode item) => item.GetDisplayPath(), false);
+			this.items = CopyScheduler.CopyRegistry.SortAllEntries<string>((ReminderNode item) => item.GetDisplayPath(), false);
 			base.SetColumnSortParams(this.pathColumn, true);
 			base.AddRows(this.items.Count);
 			// rowIndexByKey must be rebuilt after every change to items. GetRowIndex, sorting and
 			// selection look rows up through it, and a stale map would point at the wrong row.
 			this.RebuildRowIndex();
 			this.RefreshLayout();
-			this.selectionFlag.Set(false);
+			this.selectionFlag.SetBusy(false);
 			if (selectFirst) {
 				this.SelectRow(0, DefaultColumn);
 			}
@@ -1078,7 +1078,7 @@ namespace BitCopy {
 			// While selectionFlag is set, selection changes raise nothing. Otherwise ItemSelected
 			// fires only when the item differs from the last one reported, or with null when
 			// nothing is selected.
-			if (!this.selectionFlag.IsSet()) {
+			if (!this.selectionFlag.IsBusy()) {
 				ReminderNode item = this.GetCurrentItem();
 				if (item != null) {
 					if (item != this.lastSelected) {
@@ -1096,7 +1096,7 @@ namespace BitCopy {
 			if (!this.IsValidCell(e.RowIndex, e.ColumnIndex)) {
 				return;
 			}
-			if (!this.valueChangeFlag.IsSet()) {
+			if (!this.valueChangeFlag.IsBusy()) {
 				ReminderNode item = this.items[e.RowIndex];
 				if (e.ColumnIndex == this.enabledColumn) {
 					// The enabled flag is toggled rather than read from the cell. The grid is in
@@ -1135,13 +1135,13 @@ namespace BitCopy {
 		}
 		internal void OpenSourceFolder() {
 			ReminderNode item = this.GetCurrentItem();
-			if (item == null || !Utilities.IsProgramBrowseableDestination(item.GetChecksum())) {
+			if (item == null || !Utilities.OpenPathInExplorer(item.GetChecksum())) {
 				DialogHelper.Beep(this);
 			}
 		}
 		internal void OpenTargetFolder() {
 			ReminderNode item = this.GetCurrentItem();
-			if (item == null || !Utilities.IsProgramBrowseableDestination(item.GetAttributes())) {
+			if (item == null || !Utilities.OpenPathInExplorer(item.GetAttributes())) {
 				DialogHelper.Beep(this);
 			}
 		}
@@ -1152,7 +1152,7 @@ namespace BitCopy {
 					if (e.ColumnIndex == this.pathColumn) {
 						CopySetLink link = item.GetTarget() as CopySetLink;
 						if (link != null) {
-							this.SelectCopySet((CopySet)link.GetCopySet());
+							this.SelectCopySet((CopySet)link.CopySet);
 							return;
 						}
 					}
@@ -1321,7 +1321,7 @@ namespace BitCopy {
 					dataGridViewRow.Selected = true;
 					base.CurrentCell = dataGridViewRow.Cells[column];
 					this.EnsureCurrentRowVisible(true);
-					if (!this.selectionFlag.IsSet()) {
+					if (!this.selectionFlag.IsBusy()) {
 						// lastSelected is cleared so the explicit selection always reports, even
 						// when the same item is selected again.
 						this.lastSelected = null;
@@ -1386,7 +1386,7 @@ namespace BitCopy {
 		private void ApplyColumnFlag(int column, CopyWrapperColumns flag) {
 			base.Columns[column].Visible = this.columnFlags.HasFlag(flag);
 		}
-		internal override void AutoSizeColumns() {
+		internal override void RefreshLayout() {
 			// Only one column fills the remaining width: Filter when it is shown, otherwise
 			// Target.
 			this.FitColumnToViewport(this.columnFlags.HasFlag(CopyWrapperColumns.Filter) ? this.filterColumn : this.targetColumn, DataGridViewAutoSizeColumnMode.AllCells);

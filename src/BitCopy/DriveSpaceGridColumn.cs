@@ -65,7 +65,7 @@ namespace BitCopy
                     // part is the free fraction and part2 the used fraction, so 25 of 100 free
                     // fills 75% of the width. A Size of 0 gives a NaN or infinite fraction, which
                     // fails the part2 > 0 test and draws an all-white cell.
-                    Double part = (Double)freeSize.Free / freeSize.Size;
+                    Double part = (Double)freeSize.FreeBytes / freeSize.Size;
                     Double part2 = 1 - part;
                     if (part2 > 1)
                     { part2 = 1; }
@@ -100,7 +100,7 @@ namespace BitCopy
                     // 250 in the same unit.
                     if (Utilities.TryTranslateToSiFormatPart(freeSize.Size, out String part3, out Int64 magnitude))
                     {
-                        Double free = Math.Round((Double)freeSize.Free / magnitude);
+                        Double free = Math.Round((Double)freeSize.FreeBytes / magnitude);
                         Double size = Math.Round((Double)freeSize.Size / magnitude);
                         text = String.Format(StringTable.GetString363(), free, part3, size);
                     }

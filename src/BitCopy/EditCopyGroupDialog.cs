@@ -8,7 +8,7 @@ namespace BitCopy
 	using Support;
 	using App.Binding;
 	/// <summary>
-	/// Edits a copy group against copies of its links, so nothing in Group.att changes until OK is
+	/// Edits a copy group against copies of its links, so nothing in Group.Links changes until OK is
 	/// clicked.
 	/// </summary>
 	public class EditCopyGroupDialog : BaseForm
@@ -41,12 +41,12 @@ namespace BitCopy
 		{
 			// A new group gets a fixed title; an existing group's title ends with its current
 			// name.
-			Text = StringTable.fpi() + (this.IsNewGroup ? StringTable.hza() : StringTable.hyz() + this.Group.atu);
-			this.nameTextBox.Text = this.Group.atu;
-			this.enabledCheckBox.Checked = this.Group.atv;
+			Text = StringTable.fpi() + (this.IsNewGroup ? StringTable.hza() : StringTable.hyz() + this.Group.Name);
+			this.nameTextBox.Text = this.Group.Name;
+			this.enabledCheckBox.Checked = this.Group.Enabled;
 
 			if (!this.IsNewGroup)
-				CopyScheduler.CopyRegistry.azx(this.Group);
+				CopyScheduler.CopyRegistry.ResolveGroupEntries(this.Group);
 
 			this.linksGrid.InitializeColumns();
 
@@ -54,10 +54,10 @@ namespace BitCopy
 			CopySetLink linkToSelect = null; // link to select
 			// Each link is cloned before editing. InitialLink is matched by reference, so its
 			// clone is the row selected after loading.
-			foreach (CopySetLink link in this.Group.att)
+			foreach (CopySetLink link in this.Group.Links)
 			{
-				CopySetLink copy = link.awh();
-				CopyScheduler.CopyRegistry.azw(copy);
+				CopySetLink copy = link.Clone();
+				CopyScheduler.CopyRegistry.ResolveResourcePaths(copy);
 				if ((object)link == (object)this.InitialLink)
 					linkToSelect = copy;
 
@@ -77,23 +77,23 @@ namespace BitCopy
 			// MaxValue stands for "no next run" when the group is disabled or has no jobs.
 			DateTime nextRun = DateTime.MaxValue;
 			new ReminderNode(this.Group);
-			if (this.Group.atv)
+			if (this.Group.Enabled)
 			{
 				System.Collections.Generic.List<ScheduledCopyJob> jobs = new System.Collections.Generic.List<ScheduledCopyJob>();
 				// Only enabled links contribute jobs; the group's own jobs are always added when
 				// the group is enabled.
-				foreach (CopySetLink link in this.Group.att)
+				foreach (CopySetLink link in this.Group.Links)
 				{
-					if (link.avf)
-						jobs.AddRange(link.auz);
+					if (link.Enabled)
+						jobs.AddRange(link.Reminders);
 				}
-				jobs.AddRange(this.Group.ats);
+				jobs.AddRange(this.Group.Reminders);
 				nextRun = ScheduledCopyJob.GetEarliestNextRun(jobs, DateTime.Now);
 			}
-			if (TimeHelper.ety(nextRun))
+			if (TimeHelper.HasValue(nextRun))
 			{
 				this.nextRunLabel.Visible = true;
-				this.nextRunLabel.Text = StringTable.hzb() + TimeHelper.eua(nextRun) + StringTable.hzc();
+				this.nextRunLabel.Text = StringTable.hzb() + TimeHelper.FormatForDisplay(nextRun) + StringTable.hzc();
 			}
 			else
 			{
@@ -109,7 +109,7 @@ namespace BitCopy
 
 		internal void RefreshLinkState()
 		{
-			this.toolTip.Active = this.linksGrid.ShowCellToolTips = CopyScheduler.Config.dng;
+			this.toolTip.Active = this.linksGrid.ShowCellToolTips = CopyScheduler.Config.ShowTrayNotifications;
 			this.linkPanel.RefreshFromSettings();
 		}
 
@@ -121,12 +121,12 @@ namespace BitCopy
 		{
 			bool valid = false;
 
-			if (TextHelper.esp(name))
-				aba(StringTable.hzd(), this.nameTextBox, MessageBoxIcon.Hand);
+			if (TextHelper.IsNullOrWhiteSpace(name))
+				ShowMessage(StringTable.hzd(), this.nameTextBox, MessageBoxIcon.Hand);
 			else if (!CopyNodeBase.IsValidName(name))
-				aba(StringTable.hze(), this.nameTextBox, MessageBoxIcon.Hand);
-			else if (!TextHelper.esn(name, true, this.Group.atu) && CopyScheduler.CopyRegistry.bag(name))
-				aba(StringTable.hzf(), this.nameTextBox, MessageBoxIcon.Hand);
+				ShowMessage(StringTable.hze(), this.nameTextBox, MessageBoxIcon.Hand);
+			else if (!TextHelper.AreEqual(name, true, this.Group.Name) && CopyScheduler.CopyRegistry.IsNameTaken(name))
+				ShowMessage(StringTable.hzf(), this.nameTextBox, MessageBoxIcon.Hand);
 			else
 				valid = true;
 
@@ -147,9 +147,9 @@ namespace BitCopy
 			// DialogResult is set first; the later blocks run only while it is still OK.
 			this.DialogResult = DialogResult.OK;
 
-			this.Group.atv = this.enabledCheckBox.Checked;
+			this.Group.Enabled = this.enabledCheckBox.Checked;
 
-			string oldName = this.Group.atu;
+			string oldName = this.Group.Name;
 			string newName = this.nameTextBox.Text.Trim();
 			if (newName != oldName)
 			{
@@ -161,8 +161,8 @@ namespace BitCopy
 				}
 				else
 				{
-					CopyScheduler.WriteLog(StringTable.hzg() + this.Group.atu + StringTable.gak() + newName + StringTable.GetString158());
-					this.Group.atu = newName;
+					CopyScheduler.WriteLog(StringTable.hzg() + this.Group.Name + StringTable.gak() + newName + StringTable.GetString158());
+					this.Group.Name = newName;
 				}
 			}
 
@@ -173,9 +173,9 @@ namespace BitCopy
 				// loop stops.
 				foreach (CopySetLink link in this.editedLinks)
 				{
-					if (Utilities.eqq(link.avv(), link.avz()))
+					if (Utilities.PathEquals(link.GetSourcePath(), link.GetTargetPath()))
 					{
-						aba(StringTable.hzh() + link.awf() + StringTable.fqi() + Environment.NewLine + StringTable.hzi(), null, MessageBoxIcon.Hand);
+						ShowMessage(StringTable.hzh() + link.DisplayName() + StringTable.fqi() + Environment.NewLine + StringTable.hzi(), null, MessageBoxIcon.Hand);
 						break;
 					}
 				}
@@ -186,38 +186,38 @@ namespace BitCopy
 				// log any added copy sets and delete any removed copy sets
 				bool linksDeleted = false;
 				{
-					// Links are paired by avo. A key that is in the edited list but not in the old
+					// Links are paired by Id. A key that is in the edited list but not in the old
 					// list is logged as added.
 					enumerator = this.editedLinks.GetEnumerator();
 					while (enumerator.MoveNext())
 					{
 						EditCopyGroupDialog.NewLinkMatcher matcher = new EditCopyGroupDialog.NewLinkMatcher();
 						matcher.Link = enumerator.Current;
-						if (this.Group.att.Find(matcher.MatchesKey) == null)
-							CopyScheduler.WriteLog(StringTable.hzj() + matcher.Link.awf() + StringTable.GetString158());
+						if (this.Group.Links.Find(matcher.MatchesKey) == null)
+							CopyScheduler.WriteLog(StringTable.hzj() + matcher.Link.DisplayName() + StringTable.GetString158());
 					}
 				}
 				{
 					// A key that is in the old list but not in the edited list is logged, released
-					// through awj, and flagged for the state-change notice.
-					enumerator = this.Group.att.GetEnumerator();
+					// through Detach, and flagged for the state-change notice.
+					enumerator = this.Group.Links.GetEnumerator();
 					while (enumerator.MoveNext())
 					{
 						EditCopyGroupDialog.OldLinkMatcher matcher = new EditCopyGroupDialog.OldLinkMatcher();
 						matcher.Link = enumerator.Current;
 						if (this.editedLinks.Find(matcher.MatchesKey) == null)
 						{
-							CopyScheduler.WriteLog(StringTable.hzk() + matcher.Link.awf() + StringTable.GetString158());
-							matcher.Link.awj();
+							CopyScheduler.WriteLog(StringTable.hzk() + matcher.Link.DisplayName() + StringTable.GetString158());
+							matcher.Link.Detach();
 							linksDeleted = true;
 						}
 					}
 				}
 
 				// This must come after both comparisons, which need the old list.
-				this.Group.att = this.editedLinks;
+				this.Group.Links = this.editedLinks;
 
-				CopyScheduler.CopyRegistry.baj();
+				CopyScheduler.CopyRegistry.RefreshStates();
 
 				CopyScheduler.PublishStatus();
 
@@ -233,18 +233,18 @@ namespace BitCopy
 			SelectAbsoluteCopySetDialog dialog = new SelectAbsoluteCopySetDialog() {
 				StartPosition = FormStartPosition.Manual,
 				Location = new Point(this.Right, this.Top),
-				Text = StringTable.hzl() + this.Group.atu
+				Text = StringTable.hzl() + this.Group.Name
 			};
 			if (dialog.ShowDialog(this) == DialogResult.OK)
 			{
 				foreach (AbsoluteCopySet copySet in dialog.GetCopySets())
 				{
 					CopySetLink link = new CopySetLink(copySet);
-					link.auw = this.Group;
-					// If avp finds a clash for this avd in the edited list, the link is given
-					// another avd from avp.
-					if (CopySetLink.avp(this.editedLinks, link.avd, copySet.blz) != null)
-						link.avd = CopySetLink.avp(this.editedLinks, copySet.blz);
+					link.Group = this.Group;
+					// If FindBySubPath finds a clash for this SubPath in the edited list, the
+					// link is given another SubPath from UniqueSubPath.
+					if (CopySetLink.FindBySubPath(this.editedLinks, link.SubPath, copySet.Id) != null)
+						link.SubPath = CopySetLink.UniqueSubPath(this.editedLinks, copySet.Id);
 					this.editedLinks.Add(link);
 					this.linksGrid.AddLink(link, true);
 				}
@@ -256,7 +256,7 @@ namespace BitCopy
 			CopySetLink link = this.linksGrid.GetCurrentLink();
 			if (link != null)
 			{
-				if (DialogHelper.euf(this, StringTable.hzm() + Environment.NewLine + StringTable.gqu() + link.awf() + StringTable.giz()))
+				if (DialogHelper.Confirm(this, StringTable.hzm() + Environment.NewLine + StringTable.gqu() + link.DisplayName() + StringTable.giz()))
 				{
 					this.editedLinks.Remove(link);
 					this.linksGrid.LoadLinks(this.editedLinks);
@@ -441,7 +441,7 @@ namespace BitCopy
 			PerformLayout();
 		}
 		/// <summary>
-		/// Predicate for List.Find that compares links by avo, not by reference.
+		/// Predicate for List.Find that compares links by Id, not by reference.
 		/// </summary>
 		private sealed class NewLinkMatcher
 		{
@@ -452,7 +452,7 @@ namespace BitCopy
 
 			internal bool MatchesKey(CopySetLink other)
 			{
-				return other.avo == this.Link.avo;
+				return other.Id == this.Link.Id;
 			}
 		}
 		private sealed class OldLinkMatcher
@@ -464,7 +464,7 @@ namespace BitCopy
 
 			internal bool MatchesKey(CopySetLink other)
 			{
-				return other.avo == this.Link.avo;
+				return other.Id == this.Link.Id;
 			}
 		}
 	}

@@ -215,12 +215,12 @@ namespace BitCopy
 
             if (!IsFromParent)
             {
-                CopyScheduler.CopyRegistry.Prepare(EditedCopySet.Root, false);
+                CopyScheduler.CopyRegistry.ResolveCopySetPath(EditedCopySet.Root, false);
             }
 
             // A new relative set with no target defaults its target to the same path as its
             // source.
-            if (!IsFromParent && EditedCopySet is RelativeCopySet && TextHelper.IsBlank(EditedCopySet.TargetPath))
+            if (!IsFromParent && EditedCopySet is RelativeCopySet && TextHelper.IsNullOrWhiteSpace(EditedCopySet.TargetPath))
             {
                 EditedCopySet.TargetPath = EditedCopySet.SourcePath;
             }
@@ -228,12 +228,12 @@ namespace BitCopy
             var isAbsoluteCopySet = EditedCopySet is AbsoluteCopySet;
             // Absolute sets have no parent, so they get an empty base directory. Relative sets
             // resolve against the parent's directories.
-            sourceFolderControl.Load(StringTable.GetString497(), EditedCopySet.Root.GetSourceStorage(),
+            sourceFolderControl.Load(StringTable.GetString497(), EditedCopySet.Root.GetSourceItem(),
                 isAbsoluteCopySet ? string.Empty : EditedCopySet.Parent.SourceDirectoryPath,
                 EditedCopySet.SourcePath, !IsFromParent, true, isAbsoluteCopySet);
             sourceFolderControl.AddChanged(SourceFolderControl_Changed);
 
-            targetFolderControl.Load(StringTable.GetString898(), EditedCopySet.Root.GetTargetStorage(),
+            targetFolderControl.Load(StringTable.GetString898(), EditedCopySet.Root.GetTargetItem(),
                 isAbsoluteCopySet ? string.Empty : EditedCopySet.Parent.TargetDirectoryPath,
                 EditedCopySet.TargetPath, !IsFromParent, false, isAbsoluteCopySet);
             targetFolderControl.AddChanged(TargetFolderControl_Changed);
@@ -325,7 +325,7 @@ namespace BitCopy
                 nextRun = ScheduledCopyJob.GetEarliestNextRun(reminders.GetReminders(), DateTime.Now);
             }
 
-            if (TimeHelper.IsValid(nextRun))
+            if (TimeHelper.HasValue(nextRun))
             {
                 reminderWarningLabel.Visible = true;
                 reminderWarningLabel.Text = StringTable.GetString2060() + TimeHelper.ToLongText(nextRun) + StringTable.GetString2061();
@@ -372,7 +372,7 @@ namespace BitCopy
         /// </summary>
         private void Tester_Result(object sender, ValueEventArgs2 e)
         {
-            UiDispatcher.Invoke(this, () => ShowResults(e.Payload));
+            UiDispatcher.RunOnUiThread(this, () => ShowResults(e.Payload));
         }
 
         private void Tester_Error(object sender, ErrorEventArgs e)
@@ -381,7 +381,7 @@ namespace BitCopy
 
         private void Tester_Info(object sender, InfoEventArgs e)
         {
-            UiDispatcher.Invoke(this, () => ShowInfo(e));
+            UiDispatcher.RunOnUiThread(this, () => ShowInfo(e));
         }
 
         private void ShowInfo(InfoEventArgs e)
@@ -391,7 +391,7 @@ namespace BitCopy
 
         private void Tester_Finished(object sender, EventArgs e)
         {
-            UiDispatcher.Invoke(this, () => StopTesting());
+            UiDispatcher.RunOnUiThread(this, () => StopTesting());
         }
 
         /// <summary>
@@ -407,7 +407,7 @@ namespace BitCopy
 
         private void Tester_StateChanged(object sender, EventArgs e)
         {
-            UiDispatcher.Invoke(this, () => UpdateControls());
+            UiDispatcher.RunOnUiThread(this, () => UpdateControls());
         }
 
         /// <summary>
@@ -556,7 +556,7 @@ namespace BitCopy
             if (openFilterDialog.ShowDialog() == DialogResult.OK)
             {
                 string fullPath = openFilterDialog.FileName;
-                if (!TextHelper.IsBlank(fullPath))
+                if (!TextHelper.IsNullOrWhiteSpace(fullPath))
                 {
                     if (!Utilities.PathEquals(Path.GetDirectoryName(fullPath), CopyScheduler.GetExportRoot()))
                     {
@@ -585,7 +585,7 @@ namespace BitCopy
         private void SaveFilter()
         {
             string selectedName = (string)filterComboBox.SelectedItem;
-            if (TextHelper.IsBlank(selectedName))
+            if (TextHelper.IsNullOrWhiteSpace(selectedName))
             {
                 CopyScheduler.BeepNotice(true);
                 return;
@@ -593,7 +593,7 @@ namespace BitCopy
 
             string fileName = GetFilterFilePath(selectedName);
             string expression = expressionTextBox.Text.Trim();
-            if (TextHelper.IsEmpty(expression))
+            if (TextHelper.IsNullOrEmpty(expression))
             {
                 ShowMessage(StringTable.GetString2100(), expressionTextBox, MessageBoxIcon.Hand);
                 return;
@@ -601,9 +601,9 @@ namespace BitCopy
 
             // The trimmed text is written back with change tracking off, so UpdateFilterState runs
             // once, after the save.
-            expressionUpdating.Set(true);
+            expressionUpdating.SetBusy(true);
             expressionTextBox.Text = expression;
-            expressionUpdating.Set(false);
+            expressionUpdating.SetBusy(false);
             try
             {
                 File.WriteAllText(fileName, expression);
@@ -629,7 +629,7 @@ namespace BitCopy
         private void SaveFilterAs()
         {
             string expression = expressionTextBox.Text.Trim();
-            if (TextHelper.IsBlank(expression))
+            if (TextHelper.IsNullOrWhiteSpace(expression))
             {
                 ShowMessage(StringTable.GetString2103(), expressionTextBox, MessageBoxIcon.Hand);
                 return;
@@ -646,7 +646,7 @@ namespace BitCopy
             if (saveFilterDialog.ShowDialog() == DialogResult.OK)
             {
                 string fullPath = saveFilterDialog.FileName.Trim();
-                if (!TextHelper.IsBlank(fullPath))
+                if (!TextHelper.IsNullOrWhiteSpace(fullPath))
                 {
                     if (!Utilities.PathEquals(Path.GetDirectoryName(fullPath), CopyScheduler.GetExportRoot()))
                     {
@@ -662,7 +662,7 @@ namespace BitCopy
                         FillFilterList(true);
                         // Selecting the new name under filterSelectionBusy keeps the just-saved
                         // expression in the text box.
-                        filterSelectionBusy.Run(() => filterComboBox.SelectedItem = filterName);
+                        filterSelectionBusy.ApplyBeforeAction(() => filterComboBox.SelectedItem = filterName);
                         UpdateFilterState();
                     }
                     catch (Exception saveException)
@@ -690,7 +690,7 @@ namespace BitCopy
             else if (DialogHelper.Confirm(this, StringTable.GetString2108() + selectionBeforeOpen + StringTable.GetString1107()))
             {
                 string fileName = GetFilterFilePath(selectionBeforeOpen);
-                if (!Utilities.IsFileAccessible(fileName, -1))
+                if (!Utilities.FileExists(fileName, -1))
                 {
                     result = StringTable.GetString2109() + fileName + StringTable.GetString2110();
                 }
@@ -706,7 +706,7 @@ namespace BitCopy
                 }
             }
 
-            if (!TextHelper.IsEmpty(result))
+            if (!TextHelper.IsNullOrEmpty(result))
             {
                 ShowMessage(result, null, MessageBoxIcon.Hand);
             }
@@ -767,7 +767,7 @@ namespace BitCopy
                         newName = newName.Substring(0, newName.Length - StringTable.GetString2097().Length);
                     }
 
-                    if (TextHelper.IsBlank(newName))
+                    if (TextHelper.IsNullOrWhiteSpace(newName))
                     {
                         result = StringTable.GetString2115();
                     }
@@ -802,7 +802,7 @@ namespace BitCopy
                 }
             }
 
-            if (!TextHelper.IsEmpty(result))
+            if (!TextHelper.IsNullOrEmpty(result))
             {
                 ShowMessage(result, null, MessageBoxIcon.Hand);
             }
@@ -850,7 +850,7 @@ namespace BitCopy
         /// </summary>
         private void SelectFirstFilter()
         {
-            filterSelectionBusy.Run(() => filterComboBox.SelectedIndex = 0);
+            filterSelectionBusy.ApplyBeforeAction(() => filterComboBox.SelectedIndex = 0);
         }
 
         /// <summary>
@@ -920,7 +920,7 @@ namespace BitCopy
                     try
                     {
                         string filterName = Path.GetFileNameWithoutExtension(fileName);
-                        if (TextHelper.IsBlank(filterName))
+                        if (TextHelper.IsNullOrWhiteSpace(filterName))
                         {
                             CopyScheduler.WriteLog(StringTable.GetString2141() + fileName + StringTable.GetString2142());
                         }
@@ -958,8 +958,8 @@ namespace BitCopy
                 sourceFolderControl.Enabled = nameTextBox.Enabled = enabledCheckBox.Enabled = cancelButton.Enabled = okButton.Enabled = !isRunning;
             minOffsetUpDown.Enabled = !isRunning && minOffsetCheckBox.Checked;
             maxOffsetUpDown.Enabled = !isRunning && maxOffsetCheckBox.Checked;
-            Utilities.HighlightButton(stopButton, isRunning, UserSettings.WarningColor);
-            Utilities.HighlightButton(buildExpressionButton, !isRunning, Color.Tan);
+            Utilities.EnableDisableButton(stopButton, isRunning, UserSettings.WarningColor);
+            Utilities.EnableDisableButton(buildExpressionButton, !isRunning, Color.Tan);
             // The usage options only make sense for child sets.
             orFilterRadioButton.Enabled = andFilterRadioButton.Enabled = replaceFilterRadioButton.Enabled = useFilterRadioButton.Enabled = !isRunning && IsReadOnlyCopySet;
             expressionRadioButton.Enabled = noneRadioButton.Enabled = allRadioButton.Enabled = !isRunning && !useFilterRadioButton.Checked;
@@ -969,7 +969,7 @@ namespace BitCopy
             expressionExtraColumnsButton.Enabled = canEditExpression && enableTesting;
             filterMenuButton.Enabled = filterComboBox.Enabled = expressionHelpMenuButton.Enabled = insertButton.Enabled =
                 ignoreCaseCheckBox.Enabled = showTestPanelButton.Enabled = clearExpressionButton.Enabled = canEditExpression;
-            Utilities.HighlightButton(testButton, canEditExpression, UserSettings.SuccessColor);
+            Utilities.EnableDisableButton(testButton, canEditExpression, UserSettings.SuccessColor);
             if (!usesExpression)
             {
                 ShowTestPanel(false);
@@ -1000,7 +1000,7 @@ namespace BitCopy
 
             if (showErrors)
             {
-                if (TextHelper.IsBlank(newName))
+                if (TextHelper.IsNullOrWhiteSpace(newName))
                 {
                     ShowMessage(StringTable.GetString2147(), null, MessageBoxIcon.Hand);
                 }
@@ -1008,7 +1008,7 @@ namespace BitCopy
                 {
                     ShowMessage(StringTable.GetString2148(), null, MessageBoxIcon.Hand);
                 }
-                else if (string.Compare(newName, root.Name, true) != 0 && CopyScheduler.CopyRegistry.ContainsName(newName))
+                else if (string.Compare(newName, root.Name, true) != 0 && CopyScheduler.CopyRegistry.IsNameTaken(newName))
                 {
                     ShowMessage(StringTable.GetString2149(), null, MessageBoxIcon.Hand);
                 }
@@ -1027,7 +1027,7 @@ namespace BitCopy
             {
                 isValid = true;
                 string logText = StringTable.GetString2150() + root.Name + StringTable.GetString743() + newName;
-                List<CopySetLink> links = CopyScheduler.CopyRegistry.FindLinks(root.Id);
+                List<CopySetLink> links = CopyScheduler.CopyRegistry.FindResourcesByName(root.Id);
                 if (links.Count > 0)
                 {
                     logText = logText + StringTable.GetString33() + TextHelper.FormatCount(StringTable.GetString913(), links.Count) + StringTable.GetString2151();
@@ -1052,7 +1052,7 @@ namespace BitCopy
             {
                 if (showErrors)
                 {
-                    if (TextHelper.IsBlank(expressionTextBox.Text))
+                    if (TextHelper.IsNullOrWhiteSpace(expressionTextBox.Text))
                     {
                         ShowMessage(StringTable.GetString2103(), expressionTextBox, MessageBoxIcon.Hand);
                     }
@@ -1068,9 +1068,9 @@ namespace BitCopy
                                 condition.Accept(new ColumnFilters.ColumnResolver());
                                 var formatter = new ColumnFilters.ExpressionFormatter { Text = expressionTextBox.Text };
                                 condition.Accept(formatter);
-                                expressionUpdating.Set(true);
+                                expressionUpdating.SetBusy(true);
                                 expressionTextBox.Text = formatter.Text;
-                                expressionUpdating.Set(false);
+                                expressionUpdating.SetBusy(false);
                             }
                             isValid = true;
                         }
@@ -1119,8 +1119,8 @@ namespace BitCopy
             if (!IsReadOnlyCopySet)
             {
                 AbsoluteCopySet root = EditedCopySet.Root;
-                root.SetSourceStorage(sourceFolderControl.SelectedItem);
-                root.SetTargetStorage(targetFolderControl.SelectedItem);
+                root.SetSourceItem(sourceFolderControl.SelectedItem);
+                root.SetTargetItem(targetFolderControl.SelectedItem);
             }
             EditedCopySet.SourcePath = sourceFolderControl.GetPathText();
             EditedCopySet.TargetPath = targetFolderControl.GetPathText();
@@ -1182,7 +1182,7 @@ namespace BitCopy
                 }
                 EditedCopySet.Filter.IgnoreCase = ignoreCaseCheckBox.Checked;
                 EditedCopySet.IncludeSubdirectories = includeSubdirectoriesCheckBox.Checked;
-                CopyScheduler.CopyRegistry.Save();
+                CopyScheduler.CopyRegistry.SortEverything();
                 CopyScheduler.PublishStatus();
             }
             DialogResult = isValid ? DialogResult.OK : DialogResult.None;
@@ -1231,9 +1231,9 @@ namespace BitCopy
         /// </summary>
         private void ClearExpressionButton_Click(object sender, EventArgs e)
         {
-            expressionUpdating.Set(true);
+            expressionUpdating.SetBusy(true);
             expressionTextBox.Clear();
-            expressionUpdating.Set(false);
+            expressionUpdating.SetBusy(false);
             SelectFirstFilter();
             UpdateFilterState();
         }
@@ -1266,11 +1266,11 @@ namespace BitCopy
             }
 
             string sourcePath = sourceFolderControl.GetFullPath();
-            if (TextHelper.IsBlank(expressionTextBox.Text))
+            if (TextHelper.IsNullOrWhiteSpace(expressionTextBox.Text))
             {
                 ShowMessage(StringTable.GetString2103(), expressionTextBox, MessageBoxIcon.Hand);
             }
-            else if (TextHelper.IsBlank(sourcePath))
+            else if (TextHelper.IsNullOrWhiteSpace(sourcePath))
             {
                 ShowMessage(StringTable.GetString2159(), null, MessageBoxIcon.Hand);
             }
@@ -1282,9 +1282,9 @@ namespace BitCopy
                     condition.Accept(new ColumnFilters.ColumnResolver());
                     var formatter = new ColumnFilters.ExpressionFormatter { Text = expressionTextBox.Text };
                     condition.Accept(formatter);
-                    expressionUpdating.Set(true);
+                    expressionUpdating.SetBusy(true);
                     expressionTextBox.Text = formatter.Text;
-                    expressionUpdating.Set(false);
+                    expressionUpdating.SetBusy(false);
                     var collector = new ColumnFilters.ColumnCollector();
                     condition.Accept(collector);
                     testColumns = collector.Columns;
@@ -1363,16 +1363,16 @@ namespace BitCopy
         internal void SetStatusMessage(string text, bool addTimestamp = true)
         {
             statusMessage = string.Empty;
-            if (!TextHelper.IsBlank(text))
+            if (!TextHelper.IsNullOrWhiteSpace(text))
             {
                 if (addTimestamp)
                 {
-                    statusMessage = TimeHelper.ToTimestamp(DateTime.Now) + StringTable.GetString434();
+                    statusMessage = TimeHelper.FormatForDisplay(DateTime.Now) + StringTable.GetString434();
                 }
                 statusMessage += text;
             }
 
-            if (TextHelper.IsEmpty(expressionGridView.SearchText))
+            if (TextHelper.IsNullOrEmpty(expressionGridView.SearchText))
             {
                 statusTextBox.Text = statusMessage;
                 statusTextBox.Invalidate();
@@ -1386,7 +1386,7 @@ namespace BitCopy
         /// </summary>
         internal void SetStatusText(string text)
         {
-            if (!TextHelper.IsBlank(text))
+            if (!TextHelper.IsNullOrWhiteSpace(text))
             {
                 statusTextBox.Text = text;
                 return;
@@ -1412,7 +1412,7 @@ namespace BitCopy
                 AppendCondition(ref expression, dateExpression);
                 string offsetExpression = BuildTimeOffsetExpression();
                 AppendCondition(ref expression, offsetExpression);
-                if (!TextHelper.IsEmpty(expression))
+                if (!TextHelper.IsNullOrEmpty(expression))
                 {
                     expressionTextBox.Text = expression;
                 }
@@ -1453,8 +1453,8 @@ namespace BitCopy
         private string CombineConditions(string first, string second)
         {
             string result = string.Empty;
-            bool hasFirst = !TextHelper.IsEmpty(first);
-            bool hasSecond = !TextHelper.IsEmpty(second);
+            bool hasFirst = !TextHelper.IsNullOrEmpty(first);
+            bool hasSecond = !TextHelper.IsNullOrEmpty(second);
             if (hasFirst && !hasSecond)
             {
                 result = first;
@@ -1514,9 +1514,9 @@ namespace BitCopy
         private void AppendCondition(ref string expression, string condition)
         {
             string result = expression;
-            if (!TextHelper.IsBlank(condition))
+            if (!TextHelper.IsNullOrWhiteSpace(condition))
             {
-                if (!TextHelper.IsBlank(expression))
+                if (!TextHelper.IsNullOrWhiteSpace(expression))
                 {
                     result = result + Environment.NewLine + StringTable.GetString605();
                 }
@@ -1536,19 +1536,19 @@ namespace BitCopy
             string words = string.Empty;
             foreach (string word in SplitWords(wordsTextBox.Text))
             {
-                if (!TextHelper.IsBlank(words))
+                if (!TextHelper.IsNullOrWhiteSpace(words))
                 {
                     words += StringTable.GetString520();
                 }
                 words += word;
-                if (!TextHelper.IsBlank(expression))
+                if (!TextHelper.IsNullOrWhiteSpace(expression))
                 {
                     expression += matchAll ? StringTable.GetString606() : StringTable.GetString605();
                 }
                 expression += string.Format(StringTable.GetString2173(), '"', word.Trim('"'), '"');
             }
 
-            if (matchAll && !TextHelper.IsBlank(expression))
+            if (matchAll && !TextHelper.IsNullOrWhiteSpace(expression))
             {
                 expression = StringTable.GetString559() + expression + StringTable.GetString558();
             }
@@ -1619,7 +1619,7 @@ namespace BitCopy
         /// </summary>
         private bool IsIgnoredWord(string word)
         {
-            if (TextHelper.IsBlank(word) || word == "\"" || word == "\"\"")
+            if (TextHelper.IsNullOrWhiteSpace(word) || word == "\"" || word == "\"\"")
             {
                 return true;
             }
@@ -1776,7 +1776,7 @@ namespace BitCopy
             if (e.Control && e.KeyCode == Keys.S)
             {
                 string selectedName = filterComboBox.SelectedItem as string;
-                if (modifiedLabel.Visible || selectedName == StringTable.GetString2131() && !TextHelper.IsBlank(expressionTextBox.Text))
+                if (modifiedLabel.Visible || selectedName == StringTable.GetString2131() && !TextHelper.IsNullOrWhiteSpace(expressionTextBox.Text))
                 {
                     if (!IsBuiltInFilter(filterComboBox.SelectedItem as string))
                     {
@@ -1793,7 +1793,7 @@ namespace BitCopy
 
         private void ExpressionTextBox_TextChanged(object sender, EventArgs e)
         {
-            if (!expressionUpdating.IsSet())
+            if (!expressionUpdating.IsBusy())
             {
                 UpdateFilterState();
             }
@@ -1832,7 +1832,7 @@ namespace BitCopy
             {
                 string text = menuItems[index, 0];
                 string toolTip = menuItems[index, 1];
-                if (TextHelper.IsEmpty(text))
+                if (TextHelper.IsNullOrEmpty(text))
                 {
                     expressionHelpMenuButton.AddSeparator();
                 }
@@ -1882,7 +1882,7 @@ namespace BitCopy
         /// </summary>
         private void FilterComboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (!filterSelectionBusy.IsSet())
+            if (!filterSelectionBusy.IsBusy())
             {
                 string key = (filterComboBox.SelectedItem as string).ToLower();
                 string expression = string.Empty;
@@ -1912,7 +1912,7 @@ namespace BitCopy
             FillFilterList(false);
             if (comboBox.Items.Contains(selectedName))
             {
-                filterSelectionBusy.Run(() => comboBox.SelectedItem = selectedName);
+                filterSelectionBusy.ApplyBeforeAction(() => comboBox.SelectedItem = selectedName);
             }
             else
             {

@@ -58,16 +58,16 @@ public class EditCredentialDialog : LimitSizingForm {
             editedCredential = new CopyGroup2();
         }
         
-        Utilities.eqn(this);
+        Utilities.KeepOnScreen(this);
 
         Text = StringTable.fpi() + (isNewEntry ? StringTable.gwf() : StringTable.gsn()) + StringTable.jig();
-        netCredentialName.Text = editedCredential.dgp;
-        netCredentialAddress.Text = editedCredential.dgq;
+        netCredentialName.Text = editedCredential.Prefix;
+        netCredentialAddress.Text = editedCredential.UserName;
         // Only the length of the stored key is shown, as a run of replacement characters.
-        netCredentialPassword.Text = new string(passwordReplacementCharacter, editedCredential.dgw().Length);
-        nudTimeout.Value = editedCredential.dgs;
+        netCredentialPassword.Text = new string(passwordReplacementCharacter, editedCredential.GetPassword().Length);
+        nudTimeout.Value = editedCredential.Timeout;
 
-        toolTip.Active = CopyScheduler.Config.dng;
+        toolTip.Active = CopyScheduler.Config.ShowTrayNotifications;
     }
 
     /// <summary>
@@ -85,40 +85,40 @@ public class EditCredentialDialog : LimitSizingForm {
         string edPass = netCredentialPassword.Text;
         int edTimeout = (int)nudTimeout.Value;
 
-        if (TextHelper.eso(edName))
+        if (TextHelper.IsNullOrEmpty(edName))
         {
-            aba(StringTable.jih(), netCredentialName, System.Windows.Forms.MessageBoxIcon.Hand);
+            ShowMessage(StringTable.jih(), netCredentialName, System.Windows.Forms.MessageBoxIcon.Hand);
         }
-        else if (!Utilities.eqx(edName))
+        else if (!Utilities.IsValidUncPath(edName))
         {
-            aba(StringTable.jii() + edName + StringTable.fqr(), netCredentialName, System.Windows.Forms.MessageBoxIcon.Hand);
+            ShowMessage(StringTable.jii() + edName + StringTable.fqr(), netCredentialName, System.Windows.Forms.MessageBoxIcon.Hand);
         }
-        else if (0 != string.Compare(editedCredential.dgp, edName, true) && AppOptions.FindGroupByExactName(edName) != null)
+        else if (0 != string.Compare(editedCredential.Prefix, edName, true) && AppOptions.FindGroupByExactName(edName) != null)
         {
-            aba(StringTable.jij() + edName + StringTable.GetString150(), netCredentialName, System.Windows.Forms.MessageBoxIcon.Hand);
+            ShowMessage(StringTable.jij() + edName + StringTable.GetString150(), netCredentialName, System.Windows.Forms.MessageBoxIcon.Hand);
         }
-        if (DialogResult == DialogResult.OK && TextHelper.eso(edAddr)) {
-            aba(StringTable.jik(), netCredentialAddress, System.Windows.Forms.MessageBoxIcon.Hand);
+        if (DialogResult == DialogResult.OK && TextHelper.IsNullOrEmpty(edAddr)) {
+            ShowMessage(StringTable.jik(), netCredentialAddress, System.Windows.Forms.MessageBoxIcon.Hand);
         }
 
         if (DialogResult == DialogResult.OK) {
             // Fields are written under the Credentials lock so other threads reading the registry
             // see a consistent set of values.
             lock (AppOptions.Credentials) {
-                editedCredential.dgp = edName;
-                editedCredential.dgq = edAddr;
+                editedCredential.Prefix = edName;
+                editedCredential.UserName = edAddr;
                 // A box holding only replacement characters means the key was left as it was; an
                 // empty box replaces the key with an empty one.
-                if (TextHelper.eso(edPass) || edPass != new string(passwordReplacementCharacter, edPass.Length)) {
-                    editedCredential.dgv(edPass);
+                if (TextHelper.IsNullOrEmpty(edPass) || edPass != new string(passwordReplacementCharacter, edPass.Length)) {
+                    editedCredential.SetPassword(edPass);
                 }
-                editedCredential.dgs = edTimeout;
+                editedCredential.Timeout = edTimeout;
             }
 
             if (isNewEntry)
                 if (!AppOptions.AddGroup(editedCredential))
                 {
-                    aaz(StringTable.jij() + edName + StringTable.GetString150(), null, System.Windows.Forms.MessageBoxIcon.Hand);
+                    ShowError(StringTable.jij() + edName + StringTable.GetString150(), null, System.Windows.Forms.MessageBoxIcon.Hand);
                     // Keeps the dialog open when the registry rejects the new entry.
                     DialogResult = DialogResult.None;
                 }

@@ -30,6 +30,9 @@ namespace BitCopy {
 		private Button cmdCancel;
 		private ToolTip toolTip;
 
+		/// <summary>The drive being edited; set before the dialog is shown.</summary>
+		internal Items.DriveItem MappedDriveSettings;
+
 
 		/// <summary>Initialises a new instance of the EditMappedDriveDialog class.</summary>
 		public EditMappedDriveDialog() {
@@ -40,7 +43,7 @@ namespace BitCopy {
 		/// <param name="sender">The object that triggered the event.</param>
 		/// <param name="e">An EventArgs object that contains the event data.</param>
 		private void EditMappedDriveDialog_Load(object sender, EventArgs e) {
-			this.Text = StringTable.md49() + MappedDriveSettings.DriveLetterString();
+			this.Text = StringTable.md49() + MappedDriveSettings.DriveLetterText();
 			chkHideDrive.Checked = MappedDriveSettings.Hide;
 			lblDriveLetter.Text = MappedDriveSettings.DisplayPath();
 
@@ -51,7 +54,7 @@ namespace BitCopy {
 			chkReconnectAtLogon.Checked = MappedDriveSettings.PromptToIgnoreTimeDifference;
 
 			optAutomaticDriveLetter.Checked = true;
-			txtDriveLetter.Text = MappedDriveSettings.DriveLetterString();
+			txtDriveLetter.Text = MappedDriveSettings.DriveLetterText();
 
 			optCustomDriveLetter.Text = StringTable.md50() + MappedDriveSettings.DisplayPath();
 			lblLogonDrive.Text += StringTable.md51() + TimeHelper.WindowsErrorCodeString(MappedDriveSettings.LastError);
@@ -74,7 +77,7 @@ namespace BitCopy {
 
 		/// <summary>Updates the tool tip state according to the settings.</summary>
 		internal void UpdateToolTipState() {
-			toolTip.Active = CopyScheduler.Config.ShowToolTips;
+			toolTip.Active = CopyScheduler.Config.ShowTrayNotifications;
 		}
 
 		/// <summary>Sets the states of the dialog's controls so that only controls which should be enabled are.</summary>
@@ -99,14 +102,14 @@ namespace BitCopy {
 			// A drive the scheduler is currently working on cannot be edited; the handler returns
 			// before any setting is written.
 			if (CopyScheduler.IsWorkingOn(MappedDriveSettings)) {
-				ShowMessageBox(StringTable.md56() + MappedDriveSettings.IndexDisplayString() + StringTable.md57(), null, MessageBoxIcon.Error);
+				ShowMessage(StringTable.md56() + MappedDriveSettings.DisplayName() + StringTable.md57(), null, MessageBoxIcon.Error);
 				return;
 			} else if (!CopyScheduler.CopyRegistry.StoreAsProposedDriveLetter(MappedDriveSettings, txtDriveLetter.Text)) {
-				ShowMessageBox(StringTable.md58() + txtDriveLetter.Text.Trim() + StringTable.md59(), txtDriveLetter, MessageBoxIcon.Error);
+				ShowMessage(StringTable.md58() + txtDriveLetter.Text.Trim() + StringTable.md59(), txtDriveLetter, MessageBoxIcon.Error);
 				return;
 			}
 
-			MappedDriveSettings.DriveLetter = txtDriveLetter.Text.Trim();
+			MappedDriveSettings.DriveLetter = char.ToUpperInvariant(txtDriveLetter.Text.Trim()[0]);
 			MappedDriveSettings.Hide = chkHideDrive.Checked;
 			// Network options are written back only for UNC paths, mirroring the controls that
 			// were hidden or disabled for other paths.

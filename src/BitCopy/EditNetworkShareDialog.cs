@@ -8,6 +8,9 @@ namespace BitCopy
 {
     public partial class EditNetworkShareDialog : LimitSizingForm
     {
+        /// <summary>The share being edited; set before the dialog is shown.</summary>
+        internal Items.ShareItem item;
+
         public EditNetworkShareDialog()
         {
             InitializeComponent();
@@ -15,29 +18,29 @@ namespace BitCopy
 
         private void EditNetworkShareDialog_Load( object sender, EventArgs e )
         {
-            Text = StringTable.EditNetworkShareDialog() + ((ToolItem)item).ItemName;
+            Text = StringTable.EditNetworkShareDialog() + ((CopyItem)item).Name;
 
             //
             // Initialize values
             //
-            useSpecificOutgoingCredentialsCheckBox.Checked = ((NetworkShare)item).UseHostCredential;
-            credentialControl.SelectedCredential = ((NetworkShare)item).BrowseCredential;
-            credentialControl.ResourceName = ((NetworkShare)item).HostName;
-            overflowControl.Text = ((NetworkShare)item).HostName;
-            limitTotalConcurrentThreadsCheckBox.Checked = ((NetworkShare)item).LimitStreamToggle;
+            useSpecificOutgoingCredentialsCheckBox.Checked = ((Items.ShareItem)item).AutoConnect;
+            credentialControl.SelectedCredential = ((Items.ShareItem)item).BrowseCredential;
+            credentialControl.ResourceName = ((Items.ShareItem)item).FilePath;
+            overflowControl.Text = ((Items.ShareItem)item).FilePath;
+            limitTotalConcurrentThreadsCheckBox.Checked = ((Items.ShareItem)item).EnableTimeCheck;
             // NumericUpDown throws ArgumentOutOfRangeException if the stored count is outside the
             // designer range of 1 to 999.
-            limitTotalConcurrentThreadsUpDown.Value = ((NetworkShare)item).TotalMaxStreamCount;
-            limitItemConcurrentThreadsUpDown.Checked = ((NetworkShare)item).CooldownLog;
+            limitTotalConcurrentThreadsUpDown.Value = ((Items.ShareItem)item).TimeDifferenceToleranceSeconds;
+            limitItemConcurrentThreadsUpDown.Checked = ((Items.ShareItem)item).PromptToIgnoreTimeDifference;
 
             // Checking this radio raises browseRadio_CheckedChanged before the name is filled in.
             // The next line must come after it so the item name, not a stale value, ends up in the
             // box.
             specificNameRadioButton.Checked = true;
-            specificNameTextBox.Text = ((ToolItem)item).ItemName;
-            browseSpecificNameRadioButton.Text = StringTable.TargetHostBrowse() + ((NetworkShare)item).HostName;
+            specificNameTextBox.Text = ((CopyItem)item).Name;
+            browseSpecificNameRadioButton.Text = StringTable.TargetHostBrowse() + ((Items.ShareItem)item).FilePath;
 
-            informationLabel.Text += StringTable.CreationDateLabel() + TimeHelper.AgeString( ((ToolItem)item).CreationDate );
+            informationLabel.Text += StringTable.CreationDateLabel() + TimeHelper.AgeString( ((CopyItem)item).CreationTime );
 
             UpdateToolTip();
 
@@ -46,7 +49,7 @@ namespace BitCopy
 
         internal void UpdateToolTip()
         {
-            toolTip.Active = CopyScheduler.Config.validateSettings;
+            toolTip.Active = CopyScheduler.Config.ShowTrayNotifications;
         }
 
         private void enableThreadControls()
@@ -63,30 +66,30 @@ namespace BitCopy
             // unchanged.
             if (CopyScheduler.IsWorkingOn( (CopyItem)item ))
             {
-                showMessage( StringTable.NetworkShareCopyingEditError1() + ((NetworkShare)item).QualifiedItemName + StringTable.NetworkShareCopyingEditError2(), null, MessageBoxIcon.Error );
+                ShowMessage( StringTable.NetworkShareCopyingEditError1() + ((Items.ShareItem)item).DisplayName() + StringTable.NetworkShareCopyingEditError2(), null, MessageBoxIcon.Error );
                 return;
             }
 
             if (TextHelper.IsInvalidName( specificNameTextBox.Text ))
             {
-                showMessage( StringTable.DirectoryEditInvalidNameError(), null, MessageBoxIcon.Error );
+                ShowMessage( StringTable.DirectoryEditInvalidNameError(), null, MessageBoxIcon.Error );
                 return;
             }
 
             // The name is validated untrimmed here, but the trimmed text is what gets saved.
-            if (!CopyScheduler.CopyRegistry.isValidNetworkShareName( (CopyItem)item, specificNameTextBox.Text ))
+            if (!CopyScheduler.CopyRegistry.ValidateName( (CopyItem)item, specificNameTextBox.Text ))
             {
-                showMessage( StringTable.NetworkShareNameInvalidEditError1() + specificNameTextBox.Text.Trim() + StringTable.NetworkShareNameInvalidEditError2(), specificNameTextBox, MessageBoxIcon.Error );
+                ShowMessage( StringTable.NetworkShareNameInvalidEditError1() + specificNameTextBox.Text.Trim() + StringTable.NetworkShareNameInvalidEditError2(), specificNameTextBox, MessageBoxIcon.Error );
                 return;
             }
             
-            ((ToolItem)item).ItemName = specificNameTextBox.Text.Trim();
+            ((CopyItem)item).Name = specificNameTextBox.Text.Trim();
 
-            ((NetworkShare)item).UseHostCredential = useSpecificOutgoingCredentialsCheckBox.Checked;
-            ((NetworkShare)item).BrowseCredential = credentialControl.SelectedCredential;
-            ((NetworkShare)item).LimitStreamToggle = limitTotalConcurrentThreadsCheckBox.Checked;
-            ((NetworkShare)item).TotalMaxStreamCount = (int)limitTotalConcurrentThreadsUpDown.Value;
-            ((NetworkShare)item).CooldownLog = limitItemConcurrentThreadsUpDown.Checked;
+            ((Items.ShareItem)item).AutoConnect = useSpecificOutgoingCredentialsCheckBox.Checked;
+            ((Items.ShareItem)item).BrowseCredential = credentialControl.SelectedCredential;
+            ((Items.ShareItem)item).EnableTimeCheck = limitTotalConcurrentThreadsCheckBox.Checked;
+            ((Items.ShareItem)item).TimeDifferenceToleranceSeconds = (int)limitTotalConcurrentThreadsUpDown.Value;
+            ((Items.ShareItem)item).PromptToIgnoreTimeDifference = limitItemConcurrentThreadsUpDown.Checked;
 
             // This is called only after every field is written, so the published status reflects
             // the complete edit.
@@ -99,7 +102,7 @@ namespace BitCopy
             {
                 // This overwrites whatever name was typed. Switching back to the other radio does
                 // not restore it.
-                specificNameTextBox.Text = ((NetworkShare)item).HostName;
+                specificNameTextBox.Text = ((Items.ShareItem)item).FilePath;
             }
 
             enableThreadControls();

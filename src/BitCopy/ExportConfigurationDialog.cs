@@ -32,6 +32,7 @@ namespace BitCopy
 		private System.Windows.Forms.CheckBox chkExportEntireTreeForTemplates;
 		private System.Windows.Forms.CheckBox chkOptions;
 		private System.Windows.Forms.CheckBox chkComputers;
+		private ReportExporter Controller;
 
 		/// <summary>
 		/// Constructor. Initializes GUI etc.
@@ -83,13 +84,13 @@ namespace BitCopy
 			AllItemsCheckBox chk = this.chkWrappersAll;
 			// The checkbox pulls counts through these delegates, so its state always reflects the
 			// grid's current rows.
-			chk.ListCount = ComputeWrapperListCount;
-			chk.CheckedListCount = CheckedWrapperListCount;
-			chk.CheckUncheckAll = listOfJobsGridView.SetAllIncluded;
-			chk.ItemText = StringTable.WrapperItemText();
+			chk.GetItemCount = ComputeWrapperListCount;
+			chk.GetCheckedCount = CheckedWrapperListCount;
+			chk.SetAllChecked = listOfJobsGridView.SetAllIncluded;
+			chk.Text = StringTable.WrapperItemText();
 			// The check state is set before CheckedCountChanged is subscribed, so this initial
 			// update does not refresh the status label.
-			chk.SetCheckState(false);
+			chk.RefreshState(false);
 			chk.CheckedCountChanged += ComputeWrapperAllState;
 		}
 		
@@ -118,7 +119,7 @@ namespace BitCopy
 		private void HandleValidImportFileRead(string msg)
 		{
 			FormatButtonLoadAndSave();
-			ShowStatusMessage(msg,null,MessageBoxIcon.Information);
+			ShowMessage(msg,null,MessageBoxIcon.Information);
 		}
 
 		/// <summary>
@@ -137,7 +138,7 @@ namespace BitCopy
 		private void HandleInvalidImportFileRead(string msg)
 		{
 			FormatButtonLoadAndSave();
-			ShowStatusMessage(msg,null,MessageBoxIcon.Error);
+			ShowMessage(msg,null,MessageBoxIcon.Error);
 		}
 		
 		/// <summary>
@@ -154,7 +155,7 @@ namespace BitCopy
 		private void Export_FormClosing(object sender, FormClosingEventArgs e)
 		{
 			//Ask for confirmation before closing.
-			if (Controller.IsBusy() && ! DialogHelper.IsOk(this,StringTable.ConfirmCloseText(),false))
+			if (Controller.IsBusy() && ! DialogHelper.Confirm(this,StringTable.ConfirmCloseText(),false))
 			{
 				//Do not close window
 				e.Cancel = true;
@@ -185,7 +186,7 @@ namespace BitCopy
 		/// </summary>
 		private void List_OnJobWrapperChanged(object sender, EventArgs e)
 		{
-			chkWrappersAll.SetCheckState(true);
+			chkWrappersAll.RefreshState(true);
 		}
 		
 		/// <summary>
@@ -273,7 +274,7 @@ namespace BitCopy
 				// An existing path in the text box is used as the start folder; otherwise the
 				// user's documents folder is used.
 				dialog.InitialDirectory =
-					!TextHelper.IsEmpty(path) ?
+					!TextHelper.IsNullOrEmpty(path) ?
 					path :
 		            Environment.GetFolderPath(Environment.SpecialFolder.Personal); 
 
@@ -301,8 +302,8 @@ namespace BitCopy
 			// The busy state is read once, so the two buttons never disagree: exactly one of start
 			// and stop is enabled.
 			bool busy = Controller.IsBusy();
-			Utilities.FormatButton(btnLoad,!busy,UserSettings.SuccessColor);
-			Utilities.FormatButton(btnSave,busy,UserSettings.WarningColor);
+			Utilities.EnableDisableButton(btnLoad,!busy,UserSettings.SuccessColor);
+			Utilities.EnableDisableButton(btnSave,busy,UserSettings.WarningColor);
 		}
 		
 		/// <summary>
@@ -331,33 +332,33 @@ namespace BitCopy
 				// The comparison ignores case, so an extension in any letter case passes this
 				// check.
 				if (String.Compare(ext, StringTable.GetString158() + FileTypeName, true) != 0)
-					return ShowStatusMessage(StringTable.WrongExtensionStart() + FileTypeName + StringTable.WrongExtensionEnd(),textBoxExportFile,MessageBoxIcon.Error);
+					return ShowMessage(StringTable.WrongExtensionStart() + FileTypeName + StringTable.WrongExtensionEnd(),textBoxExportFile,MessageBoxIcon.Error);
 				
 				//Fails if illegal chars are in the file
-				if (!Utilities.IsValidFileName(file) || TextHelper.IsBlank(Path.GetFileNameWithoutExtension(file)))
-					return ShowStatusMessage(FileTypeName + StringTable.FileTypeAddExtension(),textBoxExportFile,MessageBoxIcon.Error);
+				if (!Utilities.IsValidFileName(file) || TextHelper.IsNullOrWhiteSpace(Path.GetFileNameWithoutExtension(file)))
+					return ShowMessage(FileTypeName + StringTable.FileTypeAddExtension(),textBoxExportFile,MessageBoxIcon.Error);
 				
 				String directory = Path.GetDirectoryName(file);
 				
 				//Invalid file name
-				if (TextHelper.IsEmpty(directory))
-					return ShowStatusMessage(FileTypeName + StringTable.FileTypeAddExtension(),textBoxExportFile,MessageBoxIcon.Error);
+				if (TextHelper.IsNullOrEmpty(directory))
+					return ShowMessage(FileTypeName + StringTable.FileTypeAddExtension(),textBoxExportFile,MessageBoxIcon.Error);
 				
 				//Directory doesn't exist
 				if (!Utilities.DirectoryExists(directory, -1))
-					return ShowStatusMessage(@"Directory " + directory + @" does not exist.",textBoxExportFile,MessageBoxIcon.Error);
+					return ShowMessage(@"Directory " + directory + @" does not exist.",textBoxExportFile,MessageBoxIcon.Error);
 					
 			}
 			catch (Exception ex)
 			{
 				// Passes null as the control, unlike the checks above, which pass the text box.
-				return ShowStatusMessage("Could not create file: \n" + ex.Message,null,MessageBoxIcon.Error);
+				return ShowMessage("Could not create file: \n" + ex.Message,null,MessageBoxIcon.Error);
 			}
 			
 			// The overwrite question is asked here rather than by the save dialog, because
 			// OverwritePrompt is off in btnBrowseLocate_Click. Declining returns false with no
 			// status message.
-			if (Utilities.FileExists(file, -1) && !DialogHelper.IsOk(this, StringTable.OverwriteFileStart() + file + StringTable.OverwriteFileEnd() + Environment.NewLine + StringTable.OverwriteFileQuestion(), false))
+			if (Utilities.FileExists(file, -1) && !DialogHelper.Confirm(this, StringTable.OverwriteFileStart() + file + StringTable.OverwriteFileEnd() + Environment.NewLine + StringTable.OverwriteFileQuestion(), false))
 			{
 				return false;
 			}

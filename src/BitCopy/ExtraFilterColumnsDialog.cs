@@ -17,7 +17,7 @@ public partial class ExtraFilterColumnsDialog : BaseForm {
 
     /// <summary>
     /// Built-in column names offered in the list; each is shown unless a hidden entry of the same
-    /// name exists in chw.
+    /// name exists in AvailableColumns.
     /// </summary>
     string[] unedVariableNames = new string[] {
         StringTable.icy(),
@@ -44,46 +44,47 @@ public partial class ExtraFilterColumnsDialog : BaseForm {
         InitializeComponent();
 
         // Restores the saved size; OnClosed stores it back.
-        Size = CopyScheduler.Config.dnb;
+        Size = CopyScheduler.Config.ExtraFilterDialogSize;
     }
 
     private void OnLoad(object sender, EventArgs e) {
         foreach (var item in unedVariableNames)
         {
-            var space = ColumnFilters.ckb(item);
+            var space = ColumnFilters.CreateColumn(item);
             // Matching is by name, case-insensitive, through ActiveFind.
-            bool active = ActiveFind(chv, item) != null;
-            bool hideCustomized = ActiveFind(chw, item) != null;
+            bool active = ActiveFind(SelectedColumns, item) != null;
+            bool hideCustomized = ActiveFind(AvailableColumns, item) != null;
             if (hideCustomized == false)
-                varSelControl.cmi(space, active);
+                varSelControl.AddVariable(space, active);
         }
 
-        // Every entry of chv is added as checked, including any not in the built-in list.
-        foreach (var item in chv) {
-            varSelControl.cmi(item, true);
+        // Every entry of SelectedColumns is added as checked, including any not in the built-in
+        // list.
+        foreach (var item in SelectedColumns) {
+            varSelControl.AddVariable(item, true);
         }
 
         // Same 1 to 99 range as the designer values, set again at load.
         nudNewExtra.Minimum = 1;
         nudNewExtra.Maximum = 99;
 
-        varSelControl.cmi(CopyScheduler.Config.dng);
+        varSelControl.SetTooltipActive(CopyScheduler.Config.ShowTrayNotifications);
 
-        toolTip.Active = CopyScheduler.Config.dng;
+        toolTip.Active = CopyScheduler.Config.ShowTrayNotifications;
     }
 
     private void OnClosed(object sender, FormClosedEventArgs e)
     {
-        CopyScheduler.Config.dnb = Size;
+        CopyScheduler.Config.ExtraFilterDialogSize = Size;
 
-        // chv is rebuilt from the control's items on close; items whose name is in chw are left
-        // out.
-        chv = new List<FilterColumn>();
+        // SelectedColumns is rebuilt from the control's items on close; items whose name is in
+        // AvailableColumns are left out.
+        SelectedColumns = new List<FilterColumn>();
         foreach (var item in getFormCompVars())
         {
-            if (chw.Find(delegate (FilterColumn x)
+            if (AvailableColumns.Find(delegate (FilterColumn x)
             {
-               return TextHelper.esn(x.ckl, true, item.ckl);
+               return TextHelper.AreEqual(x.Name, true, item.Name);
             }) == null)
                 recordCompVar(item);
         }
@@ -91,43 +92,44 @@ public partial class ExtraFilterColumnsDialog : BaseForm {
 
     private IEnumerable<FilterColumn> getFormCompVars()
     {
-        return varSelControl.cmj();
+        return varSelControl.SelectedVariables;
     }
     /// <summary>
-    /// Marks the column and adds it once by name; items with ckn set are marked but not added.
+    /// Marks the column and adds it once by name; items with SpecialName set are marked but not
+    /// added.
     /// </summary>
     private void recordCompVar(FilterColumn compVar) {
-        compVar.cko = true;
-        if (ActiveFind(chv, compVar.ckl) == null && compVar.ckn == false)
-            chv.Add(compVar);
+        compVar.IsCustom = true;
+        if (ActiveFind(SelectedColumns, compVar.Name) == null && compVar.SpecialName == false)
+            SelectedColumns.Add(compVar);
     }
     private FilterColumn ActiveFind(List<FilterColumn> spots, string name)
     {
         return spots.Find(delegate (FilterColumn x)
         {
-            return TextHelper.esn(x.ckl, true, name);
+            return TextHelper.AreEqual(x.Name, true, name);
         });
     }
 
     private void OnNew(object sender, EventArgs e) {
         // The new name is the prefix plus the number, for example prefix plus 7; it must be new to
-        // both the control and chw.
+        // both the control and AvailableColumns.
         string newName = StringTable.imd() + nudNewExtra.Value;
-        if (varSelControl.cmj(newName) != null)
+        if (varSelControl.FindVariable(newName) != null)
         {
-            aaz(newName + StringTable.ime(), null, System.Windows.Forms.MessageBoxIcon.Hand);
+            ShowError(newName + StringTable.ime(), null, System.Windows.Forms.MessageBoxIcon.Hand);
             nudNewExtra.Focus();
             return;
         }
-        else if (ActiveFind(chw, newName) != null)
+        else if (ActiveFind(AvailableColumns, newName) != null)
         {
-            aaz(newName + StringTable.imf(), null, System.Windows.Forms.MessageBoxIcon.Hand);
+            ShowError(newName + StringTable.imf(), null, System.Windows.Forms.MessageBoxIcon.Hand);
             nudNewExtra.Focus();
             return;
         }
         FilterColumn newVar = new FilterColumn(newName, ColumnFilters.FilterColumnKind.Template, false, false);
 
-        varSelControl.cmi(newVar, true);
+        varSelControl.AddVariable(newVar, true);
     }
 
     #region Dispose

@@ -142,20 +142,20 @@ namespace BitCopy
             {
                 if (this.Rows[rowIndex].Tag is FutureRun run)
                 {
-                    this.SetCellText(rowIndex, this.MissedRunsColumn, TimeHelper.eua(run.boi));
+                    this.SetCellText(rowIndex, this.MissedRunsColumn, TimeHelper.FormatForDisplay(run.RunTime));
                     // The longer time form appears as a tooltip only while tracing is on, and rows
                     // filled earlier keep whatever tooltip they had.
-                    if (CopyScheduler.IsTracing()) this.Rows[rowIndex].Cells[this.MissedRunsColumn].ToolTipText = TimeHelper.eud(run.boi);
+                    if (CopyScheduler.IsTracing) this.Rows[rowIndex].Cells[this.MissedRunsColumn].ToolTipText = TimeHelper.ToLongText(run.RunTime);
 
-                    this.SetCellText(rowIndex, this.NextRunsColumn, run.boj);
+                    this.SetCellText(rowIndex, this.NextRunsColumn, run.DisplayPath);
 
-                    this.SetCellBool(rowIndex, this.PriorityColumn, run.boo);
+                    this.SetCellBool(rowIndex, this.PriorityColumn, run.WakeToRun);
 
-                    this.SetCellText(rowIndex, this.UserColumn, run.bon);
+                    this.SetCellText(rowIndex, this.UserColumn, run.FrequencyText);
 
-                    this.SetCellText(rowIndex, this.AlertWindowsColumn, CopyModeExtensions.GetCopyModeLabel(run.bol));
+                    this.SetCellText(rowIndex, this.AlertWindowsColumn, CopyModeExtensions.GetCopyModeLabel(run.CopyMode));
 
-                    this.SetCellBool(rowIndex, this.Alert10MinColumn, run.bom);
+                    this.SetCellBool(rowIndex, this.Alert10MinColumn, run.Verify);
                 }
             }
         }
@@ -241,9 +241,9 @@ namespace BitCopy
             {
                 if (this.Rows[e.RowIndex].Tag is FutureRun run)
                 {
-                    if (CopyScheduler.CopyRegistry.baa(run.bok) != null)
+                    if (CopyScheduler.CopyRegistry.FindEntryByName(run.TargetName) != null)
                     {
-                        MainForm.cyx.dcv(run.bok);
+                        MainForm.cyx.dcv(run.TargetName);
                         scheduleOpenRequestedIfSubscheduleWasEditedFromDetailsView = true;
                     }
                 }

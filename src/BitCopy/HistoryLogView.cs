@@ -58,12 +58,12 @@ namespace BitCopy
 
       /// <summary>   Loads form posited. </summary>
       private void LoadFormPosition()
-         => CopyScheduler.Config.WindowPlacement.Restore(this);
+         => CopyScheduler.Config.HistoryLogGeometry.Restore(this);
 
       /// <summary>   Loads form posited. </summary>
       /// <param name="enforceVisibility"> True to enforce, false to leave. </param>
       private void LoadFormPosition(bool enforceVisibility)
-         => CopyScheduler.Config.WindowPlacement.Restore(this, enforceVisibility);
+         => CopyScheduler.Config.HistoryLogGeometry.Restore(this, enforceVisibility);
 
       /// <summary>   Reapplies the stored window position. </summary>
       internal void UpdateWindowSettings(bool enforceVisibility) => LoadFormPosition(enforceVisibility);
@@ -117,7 +117,7 @@ namespace BitCopy
 
          // allow options schema to load the control's state
          // wrapText
-         bool textWrap = CopyScheduler.Config.AppLogWordWrap;
+         bool textWrap = CopyScheduler.Config.HistoryLogWrapLines;
          logContent.SetWordWrap(textWrap);
          // Setting Checked here raises OnCheckWordWrap, which writes the same value back to the
          // config and publishes status. The wrap itself is not reapplied because it already
@@ -125,11 +125,11 @@ namespace BitCopy
          wrapText.Checked = textWrap;
 
          // Set up tool tips.
-         sourceOfLabel.Text = TimeHelper.ToShortText(CopyScheduler.StartTime);
+         sourceOfLabel.Text = TimeHelper.FormatForDisplay(CopyScheduler.StartTime);
          toolTip.SetToolTip(sourceOfLabel, TimeHelper.ToLongText(CopyScheduler.StartTime));
 
-         findBar.FindControl_ = logContent;
-         findBar.InitialPosition = FindBarControl.DefaultPosition.End;
+         findBar.TextBoxToSearch = logContent;
+         findBar.DefaultCaretPosition = FindBarControl.DefaultPosition.End;
          findBar.AddVisibilityHandler(FindbarVisibilityEventHandler);
          // InitFind and FinishFind bracket the bulk load of the history and the listener hookup.
          // Keep the appends between these two calls.
@@ -185,7 +185,7 @@ namespace BitCopy
       internal void RefreshFindBar()
       {
          // Balloon tips in this window follow the global ShowBallonTips setting.
-         toolTip.Active = CopyScheduler.Config.ShowBallonTips;
+         toolTip.Active = CopyScheduler.Config.ShowTrayNotifications;
          findBar.UpdateFindRelatedSettings();
       }
 
@@ -196,7 +196,7 @@ namespace BitCopy
       {
          // Log events can arrive on any thread. The append is marshalled through UiDispatcher so
          // that logContent is only touched on the UI thread.
-         UiDispatcher.ExecuteHelper(this, () => this.LogWriteEventCore(e.GetMessage()));
+         UiDispatcher.RunOnUiThread(this, () => this.LogWriteEventCore(e.GetMessage()));
       }
 
       /// <summary>   Executes the log write event core action in main thread. </summary>
@@ -229,7 +229,7 @@ namespace BitCopy
       {
          // This one statement stores the checkbox state in the config and keeps the same value for
          // the comparison. PublishStatus then spreads the changed setting.
-         bool value = CopyScheduler.Config.AppLogWordWrap = wrapText.Checked;
+         bool value = CopyScheduler.Config.HistoryLogWrapLines = wrapText.Checked;
          CopyScheduler.PublishStatus();
          // The wrap is reapplied only when it changes, which avoids needless reformatting of a
          // possibly large log.
@@ -257,7 +257,7 @@ namespace BitCopy
          // KeyPreview routes keys here even when a child control has focus. Common commands are
          // relayed first, then the find bar gets the key.
          Utilities.ProcessCommonKeyDown(this, e); // Sender may have focus, so needs to relay commands.
-         findBar.GlobalKeyDown(e);
+         findBar.OnControlKeyDown(e);
       }
 
       /// <summary>   Executes the 'clear' action. </summary>

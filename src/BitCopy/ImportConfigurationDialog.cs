@@ -16,6 +16,7 @@ namespace BitCopy
         internal bool ImportStarted;
 
         private CopySetRegistry mCopySetManager;
+        private CopyImporter mImporter;
 
         private IContainer components;
         private Button mOKButton;
@@ -73,12 +74,12 @@ namespace BitCopy
         private void SetupAllItemsCheckBox()
         {
             AllItemsCheckBox checkBox = this.mSCWAllItemsCheckBox;
-            checkBox.CountTotal = new AllItemsCheckBox.ItemCountProvider(this.GetTotalRowsCount);
-            checkBox.CountTicked = new AllItemsCheckBox.CheckedCountProvider(this.GetTotalItemsTicked);
-            checkBox.TickItems = new AllItemsCheckBox.RefreshHandler(this.mSCWGridView.SetAllIncluded);
-            checkBox.Caption = StringTable.AllItemsCaption();
-            checkBox.TickMatchingItems(false);
-            checkBox.ItemsRefreshed += new EventHandler<EventArgs>(this.mSCWAllItemsCheckBox_ItemsRefreshed);
+            checkBox.GetItemCount = new AllItemsCheckBox.ItemCountProvider(this.GetTotalRowsCount);
+            checkBox.GetCheckedCount = new AllItemsCheckBox.CheckedCountProvider(this.GetTotalItemsTicked);
+            checkBox.SetAllChecked = new AllItemsCheckBox.RefreshHandler(this.mSCWGridView.SetAllIncluded);
+            checkBox.Text = StringTable.AllItemsCaption();
+            checkBox.RefreshState(false);
+            checkBox.CheckedCountChanged += new EventHandler<EventArgs>(this.mSCWAllItemsCheckBox_ItemsRefreshed);
         }
 
         void mucWrappersGrid_RowDirectoryResult(object sender, DirectoryEventArgs e)
@@ -97,7 +98,7 @@ namespace BitCopy
                 else if (e.DirectoryType == CopySet.DirectoryType.Target)
                     Directory = e.Node.GetAttributes();
 
-                Existing = Utilities.IsDirectoryExisting(Directory);
+                Existing = Utilities.DirectoryExists(Directory, -1);
             }
 
             if (!Existing)
@@ -140,7 +141,7 @@ namespace BitCopy
 
         private void mSCWAllItemsCheckBox_CheckStateChanged(object sender, EventArgs e)
         {
-            this.mSCWAllItemsCheckBox.TickMatchingItems(true);
+            this.mSCWAllItemsCheckBox.RefreshState(true);
         }
 
         private void OK_Click(object sender, EventArgs e)
@@ -154,7 +155,7 @@ namespace BitCopy
             // the import can still be reverted.
             if (this.mImporter.ImportIsSuccessfullyDone)
             {
-                if (!DialogHelper.AskQuestion(this, StringTable.ImportClosingQuestion(), false))
+                if (!DialogHelper.Confirm(this, StringTable.ImportClosingQuestion(), false))
                     e.Cancel = true;
             }
         }
@@ -203,7 +204,7 @@ namespace BitCopy
             {
                 this.ShowMessage(StringTable.ImportFileFieldText() + this.Separator + StringTable.InvalidFileText(), this.mSpecifyConfigTextBox, MessageBoxIcon.Error);
             }
-            else if (!Utilities.IsPathLeftPartRooted(strSpecifyConfigFile, -1))
+            else if (!Utilities.FileExists(strSpecifyConfigFile, -1))
             {
                 this.ShowMessage(this.Separator + StringTable.ImportMustBeFileText() + strSpecifyConfigFile + StringTable.FullStopText(), this.mSpecifyConfigTextBox, MessageBoxIcon.Error);
             }
@@ -361,7 +362,7 @@ namespace BitCopy
 
             message = message + newLine + StringTable.ImportConfirmText() + newLine + StringTable.ImportConfirmQuestion();
 
-            if (DialogHelper.AskQuestion(this, message, false))
+            if (DialogHelper.Confirm(this, message, false))
             {
                 // The flag is set before the import begins so callers reading it see the import as
                 // started even if completion arrives later on another thread.

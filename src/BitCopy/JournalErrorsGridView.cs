@@ -141,13 +141,13 @@ namespace BitCopy
 
                 if (jobEvent != null)
                 {
-                    this.SetCellText(rowIndex, this.JournalErrorsColumn, jobEvent.bhm());
-                    this.SetCellText(rowIndex, this.JournalMessagesColumn, jobEvent.bhn());
+                    this.SetCellText(rowIndex, this.JournalErrorsColumn, jobEvent.GetItemName());
+                    this.SetCellText(rowIndex, this.JournalMessagesColumn, jobEvent.GetMessage());
 
-                    this.SetCellText(rowIndex, this.TimestampColumn, jobEvent.bhk);
+                    this.SetCellText(rowIndex, this.TimestampColumn, jobEvent.Timestamp);
                     // Every error row gets the same configured back colour, which RefreshRows
                     // reapplies after a settings change.
-                    this.SetRowBackColor(rowIndex, CopyScheduler.Config.dof.drd);
+                    this.SetRowBackColor(rowIndex, CopyScheduler.Config.ErrorColor.Value);
                 }
             }
         }
@@ -188,7 +188,7 @@ namespace BitCopy
                 {
                     // Beeps when erc returns false for the error's bhj value, giving feedback that
                     // the double-click had no effect.
-                    if (!Utilities.erc(jobEvent.bhj)) CopyScheduler.BeepNotice(true);
+                    if (!Utilities.OpenPathInExplorer(jobEvent.Path)) CopyScheduler.BeepNotice(true);
                 }
             }
         }

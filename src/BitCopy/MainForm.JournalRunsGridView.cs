@@ -120,7 +120,7 @@ namespace BitCopy
             this.SetColumnToolTip(this.JournalRunsColTimestamp, StringTable.sgColTimeLbl());
 
             // Group
-            if (CopyScheduler.IsTracing()) {
+            if (CopyScheduler.IsTracing) {
                 // This column is added only while tracing. Otherwise its ordinal stays 0, the same
                 // as the checkbox column, so every use checks IsTracing first.
                 this.JournalRunsColGroup = this.AddCheckBoxColumnWithWidth(StringTable.lgColGroup(), 60);
@@ -256,7 +256,7 @@ namespace BitCopy
             // While rows are cleared and re-added, selection changes are not reported. Reporting
             // resumes only once the index map and visibility are in place, just before the
             // selection is restored.
-            this.selectionSetting.SetWorkState(true);
+            this.selectionSetting.SetBusy(true);
 
             this.Rows.Clear();
             this.currentJournalRunsData = this.BuildJournalData();
@@ -278,7 +278,7 @@ namespace BitCopy
             this.ApplyVisibility(false, false);
            
             this.RefreshLayout();
-            this.selectionSetting.SetWorkState(false);
+            this.selectionSetting.SetBusy(false);
             if (keepSelection) {
                 this.SetCurrentCoordiantes(selected, column);
             } else {
@@ -344,7 +344,7 @@ namespace BitCopy
 
             CopyItem2 r = currentJournalRunsData[e.RowIndex];
             // The timestamp is stored as a UTC file time and converted before display.
-            DateTime dateOfRow = Utilities.DateFromFileTimeUtc(r.TimeStamp);
+            DateTime dateOfRow = Utilities.StampToDateTime(r.TimeStamp);
 
             if (e.ColumnIndex == this.JournalRunsColChkRestorePoint)
             {
@@ -356,7 +356,7 @@ namespace BitCopy
             {
                 e.Value = TimeHelper.FormatForDisplay(dateOfRow);
             }
-            else if (CopyScheduler.IsTracing() && e.ColumnIndex == this.JournalRunsColGroup)
+            else if (CopyScheduler.IsTracing && e.ColumnIndex == this.JournalRunsColGroup)
             {
                 e.Value = r.IsGroupRun();
             }
@@ -366,7 +366,7 @@ namespace BitCopy
             }
             else if (e.ColumnIndex == this.JournalRunsColTimeCopying)
             {
-                e.Value = r.Elapsed;
+                e.Value = r.Duration;
             }
             else if (e.ColumnIndex == this.JournalRunsColFromTo)
             {
@@ -382,11 +382,11 @@ namespace BitCopy
             }
             else if (e.ColumnIndex == this.JournalRunsColPriority)
             {
-                e.Value = r.IsPriority;
+                e.Value = r.Verify;
             }
             else if (e.ColumnIndex == this.JournalRunsColItemCount) 
             {
-                e.Value = r.TransferredCount;
+                e.Value = r.TotalItems;
             }
             else if (e.ColumnIndex == this.JournalRunsColSize) 
             {
@@ -394,7 +394,7 @@ namespace BitCopy
             }
             else if (e.ColumnIndex == this.JournalRunsColFileCount)
             {
-                e.Value = r.FilesChecked.Count;
+                e.Value = r.Counters.ScannedFiles;
             }
         }
 
@@ -412,7 +412,7 @@ namespace BitCopy
                 CopyItem2 r = this.currentJournalRunsData[e.RowIndex];
                 // A failed run's colour wins over a snapshot run's colour. Any other run uses the
                 // grid's back colour.
-                e.CellStyle.BackColor = r.IsFailed ? CopyScheduler.Config.FailedRunStyle.RowColor : (r.IsSnapshotRun ? CopyScheduler.Config.SnapshotRunStyle.RowColor : this.BackColor);
+                e.CellStyle.BackColor = r.IsFailed ? CopyScheduler.Config.ErrorColor.Value : (r.Predict ? CopyScheduler.Config.DefaultBackColor : this.BackColor);
 
                 if ((e.ColumnIndex == this.JournalRunsColTimeCopying) && (e.Value != null))
                 {
@@ -433,7 +433,7 @@ namespace BitCopy
                 }
                 else if (e.ColumnIndex == this.JournalRunsColSize)
                 {
-                    e.Value = Utilities.GetBytesReadable((long)e.Value, 1);
+                    e.Value = Utilities.FormatByteSize((long)e.Value, 1);
                     e.FormattingApplied = true;
                 }
             }
@@ -450,7 +450,7 @@ namespace BitCopy
             // A toggle is counted only for a user edit to the checkbox column on a valid current
             // row. It flips membership in the set rather than reading the cell value, so it
             // assumes the edit is on the current row.
-            if (!this.checkSetting.IsInWorkState() && (e.ColumnIndex == this.JournalRunsColChkRestorePoint) && (this.CurrentRow != null) && this.IsValidRow(this.CurrentRow.Index))
+            if (!this.checkSetting.IsBusy() && (e.ColumnIndex == this.JournalRunsColChkRestorePoint) && (this.CurrentRow != null) && this.IsValidRow(this.CurrentRow.Index))
             {
                 CopyItem2 r = this.GetCurrentRun();
                 if (r != null)
@@ -486,37 +486,37 @@ namespace BitCopy
                 if (dt > DateTime.MinValue)
                 {
                     e.ToolTipText = dt.ToString(StringTable.sgLongDateAndTimeFormat());
-                    if (r.IsSnapshotRun) {
+                    if (r.Predict) {
                         e.ToolTipText += StringTable.sgJournalColumnIsAnchorMessage();
                     }
                 }
             }
             else if (e.ColumnIndex == this.JournalRunsColTimeCopying)
             {
-                if (r.Elapsed >= TimeSpan.Zero) {
-                    e.ToolTipText = StringTable.sgCommaTimeSpent() + TimeFormatter.FormatDuration(r.Elapsed, true);
+                if (r.Duration >= TimeSpan.Zero) {
+                    e.ToolTipText = StringTable.sgCommaTimeSpent() + TimeFormatter.FormatDuration(r.Duration, true);
                 }
             }
             else if (e.ColumnIndex == this.JournalRunsColFromTo)
             {
                 // The source path takes precedence; the destination text is used only when the
                 // source is blank.
-                if (!TextHelper.IsNullEmptyOrBlankString(r.FromPath)) {
+                if (!TextHelper.IsNullOrWhiteSpace(r.FromPath)) {
                     e.ToolTipText = StringTable.sgJournalRelativeSource();
-                } else if (!TextHelper.IsNullEmptyOrBlankString(r.ToPath)) {
+                } else if (!TextHelper.IsNullOrWhiteSpace(r.ToPath)) {
                     e.ToolTipText = StringTable.sgJournalRelativeDestination();
                 }
             }
             else if (e.ColumnIndex == this.JournalRunsColItemCount)
             {
-                e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, this.JournalGetTooltipTextForCountStats(r.CopiedCount, StringTable.sgNumberOfFilesCopied()));
+                e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, this.JournalGetTooltipTextForCountStats(r.CopyCount, StringTable.sgNumberOfFilesCopied()));
                 e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, this.JournalGetTooltipTextForCountStats(r.DeletedCount, StringTable.sgNumberOfFilesDeleted()));
                 e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, this.JournalGetTooltipTextForCountStats(r.UpdatedCount, StringTable.sgNumberOfFilesUpdated()));
             }
             else if (e.ColumnIndex == this.JournalRunsColSize)
             {
                 e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, this.JournalGetTooltipTextForCountStats(r.TotalSize, StringTable.sgFileCountTotal(), true));
-                e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, this.JournalGetTooltipTextForCountStats(r.CopiedSize, StringTable.sgNumberOfFilesCopied(), false));
+                e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, this.JournalGetTooltipTextForCountStats(r.CopySize, StringTable.sgNumberOfFilesCopied(), false));
                 e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, this.JournalGetTooltipTextForCountStats(r.DeletedSize, StringTable.sgNumberOfFilesDeleted(), false));
                 e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, this.JournalGetTooltipTextForCountStats(r.UpdatedSize, StringTable.sgNumberOfFilesUpdated(), false));
             }
@@ -532,7 +532,7 @@ namespace BitCopy
         {
             // Zero or negative sizes are left out unless displayIfZero is set. The total is always
             // shown, even when it is 0.
-            return ((num <= 0) && !displayIfZero) ? string.Empty : str + StringTable.sComma() + Utilities.GetBytesReadable(num, 1) + StringTable.sgSpaceOpenParenthesis() + num.ToString(StringTable.NumberFormat()) + StringTable.sgBytesCloseParenthesis();
+            return ((num <= 0) && !displayIfZero) ? string.Empty : str + StringTable.sComma() + Utilities.FormatByteSize(num, 1) + StringTable.sgSpaceOpenParenthesis() + num.ToString(StringTable.NumberFormat()) + StringTable.sgBytesCloseParenthesis();
         }
 
         /// <summary>
@@ -576,7 +576,7 @@ namespace BitCopy
             {
                 this.JournalSortRows(journalItem => journalItem.TimeStamp);
             }
-            else if (CopyScheduler.IsTracing() && e.ColumnIndex == this.JournalRunsColGroup)
+            else if (CopyScheduler.IsTracing && e.ColumnIndex == this.JournalRunsColGroup)
             {
                 this.JournalSortRows(journalItem => journalItem.IsGroupRun());
             }
@@ -589,7 +589,7 @@ namespace BitCopy
             }
             else if (e.ColumnIndex == this.JournalRunsColTimeCopying)
             {
-                this.JournalSortRows(journalItem => journalItem.Elapsed);
+                this.JournalSortRows(journalItem => journalItem.Duration);
             }
             else if (e.ColumnIndex == this.JournalRunsColFromTo)
             {
@@ -609,11 +609,11 @@ namespace BitCopy
             }
             else if (e.ColumnIndex == this.JournalRunsColPriority)
             {
-                this.JournalSortRows(journalItem => journalItem.IsPriority.ToString() + journalItem.TimeStamp);
+                this.JournalSortRows(journalItem => journalItem.Verify.ToString() + journalItem.TimeStamp);
             }
             else if (e.ColumnIndex == this.JournalRunsColItemCount)
             {
-                this.JournalSortRows(journalItem => journalItem.TransferredCount);
+                this.JournalSortRows(journalItem => journalItem.TotalItems);
             }
             else if (e.ColumnIndex == this.JournalRunsColSize)
             {
@@ -621,7 +621,7 @@ namespace BitCopy
             }
             else if (e.ColumnIndex == this.JournalRunsColFileCount)
             {
-                this.JournalSortRows(journalItem => journalItem.FilesChecked.Count);
+                this.JournalSortRows(journalItem => journalItem.Counters.ScannedFiles);
             }
             else
             {
@@ -646,7 +646,7 @@ namespace BitCopy
         internal void BeginLoading()
         {
             this.SetSearchEnabled(false);
-            this.selectionSetting.SetWorkState(true);
+            this.selectionSetting.SetBusy(true);
         }
 
         /// <summary>
@@ -673,7 +673,7 @@ namespace BitCopy
         /// <param name="reselectIfHidden">If true, the first visible row is selected when the current row is hidden</param>
         internal void ApplyVisibility(bool repaintGrid = true, bool reselectIfHidden = true)
         {
-            bool showHiddenEntries = CopyScheduler.Config.ShowHiddenEntries();
+            bool showHiddenEntries = CopyScheduler.Config.ShowHiddenRuns;
             for (int i = 0; i < this.currentJournalRunsData.Count; i++) {
                 CopyItem2 r = currentJournalRunsData[i];
                 // A row shows only if it is not deleted, not filtered out as hidden, and not
@@ -779,7 +779,7 @@ namespace BitCopy
         {
             // First, add in the runs of every copy set
             List<CopyItem2> hashtable = new List<CopyItem2>();
-            foreach (AbsoluteCopySet d in CopyScheduler.CopyRegistry.CopySets) {
+            foreach (AbsoluteCopySet d in CopyScheduler.CopyRegistry.AbsoluteCopySets) {
                 List<CopyItem2> tempHashtable = d.GetRuns();
                 hashtable.AddRange(tempHashtable);
             }
@@ -789,7 +789,7 @@ namespace BitCopy
                 // Each active session is locked while its ActiveRun is read, so the read sees a
                 // consistent run.
                 lock (q.GetSyncRoot()) {
-                    CopyItem2 h = q.ActiveRun;
+                    CopyItem2 h = q.CurrentJob;
                     // A run in progress may already be in its copy set's run list, so it is not
                     // added twice.
                     if ((h != null) && !hashtable.Contains(h)) {
@@ -830,7 +830,7 @@ namespace BitCopy
                 }
                 // Every index shifts by one after the insert at 0, so the whole map is rebuilt.
                 this.UpdateJournalIndices();
-                this.Rows[0].Visible = CopyScheduler.Config.ShowHiddenEntries() || !newJourn.IsHidden;
+                this.Rows[0].Visible = CopyScheduler.Config.ShowHiddenRuns || !newJourn.IsHidden;
                 if (makeTopRow) {
                     this.SelectRun(newJourn);
                 }
@@ -862,7 +862,7 @@ namespace BitCopy
                     this.EnsureCurrentRowVisible(true);
                     // Clearing lastSelectedRun forces OnSelectionChanged to report the run, even
                     // when it is the same run as before.
-                    if (!this.selectionSetting.IsInWorkState())
+                    if (!this.selectionSetting.IsBusy())
                     {
                         this.lastSelectedRun = null;
                         this.OnSelectionChanged(new EventArgs());
@@ -874,7 +874,7 @@ namespace BitCopy
         /// <summary>
         /// Sizes each column to its typical content and gives the rest of the width to the from-to column
         /// </summary>
-        internal override void AdjustColumnWidths()
+        internal override void RefreshLayout()
         {
             if (this.Columns.Count > 0)
             {
@@ -902,7 +902,7 @@ namespace BitCopy
                     }
                     totalWidth += this.Columns[this.JournalRunsColTimestamp].Width = timestampWidth;
                     totalWidth += this.Columns[this.JournalRunsColTimeCopying].Width = timeCopyingWidth;
-                    if (CopyScheduler.IsTracing()) {
+                    if (CopyScheduler.IsTracing) {
                         totalWidth += this.Columns[this.JournalRunsColGroup].Width = groupWidth;
                     }
                     totalWidth += this.Columns[this.JournalRunsColDuration].Width = durationWidth;
@@ -923,7 +923,7 @@ namespace BitCopy
                     // 700 pixels of fixed columns, a visible scrollbar of 17 and 12 columns gives
                     // 1000 - 700 - 17 - 12 + 8 = 279.
                     int freeWidth = tableWidth - totalWidth - (scrollBarIsVisible ? SystemInformation.VerticalScrollBarWidth : 0) - this.Columns.Count + 8;
-                    if (CopyScheduler.IsTracing()) {
+                    if (CopyScheduler.IsTracing) {
                         // The group column exists only while tracing, and it gets one pixel back
                         // here.
                         freeWidth++;
@@ -940,7 +940,7 @@ namespace BitCopy
         {
             // Each run is reported only once while it stays current. A null event, by contrast, is
             // raised every time no run is current.
-            if (!this.selectionSetting.IsInWorkState())
+            if (!this.selectionSetting.IsBusy())
             {
                 CopyItem2 run = this.GetCurrentRun();
                 if (run != null)

@@ -61,7 +61,7 @@ public class MappedDrivesGridView : BetterGridView {
 	}
 
 	/// <summary>Resizes some columns to fit their contents.</summary>
-	internal override void AutoSizePathColumn() {
+	internal override void RefreshLayout() {
 		FitColumnToViewport(_storageDescriptionColumn, DataGridViewAutoSizeColumnMode.AllCells);
 	}
 
@@ -79,30 +79,30 @@ public class MappedDrivesGridView : BetterGridView {
 
 		// Don't display any drives that don't have a drive letter assigned.
 		_displayedMappedDrives = new List<CopySetRecord>();
-		foreach (CopySetRecord drive in CopySetStore.GetDriveList()) {
+		foreach (CopySetRecord drive in CopySetStore.Drives) {
 			// A drive is listed only if it has a letter and the registry returns no stored letter
 			// for it.
-			if (drive.HasDriveLetter() && CopyScheduler.CopyRegistry.RetrieveStorageDriveLetter(drive) == null) {
+			if (drive.HasDriveLetter() && CopyScheduler.CopyRegistry.FindProgramEntry(drive) == null) {
 				_displayedMappedDrives.Add(drive);
 			}
 		}
 
 		// Events are suppressed while rows are cleared and re-added, so selection changes during
 		// the rebuild do not fire drive change events.
-		_suppressEvents.Set(true);
+		_suppressEvents.SetBusy(true);
 
 		// Refresh the drives in the grid list, sorted by drive letter.
 		Rows.Clear();
 		// Sorting follows the current direction in the sort parameters, then the letter column is
 		// marked as the sort column.
-		SortList(d => d.DriveLetterChar());
+		SortList(d => d.DriveLetter());
 
 		SetColumnSortParams(_driveLetterColumn, true);
 		AddRows(_displayedMappedDrives.Count);
 		// The row indexes now align with the list indexes - create Dictionary for easy lookup routines.
 		AddToDrivesLookupTable();
 
-		_suppressEvents.Set(false);
+		_suppressEvents.SetBusy(false);
 		// Setup column dimensions
 		RefreshLayout();
 
@@ -116,7 +116,7 @@ public class MappedDrivesGridView : BetterGridView {
 		var enumerable = from d in _displayedMappedDrives select d;
 		// The sort direction comes from the shared sort parameters, so they must be updated before
 		// this is called.
-		_displayedMappedDrives = (sortParams.IsInitSortColumn ? enumerable.OrderBy(SortMethod) : enumerable.OrderByDescending(SortMethod)).ToList();
+		_displayedMappedDrives = (sortParams.AscendingOrder ? enumerable.OrderBy(SortMethod) : enumerable.OrderByDescending(SortMethod)).ToList();
 	}
 
 	/// <summary>Handles user clicking on the grid's column header.</summary>
@@ -139,7 +139,7 @@ public class MappedDrivesGridView : BetterGridView {
 
 		// Call sort method with column index variable.
 		if (e.ColumnIndex == _driveLetterColumn) {
-			SortList(d => d.DriveLetterChar());
+			SortList(d => d.DriveLetter());
 		} else if (e.ColumnIndex == _storageDescriptionColumn) {
 			SortList(d => d.Description);
 		} else if (e.ColumnIndex == _storageSizeColumn) {
@@ -182,11 +182,11 @@ public class MappedDrivesGridView : BetterGridView {
 
 		CopySetRecord removableDrive = _displayedMappedDrives[e.RowIndex];
 		if (e.ColumnIndex == _driveLetterColumn) {
-			e.Value = removableDrive.DriveLetterChar();
+			e.Value = removableDrive.DriveLetter();
 		} else if (e.ColumnIndex == _storageDescriptionColumn) {
 			e.Value = removableDrive.Description;
 		} else if (e.ColumnIndex == _storageSizeColumn) {
-			e.Value = Utilities.ByteFileSizeString(removableDrive.StoredDataSize()) + StringTable.md35();
+			e.Value = Utilities.FormatByteSize(removableDrive.StoredDataSize(), 1) + StringTable.md35();
 		}
 	}
 
@@ -206,7 +206,7 @@ public class MappedDrivesGridView : BetterGridView {
 		if (_displayedMappedDrives != null && _displayedMappedDrives.Count > 0) {
 			// Picks the highest letter whatever the current sort direction, then maps it to its
 			// row through the lookup.
-			CopySetRecord lastDrive = (from d in _displayedMappedDrives orderby d.DriveLetterChar() descending select d).First();
+			CopySetRecord lastDrive = (from d in _displayedMappedDrives orderby d.DriveLetter() descending select d).First();
 			SelectRow(_mappedDrivesRowLookup[lastDrive]);
 			newDriveSelected = true;
 		} else {
@@ -223,7 +223,7 @@ public class MappedDrivesGridView : BetterGridView {
 		// stored drive letters are uppercase.
 		driveLetterChar = char.ToUpper(driveLetterChar);
 		bool selectedDrive = false;
-		CopySetRecord mappedDriveAccess = _displayedMappedDrives.Find(d => d.DriveLetterChar() == driveLetterChar);
+		CopySetRecord mappedDriveAccess = _displayedMappedDrives.Find(d => d.DriveLetter() == driveLetterChar);
 		if (mappedDriveAccess != null) {
 			// Drive found - select it.
 			SelectRow(_mappedDrivesRowLookup[mappedDriveAccess]);
@@ -244,11 +244,11 @@ public class MappedDrivesGridView : BetterGridView {
 
 			// The built-in selection event is suppressed here and one explicit change event is
 			// fired afterwards, even if the same drive was already selected.
-			_suppressEvents.Set(true);
+			_suppressEvents.SetBusy(true);
 			row.Selected = true;
 			CurrentCell = row.Cells[colIndex];
 			EnsureCurrentRowVisible(true);
-			_suppressEvents.Set(false);
+			_suppressEvents.SetBusy(false);
 			FireMappedDriveChangeEvent(GetCurrentDrive());
 		}
 	}
@@ -256,7 +256,7 @@ public class MappedDrivesGridView : BetterGridView {
 	/// <summary>Handles row selection change event and fires off our own event with updated selection details.</summary>
 	/// <param name="e">An EventArgs object that contains the event data.</param>
 	protected override void OnSelectionChanged(EventArgs e) {
-		if (_suppressEvents.IsSet()) {
+		if (_suppressEvents.IsBusy()) {
 			return;
 		}
 

@@ -64,7 +64,7 @@ namespace BitCopy
 
         private void Form_Load(object sender, EventArgs args)
         {
-            Utilities.HighlightFields(btRestore, true, Color.Tan);
+            Utilities.EnableDisableButton(btRestore, true, Color.Tan);
 
             tbConfigPath.Text = CopyScheduler.Config.LastBackupRestorePath;
             dgvWrappers.LoadRows(false);
@@ -81,8 +81,8 @@ namespace BitCopy
 
         private void UpdateAllControls()
         {
-            btBrowseResultConfig.Enabled = !TextHelper.isWhiteSpaceOrEmpty(tbResultConfig.Text);
-            Utilities.HighlightFields(btOK, _configRestorationSucceeded, UserSettings.SuccessColor);
+            btBrowseResultConfig.Enabled = !TextHelper.IsNullOrWhiteSpace(tbResultConfig.Text);
+            Utilities.EnableDisableButton(btOK, _configRestorationSucceeded, UserSettings.SuccessColor);
         }
 
         private void btBrowseConfigPath_Click(object sender, EventArgs args)
@@ -96,17 +96,17 @@ namespace BitCopy
             // documents folder when the path is blank.
             if (cbDefrest.Checked)
             {
-                initDir = CopyScheduler.StagingFolder();
+                initDir = CopyScheduler.StagingFolder;
             }
             else if (cbCurr.Checked)
             {
-                initDir = CopyScheduler.ScratchFolder();
+                initDir = CopyScheduler.ScratchFolder;
             }
             else
             {
                 string filePath = tbConfigPath.Text.Trim();
 
-                if (TextHelper.isWhiteSpaceOrEmpty(filePath))
+                if (TextHelper.IsNullOrWhiteSpace(filePath))
                 {
                     filePath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
                 }
@@ -169,7 +169,7 @@ namespace BitCopy
             {
                 ShowError(StringTable.SelectPathAddr(), tbConfigPath, MessageBoxIcon.Hand);
             }
-            else if (Utilities.FileOrDirExists(configPath, -1))
+            else if (Utilities.IsPathAvailable(configPath, -1))
             {
                 string[] pathNames = ConfigFile.SplitCopyPaths(configPath);
                 if (0 < pathNames.Length)
@@ -190,7 +190,7 @@ namespace BitCopy
                                     continue;
                                 if (vr.StartsWith(StringTable.HeadParams()))
                                 {
-                                    string line = ConfigSerializer.KeyValue(vr, StringTable.HeadParams());
+                                    string line = ConfigSerializer.StripPrefix(vr, StringTable.HeadParams());
                                     _dest = new UserSettings(line);
                                 }
                                 else
@@ -260,7 +260,7 @@ namespace BitCopy
             string name = DateTime.Now.ToString(StringTable.GetString159(),
                 CultureInfo.InvariantCulture);
             name = StringTable.CFGfilePrefix() + name + StringTable.Extension();
-            tbResultConfig.Text = Path.Combine(CopyScheduler.ScratchFolder(), name);
+            tbResultConfig.Text = Path.Combine(CopyScheduler.ScratchFolder, name);
         }
 
         private void SpecifyDestConfig_Click(object sender, EventArgs args)
@@ -326,14 +326,14 @@ namespace BitCopy
         private void BrowseResultConfig_Click(object sender, EventArgs args)
         {
             string destDir = string.Empty;
-            if (!TextHelper.isWhiteSpaceOrEmpty(tbResultConfig.Text))
+            if (!TextHelper.IsNullOrWhiteSpace(tbResultConfig.Text))
             {
                 // Opens the folder of the suggested output file. It beeps when that folder cannot
                 // be shown.
                 destDir = Path.GetDirectoryName(tbResultConfig.Text);
             }
 
-            if (!Utilities.ChangeConfigDefRest(destDir))
+            if (!Utilities.OpenPathInExplorer(destDir))
             {
                 CopyScheduler.BeepNotice(true);
             }

@@ -53,7 +53,7 @@ namespace BitCopy
         internal void RefreshViewState()
         {
             toolTip.Active = CopyScheduler.Config.ShowTrayNotifications;
-            findBar.UpdateTheWidth();
+            findBar.UpdateFindRelatedSettings();
         }
 
         private void OnZoomFactorChanged(object sender, EventArgs args)

@@ -31,11 +31,11 @@ namespace BitCopy
 			{
 				if (this.askLaterRadio.Checked)
 				{
-					return this.askLaterPicker.evp();
+					return this.askLaterPicker.CurrentTime;
 				}
 				if (this.runLaterRadio.Checked)
 				{
-					return this.runLaterPicker.evp();
+					return this.runLaterPicker.CurrentTime;
 				}
 				return TimeSpan.MaxValue;
 			}
@@ -70,14 +70,14 @@ namespace BitCopy
 			this.runNowRadio.Checked = true;
 			if (this.CurrentJob != null)
 			{
-				this.jobLabel.Text = this.CurrentJob.btl();
+				this.jobLabel.Text = this.CurrentJob.GetFullPath();
 				this.jobLabel.Visible = true;
 			}
 			// scheduledAt defaults to MaxValue, so the missed notice stays empty unless a past
 			// time was set.
 			if (this.scheduledAt < DateTime.Now)
 			{
-				this.missedLabel.Text = StringTable.Text1568() + TimeHelper.etx(this.scheduledAt) + StringTable.GetString158();
+				this.missedLabel.Text = StringTable.Text1568() + TimeHelper.FormatForDisplay(this.scheduledAt) + StringTable.GetString158();
 			}
 			else
 			{
@@ -85,12 +85,12 @@ namespace BitCopy
 			}
 			// The busy flag stops Picker_ValueChanged from clamping while both pickers are loaded
 			// with the saved delay.
-			this.updating.ewo(true);
+			this.updating.SetBusy(true);
 			TimePicker timePicker = this.runLaterPicker;
 			TimeSpan delay;
-			this.askLaterPicker.evq(delay = CopyScheduler.Config.dnx);
-			timePicker.evq(delay);
-			this.updating.ewo(false);
+			this.askLaterPicker.CurrentTime = delay = TimeSpan.FromSeconds(CopyScheduler.Config.ScheduleAskToRunDelay);
+			timePicker.CurrentTime = delay;
+			this.updating.SetBusy(false);
 			this.UpdatePickers();
 		}
 
@@ -112,7 +112,7 @@ namespace BitCopy
 			// default. MaxValue means neither delay option is checked.
 			if (timeSpan != TimeSpan.MaxValue && timeSpan < TimeSpan.FromDays(1.0) && this.SelectedDelay >= TimeSpan.FromMinutes(1.0))
 			{
-				CopyScheduler.Config.dnx = timeSpan;
+				CopyScheduler.Config.ScheduleAskToRunDelay = (int)timeSpan.TotalSeconds;
 			}
 		}
 
@@ -121,9 +121,9 @@ namespace BitCopy
 			TimePicker timePicker = sender as TimePicker;
 			// Raises a delay below one minute back to one minute, but not while the pickers are
 			// being loaded.
-			if (timePicker != null && !this.updating.ewo() && this.SelectedDelay < this.minimumDelay)
+			if (timePicker != null && !this.updating.IsBusy() && this.SelectedDelay < this.minimumDelay)
 			{
-				timePicker.evq(this.minimumDelay);
+				timePicker.CurrentTime = this.minimumDelay;
 			}
 		}
 

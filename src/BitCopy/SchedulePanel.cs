@@ -107,7 +107,7 @@ namespace BitCopy
             allItems.GetItemCount = new AllItemsCheckBox.ItemCountProvider(CheckAllItemCount);
             allItems.GetCheckedCount = new AllItemsCheckBox.CheckedCountProvider(CheckAllCheckedCount);
             allItems.SetAllChecked = new AllItemsCheckBox.RefreshHandler(CheckAll);
-            allItems.ToolTipText = StringTable.GetString334();
+            allItems.Text = StringTable.GetString334();
             allItems.RefreshState(false);
         }
 
@@ -670,7 +670,7 @@ namespace BitCopy
                     dtpSingleshootDate.Value = single.OneTimeDate;
                     if (TimeHelper.IsInThePast(single.RunTime))
                     {
-                        lblScheduleConfigurationErrors.Text = StringTable.SingleShootInThePast() + TimeHelper.ToDisplayString(single.RunTime) + StringTable.GetString158();
+                        lblScheduleConfigurationErrors.Text = StringTable.SingleShootInThePast() + TimeHelper.FormatForDisplay(single.RunTime) + StringTable.GetString158();
                     }
                     ShowSingleshot();
                 }

@@ -195,7 +195,7 @@ namespace BitCopy
         /// <summary>
         /// Adjust the colums to fit the table
         /// </summary>
-        internal override void AutoSizeColumns()
+        internal override void RefreshLayout()
         {
             // Only the schedule column is fitted; the other columns keep the fixed widths given in
             // SetupColumns.
@@ -270,9 +270,9 @@ namespace BitCopy
                     // Removing the selected row makes the grid change its selection, so
                     // OnSelectionChanged is muted here and the next row is selected explicitly
                     // afterwards.
-                    contextSelection.Set(true);
+                    contextSelection.SetBusy(true);
                     Rows.Remove(row);
-                    contextSelection.Set(false);
+                    contextSelection.SetBusy(false);
 
                     // When the last row is removed no row-changed event is raised, unlike
                     // LoadRows, which reports null for an empty list.
@@ -307,10 +307,10 @@ namespace BitCopy
                     // Selection is muted while setting Selected and CurrentCell so the listener
                     // hears about this job once, from the explicit OnRowChanged below, not from
                     // each selection change.
-                    contextSelection.Set(true);
+                    contextSelection.SetBusy(true);
                     grdRow.Selected = true;
                     CurrentCell = grdRow.Cells[0];
-                    contextSelection.Set(false);
+                    contextSelection.SetBusy(false);
 
                     OnRowChanged(job);
                 }
@@ -330,7 +330,7 @@ namespace BitCopy
                 {
                     // Every cell set from here to the matching Set(false) is a programmatic write
                     // and must not be taken as a user edit of the job.
-                    contextActivity.Set(true);
+                    contextActivity.SetBusy(true);
 
                     // set the columns
                     SetCellBool(rowIndex, colEnabled,          job.Enabled);
@@ -348,7 +348,7 @@ namespace BitCopy
                           + StringTable.GetString158()
                         : string.Empty;
 
-                    string frequency = job.Frequency.GetSummary();
+                    string frequency = job.Frequency.GetTypeKey();
                     if (job.RepeatEnabled)
                     {
                         // The suffix marks jobs that repeat within the day, since the frequency
@@ -356,9 +356,9 @@ namespace BitCopy
                         frequency += StringTable.RepeatSuffix();
                     }
                     SetCellText(rowIndex, colFrequency,        frequency);
-                    SetCellText(rowIndex, colSchedule,         job.Frequency.GetScheduleText());
+                    SetCellText(rowIndex, colSchedule,         job.Frequency.ToSettingsValue());
 
-                    contextActivity.Set(false);
+                    contextActivity.SetBusy(false);
                 }
             }
         }
@@ -386,14 +386,14 @@ namespace BitCopy
         {
             // Selection events are muted for the whole reload so clearing and adding rows does not
             // fire a row change per row; a single change is raised below.
-            contextSelection.Set(true);
+            contextSelection.SetBusy(true);
             Rows.Clear();
             foreach (ScheduledCopyJob job in jobs)
             {
                 AddRow(job, false);
             }
             RefreshLayout();
-            contextSelection.Set(false);
+            contextSelection.SetBusy(false);
 
             if (Rows.Count > 0)
             {
@@ -417,7 +417,7 @@ namespace BitCopy
         {
             // Only user-driven selection changes are reported here; programmatic ones are muted
             // and report through SelectRow instead.
-            if (!contextSelection.IsSet())
+            if (!contextSelection.IsBusy())
             {
                 ScheduledCopyJob job = GetCurrentItem();
                 // The base class handler is not called here, so only listeners registered through
@@ -436,7 +436,7 @@ namespace BitCopy
         protected override void OnCellValueChanged(DataGridViewCellEventArgs e)
         {
             // Ignores writes made by LoadRow; only user edits of the check boxes reach the job.
-            if (!contextActivity.IsSet())
+            if (!contextActivity.IsBusy())
             {
                 // if a check box column changed, update the scheduled copy job
                 if  (  (e.ColumnIndex == colEnabled)
@@ -541,7 +541,7 @@ namespace BitCopy
         /// </summary>
         internal void ApplyToolTipSetting()
         {
-            ShowCellToolTips = CopyScheduler.Config.ToolTips;
+            ShowCellToolTips = CopyScheduler.Config.ShowTrayNotifications;
         }
         
         #endregion

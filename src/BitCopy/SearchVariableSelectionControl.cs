@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq.Expressions;
 using System.Windows.Forms;
-using FileSearch;
+using FilterColumn = App.Tree.ColumnFilters.FilterColumn;
 
 #endregion
 
@@ -14,21 +14,21 @@ namespace BitCopy
     public partial class SearchVariableSelectionControl : UserControl
     {
         /// <summary>
-        /// Yields only the checked entries, in list order; entries that are not SearchVariable
+        /// Yields only the checked entries, in list order; entries that are not FilterColumn
         /// instances would fail the cast at enumeration.
         /// </summary>
-        internal IEnumerable<FileSearchItem.SearchVariable> SelectedVariables
+        internal IEnumerable<FilterColumn> SelectedVariables
         {
-            get { foreach (FileSearchItem.SearchVariable sv in this.lbSelectedVariables.CheckedItems) yield return sv; }
+            get { foreach (FilterColumn sv in this.lbSelectedVariables.CheckedItems) yield return sv; }
         }
 
         /// <summary>
         /// Yields every listed entry, checked or not, so callers can tell the selection apart from
         /// the offered choices.
         /// </summary>
-        internal IEnumerable<FileSearchItem.SearchVariable> AllListedVariables
+        internal IEnumerable<FilterColumn> AllListedVariables
         {
-            get { foreach (FileSearchItem.SearchVariable sv in this.lbSelectedVariables.Items) yield return sv; }
+            get { foreach (FilterColumn sv in this.lbSelectedVariables.Items) yield return sv; }
         }
     }
 }

@@ -77,7 +77,7 @@ namespace BitCopy
         {
             // The dialog is re-centred on its parent unless the stored location and size pass this
             // check.
-            if (!Utilities.EqualDouble(new Rectangle(Location, Size), 1))
+            if (!Utilities.IsOnScreen(new Rectangle(Location, Size), 1))
             {
                 CenterToParent();
             }
@@ -106,7 +106,7 @@ namespace BitCopy
         {
             // Follows the global tooltip setting each time the dialog loads, so a change in config
             // applies to the next opening.
-            gridSets.ShowCellToolTips = CopyScheduler.Config.ToolTips;
+            gridSets.ShowCellToolTips = CopyScheduler.Config.ShowTrayNotifications;
         }
         
         #endregion

@@ -18,7 +18,7 @@ namespace BitCopy
 
         internal void OpenFor(string s, string v, string t = "")
         {
-            if (!TextHelper.esp(t))
+            if (!TextHelper.IsNullOrWhiteSpace(t))
                 this.Text = StringTable.fqh() + t.ToLower();
             this.folderTree.LoadFolder(s, v);
             // The handler is added on every call, so calling OpenFor twice raises the dialog's
@@ -83,12 +83,12 @@ namespace BitCopy
 
         private void DialogLoad(object sender, EventArgs e)
         {
-            Utilities.eqn(this);
+            Utilities.KeepOnScreen(this);
         }
 
         private void OpenButtonClick(object sender, EventArgs e)
         {
-            Utilities.erc(this.SelectedPath());
+            Utilities.OpenPathInExplorer(this.SelectedPath());
         }
 
         /// <summary>

@@ -177,7 +177,7 @@ namespace BitCopy
         internal void ApplyTooltipSettings()
         {
             // One setting drives both the cell tooltips and the context menu item tooltips.
-            ShowCellToolTips = contextMenuStrip_SimpleCopyWrappers.ShowItemToolTips = CopyScheduler.Config.ShowHints;
+            ShowCellToolTips = contextMenuStrip_SimpleCopyWrappers.ShowItemToolTips = CopyScheduler.Config.ShowTrayNotifications;
         }
         #endregion
         #region Events
@@ -255,14 +255,14 @@ namespace BitCopy
             {
                 // Lists every link that refers to this absolute set by name. The submenu is shown
                 // only when there is at least one such link, and only for absolute sets.
-                List<CopySetLink> links = currentCopySets.FindResourcesByName(absoluteCopySet.name);
+                List<CopySetLink> links = currentCopySets.FindResourcesByName(absoluteCopySet.Id);
                 foreach (CopySetLink link in links)
                 {
                     ToolStripMenuItem item = new ToolStripMenuItem()
                     {
-                        Name = link.GetId() + StringTable.MenuItemNameSuffix(),
+                        Name = link.Id + StringTable.MenuItemNameSuffix(),
                         Size = new Size(159, 22),
-                        Text = link.GetId(),
+                        Text = link.Id,
                         Tag = link
                     };
                     item.Click += findCopySettingToolStripMenuItem_Item_Click;
@@ -282,7 +282,7 @@ namespace BitCopy
                 if ((link = item.Tag as CopySetLink) != null)
                 {
                     // Selects the link's own row by node id, not the set it points to.
-                    SelectEntryByKey(link.nodeId);
+                    SelectEntryByKey(link.Id);
                 }
             }
         }
@@ -335,7 +335,7 @@ namespace BitCopy
                 CopyItem FileStorageResults = wrapper.GetTimestamp();
                 if (FileStorageResults != null)
                 {
-                    e.ToolTipText = StringTable.StorageTipPrefix() + FileStorageResults.GetName() + StringTable.StorageTipSeparator() + FileStorageResults.FormatSize();
+                    e.ToolTipText = StringTable.StorageTipPrefix() + FileStorageResults.DisplayName() + StringTable.StorageTipSeparator() + FileStorageResults.FormatSize();
                 }
                 return;
             }
@@ -347,7 +347,7 @@ namespace BitCopy
                     CopyNode lookupWrapper = GetLookupWrapper(link);
                     // A mismatch hint is shown only when the link's stored source hash differs
                     // from the current value on the set it refers to.
-                    if (lookupWrapper != null && link.GetSourceHash() != lookupWrapper.GetHash())
+                    if (lookupWrapper != null && link.GetSourcePath() != lookupWrapper.GetHash())
                     {
                         e.ToolTipText = StringTable.SourceMismatchTip() + System.Environment.NewLine + StringTable.SourceMismatchDetail() + lookupWrapper.GetOwner() + StringTable.GetString158();
                     }
@@ -359,7 +359,7 @@ namespace BitCopy
                 CopyItem fileStorageDest = wrapper.GetModified();
                 if (fileStorageDest != null)
                 {
-                    e.ToolTipText = StringTable.StorageTipPrefix() + fileStorageDest.GetName() + StringTable.StorageTipSeparator() + fileStorageDest.FormatSize();
+                    e.ToolTipText = StringTable.StorageTipPrefix() + fileStorageDest.DisplayName() + StringTable.StorageTipSeparator() + fileStorageDest.FormatSize();
                 }
                 return;
             }
@@ -369,7 +369,7 @@ namespace BitCopy
                 if ((link = wrapper.GetTarget() as CopySetLink) != null)
                 {
                     CopyNode lookupWrapper = GetLookupWrapper(link);
-                    if (lookupWrapper != null && link.GetTargetHash() != lookupWrapper.GetPermissions())
+                    if (lookupWrapper != null && link.GetTargetPath() != lookupWrapper.GetPermissions())
                     {
                         e.ToolTipText = StringTable.TargetMismatchTip() + System.Environment.NewLine + StringTable.TargetMismatchDetail() + lookupWrapper.GetLabel() + StringTable.GetString158();
                     }
@@ -411,7 +411,7 @@ namespace BitCopy
             }
             if (e.ColumnIndex == ColStatusIndex)
             {
-                e.Value = CopySetResources.GetInstance().GetResource(wrapper);
+                e.Value = CopySetResources.Instance.GetImage(wrapper);
                 return;
             }
             else if (e.ColumnIndex == ColNameIndex)
@@ -422,9 +422,9 @@ namespace BitCopy
                 {
                     name = StringTable.LinkNamePrefix() + name;
                     // The count suffix is added only when the link occurs more than once.
-                    if (link.occurrences > 1)
+                    if (link.LinkCount > 1)
                     {
-                        name += string.Format(StringTable.OccurrencesFormat(), link.occurrences);
+                        name += string.Format(StringTable.OccurrencesFormat(), link.LinkCount);
                     }
                 }
                 e.Value = name;
@@ -473,7 +473,7 @@ namespace BitCopy
                     if ((link = wrapper.GetTarget() as CopySetLink) != null)
                     {
                         CopyNode lookupWrapper = GetLookupWrapper(link);
-                        if (lookupWrapper != null && link.GetSourceHash() != lookupWrapper.GetHash())
+                        if (lookupWrapper != null && link.GetSourcePath() != lookupWrapper.GetHash())
                         {
                             e.CellStyle.ForeColor = foreColor;
                         }
@@ -485,7 +485,7 @@ namespace BitCopy
                     if ((link = wrapper.GetTarget() as CopySetLink) != null)
                     {
                         CopyNode lookupWrapper = GetLookupWrapper(link);
-                        if (lookupWrapper != null && link.GetTargetHash() != lookupWrapper.GetPermissions())
+                        if (lookupWrapper != null && link.GetTargetPath() != lookupWrapper.GetPermissions())
                         {
                             e.CellStyle.ForeColor = foreColor;
                         }
@@ -713,7 +713,7 @@ namespace BitCopy
             CopyNode lookForWrapper = wrappers.Find(delegate (CopyNode w) {
                 AbsoluteCopySet absoluteCopySet2;
                 if ((absoluteCopySet2 = w.GetTarget() as AbsoluteCopySet) != null)
-                    return absoluteCopySet2.name == link.copySetName;
+                    return absoluteCopySet2.Id == link.CopySetId;
                 return false;
             });
             if (lookForWrapper != null && lookForWrapper.GetTarget() is AbsoluteCopySet) return lookForWrapper;
@@ -774,7 +774,7 @@ namespace BitCopy
             return -1;
         }
 
-        internal override void AutoSizeTargetColumn()
+        internal override void RefreshLayout()
         {
             FitColumnToViewport(ColTargetValidIndex, DataGridViewAutoSizeColumnMode.AllCells);
         }
@@ -793,21 +793,21 @@ namespace BitCopy
                     CopyGroup group;
                     if ((absoluteCopySet = w.GetTarget() as AbsoluteCopySet) != null)
                     {
-                        fillList.AbsoluteCopySets.Add(new AbsoluteCopySet(absoluteCopySet.GetStore()));
+                        fillList.AbsoluteCopySets.Add(new AbsoluteCopySet(absoluteCopySet.ToConfigString()));
                     }
                     else if ((group = w.GetTarget() as CopyGroup) != null)
                     {
-                        CopyGroup newGroup = new CopyGroup(group.GetSpec());
-                        foreach (CopySetLink link in group.links)
+                        CopyGroup newGroup = new CopyGroup(group.Serialize());
+                        foreach (CopySetLink link in group.Links)
                         {
                             // Each link of an included group must be a key in copySetPropsDict, or
                             // IsIncludedIt throws.
                             if (!IsIncludedIt(new CopyNode(link)))
                             {
-                                CopySetLink thisLink = newGroup.links.Find(delegate (CopySetLink other) {
-                                    return other.nodeId == link.nodeId;
+                                CopySetLink thisLink = newGroup.Links.Find(delegate (CopySetLink other) {
+                                    return other.Id == link.Id;
                                 });
-                                if (thisLink != null) newGroup.links.Remove(thisLink);
+                                if (thisLink != null) newGroup.Links.Remove(thisLink);
                             }
                         }
                         fillList.CopyGroups.Add(newGroup);
@@ -830,15 +830,15 @@ namespace BitCopy
             if (nAbs > 0) s = TextHelper.FormatCount(StringTable.CopySetCountFormat(), nAbs) ?? StringTable.GetString10();
             if (nGroups > 0)
             {
-                if (!TextHelper.IsEmpty(s)) s += StringTable.GetString33();
+                if (!TextHelper.IsNullOrEmpty(s)) s += StringTable.GetString33();
                 s += TextHelper.FormatCount(StringTable.GroupCountFormat(), nGroups);
             }
             if (nLinks > 0)
             {
-                if (!TextHelper.IsEmpty(s)) s += StringTable.GetString33();
+                if (!TextHelper.IsNullOrEmpty(s)) s += StringTable.GetString33();
                 s += TextHelper.FormatCount(StringTable.LinkCountFormat(), nLinks);
             }
-            if (!TextHelper.IsEmpty(s)) s += StringTable.SummarySuffix();
+            if (!TextHelper.IsNullOrEmpty(s)) s += StringTable.SummarySuffix();
             return s;
         }
         private bool IsIncludedIt(CopyNode w)
@@ -872,7 +872,7 @@ namespace BitCopy
                 {
                     // Links are looked up in the registry by the set's name. Each one is wrapped
                     // afresh, which works because the map is keyed by target.
-                    foreach (CopySetLink link in currentCopySets.FindResourcesByName(absoluteCopySet.name))
+                    foreach (CopySetLink link in currentCopySets.FindResourcesByName(absoluteCopySet.Id))
                         SetIncluded(new CopyNode(link), false);
                 }
             }

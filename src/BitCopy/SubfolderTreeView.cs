@@ -71,7 +71,7 @@ namespace BitCopy
 
         internal void ApplyTooltipSetting()
         {
-            this.ShowNodeToolTips = CopyScheduler.Config.dng;
+            this.ShowNodeToolTips = CopyScheduler.Config.ShowTrayNotifications;
         }
 
         #region Fields/Properties
@@ -146,7 +146,7 @@ namespace BitCopy
                 s += StringTable.foz();
             // Stops with the tree unchanged when the root check fails, so an earlier tree and root
             // stay loaded.
-            if (!Utilities.equ(s, 5000)) return;
+            if (!Utilities.IsPathAvailable(s, 5000)) return;
             // The root is stored without a trailing backslash; every path built from it adds one
             // separator, and substrings skip RootPath().Length + 1 characters.
             this.SetRootPath(s.TrimEnd('\\'));
@@ -174,7 +174,7 @@ namespace BitCopy
             {
             }
 
-            if (!TextHelper.esp(t))
+            if (!TextHelper.IsNullOrWhiteSpace(t))
                 this.SelectPath(t);
             else
             {
@@ -252,7 +252,7 @@ namespace BitCopy
         {
             // While SelectPath sets SelectedNode, the flag suppresses this event; SelectPath
             // raises it once itself after the node is settled.
-            if (!this.selecting.ewo())
+            if (!this.selecting.IsBusy())
                 this.RaisePathChanged(e.Node);
             base.OnAfterSelect(e);
         }
@@ -288,7 +288,7 @@ namespace BitCopy
             // yields an empty string.
             for (TreeNode t = node; t != null && t.Parent != null; t = t.Parent)
             {
-                if (!TextHelper.eso(r))
+                if (!TextHelper.IsNullOrEmpty(r))
                     r = StringTable.foz() + r;
                 r = t.Text + r;
             }
@@ -307,9 +307,9 @@ namespace BitCopy
             node.Nodes.Clear();
             // When the folder check fails the user is told and the node is left with no children,
             // placeholder included.
-            if (!Utilities.eqs(s, -1))
+            if (!Utilities.DirectoryExists(s, -1))
             {
-                DialogHelper.euf(this, StringTable.htx() + s + StringTable.fqk(), null, StringTable.GetString10(), false);
+                DialogHelper.ShowMessage(this, StringTable.htx() + s + StringTable.fqk(), null, StringTable.GetString10(), false);
                 return;
             }
 
@@ -393,7 +393,7 @@ namespace BitCopy
             if (this.Nodes.Count == 0)
                 return;
 
-            if (TextHelper.eso(v))
+            if (TextHelper.IsNullOrEmpty(v))
             {
                 this.SelectedNode = this.Nodes[0];
                 return;
@@ -445,14 +445,14 @@ namespace BitCopy
                     this.manageUpdate = true;
                 }
 
-                this.selecting.ewo(true);
+                this.selecting.SetBusy(true);
                 this.SelectedNode = r;
-                this.selecting.ewo(false);
+                this.selecting.SetBusy(false);
                 if (r != null)
                 {
                     // The found node is expanded only when its path differs from the requested
                     // one, which means the walk stopped partway.
-                    if (!TextHelper.esn(this.GetNodePath(r), true, v))
+                    if (!TextHelper.AreEqual(this.GetNodePath(r), true, v))
                         r.Expand();
                     this.NotifySelectedNode();
                 }

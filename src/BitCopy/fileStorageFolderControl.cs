@@ -77,9 +77,9 @@ public partial class FileStorageFolderControl : UserControl
 	/// </summary>
 	internal void SetPathText(string value)
 	{
-		textUpdating.Set(true);
+		textUpdating.SetBusy(true);
 		folderTextBox.Text = value;
-		textUpdating.Set(false);
+		textUpdating.SetBusy(false);
 	}
 
 	/// <summary>
@@ -89,9 +89,9 @@ public partial class FileStorageFolderControl : UserControl
 	internal string GetFullPath()
 	{
 		string result = string.Empty;
-		if (SelectedItem != null && !TextHelper.IsEmpty(SelectedItem.RootPath()))
+		if (SelectedItem != null && !TextHelper.IsNullOrEmpty(SelectedItem.FullPath()))
 		{
-			result = System.IO.Path.Combine(SelectedItem.RootPath(), relativeFolder, GetPathText());
+			result = System.IO.Path.Combine(SelectedItem.FullPath(), relativeFolder, GetPathText());
 		}
 		return result;
 	}
@@ -99,9 +99,9 @@ public partial class FileStorageFolderControl : UserControl
 	private string GetBaseFolder()
 	{
 		string result = string.Empty;
-		if (SelectedItem != null && !TextHelper.IsEmpty(SelectedItem.RootPath()))
+		if (SelectedItem != null && !TextHelper.IsNullOrEmpty(SelectedItem.FullPath()))
 		{
-			result = System.IO.Path.Combine(SelectedItem.RootPath(), relativeFolder);
+			result = System.IO.Path.Combine(SelectedItem.FullPath(), relativeFolder);
 		}
 		return result;
 	}
@@ -123,9 +123,9 @@ public partial class FileStorageFolderControl : UserControl
 		toolTip1.SetToolTip(manageDrivesButton, StringTable.ChooseTipPrefix() + Usage.ToLower() + StringTable.DriveTipSuffix());
 		toolTip1.SetToolTip(folderTreeButton, StringTable.ChooseTipPrefix() + Usage.ToLower() + StringTable.GetString158());
 		RefreshDisplay();
-		textUpdating.Set(true);
+		textUpdating.SetBusy(true);
 		folderTextBox.Text = saveFileRelativePath;
-		textUpdating.Set(false);
+		textUpdating.SetBusy(false);
 		NormalizePath();
 		savedPathText = folderTextBox.Text;
 		savedItem = SelectedItem;
@@ -167,22 +167,22 @@ public partial class FileStorageFolderControl : UserControl
 		string text2 = StringTable.DriveToolTip();
 		if (SelectedItem != null)
 		{
-			if (!TextHelper.IsEmpty(SelectedItem.RootPath()))
+			if (!TextHelper.IsNullOrEmpty(SelectedItem.FullPath()))
 			{
-				text = System.IO.Path.Combine(SelectedItem.RootPath(), relativeFolder);
+				text = System.IO.Path.Combine(SelectedItem.FullPath(), relativeFolder);
 				// Refresh(false) checks availability without asking for elevation; a failure only
 				// recolours the label and extends its tip.
 				if (!SelectedItem.Refresh(false))
 				{
-					text2 = text2 + Environment.NewLine + StringTable.DriveNamePrefix() + SelectedItem.LongName() + StringTable.NotAvailableSuffix();
-					driveNameLabel.BackColor = CopyScheduler.Config.Appearance.PathIsNotAvailableColor;
+					text2 = text2 + Environment.NewLine + StringTable.DriveNamePrefix() + SelectedItem.DisplayName() + StringTable.NotAvailableSuffix();
+					driveNameLabel.BackColor = CopyScheduler.Config.DriveUnavailableColor.Value;
 				}
 			}
 			else
 			{
 				text = StringTable.NoDrivePrefix() + relativeFolder.Trim('\\');
 			}
-			driveNameLabel.Text = SelectedItem.ShortName();
+			driveNameLabel.Text = SelectedItem.DisplayName();
 		}
 		else
 		{
@@ -197,10 +197,10 @@ public partial class FileStorageFolderControl : UserControl
 		// tip is cleared.
 		if (SelectedItem is ChildCopyItem obj && obj.IsNested && obj.ParentIndex != 0)
 		{
-			text3 = StringTable.ChildDriveTipPrefix() + obj.LongName() + StringTable.ChildDriveTipSuffix();
+			text3 = StringTable.ChildDriveTipPrefix() + obj.DisplayName() + StringTable.ChildDriveTipSuffix();
 		}
 		toolTip1.SetToolTip(driveLabel, text3);
-		toolTip1.SetToolTip(folderTextBox, TextHelper.IsEmpty(GetBaseFolder()) ? string.Empty : (StringTable.FullPathTipPrefix() + GetBaseFolder()));
+		toolTip1.SetToolTip(folderTextBox, TextHelper.IsNullOrEmpty(GetBaseFolder()) ? string.Empty : (StringTable.FullPathTipPrefix() + GetBaseFolder()));
 		// Right-aligns the drive name to the text box edge, then gives the drive label whatever
 		// width remains, leaving a 2-pixel gap.
 		driveNameLabel.Left = folderTextBox.Right - driveNameLabel.Width;
@@ -246,7 +246,7 @@ public partial class FileStorageFolderControl : UserControl
 		{
 			// 5000 is the reachability timeout passed to IsReachable, in milliseconds by its use
 			// as a wait.
-			if (ConfirmFolderExists() && Utilities.IsReachable(GetBaseFolder(), 5000))
+			if (ConfirmFolderExists() && Utilities.IsPathAvailable(GetBaseFolder(), 5000))
 			{
 				SelectSubfolderDialog selectSubfolderDialog = new SelectSubfolderDialog();
 				Cursor current = Cursor.Current;
@@ -303,7 +303,7 @@ public partial class FileStorageFolderControl : UserControl
 		}
 		for (bool showElevationMessage = false; !SelectedItem.Refresh(showElevationMessage); showElevationMessage = true)
 		{
-			if (!DialogHelper.ShowBalloon(this, StringTable.DriveUnavailableTitle(), StringTable.DriveNamePrefix() + SelectedItem.LongName() + StringTable.DriveUnavailableSuffix()))
+			if (!DialogHelper.AskToRetry(this, StringTable.DriveUnavailableTitle(), StringTable.DriveNamePrefix() + SelectedItem.DisplayName() + StringTable.DriveUnavailableSuffix()))
 			{
 				return false;
 			}
@@ -320,9 +320,9 @@ public partial class FileStorageFolderControl : UserControl
 	private void NormalizePath()
 	{
 		string text = folderTextBox.Text;
-		textUpdating.Set(true);
+		textUpdating.SetBusy(true);
 		string text2 = GetBaseFolder();
-		if (!TextHelper.IsEmpty(text2) && TextHelper.StartsWith(folderTextBox.Text, true, text2))
+		if (!TextHelper.IsNullOrEmpty(text2) && TextHelper.StartsWith(folderTextBox.Text, true, text2))
 		{
 			folderTextBox.Text = folderTextBox.Text.Substring(text2.Length).TrimStart('\\');
 		}
@@ -330,11 +330,11 @@ public partial class FileStorageFolderControl : UserControl
 		{
 			folderTextBox.Text = folderTextBox.Text.Substring(StringTable.RelativePathPrefix().Length);
 		}
-		else if (SelectedItem == null && TextHelper.IsEmpty(relativeFolder) && Utilities.IsAbsolutePath(folderTextBox.Text))
+		else if (SelectedItem == null && TextHelper.IsNullOrEmpty(relativeFolder) && Utilities.IsAbsolutePath(folderTextBox.Text))
 		{
-			string text3 = Utilities.GetPathRoot(folderTextBox.Text);
+			string text3 = Utilities.GetRootPath(folderTextBox.Text);
 			// FindByRoot may return null; the text is then left absolute.
-			SetSelectedItem(CopyScheduler.CopyRegistry.FindByRoot(text3, true));
+			SetSelectedItem(CopyScheduler.CopyRegistry.OpenEntry(text3, true));
 			if (SelectedItem != null)
 			{
 				if (folderTextBox.Text.StartsWith(text3))
@@ -353,12 +353,12 @@ public partial class FileStorageFolderControl : UserControl
 		{
 			MarkModified();
 		}
-		textUpdating.Set(false);
+		textUpdating.SetBusy(false);
 	}
 
 	private void ShowError(string errorMessage)
 	{
-		DialogHelper.ShowBalloon(this, errorMessage, null, StringTable.GetString10(), false);
+		DialogHelper.ShowMessage(this, errorMessage, null, StringTable.GetString10(), false);
 		folderTextBox.Select();
 	}
 
@@ -369,7 +369,7 @@ public partial class FileStorageFolderControl : UserControl
 		folderTextBox.SelectionStart = folderTextBox.SelectionLength = 0;
 		string text = GetPathText();
 		// A blank path is allowed only with a drive selected and folder creation permitted.
-		if (TextHelper.IsBlank(text))
+		if (TextHelper.IsNullOrWhiteSpace(text))
 		{
 			if (SelectedItem == null || !allowCreateFolder)
 			{
@@ -398,7 +398,7 @@ public partial class FileStorageFolderControl : UserControl
 		{
 			ShowError(Usage + StringTable.FolderNotAvailableSuffix());
 		}
-		else if (!TextHelper.IsEmpty(GetFullPath()) && !Utilities.IsValidFolder(GetFullPath()))
+		else if (!TextHelper.IsNullOrEmpty(GetFullPath()) && !Utilities.IsValidFolder(GetFullPath()))
 		{
 			ShowError(Usage + StringTable.FolderNotUsableSuffix());
 		}
@@ -430,16 +430,16 @@ public partial class FileStorageFolderControl : UserControl
 	/// </summary>
 	private void folderTextBox_Leave(object sender, EventArgs e)
 	{
-		if (!leaveGuard.IsSet() && RevertOnLeave)
+		if (!leaveGuard.IsBusy() && RevertOnLeave)
 		{
-			leaveGuard.Set(true);
+			leaveGuard.SetBusy(true);
 			if (!ValidatePath())
 			{
 				SetSelectedItem(savedItem);
 				folderTextBox.Text = savedPathText;
 				RefreshDisplay();
 			}
-			leaveGuard.Set(false);
+			leaveGuard.SetBusy(false);
 		}
 	}
 
@@ -466,7 +466,7 @@ public partial class FileStorageFolderControl : UserControl
 
 	private void folderTextBox_TextChanged(object sender, EventArgs e)
 	{
-		if (!textUpdating.IsSet())
+		if (!textUpdating.IsBusy())
 		{
 			MarkModified();
 		}
@@ -484,7 +484,7 @@ public partial class FileStorageFolderControl : UserControl
 	/// </summary>
 	private void UpdateAutoComplete()
 	{
-		leaveGuard.Set(true);
+		leaveGuard.SetBusy(true);
 		folderTextBox.AutoCompleteMode = AutoCompleteMode.None;
 		folderTextBox.AutoCompleteSource = AutoCompleteSource.None;
 		if (SelectedItem == null)
@@ -492,7 +492,7 @@ public partial class FileStorageFolderControl : UserControl
 			folderTextBox.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
 			folderTextBox.AutoCompleteSource = AutoCompleteSource.FileSystemDirectories;
 		}
-		leaveGuard.Set(false);
+		leaveGuard.SetBusy(false);
 	}
 
 	private void driveNameLabel_DoubleClick(object sender, EventArgs e)

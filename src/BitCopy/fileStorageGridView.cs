@@ -94,7 +94,7 @@ public class FileStorageGridView : BetterGridView
 		}
 	}
 
-	private List<CopyItem> ItemList => CopyScheduler.CopyRegistry.Items;
+	private List<CopyItem> ItemList => CopyScheduler.CopyRegistry.Entries;
 
 	internal CopyItem GetCurrentItem()
 	{
@@ -152,7 +152,7 @@ public class FileStorageGridView : BetterGridView
 		}
 		if (e.ColumnIndex == usageColumn)
 		{
-			e.Value = CopyScheduler.CopyRegistry.GetReferences(item).Count;
+			e.Value = CopyScheduler.CopyRegistry.GetReferencingNames(item).Count;
 		}
 	}
 
@@ -163,14 +163,14 @@ public class FileStorageGridView : BetterGridView
 			CopyItem item = ItemList[e.RowIndex];
 			// Icon and name cells are tinted when the item is unavailable; Refresh runs on every
 			// format.
-			base.Rows[e.RowIndex].Cells[e.ColumnIndex].Style.BackColor = (item.Refresh(false) ? base.BackgroundColor : CopyScheduler.Config.Appearance.PathIsNotAvailableColor);
+			base.Rows[e.RowIndex].Cells[e.ColumnIndex].Style.BackColor = (item.Refresh(false) ? base.BackgroundColor : CopyScheduler.Config.DriveUnavailableColor.Value);
 		}
 		base.OnCellFormatting(e);
 	}
 
 	private void SortItems<T0>(Func<CopyItem, T0> orderSelector)
 	{
-		CopyScheduler.CopyRegistry.SortBy(orderSelector, sortParams.Ascending);
+		CopyScheduler.CopyRegistry.SortAllEntries(orderSelector, sortParams.AscendingOrder);
 	}
 
 	protected override void OnColumnHeaderMouseClick(DataGridViewCellMouseEventArgs e)
@@ -206,7 +206,7 @@ public class FileStorageGridView : BetterGridView
 			{
 				return;
 			}
-			SortItems((CopyItem item) => CopyScheduler.CopyRegistry.GetReferences(item).Count);
+			SortItems((CopyItem item) => CopyScheduler.CopyRegistry.GetReferencingNames(item).Count);
 		}
 		IndexRows();
 		if (currentItem != null && rowIndexByItem.ContainsKey(currentItem))
@@ -230,7 +230,7 @@ public class FileStorageGridView : BetterGridView
 		if (e.ColumnIndex == iconColumn || e.ColumnIndex == nameColumn)
 		{
 			e.ToolTipText = item.ToolTip();
-			if (!item.IsConnected)
+			if (!item.IsAvailable)
 			{
 				e.ToolTipText += StringTable.NotConnectedSuffix();
 			}
@@ -238,7 +238,7 @@ public class FileStorageGridView : BetterGridView
 		}
 		if (e.ColumnIndex == spaceColumn)
 		{
-			e.ToolTipText = item.SpaceToolTip();
+			e.ToolTipText = item.FormatSize();
 			return;
 		}
 		if (e.ColumnIndex != usageColumn)
@@ -246,7 +246,7 @@ public class FileStorageGridView : BetterGridView
 			return;
 		}
 		string text = string.Empty;
-		List<string> list = CopyScheduler.CopyRegistry.GetReferences(item);
+		List<string> list = CopyScheduler.CopyRegistry.GetReferencingNames(item);
 		if (list.Count > 0)
 		{
 			int num = 0;
@@ -293,7 +293,7 @@ public class FileStorageGridView : BetterGridView
 	/// space column takes the rest, minus the scroll bar when shown and one pixel per column, plus
 	/// 2.
 	/// </summary>
-	internal override void ResizeColumns()
+	internal override void RefreshLayout()
 	{
 		if (base.Columns.Count <= 0)
 		{

@@ -1609,5 +1609,13 @@ namespace Localization
         public static string ZipFileFilterName() { return CachedStrings[4066] ?? DecodeString(4066, 0, 0); }
         public static string ZipFileHeader() { return CachedStrings[4067] ?? DecodeString(4067, 0, 0); }
         public static string ZipNotValidText() { return CachedStrings[4068] ?? DecodeString(4068, 0, 0); }
+        public static string HistoryFormText() { return CachedStrings[4069] ?? DecodeString(4069, 0, 0); }
+        public static string ByteUnit() { return CachedStrings[4070] ?? DecodeString(4070, 0, 0); }
+        public static string KilobyteUnit() { return CachedStrings[4071] ?? DecodeString(4071, 0, 0); }
+        public static string MegabyteUnit() { return CachedStrings[4072] ?? DecodeString(4072, 0, 0); }
+        public static string GigabyteUnit() { return CachedStrings[4073] ?? DecodeString(4073, 0, 0); }
+        public static string TerabyteUnit() { return CachedStrings[4074] ?? DecodeString(4074, 0, 0); }
+        public static string ByteSizeFormat() { return CachedStrings[4075] ?? DecodeString(4075, 0, 0); }
+        public static string SearchColumnHint() { return CachedStrings[4076] ?? DecodeString(4076, 0, 0); }
     }
 }

@@ -118,11 +118,11 @@ namespace Support {
 			var output = string.Empty;
 
 			if ( target is AbsoluteCopySet ) {
-				output = ( ( AbsoluteCopySet )target ).blz;
+				output = ( ( AbsoluteCopySet )target ).Id;
 			} else if ( target is CopySetLink ) {
-				output = ( ( CopySetLink )target ).avo;
+				output = ( ( CopySetLink )target ).Id;
 			} else if ( target is CopyGroup ) {
-				output = ( ( CopyGroup )target ).atx;
+				output = ( ( CopyGroup )target ).Id;
 			}
 
 			return output;
@@ -160,9 +160,9 @@ namespace Support {
 			if ( target is CopySet ) {
 				output = ( ( CopySet )target ).Enabled;
 			} else if ( target is CopyGroup ) {
-				output = ( ( CopyGroup )target ).atv;
+				output = ( ( CopyGroup )target ).Enabled;
 			} else if ( target is CopySetLink ) {
-				output = ( ( CopySetLink )target ).avf;
+				output = ( ( CopySetLink )target ).Enabled;
 			}
 
 			return output;
@@ -174,9 +174,9 @@ namespace Support {
 				( ( CopySet )target ).Enabled = value;
 
 			} else if ( target is CopyGroup ) {
-				( ( CopyGroup )target ).atv = value;
+				( ( CopyGroup )target ).Enabled = value;
 			} else if ( target is CopySetLink ) {
-				( ( CopySetLink )target ).avf = value;
+				( ( CopySetLink )target ).Enabled = value;
 			}
 		}
 
@@ -203,7 +203,7 @@ namespace Support {
 
 		/// <summary>
 		/// The group check runs after the absolute copy set one and overwrites its result if the
-		/// target is both. A link's path is its avq().blu wrapped between two StringTable strings.
+		/// target is both. A link's path is its CopySet.Name wrapped between two StringTable strings.
 		/// </summary>
 		[System.Runtime.CompilerServices.SpecialName]
 		internal string GetFullPath() {
@@ -211,18 +211,18 @@ namespace Support {
 			var absoluteCopySet = target as AbsoluteCopySet;
 
 			if ( absoluteCopySet != null ) {
-				output = absoluteCopySet.blu;
+				output = absoluteCopySet.Name;
 			}
 
 			var copyGroup = target as CopyGroup;
 
 			if ( copyGroup != null ) {
-				output = copyGroup.atu;
+				output = copyGroup.Name;
 			} else {
 				var copySetLink = target as CopySetLink;
 
 				if ( copySetLink != null ) {
-					output = string.Concat( StringTable.ftl(), copySetLink.avq().blu, StringTable.GetString142() );
+					output = string.Concat( StringTable.ftl(), copySetLink.CopySet.Name, StringTable.GetString142() );
 				}
 			}
 
@@ -235,17 +235,17 @@ namespace Support {
 			var copySet = target as CopySet;
 
 			if ( copySet != null ) {
-				output = copySet.DisplayPath();
+				output = copySet.DisplayPath;
 			} else {
 				var copyGroup = target as CopyGroup;
 
 				if ( copyGroup != null ) {
-					output = copyGroup.atu;
+					output = copyGroup.Name;
 				} else {
 					var copySetLink = target as CopySetLink;
 
 					if ( copySetLink != null ) {
-						output = copySetLink.awf();
+						output = copySetLink.DisplayName();
 					}
 				}
 			}
@@ -262,12 +262,12 @@ namespace Support {
 			var absoluteCopySet = target as AbsoluteCopySet;
 
 			if ( absoluteCopySet != null ) {
-				output = absoluteCopySet.bmq();
+				output = absoluteCopySet.GetSourceItem();
 			} else {
 				var copySetLink = target as CopySetLink;
 
 				if ( copySetLink != null ) {
-					output = copySetLink.avs();
+					output = copySetLink.GetSourceItem();
 				}
 			}
 
@@ -275,7 +275,7 @@ namespace Support {
 		}
 
 		/// <summary>
-		/// For a link this returns avv(), the same value GetChecksum returns.
+		/// For a link this returns GetSourcePath(), the same value GetChecksum returns.
 		/// </summary>
 		[System.Runtime.CompilerServices.SpecialName]
 		internal string GetHash() {
@@ -288,7 +288,7 @@ namespace Support {
 				var copySetLink = target as CopySetLink;
 
 				if ( copySetLink != null ) {
-					output = copySetLink.avv();
+					output = copySetLink.GetSourcePath();
 				}
 			}
 
@@ -301,12 +301,12 @@ namespace Support {
 			var copySet = target as CopySet;
 
 			if ( copySet != null ) {
-				output = copySet.SourcePath2();
+				output = copySet.SourcePath2;
 			} else {
 				var copySetLink = target as CopySetLink;
 
 				if ( copySetLink != null ) {
-					output = copySetLink.avv();
+					output = copySetLink.GetSourcePath();
 				}
 			}
 
@@ -324,7 +324,7 @@ namespace Support {
 				var copySetLink = target as CopySetLink;
 
 				if ( copySetLink != null ) {
-					output = copySetLink.awa();
+					output = copySetLink.GetSourceRoot();
 				}
 			}
 
@@ -337,12 +337,12 @@ namespace Support {
 			var absoluteCopySet = target as AbsoluteCopySet;
 
 			if ( absoluteCopySet != null ) {
-				output = absoluteCopySet.bmr();
+				output = absoluteCopySet.GetTargetItem();
 			} else {
 				var copySetLink = target as CopySetLink;
 
 				if ( copySetLink != null ) {
-					output = copySetLink.avw();
+					output = copySetLink.GetTargetItem();
 				}
 			}
 
@@ -350,7 +350,7 @@ namespace Support {
 		}
 
 		/// <summary>
-		/// For a link this returns avz(), the same value GetAttributes returns.
+		/// For a link this returns GetTargetPath(), the same value GetAttributes returns.
 		/// </summary>
 		[System.Runtime.CompilerServices.SpecialName]
 		internal string GetPermissions() {
@@ -363,7 +363,7 @@ namespace Support {
 				var copySetLink = target as CopySetLink;
 
 				if ( copySetLink != null ) {
-					output = copySetLink.avz();
+					output = copySetLink.GetTargetPath();
 				}
 			}
 
@@ -376,12 +376,12 @@ namespace Support {
 			var copySet = target as CopySet;
 
 			if ( copySet != null ) {
-				output = copySet.TargetPath2();
+				output = copySet.TargetPath2;
 			} else {
 				var copySetLink = target as CopySetLink;
 
 				if ( copySetLink != null ) {
-					output = copySetLink.avz();
+					output = copySetLink.GetTargetPath();
 				}
 			}
 
@@ -399,7 +399,7 @@ namespace Support {
 				var copySetLink = target as CopySetLink;
 
 				if ( copySetLink != null ) {
-					output = copySetLink.awb();
+					output = copySetLink.GetTargetRoot();
 				}
 			}
 
@@ -415,14 +415,14 @@ namespace Support {
 			var copySet = target as CopySet;
 
 			if ( copySet != null ) {
-				output = copySet.Depth();
+				output = copySet.Depth;
 			}
 
 			return output;
 		}
 
 		/// <summary>
-		/// For copy sets this counts direct children only; groups count their att entries.
+		/// For copy sets this counts direct children only; groups count their Links.
 		/// </summary>
 		[System.Runtime.CompilerServices.SpecialName]
 		internal int GetChildCount() {
@@ -435,7 +435,7 @@ namespace Support {
 				var copyGroup = target as CopyGroup;
 
 				if ( copyGroup != null ) {
-					output = copyGroup.att.Count;
+					output = copyGroup.Links.Count;
 				}
 			}
 
@@ -444,7 +444,7 @@ namespace Support {
 
 		/// <summary>
 		/// Starts at 1 so the node counts itself. Copy sets add each child's CountNodes() total,
-		/// while a group adds only its direct att entries. Example: a group with 3 entries gives 4.
+		/// while a group adds only its direct Links. Example: a group with 3 entries gives 4.
 		/// </summary>
 		[System.Runtime.CompilerServices.SpecialName]
 		internal int CountDescendants() {
@@ -453,13 +453,13 @@ namespace Support {
 
 			if ( copySet != null ) {
 				foreach ( CopySet item in copySet.Children ) {
-					output += item.CountNodes();
+					output += item.CountNodes;
 				}
 			} else {
 				var copyGroup = target as CopyGroup;
 
 				if ( copyGroup != null ) {
-					output += copyGroup.att.Count;
+					output += copyGroup.Links.Count;
 				}
 			}
 
@@ -476,10 +476,10 @@ namespace Support {
 		/// <summary>
 		/// Accepts only a single path segment: empty names, invalid file or path characters, both
 		/// separators, the path list separator and the volume separator are all rejected. The
-		/// checks short-circuit left to right, so TextHelper.esp sees the value first.
+		/// checks short-circuit left to right, so TextHelper.IsNullOrWhiteSpace sees the value first.
 		/// </summary>
 		internal static bool IsValidName( string fileName ) {
-			return ( !( TextHelper.esp( fileName ) ) && fileName.Length > 0 &&
+			return ( !( TextHelper.IsNullOrWhiteSpace( fileName ) ) && fileName.Length > 0 &&
 				fileName.IndexOfAny( Path.GetInvalidFileNameChars() ) < 0 &&
 				fileName.IndexOfAny( Path.GetInvalidPathChars() ) < 0 &&
 				!fileName.Contains( Path.AltDirectorySeparatorChar ) &&
@@ -506,7 +506,7 @@ namespace App.Tree {
 
 			var copySetLink = target as CopySetLink;
 
-			return ( copySetLink != null ) ? new CopyNode( copySetLink.auw ) : null;
+			return ( copySetLink != null ) ? new CopyNode( copySetLink.Group ) : null;
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
@@ -514,7 +514,7 @@ namespace App.Tree {
 			var copyGroup = target as CopyGroup;
 
 			if ( copyGroup != null ) {
-				foreach ( var item in copyGroup.att ) {
+				foreach ( var item in copyGroup.Links ) {
 					yield return new CopyNode( item );
 				}
 			} else {
@@ -533,7 +533,7 @@ namespace App.Tree {
 			var copyGroup = target as CopyGroup;
 
 			if ( copyGroup != null ) {
-				foreach ( var item in copyGroup.att ) {
+				foreach ( var item in copyGroup.Links ) {
 					yield return new CopyNode( item );
 				}
 			}

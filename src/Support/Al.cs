@@ -17,7 +17,10 @@ namespace Support
 		File = 0,
 		Child = 1,
 		Drive = 2,
-		Share = 3
+		Share = 3,
+		Added = 4,
+		Removed = 5,
+		Recycle = 6
 	}
 
 	static class CopyColumnTexts
@@ -60,6 +63,19 @@ namespace Support
 		FileSize = 8,
 		FilterUsage = 9,
 		Filter = 10,
-		Status = 11
+		Status = 11,
+		// From 12 on: the kinds of FormulaParser's tokens.
+		Plus = 12,
+		Minus = 13,
+		Multiply = 14,
+		Divide = 15,
+		OpenParenthesis = 16,
+		CloseParenthesis = 17,
+		Equal = 18,
+		NotEqual = 19,
+		LessThan = 20,
+		GreaterThan = 21,
+		Number = 22,
+		Reference = 23
 	}
 }

@@ -62,51 +62,51 @@ namespace Support
             string r = StringTable.GetString10();
             switch (e)
             {
-                case CopyColumn.RunResultSuccess:
+                case CopyColumn.Plus:
                     r = StringTable.fte();
                     break;
 
-                case CopyColumn.Busy:
+                case CopyColumn.Minus:
                     r = StringTable.GetString12();
                     break;
 
-                case CopyColumn.RunResultErrProcCancel:
+                case CopyColumn.Multiply:
                     r = StringTable.ftf();
                     break;
 
-                case CopyColumn.RunResultErrPathEmpty:
+                case CopyColumn.Divide:
                     r = StringTable.ftg();
                     break;
 
-                case CopyColumn.RunResultErrPathInvalid:
+                case CopyColumn.OpenParenthesis:
                     r = StringTable.fth();
                     break;
 
-                case CopyColumn.RunResultErrAccessDenied:
+                case CopyColumn.CloseParenthesis:
                     r = StringTable.fti();
                     break;
 
-                case CopyColumn.RunResultErrFileDuplicated:
+                case CopyColumn.Equal:
                     r = StringTable.ftj();
                     break;
 
-                case CopyColumn.RunResultErrFileError:
+                case CopyColumn.NotEqual:
                     r = StringTable.ftk();
                     break;
 
-                case CopyColumn.RunResultErrOverHalfLimit:
+                case CopyColumn.LessThan:
                     r = StringTable.ftl();
                     break;
 
-                case CopyColumn.RunResultOperationInProgress:
+                case CopyColumn.GreaterThan:
                     r = StringTable.GetString142();
                     break;
 
-                case CopyColumn.RunResultHaveNoError:
+                case CopyColumn.Number:
                     r = StringTable.fpa();
                     break;
 
-                case CopyColumn.RunResultNone:
+                case CopyColumn.Reference:
                     r = StringTable.ftm();
                     break;
             }
@@ -117,7 +117,7 @@ namespace Support
         public override string ToString()
         {
             // The detail is appended only when it is not empty, after the separator text.
-            if (!TextHelper.eso(this.Detail))
+            if (!TextHelper.IsNullOrEmpty(this.Detail))
             {
                 return DescribeReason(this.Reason) + StringTable.ftn() + this.Detail;
             }

@@ -15,6 +15,7 @@ namespace Support
         internal RelativeCopySet Owner = null;
         internal CopySet.CopyMode Mode = CopySet.CopyMode.None;
         internal DateTime Timestamp = DateTime.MinValue;
+        internal CopySetLink Link = null;
         #endregion Internal vars
 
         #region Internal constructor/destructor

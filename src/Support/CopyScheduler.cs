@@ -58,7 +58,7 @@ namespace Support
     internal const string SiloFolderName = @"CopySilo";
     internal const string SiloFileExtension = @".CopySilo";
 
-    private static event EventHandler<LogEvent> LogMessage;
+    private static event EventHandler<LogWriteArgs> LogMessage;
     private static event EventHandler<EventArgs> StateChanged;
     private static event EventHandler<NodeBinding> RunChanged;
     private static event EventHandler<InfoEventArgs> StatusMessage;
@@ -152,7 +152,7 @@ namespace Support
 
       CopyRegistry.SortEverything();
 
-      AbsoluteCopySet.LoadRelativeFields();
+      AbsoluteCopySet.ResetCopyArgs();
       CopySessions.Instantiate();
 
       // Any runners left active from the previous session are turned off at startup.
@@ -199,22 +199,22 @@ namespace Support
       {
         foreach (var line in lines)
         {
-          if (!TextHelper.IsBlank(line))
+          if (!TextHelper.IsNullOrWhiteSpace(line))
           {
             if (line.StartsWith(StringTable.GetString670()))
             {
-              if (ConfigSerializer.RightOf(line, StringTable.GetString670()) == Utilities.AssemblyVersion.ToString())
+              if (ConfigSerializer.StripPrefix(line, StringTable.GetString670()) == Utilities.AssemblyVersion.ToString())
               {
                 IsNew = false;
               }
             }
             else if (line.StartsWith(StringTable.GetString671()))
             {
-              SplashScreen.SplashScreenLocation = ConfigSerializer.RightOf(line, StringTable.GetString671());
+              SplashScreen.SplashScreenLocation = ConfigSerializer.StripPrefix(line, StringTable.GetString671());
             }
             else if (line.StartsWith(StringTable.GetString672()))
             {
-              Config = new UserSettings(ConfigSerializer.RightOf(line, StringTable.GetString672()));
+              Config = new UserSettings(ConfigSerializer.StripPrefix(line, StringTable.GetString672()));
             }
             else
             {
@@ -236,7 +236,7 @@ namespace Support
       bool sucessfulRead = false;
 
       string contents = settingsReader.ReadAll();
-      if (!TextHelper.IsEmpty(contents))
+      if (!TextHelper.IsNullOrEmpty(contents))
       {
         try
         {
@@ -246,18 +246,18 @@ namespace Support
 
           foreach (var line in lines)
           {
-            if (!TextHelper.IsBlank(line))
+            if (!TextHelper.IsNullOrWhiteSpace(line))
             {
               if (line.StartsWith(StringTable.GetString670()))
               {
-                if (ConfigSerializer.RightOf(line, StringTable.GetString670()) == Utilities.AssemblyVersion.ToString())
+                if (ConfigSerializer.StripPrefix(line, StringTable.GetString670()) == Utilities.AssemblyVersion.ToString())
                 {
                   IsNew = false;
                 }
               }
               else if (line.StartsWith(StringTable.GetString672()))
               {
-                Config = new UserSettings(ConfigSerializer.RightOf(line, StringTable.GetString672()));
+                Config = new UserSettings(ConfigSerializer.StripPrefix(line, StringTable.GetString672()));
               }
               else
               {
@@ -278,9 +278,9 @@ namespace Support
 
     internal static string BuildStatusReport()
     {
-      return StringTable.GetString674() + Utilities.AssemblyVersion.ToString() + System.Environment.NewLine +
-          StringTable.GetString675() + SplashScreen.SplashScreenLocation + System.Environment.NewLine +
-          StringTable.GetString676() + Config.Serialize() +
+      return StringTable.GetString670() + Utilities.AssemblyVersion.ToString() + System.Environment.NewLine +
+          StringTable.GetString671() + SplashScreen.SplashScreenLocation + System.Environment.NewLine +
+          StringTable.GetString672() + Config.Serialize() +
           CopyRegistry.BuildSummary();
     }
 
@@ -524,13 +524,13 @@ namespace Support
         node.SetLocked(true);
 
         RunScheduleDialog dlg = new RunScheduleDialog();
-        dlg.MissedTime = missed;
-        dlg.Base = node;
+        dlg.scheduledAt = missed;
+        dlg.CurrentJob = node;
 
         dlg.ShowDialog(MainForm.Window);
 
         node.SetLocked(false);
-        var resultState = dlg.getRunOption;
+        var resultState = dlg.SelectedRunOption;
 
         if (resultState != RunScheduleDialog.RunOption.RunNow)
           result = false;
@@ -539,7 +539,7 @@ namespace Support
         {
           // The deferred time is rounded down to the minute. The new one-time job copies the wake,
           // verify and mode settings from the original job.
-          DateTime later = TimeHelper.Floor(System.DateTime.Now.Add(dlg.Lateness), TimeSpan.FromMinutes(1.0));
+          DateTime later = TimeHelper.Floor(System.DateTime.Now.Add(dlg.SelectedDelay), TimeSpan.FromMinutes(1.0));
           ScheduledCopyJob add = new ScheduledCopyJob(later.TimeOfDay);
           add.Frequency = new OneTimeTrigger { OneTimeDate = later.Date, RunTime = missed };
           add.AskToRun = (resultState == RunScheduleDialog.RunOption.AskLater);
@@ -556,11 +556,11 @@ namespace Support
           // The new reminder is written to the config file right away, so a deferred run survives
           // a restart.
           PublishStatus();
-          WriteLog(StringTable.GetString683() + node.GetFullPath() + StringTable.GetString684() + TimeHelper.Describe(missed) + StringTable.GetString685() + TimeHelper.Describe(later) + StringTable.GetString158());
+          WriteLog(StringTable.GetString683() + node.GetFullPath() + StringTable.GetString684() + TimeHelper.FormatForDisplay(missed) + StringTable.GetString685() + TimeHelper.FormatForDisplay(later) + StringTable.GetString158());
         }
         else if (resultState == RunScheduleDialog.RunOption.DontRun)
         {
-          WriteLog(StringTable.GetString683() + node.GetFullPath() + StringTable.GetString684() + TimeHelper.Describe(missed) + StringTable.GetString686());
+          WriteLog(StringTable.GetString683() + node.GetFullPath() + StringTable.GetString684() + TimeHelper.FormatForDisplay(missed) + StringTable.GetString686());
         }
       }
 
@@ -725,9 +725,9 @@ namespace Support
       }
       foreach (CopyGroup group in CopyRegistry.CopyGroups)
       {
-        foreach (CopySetLink link in group.CopySets)
+        foreach (CopySetLink link in group.Links)
         {
-          bool unsent = link.GetModChain().SendMissingUpdates(link.ModId);
+          bool unsent = link.CopySet.SendMissingUpdates(link.SubPath);
           unsentFound |= unsent;
         }
       }
@@ -753,7 +753,7 @@ namespace Support
 
           foreach (AbsoluteCopySet ac in CopyRegistry.AbsoluteCopySets)
           {
-            List<CopyItem2> versionList = ac.CreateVersionList();
+            List<CopyItem2> versionList = ac.GetRuns();
             allData.AddRange(versionList);
           }
           // Sorting by name in descending order means the total is built from the names at the top
@@ -769,7 +769,7 @@ namespace Support
             backupLength += id.Size;
             if (backupLength > max)
             {
-              List<CopyItem2> skip = id.Parent.FindMatchingItems(id.VersionKey);
+              List<CopyItem2> skip = id.Parent.GetJobs(id.VersionKey);
               skip = skip.OrderBy(iv => iv.Name).ToList<CopyItem2>();
               // The last entry, by name ascending, in each match group is always kept.
               if (id != skip.Last())
@@ -806,7 +806,7 @@ namespace Support
       }
       foreach (CopyGroup group in CopyRegistry.CopyGroups)
       {
-        foreach (CopySetLink link in group.CopySets)
+        foreach (CopySetLink link in group.Links)
         {
           AbsoluteCopySet acs = link.CopySet;
           if (acs != null && acs.IsRunning())
@@ -828,7 +828,7 @@ namespace Support
         {
           group.SetActive(false);
           if (ShowLoad)
-            SplashScreen.ShowMessage(StringTable.GetString696() + group.Name + StringTable.GetString697());
+            SplashScreen.ShowMessage(StringTable.GetString696() + group.Prefix + StringTable.GetString697());
         }
       }
     }
@@ -907,7 +907,7 @@ namespace Support
           }
           // Listeners are called outside the lock. An exception from a listener is swallowed along
           // with any write errors.
-          fireLogEvent(new LogEvent(logEntry));
+          fireLogEvent(new LogWriteArgs(logEntry));
         }
         catch (Exception)
         {
@@ -922,17 +922,17 @@ namespace Support
       RaiseStatus(entry);
     }
 
-    internal static void AddLogListener(EventHandler<LogEvent> e)
+    internal static void AddLogListener(EventHandler<LogWriteArgs> e)
     {
       LogMessage += e;
     }
 
-    internal static void RemoveLogListener(EventHandler<LogEvent> e)
+    internal static void RemoveLogListener(EventHandler<LogWriteArgs> e)
     {
       LogMessage -= e;
     }
 
-    private static void fireLogEvent(LogEvent e)
+    private static void fireLogEvent(LogWriteArgs e)
     {
       LogMessage?.Invoke(null, e);
     }

@@ -76,7 +76,7 @@ namespace Support
             }
 
             foreach (AbsoluteCopySet copySet in AbsoluteCopySets) {
-                text = text+Environment.NewLine+StringTable.GetString723 ()+copySet.Serialize ();
+                text = text+Environment.NewLine+StringTable.GetString723 ()+copySet.ToConfigString ();
             }
 
             foreach (CopyGroup group in CopyGroups) {
@@ -146,7 +146,7 @@ namespace Support
         /// <summary>
         /// The order matters here. References are bound by key first. Then the system-directory
         /// drive is added only when the register is still empty. Rooted paths are turned into
-        /// entries next. Sorting comes after that, because SortGroups reads link.GetCopySet().Name,
+        /// entries next. Sorting comes after that, because SortGroups reads link.CopySet.Name,
         /// which needs the copy sets already linked. Initialize runs last on the final order.
         /// </summary>
         internal void SortEverything ()
@@ -463,7 +463,7 @@ namespace Support
                                    })
                               .ToUpperInvariant ();
                     if (!TextHelper.IsNullOrEmpty (text)) {
-                        foreach (CopySetRecord record in CopySetStore.GetDrives ()) {
+                        foreach (CopySetRecord record in CopySetStore.Drives) {
                             if (text==
                                 string
                                    .Format (
@@ -471,9 +471,9 @@ namespace Support
                                         record.DriveLetter ())) {
                                 var child = new ChildCopyItem ();
                                 child.SubPath = record.SubPath;
-                                child.DriveLetter = record.DriveLetter ();
-                                child.VolumeId = record.VolumeId;
-                                child.VolumeName = record.VolumeName;
+                                child.MountLetter = record.DriveLetter ();
+                                child.SetId = record.VolumeId;
+                                child.SetName = record.VolumeName;
                                 child.IsAvailable = true;
                                 try {
                                     // A failure to read the creation time is ignored, and the
@@ -506,7 +506,7 @@ namespace Support
 
         /// <summary>
         /// Replaces the lists with new sorted lists, so references to the old lists held elsewhere
-        /// stop seeing the order. Each link needs a resolved copy set here, or GetCopySet().Name
+        /// stop seeing the order. Each link needs a resolved copy set here, or CopySet.Name
         /// fails.
         /// </summary>
         internal void SortGroups ()
@@ -518,7 +518,7 @@ namespace Support
             foreach (CopyGroup group in CopyGroups) {
                 group.Links =
                     group.Links.OrderBy (
-                           link => link.GetCopySet ().Name)
+                           link => link.CopySet.Name)
                       .ToList ();
             }
         }
@@ -570,7 +570,7 @@ namespace Support
                              item.ToolTip ()
                              .ToLower ()
                              + StringTable.GetString520 () +
-                             item.GetName ()
+                             item.DisplayName ()
                              + StringTable.GetString158 ());
                 }
             }
@@ -648,9 +648,9 @@ namespace Support
                         if (record.IsFixed ()) {
                             var child = new ChildCopyItem ();
                             child.SubPath = record.SubPath;
-                            child.DriveLetter = record.DriveLetter ();
-                            child.VolumeId = record.VolumeId;
-                            child.VolumeName = record.VolumeName;
+                            child.MountLetter = record.DriveLetter ();
+                            child.SetId = record.VolumeId;
+                            child.SetName = record.VolumeName;
                             child.IsAvailable = true;
                             child.AddedTime = DateTime.Now;
                             try {
@@ -664,7 +664,7 @@ namespace Support
                         }
                         if (record.IsNetwork ()) {
                             var drive = new DriveItem ();
-                            drive.Letter = record.DriveLetter ();
+                            drive.DriveLetter = record.DriveLetter ();
                             drive.FilePath = record.RootPath;
                             drive.IsAvailable = true;
                             drive.AddedTime = DateTime.Now;
@@ -863,9 +863,9 @@ namespace Support
                     FileItem file;
                     if ((file = item as FileItem) !=
                         null) {
-                        if (file.VolumeId ==
+                        if (file.SetId ==
                             record.VolumeId &&
-                            file.VolumeName ==
+                            file.SetName ==
                             record.VolumeName) {
                             return file;
                         }
@@ -887,9 +887,9 @@ namespace Support
                         null) {
                         if (child.SubPath ==
                             record.SubPath &&
-                            child.VolumeId ==
+                            child.SetId ==
                             record.VolumeId &&
-                            child.VolumeName ==
+                            child.SetName ==
                             record.VolumeName) {
                             return child;
                         }
@@ -909,7 +909,7 @@ namespace Support
                     DriveItem drive;
                     if ((drive = item as DriveItem) !=
                         null) {
-                        if (drive.Letter ==
+                        if (drive.DriveLetter ==
                             record.DriveLetter () &&
                             string
                                .Compare (
@@ -923,6 +923,31 @@ namespace Support
                 }
             }
             return null;
+        }
+
+        /// <summary>
+        /// Stores the first character of the proposed text as the drive's letter. It fails when
+        /// that is not a letter or when another drive entry already has it.
+        /// </summary>
+        internal bool StoreAsProposedDriveLetter (DriveItem drive, string proposed)
+        {
+            var text = proposed.Trim ();
+            if (text.Length == 0 || !char.IsLetter (text [ 0 ])) {
+                return false;
+            }
+            var letter = char.ToUpperInvariant (text [ 0 ]);
+            lock (Entries) {
+                foreach (CopyItem item in Entries) {
+                    DriveItem other;
+                    if ((other = item as DriveItem) != null &&
+                        other != drive &&
+                        other.DriveLetter == letter) {
+                        return false;
+                    }
+                }
+                drive.DriveLetter = letter;
+            }
+            return true;
         }
 
         internal CopyItem FindEntryByDisplayName (string name)
@@ -1254,6 +1279,11 @@ namespace Support
 
         internal List<CopyGroup2> Credentials = new List<CopyGroup2> ();
 
-        internal RelativeTracker Configuration = new RelativeTracker ();
+        internal RelativeTracker Tracker = new RelativeTracker ();
+
+        /// <summary>
+        /// The id of the copy set chosen last in the copy set picker.
+        /// </summary>
+        internal string LastAbsoluteScheduleGroup = string.Empty;
     }
 }

@@ -55,9 +55,9 @@ namespace Support
         {
             if (job != null)
             {
-                LastCopyTimestamp = job.Timestamp;
+                LastCopyTimestamp = job.StartedAt.ToString(StringTable.GetString159());
                 Predict = job.Predict;
-                Scheduled = TimeHelper.IsSet(job.Schedule);
+                Scheduled = TimeHelper.HasValue(job.Schedule);
                 Mode = job.Mode;
             }
         }
@@ -126,16 +126,16 @@ namespace Support
         internal string ToConfigString()
         {
             string result = string.Empty;
-            result += StringTable.STAT_LAST_COPY_TIME_TOKEN() + this.LastCopyTimestamp;
-            result += StringTable.STAT_PREDICTION_TOKEN() + this.Predict.ToString();
-            result += StringTable.STAT_SCHEDULED_TOKEN() + this.Scheduled.ToString();
-            result += StringTable.STAT_COPY_MODE_TOKEN() + ConfigSerializer.SerializeEnum(StringTable.STAT_COPY_MODE(), this.Mode);
-            result += StringTable.STAT_COPY_TO_TGT_CNT_TOKEN() + this.CopyToTargetCount.ToString();
-            result += StringTable.STAT_COPY_TO_TGT_SZE_TOKEN() + this.CopyToTargetSize.ToString();
-            result += StringTable.STAT_COPY_TO_SRC_CNT_TOKEN() + this.CopyToSourceCount.ToString();
-            result += StringTable.STAT_COPY_TO_SRC_SZE_TOKEN() + this.CopyToSourceSize.ToString();
-            result += StringTable.STAT_DEL_FROM_TGT_CNT_TOKEN() + this.DeleteFromTargetCount.ToString();
-            result += StringTable.STAT_DEL_FROM_TGT_SZE_TOKEN() + this.DeleteFromTargetSize.ToString();
+            result += ConfigSerializer.Serialize(StringTable.STAT_LAST_COPY_TIME(), this.LastCopyTimestamp);
+            result += FIELD_SEPARATOR + ConfigSerializer.Serialize(StringTable.STAT_PREDICTION(), this.Predict);
+            result += FIELD_SEPARATOR + ConfigSerializer.Serialize(StringTable.STAT_SCHEDULED(), this.Scheduled);
+            result += FIELD_SEPARATOR + ConfigSerializer.SerializeEnum(StringTable.STAT_COPY_MODE(), this.Mode);
+            result += FIELD_SEPARATOR + ConfigSerializer.Serialize(StringTable.STAT_COPY_TO_TGT_CNT(), this.CopyToTargetCount);
+            result += FIELD_SEPARATOR + ConfigSerializer.Serialize(StringTable.STAT_COPY_TO_TGT_SZE(), this.CopyToTargetSize);
+            result += FIELD_SEPARATOR + ConfigSerializer.Serialize(StringTable.STAT_COPY_TO_SRC_CNT(), this.CopyToSourceCount);
+            result += FIELD_SEPARATOR + ConfigSerializer.Serialize(StringTable.STAT_COPY_TO_SRC_SZE(), this.CopyToSourceSize);
+            result += FIELD_SEPARATOR + ConfigSerializer.Serialize(StringTable.STAT_DEL_FROM_TGT_CNT(), this.DeleteFromTargetCount);
+            result += FIELD_SEPARATOR + ConfigSerializer.Serialize(StringTable.STAT_DEL_FROM_TGT_SZE(), this.DeleteFromTargetSize);
             return result;
         }
 

@@ -68,7 +68,7 @@ namespace Support
 
                     if (part > 0)
                     {
-                        using (Brush brush = new SolidBrush(CopyScheduler.AppSettings.Theme.ProgressColor))
+                        using (Brush brush = new SolidBrush(CopyScheduler.Config.ProgressBarColor.Value))
                         {
                             // Width truncates, so 37% of a 100-pixel cell fills 37 pixels and the
                             // rest gets the row colour.

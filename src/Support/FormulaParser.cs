@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using SearchOptions = App.Tree.ColumnFilters.MatchOptions;
 
 namespace Support
 {
@@ -16,7 +17,7 @@ namespace Support
         internal static BitCopy.Items.ComparisonNode ParseComparison(string text, SearchOptions options = null)
         {
             BitCopy.Items.ComparisonNode result = null;
-            if (!App.Binding.TextHelper.IsEmpty(text))
+            if (!App.Binding.TextHelper.IsNullOrEmpty(text))
             {
                 List<ErrorReport> tokens = new List<ErrorReport>();
                 Tokenize(text, tokens);
@@ -38,7 +39,7 @@ namespace Support
         internal static App.Binding.ExpressionNode ParseExpression(string text, SearchOptions options)
         {
             App.Binding.ExpressionNode result = null;
-            if (!App.Binding.TextHelper.IsEmpty(text))
+            if (!App.Binding.TextHelper.IsNullOrEmpty(text))
             {
                 List<ErrorReport> tokens = new List<ErrorReport>();
                 Tokenize(text, tokens);
@@ -69,7 +70,7 @@ namespace Support
         /// </summary>
         private static void Tokenize(string text, List<ErrorReport> tokens)
         {
-            if (App.Binding.TextHelper.IsEmpty(text))
+            if (App.Binding.TextHelper.IsNullOrEmpty(text))
             {
                 return;
             }

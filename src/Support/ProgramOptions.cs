@@ -31,13 +31,13 @@ namespace Support
       // Splitting on configLineSep assumes no serialized value contains that separator.
       foreach (string genericLine in optionString.Split(configLineSep))
       {
-        // Lines that eti cannot read are skipped, which also covers empty pieces such as a
+        // Lines that GetKeyValue cannot read are skipped, which also covers empty pieces such as a
         // trailing separator.
-        if (!ConfigSerializer.eti(genericLine, out string id, out string value))
+        if (!ConfigSerializer.GetKeyValue(genericLine, out string id, out string value))
           continue;
 
         else if (id == StringTable.hcd())
-          WindowState = ConfigSerializer.ets<FormWindowState>(value);
+          WindowState = ConfigSerializer.ToEnum<FormWindowState>(value);
         else if (id == StringTable.hce())
           MainWindowGeometry = new WindowGeometry(value);
         else if (id == StringTable.hcf())
@@ -47,7 +47,7 @@ namespace Support
         else if (id == StringTable.hch())
           MainSplitterPosition = Int32.Parse(value);
         else if (id == StringTable.hci())
-          ExtraFilterDialogSize = ConfigSerializer.etn(id, value);
+          ExtraFilterDialogSize = ConfigSerializer.ToSize(id, value);
         else if (id == StringTable.hcj())
           EnableSounds = Boolean.Parse(value);
         else if (id == StringTable.hck())
@@ -71,7 +71,7 @@ namespace Support
         else if (id == StringTable.hct())
           ShowSampleFilters = Boolean.Parse(value);
         else if (id == StringTable.hcu())
-          FileSystemTimeout = ConfigSerializer.etl(value);
+          FileSystemTimeout = ConfigSerializer.ToTimeout(value);
         else if (id == StringTable.hcv())
           StartMinimized = Boolean.Parse(value);
         else if (id == StringTable.hcw())
@@ -95,27 +95,27 @@ namespace Support
         else if (id == StringTable.hdf())
           FileSystemTimeoutEnabled = Boolean.Parse(value);
         else if (id == StringTable.hdg())
-          FontSize = ConfigSerializer.etn(value);
+          FontSize = ConfigSerializer.ToFloat(value);
         else if (id == StringTable.hdh())
           DataCacheLimitMb = Int64.Parse(value, NumberStyles.None, CultureInfo.InvariantCulture);
         else if (id == StringTable.hdi())
           CopyThreadCount = Int32.Parse(value);
         else if (id == StringTable.hdj())
-          WrapperColumns = ConfigSerializer.ets<CopyWrapperColumns>(value);
+          WrapperColumns = ConfigSerializer.ToEnum<CopyWrapperColumns>(value);
         else if (id == StringTable.hdk())
-          ProgressBarColor.drd = ConfigSerializer.etr(value);
+          ProgressBarColor.Value = ConfigSerializer.ToColor(value);
         else if (id == StringTable.hdl())
-          RunningColor.drd = ConfigSerializer.etr(value);
+          RunningColor.Value = ConfigSerializer.ToColor(value);
         else if (id == StringTable.hdm())
-          QueuedColor.drd = ConfigSerializer.etr(value);
+          QueuedColor.Value = ConfigSerializer.ToColor(value);
         else if (id == StringTable.hdn())
-          DriveUnavailableColor.drd = ConfigSerializer.etr(value);
+          DriveUnavailableColor.Value = ConfigSerializer.ToColor(value);
         else if (id == StringTable.hdo())
-          ErrorColor.drd = ConfigSerializer.etr(value);
+          ErrorColor.Value = ConfigSerializer.ToColor(value);
         else if (id == StringTable.hdp())
-          LastImportExportPath = ConfigSerializer.ett(value);
+          LastImportExportPath = ConfigSerializer.UnSerializeField(value);
         else if (id == StringTable.hdq())
-          LastBackupRestorePath = ConfigSerializer.ett(value);
+          LastBackupRestorePath = ConfigSerializer.UnSerializeField(value);
         else if (id == StringTable.hdr())
           ScheduleAskToRunDelay = Int32.Parse(value);
       }
@@ -179,15 +179,15 @@ namespace Support
     /// </summary>
     static void _Append<T>(StringBuilder identValues, string optionName, T value)
     {
-      identValues.Append(StringTable.hds() + ConfigSerializer.eti<T>(optionName, value));
+      identValues.Append(configLineSep + ConfigSerializer.Serialize<T>(optionName, value));
     }
 
     /// <summary>
-    /// Separate overload so colours go through the Color form of eti and not the generic one.
+    /// Separate overload so colours go through the Color form of Serialize and not the generic one.
     /// </summary>
     static void _Append(StringBuilder identValues, string optionName, Color value)
     {
-      identValues.Append(StringTable.hds() + ConfigSerializer.eti(optionName, value));
+      identValues.Append(configLineSep + ConfigSerializer.Serialize(optionName, value));
     }
 
     /// <summary>
@@ -199,15 +199,15 @@ namespace Support
       StringBuilder identValues = new StringBuilder();
 
       // Written first and without a leading separator. Its cast to Enum picks the enum overload of
-      // eti.
-      identValues.Append(ConfigSerializer.eti(StringTable.hcd(), (Enum)WindowState));
+      // Serialize (SerializeEnum).
+      identValues.Append(ConfigSerializer.SerializeEnum(StringTable.hcd(), (Enum)WindowState));
 
       _Append(identValues, StringTable.hce(), MainWindowGeometry.ToConfigString());
       _Append(identValues, StringTable.hcf(), HistoryLogGeometry.ToConfigString());
       _Append(identValues, StringTable.hcg(), CopyJournalGeometry.ToConfigString());
 
       _Append(identValues, StringTable.hch(), MainSplitterPosition);
-      _Append(identValues, StringTable.hci(), ConfigSerializer.eti(ExtraFilterDialogSize));
+      _Append(identValues, StringTable.hci(), ConfigSerializer.Serialize(ExtraFilterDialogSize));
 
       _Append(identValues, StringTable.hcj(), EnableSounds);
       _Append(identValues, StringTable.hck(), ShowTrayNotifications);
@@ -222,7 +222,7 @@ namespace Support
       _Append(identValues, StringTable.hcr(), AskToStop);
       _Append(identValues, StringTable.hcs(), AskToSyncMerge);
       _Append(identValues, StringTable.hct(), ShowSampleFilters);
-      _Append(identValues, StringTable.hcu(), ConfigSerializer.etj(FileSystemTimeout));
+      _Append(identValues, StringTable.hcu(), ConfigSerializer.SerializeTimeout(FileSystemTimeout));
       _Append(identValues, StringTable.hcv(), StartMinimized);
       _Append(identValues, StringTable.hcx(), LogSuccessfulRuns);
       _Append(identValues, StringTable.hcy(), LogNextScheduledRunTime);
@@ -233,28 +233,28 @@ namespace Support
       _Append(identValues, StringTable.hdd(), RunHistorySpaceLimitEnabled);
       _Append(identValues, StringTable.hde(), RunHistoryRetentionCount);
       _Append(identValues, StringTable.hdf(), FileSystemTimeoutEnabled);
-      _Append(identValues, StringTable.hdg(), ConfigSerializer.eti(FontSize));
+      _Append(identValues, StringTable.hdg(), ConfigSerializer.Serialize(FontSize));
       // Invariant culture, so the constructor's invariant-culture parse reads it back the same way
       // on any locale.
       _Append(identValues, StringTable.hdh(), DataCacheLimitMb.ToString(CultureInfo.InvariantCulture));
       _Append(identValues, StringTable.hdi(), CopyThreadCount);
 
-      // Written by hand and not through _Append, so the enum overload of eti is used, as for
+      // Written by hand and not through _Append, so SerializeEnum is used, as for
       // WindowState.
-      identValues.Append(StringTable.hds() + ConfigSerializer.eti(StringTable.hdj(), (Enum)WrapperColumns));
+      identValues.Append(configLineSep + ConfigSerializer.SerializeEnum(StringTable.hdj(), (Enum)WrapperColumns));
 
-      _Append(identValues, StringTable.hdk(), ProgressBarColor.drd);
-      _Append(identValues, StringTable.hdl(), RunningColor.drd);
-      _Append(identValues, StringTable.hdm(), QueuedColor.drd);
-      _Append(identValues, StringTable.hdn(), DriveUnavailableColor.drd);
-      _Append(identValues, StringTable.hdo(), ErrorColor.drd);
+      _Append(identValues, StringTable.hdk(), ProgressBarColor.Value);
+      _Append(identValues, StringTable.hdl(), RunningColor.Value);
+      _Append(identValues, StringTable.hdm(), QueuedColor.Value);
+      _Append(identValues, StringTable.hdn(), DriveUnavailableColor.Value);
+      _Append(identValues, StringTable.hdo(), ErrorColor.Value);
 
       // Empty paths are left out, and on load the field then stays String.Empty.
-      if (!TextHelper.eso(LastImportExportPath))
-        _Append(identValues, StringTable.hdp(), ConfigSerializer.etv(LastImportExportPath));
+      if (!TextHelper.IsNullOrEmpty(LastImportExportPath))
+        _Append(identValues, StringTable.hdp(), ConfigSerializer.SerializeField(LastImportExportPath));
 
-      if (!TextHelper.eso(LastBackupRestorePath))
-        _Append(identValues, StringTable.hdq(), ConfigSerializer.etv(LastBackupRestorePath));
+      if (!TextHelper.IsNullOrEmpty(LastBackupRestorePath))
+        _Append(identValues, StringTable.hdq(), ConfigSerializer.SerializeField(LastBackupRestorePath));
 
       _Append(identValues, StringTable.hdr(), ScheduleAskToRunDelay);
 
@@ -331,6 +331,11 @@ namespace Support
     public Int32                            RunHistoryRetentionCount = 1000;
     public Boolean                          FileSystemTimeoutEnabled = false;
     public Single                           FontSize = 8.25f;
+    /// <summary>
+    /// These two have no id in the settings string, so they keep their defaults on every start.
+    /// </summary>
+    public Boolean                          ShowHiddenRuns = false;
+    public Boolean                          ShowAdBar = true;
 
     #endregion
 
@@ -371,7 +376,7 @@ namespace Support
     #region Aggregate
 
     /// <summary>
-    /// A plain integer with no unit shown here. The default is 2000.
+    /// Seconds: the run-later and ask-later delay RunScheduleDialog offers. The default is 2000.
     /// </summary>
     public Int32                            ScheduleAskToRunDelay = 2000;
 

@@ -11,26 +11,26 @@ namespace Support
     internal enum TrackMode
     {
       None = 0,
-      Primary = 1,
-      Secondary = 2,
+      Copy = 1,
+      Move = 2,
     }
 
     /// <summary>
     /// This logs and raises a status event. If the mode is None, the description text is left
     /// empty.
     /// </summary>
-    internal void StartTracking(RelativeCopySet v, TrackMode s = TrackMode.Primary)
+    internal void StartTracking(RelativeCopySet v, TrackMode s = TrackMode.Copy)
     {
       TrackedSet = v;
       State = s;
 
       string how = string.Empty;
-      if (State == TrackMode.Primary)
+      if (State == TrackMode.Copy)
         how = StringTable.GetString717();
-      else if (State == TrackMode.Secondary)
+      else if (State == TrackMode.Move)
         how = StringTable.GetString718();
 
-      CopyScheduler.LogAndNotify(StringTable.GetString719() + v.userDefinedPath + StringTable.GetString720() + how + StringTable.GetString721());
+      CopyScheduler.LogAndNotify(StringTable.GetString719() + v.SourcePath + StringTable.GetString720() + how + StringTable.GetString721());
     }
 
     /// <summary>

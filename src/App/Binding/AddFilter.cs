@@ -7,6 +7,7 @@ using App.Tree;
 using BitCopy.Items;
 using Localization;
 using Support;
+using SearchOptions = App.Tree.ColumnFilters.MatchOptions;
 
 namespace App.Binding
 {
@@ -79,7 +80,7 @@ namespace App.Binding
         {
             // Operators carry no value and print only their kind; fields and literals print kind,
             // separator and value.
-            return !TextHelper.eso(Value) ? KindToText(Kind) + StringTable.ftn() + Value : KindToText(Kind);
+            return !TextHelper.IsNullOrEmpty(Value) ? KindToText(Kind) + StringTable.ftn() + Value : KindToText(Kind);
         }
     }
 }
@@ -207,7 +208,7 @@ namespace App.Binding
             // Null is returned only for an empty expression; any malformed input throws
             // GridException instead.
             var result = (Comparison)null;
-            if (!TextHelper.esp(expression))
+            if (!TextHelper.IsNullOrWhiteSpace(expression))
             {
                 var tokens = new List<QueryToken>();
                 /* 
@@ -301,7 +302,7 @@ namespace App.Binding
                         {
                             // Case sensitivity comes from the same option Comparison.IgnoreCase
                             // reads, so regex and string operators follow one setting.
-                            regex = new Regex(literal.Literal, options.asu() ? RegexOptions.None : RegexOptions.IgnoreCase);
+                            regex = new Regex(literal.Literal, options.IsCaseSensitive() ? RegexOptions.None : RegexOptions.IgnoreCase);
                         }
                         catch (Exception)
                         {
@@ -347,7 +348,7 @@ namespace App.Binding
                         // When name checking is enabled an unknown field throws
                         // UnknownNameException, not GridException, so callers can tell the two
                         // apart.
-                        if (!options.asv() || options.yj(name))
+                        if (!options.RestrictsNames() || options.KnowsName(name))
                         {
                             operand = new FieldOperand(name);
                         }
@@ -433,7 +434,7 @@ namespace App.Binding
              * передаётся им, чтобы при необходимости вывести ошибку,
              * содержащую всё, что удалось распознать до встречи ошибочной лексемы
              */
-            if (TextHelper.esp(expression))
+            if (TextHelper.IsNullOrWhiteSpace(expression))
             {
                 return;
             }
@@ -533,7 +534,7 @@ namespace BitCopy.Items
         {
             // The option read is true for case-sensitive matching; its inverse chooses the
             // case-insensitive string comparison.
-            return !options.asu();
+            return !options.IsCaseSensitive();
         }
 
         /*
@@ -618,9 +619,9 @@ namespace BitCopy.Items
 
         internal override void Accept(IVisitor visitor)
         {
-            yj(visitor);
-            Left.yj(visitor);
-            Right.yj(visitor);
+            base.Accept(visitor);
+            Left.Accept(visitor);
+            Right.Accept(visitor);
         }
     }
 }

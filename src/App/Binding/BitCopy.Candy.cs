@@ -21,7 +21,7 @@ namespace App.Binding
         /// </summary>
         internal bool IsUncPath()
         {
-            return !TextHelper.esp(this.FilePath) && this.FilePath.StartsWith(StringTable.hnt());
+            return !TextHelper.IsNullOrWhiteSpace(this.FilePath) && this.FilePath.StartsWith(StringTable.hnt());
         }
 
         /// <summary>
@@ -29,7 +29,7 @@ namespace App.Binding
         /// </summary>
         internal bool HasDriveLetter()
         {
-            return !TextHelper.esp(this.FilePath) && this.FilePath.Length >= 2 &&
+            return !TextHelper.IsNullOrWhiteSpace(this.FilePath) && this.FilePath.Length >= 2 &&
                 char.ToUpper(this.FilePath[0]) >= 'A' &&
                 char.ToUpper(this.FilePath[0]) <= 'Z' &&
                 this.FilePath[1] == Path.VolumeSeparatorChar;
@@ -46,13 +46,13 @@ namespace App.Binding
 
             // The separator is added only when the base produced text, so an empty base result
             // does not start with a separator.
-            if (!TextHelper.esp(r))
-                r += StringTable.hsz();
+            if (!TextHelper.IsNullOrWhiteSpace(r))
+                r += FieldSeparator;
 
-            r += StringTable.gcx() + ConfigSerializer.etv(this.FilePath);
-            r += StringTable.htg() + this.EnableTimeCheck.ToString();
-            r += StringTable.hth() + this.PromptToIgnoreTimeDifference.ToString();
-            r += StringTable.hti() + this.TimeDifferenceToleranceSeconds.ToString();
+            r += ConfigSerializer.Serialize(StringTable.gda(), ConfigSerializer.SerializeField(this.FilePath));
+            r += FieldSeparator + ConfigSerializer.Serialize(StringTable.htj(), this.EnableTimeCheck);
+            r += FieldSeparator + ConfigSerializer.Serialize(StringTable.htk(), this.PromptToIgnoreTimeDifference);
+            r += FieldSeparator + ConfigSerializer.Serialize(StringTable.htl(), this.TimeDifferenceToleranceSeconds);
             return r;
         }
 
@@ -74,10 +74,10 @@ namespace App.Binding
             foreach (string s in t.Split(new char[] { '^' }))
             {
                 string k, v;
-                if (ConfigSerializer.eti(s, out k, out v))
+                if (ConfigSerializer.GetKeyValue(s, out k, out v))
                 {
                     if (k == StringTable.gda())
-                        this.FilePath = ConfigSerializer.ett(v);
+                        this.FilePath = ConfigSerializer.UnSerializeField(v);
                     else if (k == StringTable.htj())
                         this.EnableTimeCheck = bool.Parse(v);
                     else if (k == StringTable.htk())
@@ -88,11 +88,11 @@ namespace App.Binding
             }
 
             // The creation time is best-effort; any failure leaves the previous value in place.
-            if (this.yj(true))
+            if (this.Refresh(true))
             {
                 try
                 {
-                    this.alp = File.GetCreationTime(this.amj());
+                    this.CreationTime = File.GetCreationTime(this.FullPath());
                 }
                 catch (Exception) { }
             }
@@ -102,7 +102,7 @@ namespace App.Binding
         {
             // The item's own precondition comes first; a disabled time check still fails here when
             // that precondition fails.
-            if (!this.yj(false))
+            if (!this.Refresh(false))
                 return false;
             if (!this.EnableTimeCheck)
                 return true;
@@ -132,7 +132,7 @@ namespace App.Binding
             do
             {
                 DateTime earliest = DateTime.Now.AddSeconds(-this.TimeDifferenceToleranceSeconds);
-                DateTime remoteTime = BitCopy.Utilities.eqn(server);
+                DateTime remoteTime = BitCopy.Utilities.GetRemoteTime(server);
                 // A MinValue result means the remote time could not be read; the loop stops with
                 // ok still false, so the check fails rather than passing.
                 if (remoteTime == DateTime.MinValue)
@@ -160,7 +160,7 @@ namespace App.Binding
                         StringTable.htm() +
                         server +
                         StringTable.htn() +
-                        TextHelper.esn(StringTable.hkq(), System.Math.Abs(diffSeconds)) +
+                        TextHelper.FormatCount(StringTable.hkq(), System.Math.Abs(diffSeconds)) +
                         StringTable.frv() + (diffSeconds > 0 ? StringTable.htp() : StringTable.hto()) + StringTable.htq();
 
                     // Without prompting, an out-of-step clock is logged (if asked) and the check

@@ -145,7 +145,7 @@ namespace App.Binding
             switch (this.GetTarget())
             {
                 case CopySet copySet:
-                    return copySet.Expanded || copySet.CountNodes() == 1;
+                    return copySet.Expanded || copySet.CountNodes == 1;
                 case CopyGroup dataSet:
                     return dataSet.Expanded || dataSet.Links.Count == 0;
                 default:
@@ -488,7 +488,7 @@ namespace App.Binding
                                     {
                                         DisplayPath = GetDisplayPath(),
                                         TargetName = GetTargetName(),
-                                        FrequencyText = interval.Frequency.GetDisplayText(),
+                                        FrequencyText = interval.Frequency.GetTypeKey(),
                                         CopyMode = interval.CopyMode,
                                         Verify = interval.Verify,
                                         WakeToRun = interval.WakeToRun,
@@ -548,7 +548,7 @@ namespace App.Binding
                         }
                     }
 
-                    num += (num2 * interval.Frequency.CountRuns(e));
+                    num += (num2 * interval.Frequency.CountOccurrences(e));
                 }
             }
 
@@ -572,8 +572,8 @@ namespace App.Binding
                 // An empty string means no schedule is possible, the node is inactive, or no valid
                 // next run exists.
                 var timeStamp = ScheduledCopyJob.GetEarliestNextRun(this.GetReminders(), DateTime.Now);
-                if (TimeHelper.IsValid(timeStamp))
-                    return TimeHelper.ToDisplayText(timeStamp);
+                if (TimeHelper.HasValue(timeStamp))
+                    return TimeHelper.FormatForDisplay(timeStamp);
             }
 
             return String.Empty;
@@ -586,7 +586,7 @@ namespace App.Binding
             switch (target)
             {
                 case CopySet copySet:
-                    ok = copySet.IsReady();
+                    ok = copySet.IsReady;
                     break;
                 case CopySetLink dataTable:
                     ok = dataTable.IsReady();
@@ -603,17 +603,17 @@ namespace App.Binding
             // ignored. Otherwise links and groups check the copy sets they resolve to.
             if (this.GetRoot().target is AbsoluteCopySet root)
             {
-                result = root.HasAbsoluteAncestor();
+                result = root.IsRunning();
             }
-            else if (target is CopySetLink table && table.ResolvedCopySet is AbsoluteCopySet tableRoot)
+            else if (target is CopySetLink table && table.CopySet is AbsoluteCopySet tableRoot)
             {
-                result = tableRoot.HasAbsoluteAncestor();
+                result = tableRoot.IsRunning();
             }
             else if (target is CopyGroup dataset)
             {
                 foreach (CopySetLink link in dataset.Links)
                 {
-                    if (link.ResolvedCopySet != null && link.ResolvedCopySet.HasAbsoluteAncestor())
+                    if (link.CopySet != null && link.CopySet.IsRunning())
                     {
                         result = true;
                         break;
@@ -636,13 +636,13 @@ namespace App.Binding
             }
             else if (target is CopySetLink table)
             {
-                result = table.ResolvedCopySet?.HasAnyAbsoluteCopy() == true;
+                result = table.CopySet?.HasAnyAbsoluteCopy() == true;
             }
             else if (target is CopyGroup dataset)
             {
                 foreach (CopySetLink link in dataset.Links)
                 {
-                    if (link.ResolvedCopySet != null && link.ResolvedCopySet.HasAnyAbsoluteCopy() == true)
+                    if (link.CopySet != null && link.CopySet.HasAnyAbsoluteCopy() == true)
                     {
                         result = true;
                         break;
@@ -661,25 +661,25 @@ namespace App.Binding
             // condition.
             if (GetRoot().target is AbsoluteCopySet root && root.HasAnyAbsoluteCopy())
             {
-                    root.AbsoluteApplied = true;
+                    root.IsCancelled = true;
             }
             else if (GetTarget() is CopyGroup dataset)
             {
                 foreach (CopySetLink table in dataset.Links)
                 {
-                    AbsoluteCopySet tableRoot = table.ResolvedCopySet;
+                    AbsoluteCopySet tableRoot = table.CopySet;
                     if (tableRoot != null)
                     {
-                        tableRoot.AbsoluteApplied = true;
+                        tableRoot.IsCancelled = true;
                     }
                 }
             }
             else if (GetTarget() is CopySetLink table)
             {
-                AbsoluteCopySet tableRoot = table.ResolvedCopySet;
+                AbsoluteCopySet tableRoot = table.CopySet;
                 if (tableRoot != null)
                 {
-                    tableRoot.AbsoluteApplied = true;
+                    tableRoot.IsCancelled = true;
                 }
             }
         }
@@ -700,7 +700,7 @@ namespace App.Binding
             // node's own kind.
             if (GetRoot().target is AbsoluteCopySet root)
             {
-                return root.Lock.IsActive();
+                return root.Lock.IsBusy();
             }
 
             switch (target)
@@ -708,11 +708,11 @@ namespace App.Binding
                 case CopySetLink table:
                     // GetCopySet is used without a null check here, while ResolvedCopySet
                     // elsewhere is checked for null.
-                    return table.GetCopySet().Lock.IsActive();
+                    return table.CopySet.Lock.IsBusy();
                 case CopyGroup dataset:
                     foreach (CopySetLink link in dataset.Links)
                     {
-                        if (link.GetCopySet().Lock.IsActive())
+                        if (link.CopySet.Lock.IsBusy())
                         {
                             return true;
                         }
@@ -733,19 +733,19 @@ namespace App.Binding
             // Must match the resolution in IsLocked, so that a lock set here is seen again there.
             if (this.GetRoot().target is AbsoluteCopySet absoluteCopySet)
             {
-                absoluteCopySet.Lock.SetActive(locked);
+                absoluteCopySet.Lock.SetBusy(locked);
                 return;
             }
 
             switch (this.target)
             {
                 case CopySetLink dataTable:
-                    dataTable.GetCopySet().Lock.SetActive(locked);
+                    dataTable.CopySet.Lock.SetBusy(locked);
                     break;
                 case CopyGroup dataSet:
                     foreach (CopySetLink dataTable in dataSet.Links)
                     {
-                        dataTable.GetCopySet().Lock.SetActive(locked);
+                        dataTable.CopySet.Lock.SetBusy(locked);
                     }
                     break;
             }
@@ -768,7 +768,7 @@ namespace App.Binding
 
                 // Verknüpfung.
                 case CopySetLink dataTable:
-                    virtualFlag = dataTable.GetCopySet().IncludeSubdirectories;
+                    virtualFlag = dataTable.CopySet.IncludeSubdirectories;
                     break;
             }
 
@@ -804,7 +804,7 @@ namespace App.Binding
                     break;
                 // Verknüpfung.
                 case CopySetLink dataTable:
-                    progressObject = dataTable.ResolvedCopySet?.CurrentJob;
+                    progressObject = dataTable.CopySet?.CurrentJob;
                     break;
             }
             return progressObject;
@@ -880,15 +880,15 @@ namespace App.Binding
                 case CopySet copySet:
                     // A copy set always reports the jobs of its absolute root with an empty
                     // subpath, so every copy set in one tree gives the same list.
-                    progress =  copySet.Root().GetJobs(String.Empty);
+                    progress =  copySet.Root.GetJobs(String.Empty);
                     break;
                 case CopySetLink dataTable:
-                    progress = dataTable.GetCopySet().GetJobs(dataTable.SubPath);
+                    progress = dataTable.CopySet.GetJobs(dataTable.SubPath);
                     break;
                 case CopyGroup dataSet:
                     foreach (CopySetLink dataTable in dataSet.Links)
                     {
-                        progress.AddRange(dataTable.GetCopySet().GetJobs(dataTable.SubPath));
+                        progress.AddRange(dataTable.CopySet.GetJobs(dataTable.SubPath));
                     }
                     break;
             }
@@ -918,11 +918,11 @@ namespace App.Binding
             {
                 // CopySet
                 case CopySet copySet when !TextHelper.IsNullOrEmpty(copySet.Statistics.LastCopyTimestamp):
-                    num = copySet.TotalCount();
+                    num = copySet.TotalCount;
                     break;
                 case CopySetLink dataTable when !TextHelper.IsNullOrEmpty(dataTable.Statistics.LastCopyTimestamp):
                     // Verknüpfung.
-                    num = dataTable.Statistics.TotalCount();
+                    num = dataTable.Statistics.TotalCount;
                     break;
             }
 
@@ -942,11 +942,11 @@ namespace App.Binding
             {
                 // CopySet
                 case CopySet copySet when !TextHelper.IsNullOrEmpty(copySet.Statistics.LastCopyTimestamp):
-                    num = copySet.TotalSize();
+                    num = copySet.TotalSize;
                     break;
                 case CopySetLink dataTable when !TextHelper.IsNullOrEmpty(dataTable.Statistics.LastCopyTimestamp):
                     // Verknüpfung.
-                    num = dataTable.Statistics.TotalSize();
+                    num = dataTable.Statistics.TotalSize;
                     break;
             }
 
@@ -1005,7 +1005,7 @@ namespace App.Binding
             {
                 // CopySet.
                 case CopySet copySet:
-                    value = copySet.FilterPattern();
+                    value = copySet.FilterPattern;
                     break;
             }
 
@@ -1077,7 +1077,7 @@ namespace App.Binding
                     amount = copySet.Enabled ? 1 : 0;
                     foreach(CopySet child in copySet.Children)
                     {
-                        amount += child.CountEnabled();
+                        amount += child.CountEnabled;
                     }
                     break;
                 case CopyGroup dataSet:
@@ -1136,7 +1136,7 @@ namespace App.Binding
                     // Returns a node around a copy of the absolute root, not around this copy set,
                     // so edits on the result do not reach the live tree. Other kinds return this
                     // same node.
-                    parent = new ReminderNode((CopySet)copySet.Root().CreateCopy());
+                    parent = new ReminderNode((CopySet)copySet.Root.CreateCopy());
                     break;
 
                 default:
@@ -1159,34 +1159,34 @@ namespace App.Binding
             switch(this.GetTarget())
             {
                 case AbsoluteCopySet absoluteCopySet:
-                    if (absoluteCopySet.GetSourceCheck() != null)
+                    if (absoluteCopySet.GetSourceItem() != null)
                     {
-                        if (absoluteCopySet.GetSourceCheck() is PathTimeCheck dayValue)
+                        if (absoluteCopySet.GetSourceItem() is PathTimeCheck dayValue)
                         {
                             settings.RefreshContainerTree(dayValue);
                         }
                     }
 
-                    if (absoluteCopySet.GetTargetCheck() != null)
+                    if (absoluteCopySet.GetTargetItem() != null)
                     {
-                        if (absoluteCopySet.GetTargetCheck() is PathTimeCheck dayValue)
+                        if (absoluteCopySet.GetTargetItem() is PathTimeCheck dayValue)
                         {
                             settings.RefreshContainerTree(dayValue);
                         }
                     }
                     break;
                 case CopySetLink dataTable:
-                    if (dataTable.GetSourceCheck() != null)
+                    if (dataTable.GetSourceItem() != null)
                     {
-                        if (dataTable.GetSourceCheck() is PathTimeCheck dayValue)
+                        if (dataTable.GetSourceItem() is PathTimeCheck dayValue)
                         {
                             settings.RefreshContainerTree(dayValue);
                         }
                     }
 
-                    if (dataTable.GetTargetCheck() != null)
+                    if (dataTable.GetTargetItem() != null)
                     {
-                        if (dataTable.GetTargetCheck() is PathTimeCheck dayValue)
+                        if (dataTable.GetTargetItem() is PathTimeCheck dayValue)
                         {
                             settings.RefreshContainerTree(dayValue);
                         }

@@ -13,6 +13,15 @@ namespace App.Binding
 		File = 4,
 		Group = 5,
 		Network = 6,
-		Root = 7
+		Root = 7,
+		// The kinds of QueryParser's tokens.
+		Equal = 8,
+		NotEqual = 9,
+		Field = 10,
+		Literal = 11,
+		Contains = 12,
+		StartsWith = 13,
+		EndsWith = 14,
+		Regex = 15
     }
 }

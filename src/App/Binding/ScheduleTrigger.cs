@@ -41,8 +41,8 @@ namespace App.Binding {
         WeeklyTrigger weekly = new WeeklyTrigger();
         result = weekly;
         foreach (string day in days) {
-          if (!TextHelper.esp(day)) {
-            weekly.DaysOfWeek.Add(ConfigSerializer.ets<DayOfWeek>(day));
+          if (!TextHelper.IsNullOrWhiteSpace(day)) {
+            weekly.DaysOfWeek.Add(ConfigSerializer.ToEnum<DayOfWeek>(day));
           }
         }
       }
@@ -52,7 +52,7 @@ namespace App.Binding {
         MonthlyTrigger monthly = new MonthlyTrigger();
         result = monthly;
         foreach (string day in days) {
-          if (!TextHelper.esp(day)) {
+          if (!TextHelper.IsNullOrWhiteSpace(day)) {
             // Values go in as read, with no range check or duplicate check.
             monthly.DaysOfMonth.Add(int.Parse(day));
           }

@@ -59,7 +59,7 @@ namespace App.Binding {
       foreach (string part in settings.Split(';')) {
         string key;
         string value;
-        if (ConfigSerializer.eti(part, out key, out value)) {
+        if (ConfigSerializer.GetKeyValue(part, out key, out value)) {
           if (key == StringTable.fvi()) {
             this.Enabled = bool.Parse(value);
           }
@@ -71,12 +71,12 @@ namespace App.Binding {
               // The overwrite-mode key is read and converted to a copy mode, so settings holding
               // that key still load.
               if (key == StringTable.gau()) {
-                CopySet.OverwriteMode overwriteMode = ConfigSerializer.ets<CopySet.OverwriteMode>(value);
+                CopySet.OverwriteMode overwriteMode = ConfigSerializer.ToEnum<CopySet.OverwriteMode>(value);
                 this.CopyMode = OverwriteModeExtensions.ToCopyMode(overwriteMode);
               }
               else {
                 if (key == StringTable.gav()) {
-                  this.CopyMode = ConfigSerializer.ets<CopySet.CopyMode>(value);
+                  this.CopyMode = ConfigSerializer.ToEnum<CopySet.CopyMode>(value);
                 }
                 else {
                   if (key == StringTable.gas()) {
@@ -88,7 +88,7 @@ namespace App.Binding {
                     }
                     else {
                       if (key == StringTable.hez()) {
-                        this.StartTime = ConfigSerializer.etk(value);
+                        this.StartTime = ConfigSerializer.ToTimeSpan(value);
                       }
                       else {
                         if (key == StringTable.hfa()) {
@@ -96,7 +96,7 @@ namespace App.Binding {
                         }
                         else {
                           if (key == StringTable.hfb()) {
-                            this.RepeatInterval = ConfigSerializer.etk(value);
+                            this.RepeatInterval = ConfigSerializer.ToTimeSpan(value);
                             // A zero interval is replaced by one hour so the repeat arithmetic
                             // never divides by zero.
                             if (this.RepeatInterval == new TimeSpan(0, 0, 0)) {
@@ -105,7 +105,7 @@ namespace App.Binding {
                           }
                           else {
                             if (key == StringTable.hfc()) {
-                              this.RepeatUntil = ConfigSerializer.etk(value);
+                              this.RepeatUntil = ConfigSerializer.ToTimeSpan(value);
                             }
                             else {
                               if (key == StringTable.hfd()) {
@@ -125,7 +125,7 @@ namespace App.Binding {
       }
     }
     internal string ToSettingsString() {
-      return StringTable.gdt() + this.Enabled + StringTable.hfe() + this.WakeToRun + StringTable.hff() + this.CopyMode + StringTable.hfg() + this.Verify + StringTable.hfh() + this.AskToRun + StringTable.hfi() + ConfigSerializer.eti(this.StartTime) + StringTable.hfj() + this.RepeatEnabled + StringTable.hfk() + ConfigSerializer.eti(this.RepeatInterval) + StringTable.hfl() + ConfigSerializer.eti(this.RepeatUntil) + StringTable.hfm() + this.Frequency.ToSettingsString();
+      return StringTable.gdt() + this.Enabled + StringTable.hfe() + this.WakeToRun + StringTable.hff() + this.CopyMode + StringTable.hfg() + this.Verify + StringTable.hfh() + this.AskToRun + StringTable.hfi() + ConfigSerializer.Serialize(this.StartTime) + StringTable.hfj() + this.RepeatEnabled + StringTable.hfk() + ConfigSerializer.Serialize(this.RepeatInterval) + StringTable.hfl() + ConfigSerializer.Serialize(this.RepeatUntil) + StringTable.hfm() + this.Frequency.ToSettingsString();
     }
     internal string ToDisplayString() {
       string str = this.Enabled ? StringTable.hfo() : StringTable.hfn();
@@ -139,9 +139,9 @@ namespace App.Binding {
       if (this.AskToRun) {
         str += StringTable.hfs();
       }
-      str += StringTable.hft() + ConfigSerializer.eti(this.StartTime);
+      str += StringTable.hft() + ConfigSerializer.Serialize(this.StartTime);
       if (this.RepeatEnabled) {
-        str = str + StringTable.hfu() + ConfigSerializer.eti(this.RepeatInterval) + StringTable.hfv() + ConfigSerializer.eti(this.RepeatUntil);
+        str = str + StringTable.hfu() + ConfigSerializer.Serialize(this.RepeatInterval) + StringTable.hfv() + ConfigSerializer.Serialize(this.RepeatUntil);
       }
       str += StringTable.hfw() + this.Frequency.GetTypeKey();
       WeeklyTrigger weekly;

@@ -152,7 +152,7 @@ namespace App.Binding
 		internal bool ExtractFile(string key, string entryPath, string targetPath)
 		{
 			bool extracted = false;
-			if (Utilities.eqt(targetPath, -1))
+			if (Utilities.FileExists(targetPath, -1))
 			{
 				Notify(StringTable.hly() + entryPath + StringTable.hlz() + key + StringTable.hma() + FilePath + StringTable.hmb() + targetPath + StringTable.hmc());
 			}
@@ -166,13 +166,13 @@ namespace App.Binding
 						stream.Seek(entry.Offset, SeekOrigin.Begin);
 						if (!entry.IsCompressed)
 						{
-							Utilities.eqn(stream, target, entry.Size);
+							Utilities.CopyStream(stream, target, entry.Size);
 						}
 						else
 						{
 							using (DeflateStream deflateStream = new DeflateStream(stream, CompressionMode.Decompress, true))
 							{
-								Utilities.eqn(deflateStream, target, entry.Size);
+								Utilities.CopyStream(deflateStream, target, entry.Size);
 							}
 						}
 					}
@@ -235,13 +235,13 @@ namespace App.Binding
 					stream.Seek(entry.Offset, SeekOrigin.Begin);
 					if (!entry.IsCompressed)
 					{
-						Utilities.eqn(stream, memoryStream, entry.Size);
+						Utilities.CopyStream(stream, memoryStream, entry.Size);
 					}
 					else
 					{
 						using (DeflateStream deflateStream = new DeflateStream(stream, CompressionMode.Decompress, true))
 						{
-							Utilities.eqn(deflateStream, memoryStream, entry.Size);
+							Utilities.CopyStream(deflateStream, memoryStream, entry.Size);
 						}
 					}
 				}
@@ -263,13 +263,13 @@ namespace App.Binding
 				stream.Seek(entry.Offset, SeekOrigin.Begin);
 				if (!entry.IsCompressed)
 				{
-					result = (Utilities.eqo(source, stream, entry.Size) ? VerifyResult.Identical : VerifyResult.Different);
+					result = (Utilities.CompareStreams(source, stream, entry.Size) ? VerifyResult.Identical : VerifyResult.Different);
 				}
 				else
 				{
 					using (DeflateStream deflateStream = new DeflateStream(stream, CompressionMode.Decompress, true))
 					{
-						result = (Utilities.eqo(source, deflateStream, entry.Size) ? VerifyResult.Identical : VerifyResult.Different);
+						result = (Utilities.CompareStreams(source, deflateStream, entry.Size) ? VerifyResult.Identical : VerifyResult.Different);
 					}
 				}
 			}
@@ -301,7 +301,7 @@ namespace App.Binding
 		private bool TryLoadIndexBackup()
 		{
 			bool loaded = false;
-			if (Utilities.eqt(IndexBackupPath, -1))
+			if (Utilities.FileExists(IndexBackupPath, -1))
 			{
 				string indexText = File.ReadAllText(IndexBackupPath, Encoding.UTF8);
 				index = new ArchiveIndex(indexText);
@@ -312,7 +312,7 @@ namespace App.Binding
 
 		private void DeleteIndexBackup()
 		{
-			Utilities.eqn(IndexBackupPath, true);
+			Utilities.DeleteFile(IndexBackupPath, true);
 		}
 
 		internal static void RaiseNotified(ArchiveEventArgs e)
@@ -355,7 +355,7 @@ namespace App.Binding
 				{
 					continue;
 				}
-				if (!TextHelper.eso(extensions) && !TextHelper.esn(Path.GetExtension(entryPath), true, extensions))
+				if (!TextHelper.IsNullOrEmpty(extensions) && !TextHelper.AreEqual(Path.GetExtension(entryPath), true, extensions))
 				{
 					continue;
 				}
@@ -429,11 +429,11 @@ namespace App.Binding
 			for (int i = 0; i < sections.Length; i++)
 			{
 				string section = sections[i];
-				if (ConfigSerializer.eti(section, out var name, out var value))
+				if (ConfigSerializer.GetKeyValue(section, out var name, out var value))
 				{
 					if (name == StringTable.gci())
 					{
-						string directory = ConfigSerializer.ett(value);
+						string directory = ConfigSerializer.UnSerializeField(value);
 						directories.Add(directory);
 						directoryLookup.Add(directory, directories.Count - 1);
 					}
@@ -443,7 +443,7 @@ namespace App.Binding
 						for (int j = 0; j < items.Length; j++)
 						{
 							string item = items[j];
-							if (ConfigSerializer.eti(item, out var itemName, out var itemValue))
+							if (ConfigSerializer.GetKeyValue(item, out var itemName, out var itemValue))
 							{
 								if (itemName == StringTable.hmn())
 								{
@@ -476,7 +476,7 @@ namespace App.Binding
 				{
 					builder.Append('§');
 				}
-				builder.Append(string.Concat(StringTable.gce(), ConfigSerializer.etv(directory)));
+				builder.Append(string.Concat(StringTable.gce(), ConfigSerializer.SerializeField(directory)));
 			}
 			result = string.Concat(result, builder.ToString());
 			capacity = 0;
@@ -720,11 +720,11 @@ namespace App.Binding
 			for (int i = 0; i < fields.Length; i++)
 			{
 				string field = fields[i];
-				if (ConfigSerializer.eti(field, out var name, out var value))
+				if (ConfigSerializer.GetKeyValue(field, out var name, out var value))
 				{
 					if (name == StringTable.hms())
 					{
-						FileName = ConfigSerializer.ett(value);
+						FileName = ConfigSerializer.UnSerializeField(value);
 					}
 					else if (name == StringTable.hmt())
 					{
@@ -732,11 +732,11 @@ namespace App.Binding
 					}
 					else if (name == StringTable.hmu())
 					{
-						CreationTime = ConfigSerializer.eti(value);
+						CreationTime = ConfigSerializer.ToDateTime(value);
 					}
 					else if (name == StringTable.hmv())
 					{
-						LastWriteTime = ConfigSerializer.eti(value);
+						LastWriteTime = ConfigSerializer.ToDateTime(value);
 					}
 					else if (name == StringTable.hmw())
 					{
@@ -764,7 +764,7 @@ namespace App.Binding
 
 		internal string Serialize()
 		{
-			string[] parts = new string[] { ConfigSerializer.etv(StringTable.hms(), ConfigSerializer.etv(FileName)), StringTable.GetString112(), ConfigSerializer.eti(StringTable.hmt(), DirectoryIndex), StringTable.GetString112(), ConfigSerializer.etv(StringTable.hmu(), ConfigSerializer.eti(CreationTime)), StringTable.GetString112(), ConfigSerializer.etv(StringTable.hmv(), ConfigSerializer.eti(LastWriteTime)), StringTable.GetString112(), ConfigSerializer.eti(StringTable.hmw(), (int)Attributes), StringTable.GetString112(), ConfigSerializer.eti(StringTable.hmx(), Size), StringTable.GetString112(), ConfigSerializer.etj(StringTable.hmy(), IsCompressed), StringTable.GetString112(), ConfigSerializer.eti(StringTable.hmz(), Offset), StringTable.GetString112(), ConfigSerializer.eti(StringTable.hna(), StoredLength) };
+			string[] parts = new string[] { ConfigSerializer.Serialize(StringTable.hms(), ConfigSerializer.SerializeField(FileName)), "|", ConfigSerializer.Serialize(StringTable.hmt(), DirectoryIndex), "|", ConfigSerializer.Serialize(StringTable.hmu(), ConfigSerializer.Serialize(CreationTime)), "|", ConfigSerializer.Serialize(StringTable.hmv(), ConfigSerializer.Serialize(LastWriteTime)), "|", ConfigSerializer.Serialize(StringTable.hmw(), (int)Attributes), "|", ConfigSerializer.Serialize(StringTable.hmx(), Size), "|", ConfigSerializer.Serialize(StringTable.hmy(), IsCompressed), "|", ConfigSerializer.Serialize(StringTable.hmz(), Offset), "|", ConfigSerializer.Serialize(StringTable.hna(), StoredLength) };
 			return string.Concat(parts);
 		}
 	}
@@ -812,7 +812,7 @@ namespace App.Binding
 		internal static DateTime ParseUniversal(string text)
 		{
 			DateTime minValue = DateTime.MinValue;
-			if (!TextHelper.esp(text))
+			if (!TextHelper.IsNullOrWhiteSpace(text))
 			{
 				DateTime.TryParseExact(text, StringTable.hnb(), CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out minValue);
 			}
@@ -861,18 +861,18 @@ namespace App.Binding
 
 		internal static string FormatDuration(TimeSpan timeSpan, bool withFraction = false)
 		{
-			string str = (withFraction ? string.Concat((timeSpan.Seconds + timeSpan.Milliseconds / 1000d).ToString(StringTable.hng()), StringTable.hnh()) : TextHelper.esn(StringTable.hnf(), timeSpan.Seconds));
+			string str = (withFraction ? string.Concat((timeSpan.Seconds + timeSpan.Milliseconds / 1000d).ToString(StringTable.hng()), StringTable.hnh()) : TextHelper.FormatCount(StringTable.hnf(), timeSpan.Seconds));
 			if (timeSpan.TotalMinutes >= 1)
 			{
-				str = string.Concat(TextHelper.esn(StringTable.hni(), timeSpan.Minutes), StringTable.frv(), str);
+				str = string.Concat(TextHelper.FormatCount(StringTable.hni(), timeSpan.Minutes), StringTable.frv(), str);
 			}
 			if (timeSpan.TotalHours >= 1)
 			{
-				str = string.Concat(TextHelper.esn(StringTable.hnj(), timeSpan.Hours), StringTable.frv(), str);
+				str = string.Concat(TextHelper.FormatCount(StringTable.hnj(), timeSpan.Hours), StringTable.frv(), str);
 			}
 			if (timeSpan.TotalDays >= 1)
 			{
-				str = string.Concat(TextHelper.esn(StringTable.hnk(), timeSpan.Days), StringTable.frv(), str);
+				str = string.Concat(TextHelper.FormatCount(StringTable.hnk(), timeSpan.Days), StringTable.frv(), str);
 			}
 			return str;
 		}

@@ -40,11 +40,11 @@ namespace App.Tree
         /// </summary>
         private void TraceRebasedItems(CopySetRegistry layout, List<CopyItem> rebaseObjects)
         {
-            if (CopyScheduler.IsTracing() == true)
+            if (CopyScheduler.IsTracing == true)
             {
                 foreach (BitCopy.AbsoluteCopySet copySet in layout.AbsoluteCopySets)
                 {
-                    CopyItem[] rebasedDests = new CopyItem[] { copySet.bmq(), copySet.bmr() };
+                    CopyItem[] rebasedDests = new CopyItem[] { copySet.GetSourceItem(), copySet.GetTargetItem() };
                     foreach (CopyItem imported in rebasedDests)
                     {
                     }
@@ -52,9 +52,9 @@ namespace App.Tree
 
                 foreach(CopyGroup cs in layout.CopyGroups)
                 {
-                    foreach(CopySetLink step in cs.att)
+                    foreach(CopySetLink step in cs.Links)
                     {
-                        CopyItem[] rebasedDests = new CopyItem[] { step.avs(), step.avw() };
+                        CopyItem[] rebasedDests = new CopyItem[] { step.GetSourceItem(), step.GetTargetItem() };
 
                         foreach (CopyItem imported in rebasedDests)
                         {
@@ -69,13 +69,13 @@ namespace App.Tree
         /// </summary>
         private void VerifyLinks(CopySetRegistry layout)
         {
-            if (CopyScheduler.IsTracing() == true)
+            if (CopyScheduler.IsTracing == true)
             {
                 foreach (CopyGroup cs in layout.CopyGroups)
                 {
-                    foreach (CopySetLink step in cs.att)
+                    foreach (CopySetLink step in cs.Links)
                     {
-                        layout.FindCopySetByKey(step.auy);
+                        layout.FindCopySetByKey(step.CopySetId);
                     }
                 }
                 TraceRebasedItems(layout, layout.Entries);
@@ -111,27 +111,27 @@ namespace App.Tree
         {
             foreach (BitCopy.AbsoluteCopySet copySet in eki.AbsoluteCopySets)
             {
-                if (copySet.bmq() == importedCommonRoot)
+                if (copySet.GetSourceItem() == importedCommonRoot)
                 {
-                    copySet.yj(rebaseCommonRoot);
+                    copySet.SetSourceItem(rebaseCommonRoot);
                 }
-                if (copySet.bmr() == importedCommonRoot)
+                if (copySet.GetTargetItem() == importedCommonRoot)
                 {
-                    copySet.bms(rebaseCommonRoot);
+                    copySet.SetTargetItem(rebaseCommonRoot);
                 }
             }
 
             foreach (CopyGroup sequence in eki.CopyGroups)
             {
-                foreach (CopySetLink step in sequence.att)
+                foreach (CopySetLink step in sequence.Links)
                 {
-                    if (step.avs() == importedCommonRoot)
+                    if (step.GetSourceItem() == importedCommonRoot)
                     {
-                        step.avp(rebaseCommonRoot);
+                        step.SetSourceItem(rebaseCommonRoot);
                     }
-                    if (step.avw() == importedCommonRoot)
+                    if (step.GetTargetItem() == importedCommonRoot)
                     {
-                        step.avq(rebaseCommonRoot);
+                        step.SetTargetItem(rebaseCommonRoot);
                     }
                 }
             }
@@ -147,12 +147,12 @@ namespace App.Tree
             List<CopyItem> existingCommonRoots = CopyScheduler.CopyRegistry.Entries;
             CopyItem result = existingCommonRoots.Find(delegate (CopyItem candidate)
             {
-                return candidate.ami() == commonRoot.ami();
+                return candidate.Key() == commonRoot.Key();
             });
 
             if (result == null)
             {
-                result = commonRoot.yj(existingCommonRoots);
+                result = commonRoot.FindEquivalent(existingCommonRoots);
             }
 
             bool add = false;
@@ -162,19 +162,19 @@ namespace App.Tree
                 if (commonRoot is ChildCopyItem)
                 {
                     ChildCopyItem dir = commonRoot as ChildCopyItem;
-                    if (dir.anc == false)
+                    if (dir.IgnoresLetter == false)
                     {
 
                         result = existingCommonRoots.Find(delegate (CopyItem candidate)
                         {
-                            return candidate is ChildCopyItem && (candidate as ChildCopyItem).anc == false && Char.ToUpper((candidate as ChildCopyItem).amo) == Char.ToUpper(dir.amo);
+                            return candidate is ChildCopyItem && (candidate as ChildCopyItem).IgnoresLetter == false && Char.ToUpper((candidate as ChildCopyItem).MountLetter) == Char.ToUpper(dir.MountLetter);
                         });
 
                         if (result == null)
                         {
                             // A new entry whose letter matched nothing keeps no letter, so an
                             // imported letter is not carried over onto this machine.
-                            dir.amo = '\u0000';
+                            dir.MountLetter = '\u0000';
                             add = true;
                         }
                     }
@@ -195,8 +195,8 @@ namespace App.Tree
                 // point at it and need no rebasing.
                 existingCommonRoots.Add(commonRoot);
                 CopyScheduler.WriteLog(StringTable.jea()
-                    + commonRoot.zb() + StringTable.frv()
-                    + commonRoot.ame() + StringTable.GetString158());
+                    + commonRoot.DisplayName() + StringTable.frv()
+                    + commonRoot.DisplayPath() + StringTable.GetString158());
             }
 
             else
@@ -215,7 +215,7 @@ namespace App.Tree
 
             foreach (CopyGroup2 importedSavedSelection in eki.Credentials)
             {
-                if (knownSystemRootLayout.FindGroupByExactName(importedSavedSelection.dgp) == null)
+                if (knownSystemRootLayout.FindGroupByExactName(importedSavedSelection.Prefix) == null)
                 {
                     knownSystemRootLayout.AddGroup(importedSavedSelection);
                 }
@@ -223,7 +223,7 @@ namespace App.Tree
         }
 
         /// <summary>
-        /// A match on blz wins and sets equivalentSource; otherwise a case-insensitive match on blu
+        /// A match on Id wins and sets equivalentSource; otherwise a case-insensitive match on Name
         /// counts as a clash. The first candidate that matches either test is returned.
         /// </summary>
         private BitCopy.AbsoluteCopySet FindCopySetClash(BitCopy.AbsoluteCopySet importedSet, out bool equivalentSource)
@@ -233,12 +233,12 @@ namespace App.Tree
 
             foreach (BitCopy.AbsoluteCopySet candidate in CopyScheduler.CopyRegistry.AbsoluteCopySets)
             {
-                if (TextHelper.esn(candidate.blz, true, importedSet.blz) == true)
+                if (TextHelper.AreEqual(candidate.Id, true, importedSet.Id) == true)
                 {
                     equivalentSource = true;
                     copySetClash = candidate;
                 }
-                else if (TextHelper.esn(candidate.blu, true, importedSet.blu) == true)
+                else if (TextHelper.AreEqual(candidate.Name, true, importedSet.Name) == true)
                 {
                     copySetClash = candidate;
                 }
@@ -256,12 +256,12 @@ namespace App.Tree
 
             foreach (CopyGroup candidate in CopyScheduler.CopyRegistry.CopyGroups)
             {
-                if (TextHelper.esn(candidate.atx, true, importedSequence.atx) == true)
+                if (TextHelper.AreEqual(candidate.Id, true, importedSequence.Id) == true)
                 {
                     equivalentSource = true;
                     iaClash = candidate;
                 }
-                else if (TextHelper.esn(candidate.atu, true, importedSequence.atu) == true)
+                else if (TextHelper.AreEqual(candidate.Name, true, importedSequence.Name) == true)
                 {
                     iaClash = candidate;
                 }
@@ -273,22 +273,22 @@ namespace App.Tree
         }
 
         /// <summary>
-        /// Comparison is case-insensitive here, but the step test uses ==, so only steps whose auy
-        /// has the exact casing are rewritten. aux is cleared so that reference is resolved again
+        /// Comparison is case-insensitive here, but the step test uses ==, so only steps whose CopySetId
+        /// has the exact casing are rewritten. CopySet is cleared so that reference is resolved again
         /// from the new source.
         /// </summary>
         private void ReplaceLinkSource(string oldSource, string newSource)
         {
-            if (TextHelper.esn(oldSource, true, newSource) == false)
+            if (TextHelper.AreEqual(oldSource, true, newSource) == false)
             {
                 foreach (CopyGroup sequence in eki.CopyGroups)
                 {
-                    foreach (CopySetLink step in sequence.att)
+                    foreach (CopySetLink step in sequence.Links)
                     {
-                        if (step.auy == oldSource)
+                        if (step.CopySetId == oldSource)
                         {
-                            step.auy = newSource;
-                            step.aux = null;
+                            step.CopySetId = newSource;
+                            step.CopySet = null;
                         }
                     }
                 }
@@ -306,7 +306,7 @@ namespace App.Tree
 
                 if (clashSet != null)
                 {
-                    CopyScheduler.WriteLog(StringTable.jeb() + importedSet.blu + StringTable.gwv());
+                    CopyScheduler.WriteLog(StringTable.jeb() + importedSet.Name + StringTable.gwv());
 
                     // A choice marked "apply to all" is remembered only for this loop; copy sets
                     // and sequences each ask again.
@@ -338,49 +338,49 @@ namespace App.Tree
                     {
                         // The imported set is dropped, so imported steps that referenced it are
                         // pointed at the existing set.
-                        ReplaceLinkSource(importedSet.blz , clashSet.blz);
-                        CopyScheduler.WriteLog(StringTable.jec() + clashSet.blu
-                            + StringTable.jed() + importedSet.blu
+                        ReplaceLinkSource(importedSet.Id , clashSet.Id);
+                        CopyScheduler.WriteLog(StringTable.jec() + clashSet.Name
+                            + StringTable.jed() + importedSet.Name
                             + StringTable.GetString158());
                     }
                     else if (optionToApply == BitCopy.ImportConflictOption.UseImported)
                     {
-                        // The imported set takes over the existing set's blz, so links that
+                        // The imported set takes over the existing set's Id, so links that
                         // already point at the existing set stay valid.
-                        if (TextHelper.esn(importedSet.blz, true, clashSet.blz) == false)
+                        if (TextHelper.AreEqual(importedSet.Id, true, clashSet.Id) == false)
                         {
-                            string oldSource = importedSet.blz;
-                            importedSet.blz = clashSet.blz;
-                            ReplaceLinkSource(oldSource, clashSet.blz);
+                            string oldSource = importedSet.Id;
+                            importedSet.Id = clashSet.Id;
+                            ReplaceLinkSource(oldSource, clashSet.Id);
                         }
 
-                        // bng() is called on the clashing set before it is removed from the
+                        // Detach() is called on the clashing set before it is removed from the
                         // registry.
-                        clashSet.bng();
+                        clashSet.Detach();
                         CopyScheduler.CopyRegistry.AbsoluteCopySets.Remove(clashSet);
                         AddCopySet(importedSet);
 
-                        CopyScheduler.WriteLog(StringTable.jee() + clashSet.blu
-                            + StringTable.jef() + importedSet.blu
+                        CopyScheduler.WriteLog(StringTable.jee() + clashSet.Name
+                            + StringTable.jef() + importedSet.Name
                             + StringTable.GetString158());
                     }
                     else if (optionToApply == BitCopy.ImportConflictOption.KeepBoth)
                     {
-                        string oldSource = importedSet.blz;
+                        string oldSource = importedSet.Id;
                         // A fresh id and a unique name keep both entries distinct; imported steps
                         // follow the new id.
-                        importedSet.blz = CopyScheduler.CreateUniqueId();
-                        importedSet.blu = CopyScheduler.CopyRegistry.MakeUniqueCopyName(importedSet.blu);
-                        ReplaceLinkSource(oldSource , importedSet.blz);
+                        importedSet.Id = CopyScheduler.CreateUniqueId();
+                        importedSet.Name = CopyScheduler.CopyRegistry.MakeUniqueCopyName(importedSet.Name);
+                        ReplaceLinkSource(oldSource , importedSet.Id);
                         AddCopySet(importedSet);
 
-                        CopyScheduler.WriteLog(StringTable.jeg() + importedSet.blu + StringTable.GetString158());
+                        CopyScheduler.WriteLog(StringTable.jeg() + importedSet.Name + StringTable.GetString158());
                     }
                 }
                 else
                 {
                     AddCopySet(importedSet);
-                    CopyScheduler.WriteLog(StringTable.jeg() + importedSet.blu + StringTable.GetString158());
+                    CopyScheduler.WriteLog(StringTable.jeg() + importedSet.Name + StringTable.GetString158());
                 }
             }
         }
@@ -389,7 +389,7 @@ namespace App.Tree
         {
             // The name is made unique even when no clash was found, because FindCopySetClash
             // matched only the first candidate.
-            importedSet.blu = CopyScheduler.CopyRegistry.MakeUniqueCopyName(importedSet.blu);
+            importedSet.Name = CopyScheduler.CopyRegistry.MakeUniqueCopyName(importedSet.Name);
             CopyScheduler.CopyRegistry.AbsoluteCopySets.Add(importedSet);
         }
 
@@ -404,7 +404,7 @@ namespace App.Tree
 
                 if (clashSequence != null)
                 {
-                    CopyScheduler.WriteLog(StringTable.jeh() + importedSequence.atu + StringTable.gwv());
+                    CopyScheduler.WriteLog(StringTable.jeh() + importedSequence.Name + StringTable.gwv());
 
                     BitCopy.ImportConflictOption optionToApply = setGlobalOption;
 
@@ -432,8 +432,8 @@ namespace App.Tree
                     // The imported sequence is simply not added.
                     if (optionToApply == BitCopy.ImportConflictOption.UseExisting)
                     {
-                        CopyScheduler.WriteLog(StringTable.jei() + clashSequence.atu
-                            + StringTable.jej() + importedSequence.atu
+                        CopyScheduler.WriteLog(StringTable.jei() + clashSequence.Name
+                            + StringTable.jej() + importedSequence.Name
                             + StringTable.GetString158());
                     }
                     else if (optionToApply == BitCopy.ImportConflictOption.UseImported)
@@ -441,33 +441,33 @@ namespace App.Tree
                         CopyScheduler.CopyRegistry.CopyGroups.Remove(clashSequence);
                         AddSequence(importedSequence);
 
-                        CopyScheduler.WriteLog(StringTable.jek() + clashSequence.atu
-                            + StringTable.jel() + importedSequence.atu
+                        CopyScheduler.WriteLog(StringTable.jek() + clashSequence.Name
+                            + StringTable.jel() + importedSequence.Name
                             + StringTable.GetString158());
                     }
                     else if (optionToApply == BitCopy.ImportConflictOption.KeepBoth)
                     {
                         // Only the id is replaced; AddSequence still makes the name unique.
-                        importedSequence.atx = CopyScheduler.CreateUniqueId();
+                        importedSequence.Id = CopyScheduler.CreateUniqueId();
                         AddSequence(importedSequence);
 
-                        CopyScheduler.WriteLog(StringTable.jem() + importedSequence.atu + StringTable.GetString158());
+                        CopyScheduler.WriteLog(StringTable.jem() + importedSequence.Name + StringTable.GetString158());
                     }
                     else if (optionToApply == BitCopy.ImportConflictOption.MergeLinks)
                     {
-                        // Steps already in the existing sequence (case-insensitive avo) are
-                        // skipped; new steps are appended, and if avp finds a step matching avd
-                        // and auy, avd is reset from the auy-only overload before the add.
-                        foreach (CopySetLink importedStep in importedSequence.att)
+                        // Steps already in the existing sequence (case-insensitive Id) are
+                        // skipped; new steps are appended, and if FindBySubPath finds one with the
+                        // same SubPath and CopySetId, SubPath is reset from UniqueSubPath first.
+                        foreach (CopySetLink importedStep in importedSequence.Links)
                         {
-                            if (clashSequence.att.Find(delegate (CopySetLink candidate){return TextHelper.esn(candidate.avo, true, importedStep.avo);}) == null)
+                            if (clashSequence.Links.Find(delegate (CopySetLink candidate){return TextHelper.AreEqual(candidate.Id, true, importedStep.Id);}) == null)
                             {
-                                if (CopySetLink.avp(clashSequence.att , importedStep.avd , importedStep.auy) != null)
+                                if (CopySetLink.FindBySubPath(clashSequence.Links , importedStep.SubPath , importedStep.CopySetId) != null)
                                 {
-                                    importedStep.avd = CopySetLink.avp(clashSequence.att , importedStep.auy);
+                                    importedStep.SubPath = CopySetLink.UniqueSubPath(clashSequence.Links , importedStep.CopySetId);
                                 }
-                                clashSequence.att.Add(importedStep);
-                                CopyScheduler.WriteLog(StringTable.jen() + importedStep.awf() + StringTable.jeo());
+                                clashSequence.Links.Add(importedStep);
+                                CopyScheduler.WriteLog(StringTable.jen() + importedStep.DisplayName() + StringTable.jeo());
                             }
                         }
                     }
@@ -475,12 +475,12 @@ namespace App.Tree
                 else
                 {
                     AddSequence(importedSequence);
-                    CopyScheduler.WriteLog(StringTable.jem() + importedSequence.atu + StringTable.fvc() + TextHelper.esn(StringTable.gre(), importedSequence.att.Count) + StringTable.GetString158());
+                    CopyScheduler.WriteLog(StringTable.jem() + importedSequence.Name + StringTable.fvc() + TextHelper.FormatCount(StringTable.gre(), importedSequence.Links.Count) + StringTable.GetString158());
                 }
 
             }
 
-            // References are resolved once after all additions, so steps whose aux was cleared are
+            // References are resolved once after all additions, so steps whose CopySet was cleared are
             // linked again, and then the lists are sorted.
             CopyScheduler.CopyRegistry.ResolveReferences();
             CopyScheduler.CopyRegistry.SortGroups();
@@ -489,7 +489,7 @@ namespace App.Tree
 
         private void AddSequence(CopyGroup importedSequence)
         {
-            importedSequence.atu = CopyScheduler.CopyRegistry.MakeUniqueCopyName(importedSequence.atu);
+            importedSequence.Name = CopyScheduler.CopyRegistry.MakeUniqueCopyName(importedSequence.Name);
             CopyScheduler.CopyRegistry.CopyGroups.Add(importedSequence);
         }
 
@@ -511,25 +511,25 @@ namespace App.Tree
                 int numSteps = 0;
                 foreach (CopyGroup progressSequence in eki.CopyGroups)
                 {
-                    numSteps += progressSequence.att.Count;
+                    numSteps += progressSequence.Links.Count;
                 }
                 int numSelections = eki.Credentials.Count;
                 int numObjects = eki.Entries.Count;
 
                 string er = StringTable.jep() + lb
-                    + StringTable.gqu() + TextHelper.esn(StringTable.ggv() , numCopySets);
+                    + StringTable.gqu() + TextHelper.FormatCount(StringTable.ggv() , numCopySets);
                 if (numSequences > 0)
                 {
-                    er += StringTable.GetString33() + TextHelper.esn(StringTable.ggx() , numSequences) + StringTable.GetString33()
-                       + TextHelper.esn(StringTable.ggy() , numSteps);
+                    er += StringTable.GetString33() + TextHelper.FormatCount(StringTable.ggx() , numSequences) + StringTable.GetString33()
+                       + TextHelper.FormatCount(StringTable.ggy() , numSteps);
                 }
 
                 if (numObjects > 0 || numSelections > 0 || numExportedCopySetsFound > 0)
                 {
                     er += StringTable.gjc() +
-                        lb + StringTable.gqu() + TextHelper.esn(StringTable.jbr() , numObjects) + StringTable.GetString33()
-                            + TextHelper.esn(StringTable.jbq() , numSelections) + StringTable.GetString33()
-                            + TextHelper.esn(StringTable.jeq() , numExportedCopySetsFound);
+                        lb + StringTable.gqu() + TextHelper.FormatCount(StringTable.jbr() , numObjects) + StringTable.GetString33()
+                            + TextHelper.FormatCount(StringTable.jbq() , numSelections) + StringTable.GetString33()
+                            + TextHelper.FormatCount(StringTable.jeq() , numExportedCopySetsFound);
                 }
 
                 zb(er

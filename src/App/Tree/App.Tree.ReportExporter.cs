@@ -93,7 +93,7 @@ namespace App.Tree
                     int numSteps = 0;
                     foreach (CopyGroup progressSequence in ehw.CopyGroups)
                     {
-                        numSteps += progressSequence.att.Count;
+                        numSteps += progressSequence.Links.Count;
                     }
                     int numSelections = ehw.Credentials.Count;
                     int numObjects = ehw.Entries.Count;
@@ -101,19 +101,19 @@ namespace App.Tree
                     zb(StringTable.jbo() + lb
                         + StringTable.gqu() + ehx + lb
                         + StringTable.jbp() + lb
-                        + StringTable.gqu() + TextHelper.esn(StringTable.ggv() , numCopySets) + StringTable.GetString33()
-                            + TextHelper.esn(StringTable.ggx() , numSequences) + StringTable.GetString33()
-                            + TextHelper.esn(StringTable.ggy() , numSteps) + StringTable.gjc() + lb
-                        + StringTable.gqu() + TextHelper.esn(StringTable.jbq() , numSelections) + StringTable.GetString33()
-                            + TextHelper.esn(StringTable.jbr() , numObjects) + StringTable.GetString33()
-                            + TextHelper.esn(StringTable.jbs() , numExports) + StringTable.GetString158());
+                        + StringTable.gqu() + TextHelper.FormatCount(StringTable.ggv() , numCopySets) + StringTable.GetString33()
+                            + TextHelper.FormatCount(StringTable.ggx() , numSequences) + StringTable.GetString33()
+                            + TextHelper.FormatCount(StringTable.ggy() , numSteps) + StringTable.gjc() + lb
+                        + StringTable.gqu() + TextHelper.FormatCount(StringTable.jbq() , numSelections) + StringTable.GetString33()
+                            + TextHelper.FormatCount(StringTable.jbr() , numObjects) + StringTable.GetString33()
+                            + TextHelper.FormatCount(StringTable.jbs() , numExports) + StringTable.GetString158());
                 }
                 else
                 {
                     zc(StringTable.jbt() + lb + StringTable.gqu() + ehx + lb + StringTable.jbu());
                     // A cancelled export leaves a partial archive, which is deleted here after
                     // reporting.
-                    BitCopy.Utilities.eqn(ehx, true);
+                    BitCopy.Utilities.DeleteFile(ehx, true);
                 }
 
             }

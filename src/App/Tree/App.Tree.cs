@@ -62,7 +62,7 @@ namespace App.Tree {
       string result = StringTable.ivl() + TimeFormatter.FormatStamp(this.OneTimeDate);
       // RunTime is written only when set, so a default trigger round-trips without that field.
       if (this.RunTime < System.DateTime.MaxValue) {
-        result += StringTable.ivm() + ConfigSerializer.eti(this.RunTime);
+        result += StringTable.ivm() + ConfigSerializer.Serialize(this.RunTime);
       }
       return result;
     }
@@ -74,13 +74,13 @@ namespace App.Tree {
       foreach (string part in text.Split(PartSeparator)) {
         string key;
         string value;
-        if (ConfigSerializer.eti(part, out key, out value)) {
+        if (ConfigSerializer.GetKeyValue(part, out key, out value)) {
           if (key == StringTable.ivn()) {
             this.OneTimeDate = TimeFormatter.ParseStamp(value);
           }
           else {
             if (key == StringTable.ivo()) {
-              this.RunTime = ConfigSerializer.eti(value);
+              this.RunTime = ConfigSerializer.ToDateTime(value);
             }
           }
         }
@@ -132,7 +132,7 @@ namespace App.Tree {
       string text = StringTable.GetString10();
       // The separator goes between entries only, never before the first one.
       foreach (DayOfWeek value in this.DaysOfWeek) {
-        if (!TextHelper.eso(text)) {
+        if (!TextHelper.IsNullOrEmpty(text)) {
           text += StringTable.GetString33();
         }
         text += value.ToString();
@@ -184,7 +184,7 @@ namespace App.Tree {
     internal override string ToSettingsValue() {
       string text = StringTable.GetString10();
       foreach (int value in this.DaysOfMonth) {
-        if (!TextHelper.eso(text)) {
+        if (!TextHelper.IsNullOrEmpty(text)) {
           text += StringTable.GetString33();
         }
         text += value.ToString();

@@ -37,12 +37,12 @@ namespace App.Tree {
         internal override string ResolveText(string expr) {
             string turn = string.Empty;
 
-            if (TextHelper.esp(expr, true, StringTable.imd())) {
+            if (TextHelper.StartsWith(expr, true, StringTable.imd())) {
                 // The source path must lie below the root path or the segment cannot be counted.
-                if (!Utilities.eqo(sourcePath, rootPath))
+                if (!Utilities.IsSameOrInside(sourcePath, rootPath))
                     throw new GridException(StringTable.iot() + sourcePath + StringTable.ioa() + rootPath + StringTable.GetString158());
                 int segmentNumber;
-                if (ColumnFilters.cjz(expr, out segmentNumber, true)) {
+                if (ColumnFilters.TryGetSegmentNumber(expr, out segmentNumber, true)) {
                     // Segments count from 1 after the root. For root "C:\a" and source "C:\a\b\c",
                     // segment 2 is "c".
                     string[] items = sourcePath.Substring(rootPath.Length).Trim(Path.DirectorySeparatorChar).Split(Path.DirectorySeparatorChar);

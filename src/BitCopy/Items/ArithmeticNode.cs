@@ -52,11 +52,11 @@ namespace BitCopy.Items
             return (prefix + Localization.StringTable.OpenParenthesis()) + left.Render(Localization.StringTable.GetString10()) + Localization.StringTable.Space() + Support.ErrorReport.DescribeReason(operation) + Localization.StringTable.Space() + right.Render(Localization.StringTable.GetString10()) + Localization.StringTable.CloseParenthesis();
         }
 
-        internal override void Visit(Support.IVisitor visitor)
+        internal override void Accept(Support.IVisitor visitor)
         {
-            base.Visit(visitor);
-            left.Visit(visitor);
-            right.Visit(visitor);
+            base.Accept(visitor);
+            left.Accept(visitor);
+            right.Accept(visitor);
         }
     }
 }

@@ -10,7 +10,7 @@ namespace BitCopy.Items
 
 		internal override string ToolTip() => IsFile ? StringTable.GetString2957() : StringTable.GetString2956();
 
-		internal override string DisplayPath() => TextHelper.IsEmpty(SubPath) ? DriveLetterText() + StringTable.RootSuffix() : SubPath ?? StringTable.GetString10();
+		internal override string DisplayPath() => TextHelper.IsNullOrEmpty(SubPath) ? DriveLetterText() + StringTable.RootSuffix() : SubPath ?? StringTable.GetString10();
 
 		internal override bool IsDirectory() => !IsFile;
 
@@ -23,7 +23,7 @@ namespace BitCopy.Items
 			// have unknown keys are ignored, and a malformed bool value throws from bool.Parse.
 			foreach (var part in text.Split('^'))
 			{
-				if (ConfigSerializer.TryParsePair(part, out var key, out var value))
+				if (ConfigSerializer.GetKeyValue(part, out var key, out var value))
 				{
 					if (key == StringTable.GetString2958())
 						IsFile = bool.Parse(value);
@@ -32,13 +32,13 @@ namespace BitCopy.Items
 				}
 			}
 
-			if (!TextHelper.IsEmpty(SubPath))
+			if (!TextHelper.IsNullOrEmpty(SubPath))
 			{
 				// A record is looked up only for a non-empty sub path. With an empty sub path the
 				// item displays as the drive root.
 				var record = CopySetStore.Find(SubPath, SetId);
 				if (record != null)
-					MountLetter = record.GetDriveLetter();
+					MountLetter = record.DriveLetter();
 			}
 		}
 		
@@ -47,11 +47,11 @@ namespace BitCopy.Items
 			var result = base.BuildIdentity();
 			// The separator is added only when the base produced text, so the result never starts
 			// with a separator.
-			if (!TextHelper.IsEmpty(result))
-				result += StringTable.FieldSeparator();
+			if (!TextHelper.IsNullOrEmpty(result))
+				result += FieldSeparator;
 
-			result += StringTable.GetString2960() + IsFile.ToString();
-			result += StringTable.GetString2961() + SubPath;
+			result += ConfigSerializer.Serialize(StringTable.GetString2958(), IsFile);
+			result += FieldSeparator + ConfigSerializer.Serialize(StringTable.GetString2959(), SubPath);
 
 			return result;
 		}
@@ -59,12 +59,12 @@ namespace BitCopy.Items
 		internal override bool Refresh(bool reloadStore = true)
 		{
 			if (reloadStore)
-				CopySetStore.Reload();
+				CopySetStore.RefreshDrives();
 
 			var record = CopySetStore.Find(SubPath, SetId);
 			// Availability depends on both the sub path and the parent set id matching a record.
 			if (IsAvailable = (record != null))
-				MountLetter = record.GetDriveLetter();
+				MountLetter = record.DriveLetter();
 
 			ApplyRecord(record);
 

@@ -15,16 +15,16 @@ namespace BitCopy.Items
         /// A ValidationException raised while evaluating becomes an Error state rather than
         /// propagating; other exceptions still escape.
         /// </summary>
-        internal override Support.CheckResult Check(Support.EvalContext context)
+        internal override Support.CheckResult EvaluateSafe(Support.EvalContext context)
         {
-            Support.CheckResult.CheckState2 state = Support.CheckResult.CheckState2.Failed;
+            Support.CheckResult.CheckState2 state = Support.CheckResult.CheckState2.NotMatched;
             try
             {
-                state = ((!Test(context)) ? Support.CheckResult.CheckState2.Failed : Support.CheckResult.CheckState2.Passed);
+                state = ((!Matches(context)) ? Support.CheckResult.CheckState2.NotMatched : Support.CheckResult.CheckState2.Matched);
             }
             catch (Support.ValidationException)
             {
-                state = Support.CheckResult.CheckState2.Error;
+                state = Support.CheckResult.CheckState2.NotApplicable;
             }
             return new Support.CheckResult(state);
         }
@@ -33,7 +33,7 @@ namespace BitCopy.Items
         /// Comparisons are exact double comparisons, so results of division rarely compare equal;
         /// an operator outside the four cases yields false.
         /// </summary>
-        internal override bool Test(Support.EvalContext context)
+        internal override bool Matches(Support.EvalContext context)
         {
             bool result = false;
             switch (Operator)
@@ -63,16 +63,16 @@ namespace BitCopy.Items
             Right = right;
         }
   
-        internal override string Describe(string prefix)
+        internal override string Render(string prefix)
         {
             return Left.Render(prefix) + Localization.StringTable.Space() + Support.ErrorReport.DescribeReason(Operator) + Localization.StringTable.Space() + Right.Render(prefix);
         }
 
-        internal override void Visit(Support.IVisitor visitor)
+        internal override void Accept(Support.IVisitor visitor)
         {
-            base.Visit(visitor);
-            Left.Visit(visitor);
-            Right.Visit(visitor);
+            base.Accept(visitor);
+            Left.Accept(visitor);
+            Right.Accept(visitor);
         }
     }
 }

@@ -19,11 +19,11 @@ namespace BitCopy.Items
 		internal override bool Refresh(bool reloadStore = true)
 		{
 			if (reloadStore)
-				CopySetStore.Reload();
+				CopySetStore.RefreshDrives();
 
 			var record = CopySetStore.Find(FilePath);
 			if (IsAvailable = (record != null))
-				DriveLetter = record.GetDriveLetter();
+				DriveLetter = record.DriveLetter();
 
 			return IsAvailable;
 		}
@@ -36,8 +36,10 @@ namespace BitCopy.Items
 				// Only the first character of the value is kept, upper-cased; an empty value
 				// leaves DriveLetter unchanged. If the key appears more than once, the last
 				// occurrence wins.
-				if (ConfigSerializer.TryParsePair(part, out var key, out var value) && key == StringTable.DriveLetterKey() && value.Length > 0)
+				if (ConfigSerializer.GetKeyValue(part, out var key, out var value) && key == StringTable.DriveLetterKey() && value.Length > 0)
 					DriveLetter = char.ToUpperInvariant(value[0]);
+				if (key == HideKey)
+					Hide = bool.Parse(value);
 			}
 
 			// The letter from the store overrides the parsed one, so a set mounted under a new
@@ -53,7 +55,7 @@ namespace BitCopy.Items
 				var record = CopySetStore.Find(FilePath);
 				if (record != null)
 				{
-					DriveLetter = record.GetDriveLetter();
+					DriveLetter = record.DriveLetter();
 					CreationTime = System.IO.File.GetCreationTime(DriveLetterText());
 				}
 			}
@@ -66,13 +68,14 @@ namespace BitCopy.Items
 		internal override string Serialize()
 		{
 			var result = base.Serialize();
-			if (!TextHelper.IsEmpty(result))
-				result += StringTable.FieldSeparator();
+			if (!TextHelper.IsNullOrEmpty(result))
+				result += FieldSeparator;
 			
 			// A letter of 0 is not written, but a separator may already have been appended before
 			// this check.
 			if (DriveLetter != 0)
-				result += StringTable.DriveLetterPrefix() + DriveLetter.ToString();
+				result += ConfigSerializer.Serialize(StringTable.DriveLetterKey(), DriveLetter) + FieldSeparator;
+			result += ConfigSerializer.Serialize(HideKey, Hide);
 
 			return result;
 		}

@@ -18,20 +18,20 @@ namespace BitCopy.Items
 		/// When the name is empty, the display text is formatted from the id. The null fallback is
 		/// reached only when IsEmpty treats null as non-empty.
 		/// </summary>
-		internal override string DisplayPath() => TextHelper.IsEmpty(SetName) ? string.Format(StringTable.GetString2955(), SetId) : SetName ?? StringTable.GetString10();
+		internal override string DisplayPath() => TextHelper.IsNullOrEmpty(SetName) ? string.Format(StringTable.GetString2955(), SetId) : SetName ?? StringTable.GetString10();
 
 		internal override bool IsDirectory() => false;
 
 		internal override bool Refresh(bool reloadStore = true)
 		{
 			if (reloadStore)
-				CopySetStore.Reload();
+				CopySetStore.RefreshDrives();
 
 			var record = CopySetStore.Find(SetId);
 			// This assignment also records availability, so a failed lookup leaves MountLetter as
 			// it was. ApplyRecord still runs with a null record.
 			if (IsAvailable = (record != null))
-				MountLetter = record.GetDriveLetter();
+				MountLetter = record.DriveLetter();
 
 			ApplyRecord(record);
 
@@ -55,12 +55,12 @@ namespace BitCopy.Items
 				if (SetId != 0u)
 					record = CopySetStore.Find(SetId);
 
-				if (record == null && !TextHelper.IsEmpty(SetName))
+				if (record == null && !TextHelper.IsNullOrEmpty(SetName))
 					record = CopySetStore.FindByName(SetName);
 
 				if (record != null)
 				{
-					MountLetter = record.GetDriveLetter();
+					MountLetter = record.DriveLetter();
 					// Any failure in the store lookup or in reading the creation time is
 					// swallowed, so construction always succeeds and the fields may stay unset.
 					CreationTime = System.IO.File.GetCreationTime(DriveLetterText());

@@ -9,6 +9,7 @@ namespace BitCopy.Items
 		internal override string LabelText() => StringTable.ShareItemLabel();
 		internal override string ToolTip() => StringTable.GetString2964();
 		internal override string DisplayPath() => FilePath;
+		internal override string FullPath() => FilePath;
 		internal override string ShareKey() => FilePath + StringTable.ShareSuffix();
 		internal override bool Refresh(bool reloadStore = true)
 		{
@@ -16,8 +17,8 @@ namespace BitCopy.Items
 			// share that has AutoConnect set, and then availability is checked again.
 			if (!(IsAvailable = BitCopy.Utilities.IsPathAvailable(FilePath, -1)) && AutoConnect)
 			{
-				var group = CopyScheduler.CopyRegistry.FindByPath(FilePath);
-				if (group != null && group.Connect(false))
+				var group = CopyScheduler.CopyRegistry.FindLongestGroupPrefix(FilePath);
+				if (group != null && group.TryConnect(false))
 					IsAvailable = BitCopy.Utilities.IsPathAvailable(FilePath, -1);
 			}
 
@@ -25,7 +26,32 @@ namespace BitCopy.Items
 		}
 
 		internal ShareItem() {}
-		internal ShareItem(string text) : base(text) { }
+		internal ShareItem(string text) : base(text)
+		{
+			foreach (var part in text.Split(FieldSeparator))
+			{
+				if (ConfigSerializer.GetKeyValue(part, out var key, out var value) && key == CredentialKey)
+					credential = ConfigSerializer.UnSerializeField(value);
+			}
+		}
+
+		private const string CredentialKey = "credential";
+
+		/// <summary>
+		/// The prefix of the credential picked for this share; empty when none is.
+		/// </summary>
+		private string credential = string.Empty;
+
+		/// <summary>
+		/// The stored credential with the picked prefix; null when none is picked or stored.
+		/// </summary>
+		internal CopyGroup2 BrowseCredential
+		{
+			get => CopyScheduler.CopyRegistry.FindGroupByExactName(credential);
+			set => credential = (value != null) ? value.Prefix : string.Empty;
+		}
+
+		internal override string Serialize() => base.Serialize() + FieldSeparator + ConfigSerializer.Serialize(CredentialKey, ConfigSerializer.SerializeField(credential));
 
 		internal override bool IsSameShare(CopyItem item)
 		{
