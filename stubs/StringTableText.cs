@@ -6,7 +6,7 @@ namespace Localization
 {
     internal partial class StringTable
     {
-        static readonly string[] CachedStrings = new string[4077];
+        static readonly string[] CachedStrings = new string[4133];
 
         static string DecodeString(int index, int offset, int length)
         {

@@ -58,8 +58,7 @@ namespace BitCopy
         internal BusyFlag Lock = new BusyFlag();
 
         /// <summary>
-        /// The run asked for; null when none is queued or running. CopySessions clears it when the
-        /// run ends.
+        /// The run asked for last; CopySessions builds the queued job from it.
         /// </summary>
         internal CopyPlan Plan = null;
 
@@ -164,44 +163,33 @@ namespace BitCopy
         }
 
         /// <summary>
-        /// The location's path joined with SourcePath. While a run planned by a link with its own
-        /// source is queued or running, that source is used instead.
+        /// The location's path joined with SourcePath. While a step with its own source runs the
+        /// set, that source is used instead.
         /// </summary>
         internal override string GetSourceDirectory()
         {
-            if (this.Plan != null && this.Plan.Link != null && this.Plan.Link.HasSourceSubPath())
-                return this.Plan.Link.GetSourcePath();
+            CopySetLink link = this.GetRunningLink();
+            if (link != null && link.HasSourceSubPath())
+                return link.GetSourcePath();
             return (this.sourceItem != null) ? Path.Combine(this.sourceItem.FullPath(), this.SourcePath) : this.SourcePath;
         }
 
         internal override string GetTargetDirectory()
         {
-            if (this.Plan != null && this.Plan.Link != null && this.Plan.Link.HasTargetSubPath())
-                return this.Plan.Link.GetTargetPath();
+            CopySetLink link = this.GetRunningLink();
+            if (link != null && link.HasTargetSubPath())
+                return link.GetTargetPath();
             return (this.targetItem != null) ? Path.Combine(this.targetItem.FullPath(), this.TargetPath) : this.TargetPath;
         }
 
-        internal bool IsRunning()
-        {
-            return this.CurrentJob != null;
-        }
-
         /// <summary>
-        /// True while a run is queued or running.
-        /// </summary>
-        internal bool HasAnyAbsoluteCopy()
-        {
-            return this.Plan != null || this.IsRunning();
-        }
-
-        /// <summary>
-        /// Only false is used: it withdraws a run that is queued and not yet running. A running copy
-        /// goes on.
+        /// Only false is used: it drops the set's queued jobs while none of them runs. A running
+        /// copy goes on.
         /// </summary>
         internal void StartCopy(bool start)
         {
-            if (!start && !this.IsRunning())
-                this.Plan = null;
+            if (!start && this.HasAnyAbsoluteCopy() && !this.IsRunning())
+                this.IsCancelled = true;
         }
 
         /// <summary>
@@ -213,7 +201,7 @@ namespace BitCopy
         }
 
         /// <summary>
-        /// Marks the set as removed from the registry and withdraws its queued run.
+        /// Marks the set as removed from the registry and drops its queued jobs.
         /// </summary>
         internal void Detach()
         {
@@ -240,5 +228,21 @@ namespace BitCopy
         }
 
         #endregion Internal methods
+
+        #region Private methods
+
+        /// <summary>
+        /// The step of a group whose run is going on, found by the job's VersionKey, which is the
+        /// step's SubPath; null while the set runs for itself.
+        /// </summary>
+        private CopySetLink GetRunningLink()
+        {
+            CopyItem2 job = this.CurrentJob;
+            if (job == null || job.IsQueued || !job.IsGroupRun())
+                return null;
+            return CopySetLink.FindBySubPath(CopyScheduler.CopyRegistry.FindResourcesByName(this.Id), job.VersionKey, this.Id);
+        }
+
+        #endregion Private methods
     }
 }

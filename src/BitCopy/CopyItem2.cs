@@ -31,7 +31,7 @@ namespace BitCopy
         internal DateTime Schedule = DateTime.MinValue;
         internal CopySet ScopeCopySet = null;
         /// <summary>
-        /// The sub-key of the group link the run was started through; empty for a run of the set
+        /// The SubPath of the group step the run was started through; empty for a run of the set
         /// itself.
         /// </summary>
         internal string VersionKey = string.Empty;
@@ -103,6 +103,8 @@ namespace BitCopy
                 this.Mode = parent.LastCopyMode;
             this.Schedule = plan.Timestamp;
             this.ScopeCopySet = plan.Owner;
+            if (plan.Link != null)
+                this.VersionKey = plan.Link.SubPath;
             this.TimeStamp = DateTime.Now.ToFileTimeUtc().ToString(CultureInfo.InvariantCulture);
         }
 

@@ -447,7 +447,7 @@ namespace BitCopy
         {
             // The run opens in its own view on double click, only for a cell backed by an item.
             if (IsValidCell(e.RowIndex, e.ColumnIndex))
-                MainForm.Instance.ShowCopyItem(items[e.RowIndex]);
+                MainForm.It.ShowCopyItem(items[e.RowIndex]);
         }
     }
 }

@@ -99,7 +99,7 @@ namespace BitCopy
             CopyItem2 current = grid.GetCurrentItem();
             if (current != null)
             {
-                MainForm.Instance.ShowCopyItem(current);
+                MainForm.It.ShowCopyItem(current);
             }
             else
                 CopyScheduler.BeepNotice(true);

@@ -301,13 +301,13 @@ namespace BitCopy {
 			}
 		}
 		private void OnCancelCopyClick(object sender, EventArgs e) {
-			MainForm.mainForm.CopySetCancelCopy(this.GetCurrentItem());
+			MainForm.It.CopySetCancelCopy(this.GetCurrentItem());
 		}
 		private void OnAddSubsetClick(object sender, EventArgs e) {
 			this.EditCopySet();
 		}
 		private void OnEditClick(object sender, EventArgs e) {
-			MainForm.mainForm.CopySetOpenDirWatchSetupDlg(this.GetCurrentItem());
+			MainForm.It.CopySetOpenDirWatchSetupDlg(this.GetCurrentItem());
 		}
 		private void OnOpenSourceClick(object sender, EventArgs e) {
 			this.OpenSourceFolder();
@@ -852,7 +852,7 @@ namespace BitCopy {
 				}
 			} else {
 				if (e.ColumnIndex == this.sourceDeviceColumn) {
-					e.Value = FileStorageResources.Instance().GetIcon(item.GetTimestamp());
+					e.Value = FileStorageResources.Instance.GetIcon(item.GetTimestamp());
 					return;
 				}
 				if (e.ColumnIndex == this.sourceColumn) {
@@ -860,7 +860,7 @@ namespace BitCopy {
 					return;
 				}
 				if (e.ColumnIndex == this.targetDeviceColumn) {
-					e.Value = FileStorageResources.Instance().GetIcon(item.GetModified());
+					e.Value = FileStorageResources.Instance.GetIcon(item.GetModified());
 					return;
 				}
 				if (e.ColumnIndex == this.targetColumn) {
@@ -938,7 +938,7 @@ namespace BitCopy {
 			this.EnsureRowVisible(row, true);
 		}
 		private void SortBy<T>(Func<ReminderNode, T> keySelector, bool ascending) {
-			this.items = CopyScheduler.CopyRegistry.SortAllEntries<T>(keySelector, ascending);
+			this.items = CopyScheduler.CopyRegistry.GetSortedNodes<T>(keySelector, ascending);
 		}
 		private void SortByText<T>(Func<ReminderNode, T> keySelector, bool ascending) {
 			// The text key is lower-cased and followed by the display path after a '|' separator,
@@ -973,11 +973,11 @@ namespace BitCopy {
 			} else if (e.ColumnIndex == this.progressColumn) {
 				this.SortBy<int>((ReminderNode item) => item.GetProgressPercent(), ascending);
 			} else if (e.ColumnIndex == this.sourceDeviceColumn) {
-				this.SortByText<string>((ReminderNode item) => ((int)FileStorageResources.Instance().GetImageIndex(item.GetTimestamp())).ToString(), ascending);
+				this.SortByText<string>((ReminderNode item) => ((int)FileStorageResources.Instance.GetImageIndex(item.GetTimestamp())).ToString(), ascending);
 			} else if (e.ColumnIndex == this.sourceColumn) {
 				this.SortByText<string>((ReminderNode item) => TextHelper.ToSortKey(item.GetOwner()), ascending);
 			} else if (e.ColumnIndex == this.targetDeviceColumn) {
-				this.SortByText<string>((ReminderNode item) => ((int)FileStorageResources.Instance().GetImageIndex(item.GetModified())).ToString(), ascending);
+				this.SortByText<string>((ReminderNode item) => ((int)FileStorageResources.Instance.GetImageIndex(item.GetModified())).ToString(), ascending);
 			} else if (e.ColumnIndex == this.targetColumn) {
 				this.SortByText<string>((ReminderNode item) => TextHelper.ToSortKey(item.GetLabel()), ascending);
 			} else if (e.ColumnIndex == this.watchColumn) {
@@ -1056,7 +1056,7 @@ namespace BitCopy {
 			base.Rows.Clear();
 			// The reload always restores path order, ascending by display path, and resets the
 			// header sort marker to match, whatever column was sorted before.
-			this.items = CopyScheduler.CopyRegistry.SortAllEntries<string>((ReminderNode item) => item.GetDisplayPath(), false);
+			this.items = CopyScheduler.CopyRegistry.GetSortedNodes<string>((ReminderNode item) => item.GetDisplayPath(), false);
 			base.SetColumnSortParams(this.pathColumn, true);
 			base.AddRows(this.items.Count);
 			// rowIndexByKey must be rebuilt after every change to items. GetRowIndex, sorting and
@@ -1070,7 +1070,7 @@ namespace BitCopy {
 			this.UpdateRowVisibility(false);
 			base.ResumeDrawing(false);
 			if (busyScope != null) {
-				busyScope.Close();
+				busyScope.End();
 			}
 			this.RaiseListChanged();
 		}
@@ -1158,7 +1158,7 @@ namespace BitCopy {
 					}
 					if (e.ColumnIndex == this.sourceDeviceColumn || e.ColumnIndex == this.targetDeviceColumn) {
 						CopyItem device = (e.ColumnIndex == this.sourceDeviceColumn) ? item.GetTimestamp() : item.GetModified();
-						if (MainForm.OpenDirectory(this, device)) {
+						if (MainForm.EditStorage(this, device)) {
 							this.Invalidate();
 							return;
 						}

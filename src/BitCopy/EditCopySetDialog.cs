@@ -546,7 +546,7 @@ namespace BitCopy
         /// </summary>
         private void OpenFilter_Click(object sender, EventArgs e)
         {
-            openFilterDialog.Filter = StringTable.GetString2096();
+            openFilterDialog.Filter = StringTable.GetString2096() + "|*" + StringTable.GetString2097();
             openFilterDialog.FileName = StringTable.GetString10();
             openFilterDialog.InitialDirectory = CopyScheduler.GetExportRoot();
             openFilterDialog.DefaultExt = StringTable.GetString2097();
@@ -564,7 +564,7 @@ namespace BitCopy
                         return;
                     }
 
-                    string pathWithOutExtension = Path.GetFileNameWithoutExtension(fullPath);
+                    string pathWithOutExtension = Path.GetFileName(fullPath).Replace(StringTable.GetString2097(), string.Empty);
                     LoadFilterEntries();
                     FillFilterList(true);
                     filterComboBox.SelectedItem = pathWithOutExtension;
@@ -638,7 +638,7 @@ namespace BitCopy
             saveFilterDialog.Title = StringTable.GetString2104();
             saveFilterDialog.InitialDirectory = CopyScheduler.GetExportRoot();
             saveFilterDialog.RestoreDirectory = true;
-            saveFilterDialog.Filter = StringTable.GetString2105();
+            saveFilterDialog.Filter = StringTable.GetString2105() + "|*" + StringTable.GetString2097();
             saveFilterDialog.FileName = StringTable.GetString10();
             saveFilterDialog.DefaultExt = StringTable.GetString2097();
             saveFilterDialog.AddExtension = true;
@@ -654,7 +654,7 @@ namespace BitCopy
                         return;
                     }
 
-                    string filterName = Path.GetFileNameWithoutExtension(fullPath);
+                    string filterName = Path.GetFileName(fullPath).Replace(StringTable.GetString2097(), string.Empty);
                     try
                     {
                         File.WriteAllText(fullPath, expression);
@@ -915,11 +915,11 @@ namespace BitCopy
 
             try
             {
-                foreach (string fileName in Directory.GetFiles(CopyScheduler.GetExportRoot(), StringTable.GetString2140(), SearchOption.TopDirectoryOnly))
+                foreach (string fileName in Directory.GetFiles(CopyScheduler.GetExportRoot(), "*" + StringTable.GetString2097(), SearchOption.TopDirectoryOnly))
                 {
                     try
                     {
-                        string filterName = Path.GetFileNameWithoutExtension(fileName);
+                        string filterName = Path.GetFileName(fileName).Replace(StringTable.GetString2097(), string.Empty);
                         if (TextHelper.IsNullOrWhiteSpace(filterName))
                         {
                             CopyScheduler.WriteLog(StringTable.GetString2141() + fileName + StringTable.GetString2142());

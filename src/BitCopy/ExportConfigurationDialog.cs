@@ -62,10 +62,10 @@ namespace BitCopy
 			listOfJobsGridView.DirectoryRequested += List_OnJobWrapperChanged;
 			
 			InitializeWrappersButtonState();
-			Controller.FrameExtended += JobWrapperController_FrameExtended;
-			Controller.FrameReduced += JobWrapperController_FrameReduced;
-			Controller.InvalidFileRead += JobWrapperController_InvalidFileRead;
-			Controller.ValidFileRead += JobWrapperController_ValidFileRead;
+			Controller.ImportCompleted += JobWrapperController_FrameExtended;
+			Controller.ImportReverted += JobWrapperController_FrameReduced;
+			Controller.ErrorMessage += JobWrapperController_InvalidFileRead;
+			Controller.InfoMessage += JobWrapperController_ValidFileRead;
 			
 			// The field is filled before the tooltips and buttons are set up, and the last used
 			// path is reused across dialog sessions.
@@ -175,10 +175,10 @@ namespace BitCopy
 			// Release is called before the handlers are removed, so controller events raised
 			// during Release still reach this form.
 			Controller.Release();
-			Controller.FrameExtended -= JobWrapperController_FrameExtended;
-			Controller.FrameReduced -= JobWrapperController_FrameReduced;
-			Controller.InvalidFileRead -= JobWrapperController_InvalidFileRead;
-			Controller.ValidFileRead -= JobWrapperController_ValidFileRead;
+			Controller.ImportCompleted -= JobWrapperController_FrameExtended;
+			Controller.ImportReverted -= JobWrapperController_FrameReduced;
+			Controller.ErrorMessage -= JobWrapperController_InvalidFileRead;
+			Controller.InfoMessage -= JobWrapperController_ValidFileRead;
 		}
 		
 		/// <summary>

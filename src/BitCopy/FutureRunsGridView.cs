@@ -120,7 +120,7 @@ namespace BitCopy
             // index.
             this.SelectRow(0);
 
-            f.ewa();
+            f.End();
         }
 
         internal void AddRun(FutureRun job, Boolean selectFirstRow = false)
@@ -243,7 +243,7 @@ namespace BitCopy
                 {
                     if (CopyScheduler.CopyRegistry.FindEntryByName(run.TargetName) != null)
                     {
-                        MainForm.cyx.dcv(run.TargetName);
+                        MainForm.It.ShowNodeSchedule(run.TargetName);
                         scheduleOpenRequestedIfSubscheduleWasEditedFromDetailsView = true;
                     }
                 }

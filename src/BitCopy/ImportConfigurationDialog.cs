@@ -87,16 +87,16 @@ namespace BitCopy
             bool Existing = false;
 
             // A null node counts as missing and beeps.
-            if (e.Node != null)
+            if (e.Node() != null)
             {
                 //Check the source or destination directory exists
 
                 string Directory = String.Empty;
 
-                if (e.DirectoryType == CopySet.DirectoryType.Source)
-                    Directory = e.Node.GetChecksum();
-                else if (e.DirectoryType == CopySet.DirectoryType.Target)
-                    Directory = e.Node.GetAttributes();
+                if (e.DirectoryType() == CopySet.DirectoryType.Source)
+                    Directory = e.Node().GetChecksum();
+                else if (e.DirectoryType() == CopySet.DirectoryType.Target)
+                    Directory = e.Node().GetAttributes();
 
                 Existing = Utilities.DirectoryExists(Directory, -1);
             }
@@ -170,7 +170,7 @@ namespace BitCopy
 
             // The importer is detached before its events are unhooked so no late event reaches
             // this closed form.
-            this.mImporter.Detach();
+            this.mImporter.Release();
             this.mImporter.ImportCompleted -= new EventHandler<EventArgs>(this.ImportConfig_CopySetsAdded);
             this.mImporter.ImportReverted -= new EventHandler<EventArgs>(this.ImportConfig_CopySetsRemoved);
             this.mImporter.InfoMessage -= new EventHandler<InfoEventArgs>(this.mImporter_InfoMessage);

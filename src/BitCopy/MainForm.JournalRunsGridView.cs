@@ -286,7 +286,7 @@ namespace BitCopy
             }
 
             if (thread != null) {
-                thread.Stop();
+                thread.End();
             }
 
             this.ResumeDrawing(false);
@@ -1028,7 +1028,7 @@ namespace BitCopy
         {
             CopyItem2 run = this.GetCurrentRun();
             if (run != null) {
-                MainForm.Instance.OpenRun(run);
+                MainForm.It.OpenRun(run);
             }
         }
 

@@ -188,9 +188,9 @@ namespace BitCopy
                                 // Every other line is added as a copy set.
                                 if (vr.StartsWith(StringTable.HeadExcl()) || vr.StartsWith(StringTable.HeadComm()))
                                     continue;
-                                if (vr.StartsWith(StringTable.HeadParams()))
+                                if (vr.StartsWith(StringTable.GetString672()))
                                 {
-                                    string line = ConfigSerializer.StripPrefix(vr, StringTable.HeadParams());
+                                    string line = ConfigSerializer.StripPrefix(vr, StringTable.GetString672());
                                     _dest = new UserSettings(line);
                                 }
                                 else
@@ -219,7 +219,7 @@ namespace BitCopy
                         lbConfigurationFile.Text = configPath;
                         SuggestResultConfigName();
 
-                        ql.ResumeActivity();
+                        ql.End();
                     }
                     else
                     {
@@ -306,7 +306,7 @@ namespace BitCopy
                     DialogResult = System.Windows.Forms.DialogResult.OK;
                 }
 
-                ql.ResumeActivity();
+                ql.End();
             }
         }
 

@@ -83,7 +83,7 @@ namespace BitCopy
 
             // Index 2 matches the third item added to cboScheduleType.
             cboScheduleType.SelectedIndex = 2; // monthly selected
-            copyMode.AddModeChangedHandler(new EventHandler<CopyModeControl.ModeEventArgs>(CopyModeChanged));
+            copyMode.ModeChanged += new EventHandler<CopyModeControl.ModeEventArgs>(CopyModeChanged);
         }
 
         /// <summary>
@@ -282,8 +282,8 @@ namespace BitCopy
 
             tpDailyIntervalBeginTime.Format = DateTimePickerFormat.Custom;
             tpDailyIntervalBeginTime.Location = new System.Drawing.Point(159, 23);
-            tpDailyIntervalBeginTime.MaxValue = TimeSpan.Parse(StringTable.MaximumTimespan());
-            tpDailyIntervalBeginTime.MinValue = TimeSpan.Parse(StringTable.MinimumTimespan());
+            //tpDailyIntervalBeginTime.MaxValue = TimeSpan.Parse(StringTable.MaximumTimespan());
+            //tpDailyIntervalBeginTime.MinValue = TimeSpan.Parse(StringTable.MinimumTimespan());
             tpDailyIntervalBeginTime.Name = "tpDailyIntervalBeginTime";
             tpDailyIntervalBeginTime.ShowUpDown = true;
             tpDailyIntervalBeginTime.Size = new System.Drawing.Size(58, 20);
@@ -297,8 +297,8 @@ namespace BitCopy
 
             tpDailyIntervalEndTime.Format = DateTimePickerFormat.Custom;
             tpDailyIntervalEndTime.Location = new System.Drawing.Point(34, 23);
-            tpDailyIntervalEndTime.MaxValue = TimeSpan.Parse(StringTable.MaximumTimespan());
-            tpDailyIntervalEndTime.MinValue = TimeSpan.Parse(StringTable.MinimumTimespan());
+            //tpDailyIntervalEndTime.MaxValue = TimeSpan.Parse(StringTable.MaximumTimespan());
+            //tpDailyIntervalEndTime.MinValue = TimeSpan.Parse(StringTable.MinimumTimespan());
             tpDailyIntervalEndTime.Name = "tpDailyIntervalEndTime";
             tpDailyIntervalEndTime.ShowUpDown = true;
             tpDailyIntervalEndTime.Size = new System.Drawing.Size(58, 20);
@@ -398,8 +398,8 @@ namespace BitCopy
 
             tpDailyTime.Format = DateTimePickerFormat.Custom;
             tpDailyTime.Location = new System.Drawing.Point(71, 90);
-            tpDailyTime.MaxValue = TimeSpan.Parse(StringTable.MaximumTimespan());
-            tpDailyTime.MinValue = TimeSpan.Parse(StringTable.MinimumTimespan());
+            //tpDailyTime.MaxValue = TimeSpan.Parse(StringTable.MaximumTimespan());
+            //tpDailyTime.MinValue = TimeSpan.Parse(StringTable.MinimumTimespan());
             tpDailyTime.Name = "tpDailyTime";
             tpDailyTime.ShowUpDown = true;
             tpDailyTime.Size = new System.Drawing.Size(58, 20);

@@ -442,12 +442,12 @@ namespace BitCopy
             }
             else if (e.ColumnIndex == ColResultIndex)
             {
-                e.Value = FileStorageResources.Instance().GetIcon(wrapper.GetTimestamp());
+                e.Value = FileStorageResources.Instance.GetIcon(wrapper.GetTimestamp());
                 return;
             }
             else if (e.ColumnIndex == ColTargetDefinedIndex)
             {
-                e.Value = FileStorageResources.Instance().GetIcon(wrapper.GetModified());
+                e.Value = FileStorageResources.Instance.GetIcon(wrapper.GetModified());
                 return;
             }
             else if (e.ColumnIndex == ColTargetValidIndex)
@@ -549,7 +549,7 @@ namespace BitCopy
             }
             else if (e.ColumnIndex == ColResultIndex)
             {
-                SortWrappersWithSet<string>((w) => ((int)FileStorageResources.Instance().GetImageIndex(w.GetTimestamp())).ToString(), toggle);
+                SortWrappersWithSet<string>((w) => ((int)FileStorageResources.Instance.GetImageIndex(w.GetTimestamp())).ToString(), toggle);
             }
             else if (e.ColumnIndex == ColValidIndex)
             {
@@ -557,7 +557,7 @@ namespace BitCopy
             }
             else if (e.ColumnIndex == ColTargetDefinedIndex)
             {
-                SortWrappersWithSet<string>((w) => ((int)FileStorageResources.Instance().GetImageIndex(w.GetModified())).ToString(), toggle);
+                SortWrappersWithSet<string>((w) => ((int)FileStorageResources.Instance.GetImageIndex(w.GetModified())).ToString(), toggle);
             }
             else if (e.ColumnIndex == ColTargetValidIndex)
             {
@@ -635,7 +635,7 @@ namespace BitCopy
             RefreshLayout();
             SelectRowColumn(0, NameColPropsVersion);
 
-            operationInfoForm.CloseForm();
+            operationInfoForm.End();
 
             ResumeDrawing(false);
         }

@@ -151,7 +151,7 @@ public partial class FileStorageFolderControl : UserControl
 		// The previous icon is disposed before replacement; GetIcon is expected to hand out a new
 		// image each call.
 		gearImageLabel.Image?.Dispose();
-		gearImageLabel.Image = FileStorageResources.Instance().GetIcon(SelectedItem);
+		gearImageLabel.Image = FileStorageResources.Instance.GetIcon(SelectedItem);
 		toolTip1.SetToolTip(gearImageLabel, SelectedItem?.ToolTip());
 	}
 

@@ -137,7 +137,7 @@ public class FileStorageGridView : BetterGridView
 		CopyItem item = ItemList[e.RowIndex];
 		if (e.ColumnIndex == iconColumn)
 		{
-			e.Value = FileStorageResources.Instance().GetIcon(item);
+			e.Value = FileStorageResources.Instance.GetIcon(item);
 			return;
 		}
 		if (e.ColumnIndex == nameColumn)

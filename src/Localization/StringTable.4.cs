@@ -1617,5 +1617,44 @@ namespace Localization
         public static string TerabyteUnit() { return CachedStrings[4074] ?? DecodeString(4074, 0, 0); }
         public static string ByteSizeFormat() { return CachedStrings[4075] ?? DecodeString(4075, 0, 0); }
         public static string SearchColumnHint() { return CachedStrings[4076] ?? DecodeString(4076, 0, 0); }
+        public static string ManageDrivesTitle() { return CachedStrings[4077] ?? DecodeString(4077, 0, 0); }
+        public static string UnregisteredDrivesLabel() { return CachedStrings[4078] ?? DecodeString(4078, 0, 0); }
+        public static string AddButtonText() { return CachedStrings[4079] ?? DecodeString(4079, 0, 0); }
+        public static string EditButtonText() { return CachedStrings[4080] ?? DecodeString(4080, 0, 0); }
+        public static string RemoveButtonText() { return CachedStrings[4081] ?? DecodeString(4081, 0, 0); }
+        public static string NetworkCredentialsTitle() { return CachedStrings[4082] ?? DecodeString(4082, 0, 0); }
+        public static string MainFormTitle() { return CachedStrings[4100] ?? DecodeString(4100, 0, 0); }
+        public static string MenuFile() { return CachedStrings[4101] ?? DecodeString(4101, 0, 0); }
+        public static string MenuExport() { return CachedStrings[4102] ?? DecodeString(4102, 0, 0); }
+        public static string MenuImport() { return CachedStrings[4103] ?? DecodeString(4103, 0, 0); }
+        public static string MenuRestore() { return CachedStrings[4104] ?? DecodeString(4104, 0, 0); }
+        public static string MenuExit() { return CachedStrings[4105] ?? DecodeString(4105, 0, 0); }
+        public static string MenuCopySets() { return CachedStrings[4106] ?? DecodeString(4106, 0, 0); }
+        public static string MenuNewCopySet() { return CachedStrings[4107] ?? DecodeString(4107, 0, 0); }
+        public static string MenuNewGroup() { return CachedStrings[4108] ?? DecodeString(4108, 0, 0); }
+        public static string MenuEdit() { return CachedStrings[4109] ?? DecodeString(4109, 0, 0); }
+        public static string MenuDelete() { return CachedStrings[4110] ?? DecodeString(4110, 0, 0); }
+        public static string MenuEnableAll() { return CachedStrings[4111] ?? DecodeString(4111, 0, 0); }
+        public static string MenuDisableAll() { return CachedStrings[4112] ?? DecodeString(4112, 0, 0); }
+        public static string MenuExpandAll() { return CachedStrings[4113] ?? DecodeString(4113, 0, 0); }
+        public static string MenuCollapseAll() { return CachedStrings[4114] ?? DecodeString(4114, 0, 0); }
+        public static string MenuOpenSource() { return CachedStrings[4115] ?? DecodeString(4115, 0, 0); }
+        public static string MenuOpenTarget() { return CachedStrings[4116] ?? DecodeString(4116, 0, 0); }
+        public static string MenuCopyNow() { return CachedStrings[4117] ?? DecodeString(4117, 0, 0); }
+        public static string MenuPredict() { return CachedStrings[4118] ?? DecodeString(4118, 0, 0); }
+        public static string MenuStorages() { return CachedStrings[4119] ?? DecodeString(4119, 0, 0); }
+        public static string MenuManageDrives() { return CachedStrings[4120] ?? DecodeString(4120, 0, 0); }
+        public static string MenuCredentials() { return CachedStrings[4121] ?? DecodeString(4121, 0, 0); }
+        public static string MenuView() { return CachedStrings[4122] ?? DecodeString(4122, 0, 0); }
+        public static string MenuActivityLog() { return CachedStrings[4123] ?? DecodeString(4123, 0, 0); }
+        public static string MenuJournal() { return CachedStrings[4124] ?? DecodeString(4124, 0, 0); }
+        public static string TabSchedules() { return CachedStrings[4125] ?? DecodeString(4125, 0, 0); }
+        public static string TabRuns() { return CachedStrings[4126] ?? DecodeString(4126, 0, 0); }
+        public static string TabActivity() { return CachedStrings[4127] ?? DecodeString(4127, 0, 0); }
+        public static string AskDeleteText() { return CachedStrings[4128] ?? DecodeString(4128, 0, 0); }
+        public static string AskCloseText() { return CachedStrings[4129] ?? DecodeString(4129, 0, 0); }
+        public static string JournalTitle() { return CachedStrings[4130] ?? DecodeString(4130, 0, 0); }
+        public static string JournalRunsTab() { return CachedStrings[4131] ?? DecodeString(4131, 0, 0); }
+        public static string JournalFutureTab() { return CachedStrings[4132] ?? DecodeString(4132, 0, 0); }
     }
 }

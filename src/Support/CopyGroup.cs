@@ -99,13 +99,17 @@ namespace Support
         }
 
         /// <summary>
-        /// Plans a run for every step, in order, and returns the sets to queue.
+        /// Plans a run for every step, in order, and returns the sets to queue. A set that two steps
+        /// run is planned for the first of them only.
         /// </summary>
         internal IEnumerable<AbsoluteCopySet> StartCopy(bool predict, bool verify, CopyMode mode, DateTime when)
         {
             List<AbsoluteCopySet> result = new List<AbsoluteCopySet>();
             foreach (CopySetLink link in this.Links)
-                result.AddRange(link.StartCopy(predict, verify, mode, when));
+            {
+                if (!result.Contains(link.CopySet))
+                    result.AddRange(link.StartCopy(predict, verify, mode, when));
+            }
             return result;
         }
 

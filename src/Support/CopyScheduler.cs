@@ -143,7 +143,7 @@ namespace Support
         Config = new UserSettings();
 
       if (Config.EnableSounds)
-        SplashScreen.ShowMessage(Config.MainWindowGeometry.SplashScreenPath);
+        SplashScreen.ShowMessage(string.Empty);
 
       SplashScreen.ShowMessage(StringTable.GetString669());
 
@@ -527,7 +527,7 @@ namespace Support
         dlg.scheduledAt = missed;
         dlg.CurrentJob = node;
 
-        dlg.ShowDialog(MainForm.Window);
+        dlg.ShowDialog(MainForm.It);
 
         node.SetLocked(false);
         var resultState = dlg.SelectedRunOption;

@@ -178,8 +178,8 @@ namespace Support
             lastStamp = Math.Max(now.ToFileTimeUtc(), lastStamp + 1);
             lock (copySet.GetSyncRoot())
             {
-                job.Start(now, lastStamp);
                 copySet.SetJob(job);
+                job.Start(now, lastStamp);
             }
             copySet.ResetStatistics();
             CopyScheduler.RaiseStateChanged();

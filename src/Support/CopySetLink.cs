@@ -148,12 +148,12 @@ namespace Support
         }
 
         /// <summary>
-        /// Withdraws the step's queued run when the step is removed from its group.
+        /// Lets go of the group and the set when the step is removed from its group.
         /// </summary>
         internal void Detach()
         {
-            if (this.CopySet != null && this.CopySet.Plan != null && this.CopySet.Plan.Link == this)
-                this.CopySet.StartCopy(false);
+            this.Group = null;
+            this.CopySet = null;
         }
 
         internal CopyItem GetSourceItem()
@@ -252,8 +252,9 @@ namespace Support
 
         /// <summary>
         /// Plans a run of the set for this step and returns the set, or nothing when the step is
-        /// disabled or the set is unknown, queued or running. A group's mode of "each step's manual
-        /// mode" becomes the step's LastCopyMode.
+        /// disabled or the set is unknown, queued or running. The plan names the step, so the run
+        /// is kept under its SubPath and uses its own source and target. A group's mode of "each
+        /// step's manual mode" becomes the step's LastCopyMode.
         /// </summary>
         internal IEnumerable<AbsoluteCopySet> StartCopy(bool predict, bool verify, CopyMode mode, DateTime when)
         {

@@ -159,7 +159,7 @@ namespace Support
             RefreshAbsoluteCopySets ();
         }
 
-        internal List<ReminderNode> SortAllEntries<T0> (Func<ReminderNode, T0> keySelector, bool descending)
+        internal List<ReminderNode> GetSortedNodes<T0> (Func<ReminderNode, T0> keySelector, bool descending)
         {
             return SortCredentialsOf (
                 TreeEntries (),

@@ -179,7 +179,7 @@ namespace App.Binding
                         break;
                     }
 
-                    result = BitCopy.MainForm.cyx.dcs(BitCopy.MainForm.cyx, StringTable.hts(), message);
+                    result = BitCopy.MainForm.It.AskAbortRetryIgnore(BitCopy.MainForm.It, StringTable.hts(), message);
                     if (writeLog)
                     {
                         string answer = string.Empty;

@@ -706,8 +706,8 @@ namespace App.Binding
             switch (target)
             {
                 case CopySetLink table:
-                    // GetCopySet is used without a null check here, while ResolvedCopySet
-                    // elsewhere is checked for null.
+                    // CopySet is used without a null check here, while it is checked for null
+                    // elsewhere.
                     return table.CopySet.Lock.IsBusy();
                 case CopyGroup dataset:
                     foreach (CopySetLink link in dataset.Links)

@@ -125,7 +125,7 @@ namespace App.Binding {
       }
     }
     internal string ToSettingsString() {
-      return StringTable.gdt() + this.Enabled + StringTable.hfe() + this.WakeToRun + StringTable.hff() + this.CopyMode + StringTable.hfg() + this.Verify + StringTable.hfh() + this.AskToRun + StringTable.hfi() + ConfigSerializer.Serialize(this.StartTime) + StringTable.hfj() + this.RepeatEnabled + StringTable.hfk() + ConfigSerializer.Serialize(this.RepeatInterval) + StringTable.hfl() + ConfigSerializer.Serialize(this.RepeatUntil) + StringTable.hfm() + this.Frequency.ToSettingsString();
+      return ConfigSerializer.Serialize(StringTable.fvi(), this.Enabled) + FieldSeparator + ConfigSerializer.Serialize(StringTable.hex(), this.WakeToRun) + FieldSeparator + ConfigSerializer.SerializeEnum(StringTable.gav(), this.CopyMode) + FieldSeparator + ConfigSerializer.Serialize(StringTable.gas(), this.Verify) + FieldSeparator + ConfigSerializer.Serialize(StringTable.hey(), this.AskToRun) + FieldSeparator + ConfigSerializer.Serialize(StringTable.hez(), ConfigSerializer.Serialize(this.StartTime)) + FieldSeparator + ConfigSerializer.Serialize(StringTable.hfa(), this.RepeatEnabled) + FieldSeparator + ConfigSerializer.Serialize(StringTable.hfb(), ConfigSerializer.Serialize(this.RepeatInterval)) + FieldSeparator + ConfigSerializer.Serialize(StringTable.hfc(), ConfigSerializer.Serialize(this.RepeatUntil)) + FieldSeparator + ConfigSerializer.Serialize(StringTable.hfd(), this.Frequency.ToSettingsString());
     }
     internal string ToDisplayString() {
       string str = this.Enabled ? StringTable.hfo() : StringTable.hfn();

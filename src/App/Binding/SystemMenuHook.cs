@@ -46,11 +46,9 @@ namespace App.Binding
          */
         private List<PendingMenuItem> pendingItems;
 
-        [DllImport("user32.dll", EntryPoint = "GetSystemMenu", CharSet = CharSet.Auto, SetLastError = true)]
-        private static extern IntPtr GetSystemMenu(IntPtr hWnd, bool revert);
+        private static IntPtr GetSystemMenu(IntPtr hWnd, bool revert) { return SystemMenu.GetSystemMenu(hWnd, revert); }
 
-        [DllImport("user32.dll", EntryPoint = "AppendMenu", CharSet = CharSet.Auto, SetLastError = true)]
-        private static extern bool AppendMenu(IntPtr hMenu, int flags, int itemId, string caption);
+        private static bool AppendMenu(IntPtr hMenu, int flags, int itemId, string caption) { return SystemMenu.AppendMenu(hMenu, flags, itemId, caption); }
 
         [DllImport("user32.dll", EntryPoint = "InsertMenu", CharSet = CharSet.Auto, SetLastError = true)]
         private static extern bool InsertMenu(IntPtr hMenu, int position, int flags, int itemId, string caption);

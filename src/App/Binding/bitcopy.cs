@@ -92,7 +92,7 @@ namespace App.Binding
 					{
 						int byteCount = Encoding.UTF8.GetByteCount(indexText);
 						streamWriter.Write(indexText);
-						string lengthText = byteCount.ToString(StringTable.hls(), CultureInfo.InvariantCulture);
+						string lengthText = byteCount.ToString("X16", CultureInfo.InvariantCulture);
 						streamWriter.Write(lengthText);
 						streamWriter.Write(TrailerMarker);
 						if (mode == OpenMode.Update)
@@ -329,6 +329,16 @@ namespace App.Binding
 			RaiseNotified(new ArchiveEventArgs(message));
 		}
 
+		internal static void AddNotified(EventHandler<ArchiveEventArgs> handler)
+		{
+			Notified += handler;
+		}
+
+		internal static void RemoveNotified(EventHandler<ArchiveEventArgs> handler)
+		{
+			Notified -= handler;
+		}
+
 		internal List<string> ListEntries()
 		{
 			return index.GetKeys();
@@ -476,7 +486,7 @@ namespace App.Binding
 				{
 					builder.Append('§');
 				}
-				builder.Append(string.Concat(StringTable.gce(), ConfigSerializer.SerializeField(directory)));
+				builder.Append(string.Concat(StringTable.gci() + "=", ConfigSerializer.SerializeField(directory)));
 			}
 			result = string.Concat(result, builder.ToString());
 			capacity = 0;
@@ -491,15 +501,15 @@ namespace App.Binding
 			foreach (string key in entries.Keys)
 			{
 				builder.Append('§');
-				builder.Append(StringTable.hmp());
-				builder.Append(StringTable.hmq());
+				builder.Append(StringTable.hmm() + "=");
+				builder.Append(StringTable.hmn() + "=");
 				builder.Append(key);
 				foreach (int directoryIndex in entries[key].Keys)
 				{
 					foreach (ArchiveEntry entry in entries[key][directoryIndex])
 					{
 						builder.Append('¦');
-						builder.Append(StringTable.hmr());
+						builder.Append(StringTable.hmo() + "=");
 						builder.Append(entry.Serialize());
 					}
 				}

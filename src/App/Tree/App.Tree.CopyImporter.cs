@@ -12,22 +12,22 @@ namespace App.Tree
     {
         public CopyImporter() : base()
         {
-            ekj = string.Empty;
-            ekk = true;
+            importPath = string.Empty;
+            includeExports = true;
         }
 
         #region Internal Methods
 
         /// <summary>
         /// overwriteConflicts only controls whether exported files are extracted in ExtractExports;
-        /// name clashes are resolved separately through the ekl callback.
+        /// name clashes are resolved separately through the ConflictHandler callback.
         /// </summary>
         internal void BeginImport(CopySetRegistry importedLayout , bool overwriteConflicts , string path)
         {
-            eki = importedLayout;
-            ekk = overwriteConflicts;
-            ekj = path;
-            zg();
+            importedRegistry = importedLayout;
+            includeExports = overwriteConflicts;
+            importPath = path;
+            Start();
         }
 
         #endregion Internal Methods
@@ -85,17 +85,17 @@ namespace App.Tree
         /// <summary>
         /// Order matters: items must be merged first so RebaseItem can redirect references in the
         /// imported sets and sequences before they are added, and copy sets must be imported before
-        /// sequences because ReplaceLinkSource rewrites step sources inside eki.CopyGroups.
+        /// sequences because ReplaceLinkSource rewrites step sources inside importedRegistry.CopyGroups.
         /// </summary>
         private void ImportAll()
         {
             MergeSavedSelections();
-            foreach (CopyItem commonRoot in eki.Entries)
+            foreach (CopyItem commonRoot in importedRegistry.Entries)
             {
                 MergeItem(commonRoot);
             }
 
-            TraceRebasedItems(eki, CopyScheduler.CopyRegistry.Entries);
+            TraceRebasedItems(importedRegistry, CopyScheduler.CopyRegistry.Entries);
 
             ImportCopySets();
             ImportSequences();
@@ -109,7 +109,7 @@ namespace App.Tree
         /// </summary>
         private void RebaseItem(CopyItem importedCommonRoot , CopyItem rebaseCommonRoot)
         {
-            foreach (BitCopy.AbsoluteCopySet copySet in eki.AbsoluteCopySets)
+            foreach (BitCopy.AbsoluteCopySet copySet in importedRegistry.AbsoluteCopySets)
             {
                 if (copySet.GetSourceItem() == importedCommonRoot)
                 {
@@ -121,7 +121,7 @@ namespace App.Tree
                 }
             }
 
-            foreach (CopyGroup sequence in eki.CopyGroups)
+            foreach (CopyGroup sequence in importedRegistry.CopyGroups)
             {
                 foreach (CopySetLink step in sequence.Links)
                 {
@@ -213,7 +213,7 @@ namespace App.Tree
         {
             CopySetRegistry knownSystemRootLayout = CopyScheduler.CopyRegistry;
 
-            foreach (CopyGroup2 importedSavedSelection in eki.Credentials)
+            foreach (CopyGroup2 importedSavedSelection in importedRegistry.Credentials)
             {
                 if (knownSystemRootLayout.FindGroupByExactName(importedSavedSelection.Prefix) == null)
                 {
@@ -281,7 +281,7 @@ namespace App.Tree
         {
             if (TextHelper.AreEqual(oldSource, true, newSource) == false)
             {
-                foreach (CopyGroup sequence in eki.CopyGroups)
+                foreach (CopyGroup sequence in importedRegistry.CopyGroups)
                 {
                     foreach (CopySetLink step in sequence.Links)
                     {
@@ -299,7 +299,7 @@ namespace App.Tree
         {
             BitCopy.ImportConflictOption setGlobalOption = BitCopy.ImportConflictOption.None;
 
-            foreach(BitCopy.AbsoluteCopySet importedSet in eki.AbsoluteCopySets)
+            foreach(BitCopy.AbsoluteCopySet importedSet in importedRegistry.AbsoluteCopySets)
             {
                 bool clashSourceBased;
                 BitCopy.AbsoluteCopySet clashSet = FindCopySetClash(importedSet, out clashSourceBased);
@@ -314,9 +314,9 @@ namespace App.Tree
 
                     if (setGlobalOption == BitCopy.ImportConflictOption.None)
                     {
-                        if (ekl != null)
+                        if (ConflictHandler != null)
                         {
-                            ImportConflictState ret = ekl(new ReminderNode((BitCopy.CopySet)importedSet), new ReminderNode((BitCopy.CopySet)clashSet));
+                            ImportConflictState ret = ConflictHandler(new ReminderNode((BitCopy.CopySet)importedSet), new ReminderNode((BitCopy.CopySet)clashSet));
                             optionToApply = ret.Choice;
                             if (ret.ApplyToAll == true)
                             {
@@ -397,7 +397,7 @@ namespace App.Tree
         {
             BitCopy.ImportConflictOption setGlobalOption = BitCopy.ImportConflictOption.None;
 
-            foreach (CopyGroup importedSequence in eki.CopyGroups)
+            foreach (CopyGroup importedSequence in importedRegistry.CopyGroups)
             {
                 bool clashSourceBased;
                 CopyGroup clashSequence = FindSequenceClash(importedSequence, out clashSourceBased);
@@ -410,9 +410,9 @@ namespace App.Tree
 
                     if (setGlobalOption == BitCopy.ImportConflictOption.None)
                     {
-                        if (ekl != null)
+                        if (ConflictHandler != null)
                         {
-                            ImportConflictState ret = ekl(new ReminderNode(importedSequence), new ReminderNode(clashSequence));
+                            ImportConflictState ret = ConflictHandler(new ReminderNode(importedSequence), new ReminderNode(clashSequence));
                             optionToApply = ret.Choice;
                             if (ret.ApplyToAll == true)
                             {
@@ -504,17 +504,17 @@ namespace App.Tree
 
             // Totals are taken from the imported data, so they include entries that were skipped
             // or replaced during merging.
-            if (zf() == false)
+            if (IsCancelled() == false)
             {
-                int numCopySets = eki.AbsoluteCopySets.Count;
-                int numSequences = eki.CopyGroups.Count;
+                int numCopySets = importedRegistry.AbsoluteCopySets.Count;
+                int numSequences = importedRegistry.CopyGroups.Count;
                 int numSteps = 0;
-                foreach (CopyGroup progressSequence in eki.CopyGroups)
+                foreach (CopyGroup progressSequence in importedRegistry.CopyGroups)
                 {
                     numSteps += progressSequence.Links.Count;
                 }
-                int numSelections = eki.Credentials.Count;
-                int numObjects = eki.Entries.Count;
+                int numSelections = importedRegistry.Credentials.Count;
+                int numObjects = importedRegistry.Entries.Count;
 
                 string er = StringTable.jep() + lb
                     + StringTable.gqu() + TextHelper.FormatCount(StringTable.ggv() , numCopySets);
@@ -532,14 +532,14 @@ namespace App.Tree
                             + TextHelper.FormatCount(StringTable.jeq() , numExportedCopySetsFound);
                 }
 
-                zb(er
+                ReportSuccess(er
                     + lb + StringTable.jer()
-                    + lb + StringTable.gqu() + ekj + StringTable.GetString158());
+                    + lb + StringTable.gqu() + importPath + StringTable.GetString158());
             }
             else
             {
-                zc(StringTable.jes()
-                   + lb + StringTable.gqu() + ekj
+                ReportError(StringTable.jes()
+                   + lb + StringTable.gqu() + importPath
                    + lb + StringTable.jbu());
             }
 
@@ -553,11 +553,11 @@ namespace App.Tree
         {
             int exportedCopySetsFound = 0;
 
-            if (ekk == true)
+            if (includeExports == true)
             {
                 try
                 {
-                    ArchiveStore fileCacheWriter = new ArchiveStore(ekj, ArchiveStore.OpenMode.Read);
+                    ArchiveStore fileCacheWriter = new ArchiveStore(importPath, ArchiveStore.OpenMode.Read);
                     // Exports are extracted only when the archive lists exactly one entry;
                     // otherwise a message is reported and nothing is extracted.
                     if (fileCacheWriter.ListEntries().Count == 1)
@@ -566,13 +566,13 @@ namespace App.Tree
                     }
                     else
                     {
-                        zc(StringTable.jet());
+                        ReportError(StringTable.jet());
                     }
                     fileCacheWriter.Close();
                 }
                 catch (Exception ex)
                 {
-                    zc(StringTable.jeu() + ekj + StringTable.jev() + ex.Message);
+                    ReportError(StringTable.jeu() + importPath + StringTable.jev() + ex.Message);
                 }
             }
 
@@ -581,7 +581,7 @@ namespace App.Tree
 
         private void OnArchiveNotified(object sender , ArchiveStore.ArchiveEventArgs args)
         {
-            zc(args.Message);
+            ReportError(args.Message);
         }
 
         #endregion Override Methods

@@ -19,22 +19,22 @@ namespace App.Tree
         /// </summary>
         public ReportExporter() : base()
         {
-            ehx = string.Empty;
-            ehy = true;
+            exportPath = string.Empty;
+            includeExports = true;
         }
 
         #region Internal Methods
 
         /// <summary>
-        /// The export flag is not stored: exported files are always included because ehy is set to
+        /// The export flag is not stored: exported files are always included because includeExports is set to
         /// true unconditionally.
         /// </summary>
         internal void BeginExport(CopySetRegistry layoutSet, bool export, string filePath)
         {
-            ehw = layoutSet;
-            ehy = true;
-            ehx = filePath;
-            zg();
+            exportedRegistry = layoutSet;
+            includeExports = true;
+            exportPath = filePath;
+            Start();
         }
 
         #endregion Internal Methods
@@ -56,17 +56,17 @@ namespace App.Tree
 
             try
             {
-                string serializedData = ehw.BuildSummary();
-                ArchiveStore fileWriter = new ArchiveStore(ehx, ArchiveStore.OpenMode.Write);
+                string serializedData = exportedRegistry.BuildSummary();
+                ArchiveStore fileWriter = new ArchiveStore(exportPath, ArchiveStore.OpenMode.Create);
                 fileWriter.basePath = CopyScheduler.DataRoot;
                 // The timestamp string is used as the folder name inside the archive, so the
                 // summary and every exported file land under the same entry prefix.
                 string timestampString = DateTime.Now.ToString(StringTable.GetString159());
                 byte[] serializedBufferData = Encoding.UTF8.GetBytes(serializedData);
-                fileWriter.AddBytes(timestampString, serializedBufferData, StringTable.jbn(), true);
+                fileWriter.AddBytes(timestampString, serializedBufferData, StringTable.ImportConfigEntryName(), true);
                 bool cancel = false;
                 int numExports = 0;
-                if (ehy == true)
+                if (includeExports == true)
                 {
                     // Only the top level of the export folder is scanned; subfolders are not
                     // archived.
@@ -74,7 +74,7 @@ namespace App.Tree
                     {
                         // Cancellation is checked before each file, so a cancel leaves the files
                         // added so far in the archive and stops further adds.
-                        if (cancel = zf()) { break; }
+                        if (cancel = IsCancelled()) { break; }
                         fileWriter.AddFile(timestampString, currentPath, false);
                         ++numExports;
                     }
@@ -88,18 +88,18 @@ namespace App.Tree
                 {
                     // Counts come from the in-memory registry rather than the written archive, so
                     // they describe what was summarised, not what was read back.
-                    int numCopySets = ehw.AbsoluteCopySets.Count;
-                    int numSequences = ehw.CopyGroups.Count;
+                    int numCopySets = exportedRegistry.AbsoluteCopySets.Count;
+                    int numSequences = exportedRegistry.CopyGroups.Count;
                     int numSteps = 0;
-                    foreach (CopyGroup progressSequence in ehw.CopyGroups)
+                    foreach (CopyGroup progressSequence in exportedRegistry.CopyGroups)
                     {
                         numSteps += progressSequence.Links.Count;
                     }
-                    int numSelections = ehw.Credentials.Count;
-                    int numObjects = ehw.Entries.Count;
+                    int numSelections = exportedRegistry.Credentials.Count;
+                    int numObjects = exportedRegistry.Entries.Count;
 
-                    zb(StringTable.jbo() + lb
-                        + StringTable.gqu() + ehx + lb
+                    ReportSuccess(StringTable.jbo() + lb
+                        + StringTable.gqu() + exportPath + lb
                         + StringTable.jbp() + lb
                         + StringTable.gqu() + TextHelper.FormatCount(StringTable.ggv() , numCopySets) + StringTable.GetString33()
                             + TextHelper.FormatCount(StringTable.ggx() , numSequences) + StringTable.GetString33()
@@ -110,10 +110,10 @@ namespace App.Tree
                 }
                 else
                 {
-                    zc(StringTable.jbt() + lb + StringTable.gqu() + ehx + lb + StringTable.jbu());
+                    ReportError(StringTable.jbt() + lb + StringTable.gqu() + exportPath + lb + StringTable.jbu());
                     // A cancelled export leaves a partial archive, which is deleted here after
                     // reporting.
-                    BitCopy.Utilities.DeleteFile(ehx, true);
+                    BitCopy.Utilities.DeleteFile(exportPath, true);
                 }
 
             }
@@ -121,7 +121,7 @@ namespace App.Tree
             {
                 // Any failure while building or writing is reported as a message; the archive may
                 // be left partly written.
-                zc(StringTable.jbv() + ehx + StringTable.hny() + error.Message);
+                ReportError(StringTable.jbv() + exportPath + StringTable.hny() + error.Message);
             }
 
             ArchiveStore.RemoveNotified(new EventHandler<ArchiveStore.ArchiveEventArgs>(OnArchiveNotified));
@@ -129,7 +129,7 @@ namespace App.Tree
 
         private void OnArchiveNotified(object sender , ArchiveStore.ArchiveEventArgs args)
         {
-            zc(args.Message);
+            ReportError(args.Message);
         }
 
         #endregion Override Methods

@@ -59,10 +59,10 @@ namespace App.Tree {
       return StringTable.ivk();
     }
     internal override string ToSettingsString() {
-      string result = StringTable.ivl() + TimeFormatter.FormatStamp(this.OneTimeDate);
+      string result = StringTable.hgd() + ConfigSerializer.Serialize(StringTable.ivn(), TimeFormatter.FormatStamp(this.OneTimeDate));
       // RunTime is written only when set, so a default trigger round-trips without that field.
       if (this.RunTime < System.DateTime.MaxValue) {
-        result += StringTable.ivm() + ConfigSerializer.Serialize(this.RunTime);
+        result += PartSeparator + ConfigSerializer.Serialize(StringTable.ivo(), ConfigSerializer.Serialize(this.RunTime));
       }
       return result;
     }
@@ -129,11 +129,11 @@ namespace App.Tree {
       }
     }
     internal override string ToSettingsValue() {
-      string text = StringTable.GetString10();
+      string text = string.Empty;
       // The separator goes between entries only, never before the first one.
       foreach (DayOfWeek value in this.DaysOfWeek) {
         if (!TextHelper.IsNullOrEmpty(text)) {
-          text += StringTable.GetString33();
+          text += ',';
         }
         text += value.ToString();
       }
@@ -143,7 +143,7 @@ namespace App.Tree {
       return StringTable.hgb();
     }
     internal override string ToSettingsString() {
-      return StringTable.ivp() + this.ToSettingsValue();
+      return StringTable.hgb() + this.ToSettingsValue();
     }}
 
   internal class MonthlyTrigger : ScheduleTrigger {
@@ -182,10 +182,10 @@ namespace App.Tree {
       }
     }
     internal override string ToSettingsValue() {
-      string text = StringTable.GetString10();
+      string text = string.Empty;
       foreach (int value in this.DaysOfMonth) {
         if (!TextHelper.IsNullOrEmpty(text)) {
-          text += StringTable.GetString33();
+          text += ',';
         }
         text += value.ToString();
       }
@@ -195,6 +195,6 @@ namespace App.Tree {
       return StringTable.hgc();
     }
     internal override string ToSettingsString() {
-      return StringTable.ivq() + this.ToSettingsValue();
+      return StringTable.hgc() + this.ToSettingsValue();
     }}
 }

@@ -1,0 +1,40 @@
+using System;
+using System.Windows.Forms;
+using Support;
+
+namespace BitCopy
+{
+    public partial class MainForm
+    {
+        private void OnExport( object sender, EventArgs e )
+        {
+            new ExportConfigurationDialog().ShowDialog( this );
+        }
+
+        private void OnImport( object sender, EventArgs e )
+        {
+            var dialog = new ImportConfigurationDialog();
+            dialog.ShowDialog( this );
+            if( dialog.ImportStarted )
+                grid.Reload();
+        }
+
+        /// <summary>   A restore replaces the settings and the registry: everything is reloaded. </summary>
+        private void OnRestore( object sender, EventArgs e )
+        {
+            if( new RestoreConfigurationDialog().ShowDialog( this ) == DialogResult.OK )
+                grid.Reload();
+        }
+
+        private void OnManageDrives( object sender, EventArgs e )
+        {
+            new ManageDrivesDialog().ShowDialog( this );
+            grid.Reload( false, false );
+        }
+
+        private void OnCredentials( object sender, EventArgs e )
+        {
+            new NetworkCredentialsDialog().ShowDialog( this );
+        }
+    }
+}
