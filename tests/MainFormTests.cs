@@ -1,6 +1,8 @@
 using System.Threading;
 using System.Windows.Forms;
 using BitCopy;
+using Localization;
+using Support;
 using Xunit;
 
 namespace App.Tests
@@ -8,24 +10,43 @@ namespace App.Tests
     public class MainFormTests
     {
         [Fact]
-        public void MainWindowOpensAndComesForward()
+        public void TheStartEndsAtTheLicenceCheckWithItsMessage()
         {
-            using( var form = new MainForm() )
-            {
-                form.Show();
-                Application.DoEvents();
-                Assert.Same( form, MainForm.It );
+            TestEnv.NewDataRoot();
+            TestEnv.NewProcess();
+            string shown = null;
+            TestEnv.OnMessageBox(DialogResult.OK, text => shown = text);
 
-                form.WindowState = FormWindowState.Minimized;
-                var listener = new Thread( () => MainForm.It.ShowSelf() );
-                listener.Start();
-                listener.Join();
-                Application.DoEvents();
-                Assert.Equal( FormWindowState.Normal, form.WindowState );
+            var form = new MainForm();
+            form.Show();
+            Application.DoEvents();
 
-                form.Close();
-                Assert.Null( MainForm.It );
-            }
+            Assert.Equal(StringTable.GetString706(), shown);
+            Assert.True(form.IsDisposed);
+            Assert.Null(MainForm.It);
+            Assert.Null(TestEnv.Find<CopyWrappersGridView>(form));
+            CopyScheduler.Shutdown(false);
+        }
+
+        [Fact]
+        public void BehindTheCheckTheWindowOpensWithItsContentAndComesForward()
+        {
+            TestEnv.NewDataRoot();
+            MainForm form = TestEnv.Start();
+            Assert.Same(form, MainForm.It);
+            Assert.NotNull(TestEnv.Find<CopyWrappersGridView>(form));
+            Assert.NotNull(TestEnv.Find<SchedulersGridView>(form));
+            Assert.NotNull(TestEnv.Find<CopyRunSummaryPanel>(form));
+
+            form.WindowState = FormWindowState.Minimized;
+            var listener = new Thread(() => MainForm.It.ShowSelf());
+            listener.Start();
+            listener.Join();
+            Application.DoEvents();
+            Assert.Equal(FormWindowState.Normal, form.WindowState);
+
+            form.Close();
+            Assert.Null(MainForm.It);
         }
     }
 }

@@ -15,15 +15,20 @@ namespace BitCopy
         {
             var dialog = new ImportConfigurationDialog();
             dialog.ShowDialog( this );
-            if( dialog.ImportStarted )
-                grid.Reload();
+            if( !dialog.ImportStarted )
+                return;
+            CopyScheduler.PublishStatus();
+            grid.Reload();
         }
 
         /// <summary>   A restore replaces the settings and the registry: everything is reloaded. </summary>
         private void OnRestore( object sender, EventArgs e )
         {
-            if( new RestoreConfigurationDialog().ShowDialog( this ) == DialogResult.OK )
-                grid.Reload();
+            if( new RestoreConfigurationDialog().ShowDialog( this ) != DialogResult.OK )
+                return;
+            CopyScheduler.PublishStatus();
+            grid.Reload();
+            OnSettingsChanged( this, EventArgs.Empty );
         }
 
         private void OnManageDrives( object sender, EventArgs e )
