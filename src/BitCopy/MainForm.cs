@@ -86,11 +86,11 @@ namespace BitCopy
             CopyScheduler.AddLogListener( new EventHandler<InfoEventArgs>( OnStatusMessage ) );
             UserSettings.SettingsChanged += OnSettingsChanged;
 
+            schedulesGrid.SetupColumns();
             grid.SetUpGrid();
             grid.ApplyColumnFlags( CopyScheduler.Config.WrapperColumns );
             grid.Reload();
             grid.ApplyTooltipSettings();
-            schedulesGrid.SetupColumns();
             schedulesGrid.ApplyToolTipSetting();
             runsPanel.ConfigureColumns();
             runsPanel.ApplyToolTipSettings();
