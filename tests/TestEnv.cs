@@ -42,6 +42,8 @@ namespace App.Tests
         {
             CopyScheduler.Config = null;
             CopyScheduler.CopyRegistry = new CopySetRegistry();
+            // The runs history the sets read from their silo folders on first use.
+            ((System.Collections.IDictionary)typeof(AbsoluteCopySet).GetField("runHistories", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         }
 
         /// <summary>   Starts the program behind the licence check and shows its main window. </summary>

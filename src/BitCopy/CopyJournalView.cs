@@ -35,9 +35,13 @@ namespace BitCopy
             Controls.Add( tabs );
             CopyScheduler.Config.CopyJournalGeometry.Restore( this );
 
-            runsGrid.BuildColumns();
-            errorsGrid.BuildColumns();
-            futureGrid.BuildColumns();
+            // The grids share out their width among the columns: built once the window has its size.
+            Load += ( s, e ) =>
+            {
+                runsGrid.BuildColumns();
+                errorsGrid.BuildColumns();
+                futureGrid.BuildColumns();
+            };
             runsGrid.RunSelected += ( s, e ) =>
             {
                 if( e.Run == null )

@@ -151,7 +151,7 @@ namespace BitCopy
 
 			string oldName = this.Group.Name;
 			string newName = this.nameTextBox.Text.Trim();
-			if (newName != oldName)
+			if (newName != oldName || newName.Length == 0)
 			{
 				// An invalid name reverts the text box and keeps the old name. The rest of the
 				// save still goes ahead.

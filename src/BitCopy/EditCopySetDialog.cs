@@ -993,7 +993,7 @@ namespace BitCopy
             string oldName = root.Name;
             string newName = nameTextBox.Text.Trim();
             // An unchanged name is always valid and is neither logged nor re-saved.
-            if (newName == oldName)
+            if (newName == oldName && newName.Length > 0)
             {
                 return true;
             }

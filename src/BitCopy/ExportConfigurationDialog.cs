@@ -331,7 +331,7 @@ namespace BitCopy
 				String ext = Path.GetExtension(file);
 				// The comparison ignores case, so an extension in any letter case passes this
 				// check.
-				if (String.Compare(ext, StringTable.GetString158() + FileTypeName, true) != 0)
+				if (!file.EndsWith(StringTable.GetString158() + FileTypeName, StringComparison.OrdinalIgnoreCase))
 					return ShowMessage(StringTable.WrongExtensionStart() + FileTypeName + StringTable.WrongExtensionEnd(),textBoxExportFile,MessageBoxIcon.Error);
 				
 				//Fails if illegal chars are in the file

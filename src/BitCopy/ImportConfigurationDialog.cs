@@ -120,6 +120,7 @@ namespace BitCopy
                 form.Conflict = OriginalCopySet;
                 form.SecondaryConflict = NewCopySet;
                 form.ShowDialog(this);
+                form.Dispose();
                 return form.Result;
             }
         }
@@ -294,7 +295,7 @@ namespace BitCopy
             var strText = this.mSpecifyConfigTextBox.Text.Trim();
             this.mFileDialog.InitialDirectory = !TextHelper.IsNullOrWhiteSpace(strText) ? strText : Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             this.mFileDialog.RestoreDirectory = true;
-            this.mFileDialog.Filter = this.Separator + StringTable.ZipFileFilterName() + this.Separator + StringTable.ImportFileFilterPattern() + this.Separator;
+            this.mFileDialog.Filter = this.Separator + StringTable.ZipFileFilterName() + this.Separator + StringTable.ImportFileFilterPattern() + this.Separator + "|*";
             this.mFileDialog.FileName = StringTable.GetString10();
             this.mFileDialog.DefaultExt = this.ImportFileExtension;
             this.mFileDialog.CheckFileExists = true;

@@ -8,15 +8,18 @@ namespace BitCopy
     {
         private void OnExport( object sender, EventArgs e )
         {
-            new ExportConfigurationDialog().ShowDialog( this );
+            using( var dialog = new ExportConfigurationDialog() )
+                dialog.ShowDialog( this );
         }
 
         private void OnImport( object sender, EventArgs e )
         {
-            var dialog = new ImportConfigurationDialog();
-            dialog.ShowDialog( this );
-            if( !dialog.ImportStarted )
-                return;
+            using( var dialog = new ImportConfigurationDialog() )
+            {
+                dialog.ShowDialog( this );
+                if( !dialog.ImportStarted )
+                    return;
+            }
             CopyScheduler.PublishStatus();
             grid.Reload();
         }
@@ -24,8 +27,9 @@ namespace BitCopy
         /// <summary>   A restore replaces the settings and the registry: everything is reloaded. </summary>
         private void OnRestore( object sender, EventArgs e )
         {
-            if( new RestoreConfigurationDialog().ShowDialog( this ) != DialogResult.OK )
-                return;
+            using( var dialog = new RestoreConfigurationDialog() )
+                if( dialog.ShowDialog( this ) != DialogResult.OK )
+                    return;
             CopyScheduler.PublishStatus();
             grid.Reload();
             OnSettingsChanged( this, EventArgs.Empty );
@@ -33,13 +37,15 @@ namespace BitCopy
 
         private void OnManageDrives( object sender, EventArgs e )
         {
-            new ManageDrivesDialog().ShowDialog( this );
+            using( var dialog = new ManageDrivesDialog() )
+                dialog.ShowDialog( this );
             grid.Reload( false, false );
         }
 
         private void OnCredentials( object sender, EventArgs e )
         {
-            new NetworkCredentialsDialog().ShowDialog( this );
+            using( var dialog = new NetworkCredentialsDialog() )
+                dialog.ShowDialog( this );
         }
     }
 }

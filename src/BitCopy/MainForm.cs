@@ -87,12 +87,12 @@ namespace BitCopy
             UserSettings.SettingsChanged += OnSettingsChanged;
 
             schedulesGrid.SetupColumns();
+            runsPanel.ConfigureColumns();
             grid.SetUpGrid();
             grid.ApplyColumnFlags( CopyScheduler.Config.WrapperColumns );
             grid.Reload();
             grid.ApplyTooltipSettings();
             schedulesGrid.ApplyToolTipSetting();
-            runsPanel.ConfigureColumns();
             runsPanel.ApplyToolTipSettings();
             adBar.RefreshTooltipState();
             activityLog.Lines = CopyScheduler.LogHistory.ToArray();
@@ -652,7 +652,8 @@ namespace BitCopy
                 dialog = new EditNetworkShareDialog { item = share };
             else
                 return false;
-            return dialog.ShowDialog( owner ) == DialogResult.OK;
+            using( dialog )
+                return dialog.ShowDialog( owner ) == DialogResult.OK;
         }
 
         internal static bool IsInForeground()

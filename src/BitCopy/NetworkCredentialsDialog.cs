@@ -72,12 +72,14 @@ namespace BitCopy
         /// </summary>
         private void EditCredential(bool isNewEntry)
         {
-            EditCredentialDialog dialog = new EditCredentialDialog();
-            dialog.isNewEntry = isNewEntry;
-            dialog.editedCredential = GetSelectedCredential();
-            if (dialog.ShowDialog(this) == DialogResult.OK)
+            using (EditCredentialDialog dialog = new EditCredentialDialog())
             {
-                ReloadList(dialog.editedCredential);
+                dialog.isNewEntry = isNewEntry;
+                dialog.editedCredential = GetSelectedCredential();
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    ReloadList(dialog.editedCredential);
+                }
             }
         }
 

@@ -116,7 +116,7 @@ namespace BitCopy
 
             configFileBrowser.InitialDirectory = initDir;
             configFileBrowser.RestoreDirectory = true;
-            configFileBrowser.Filter = StringTable.GeneralConfigExtMask();
+            configFileBrowser.Filter = StringTable.GeneralConfigExtMask() + "|*";
             configFileBrowser.FileName = StringTable.GetString10();
             configFileBrowser.DefaultExt = StringTable.Extension();
             configFileBrowser.CheckFileExists = true;

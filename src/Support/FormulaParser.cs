@@ -56,7 +56,7 @@ namespace Support
         {
             // The dot and '#' count as name characters, so a reference such as "$a.b#1" stays one
             // token.
-            return char.IsLetterOrDigit(value) || value == '_' || value == '.' || value == '#';
+            return char.IsLetterOrDigit(value) || value == '_' || value == '.' || value == '#' || value == '\'';
         }
 
         private static bool IsNumberChar(char value)
@@ -76,7 +76,7 @@ namespace Support
             }
             string rest = text.Trim();
             // A reference token keeps its leading '$' in the name passed on to ReferenceNode.
-            if (rest[0] == '$')
+            if (rest[0] == '$' || App.Tree.ColumnFilters.IsKnownName(rest.Split(' ')[0]))
             {
                 if (rest.Length < 2)
                 {

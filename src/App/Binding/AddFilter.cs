@@ -420,7 +420,7 @@ namespace App.Binding
         private static bool IsNameChar(char c)
         {
             // Letters, digits, '.' and '#' form a field name; any other character ends it.
-            return char.IsLetterOrDigit(c) || c == '.' || c == '#';
+            return char.IsLetterOrDigit(c) || c == '.' || c == '#' || c == '\'';
         }
 
         /*
@@ -442,7 +442,7 @@ namespace App.Binding
             // Each step trims, consumes one token from the start and recurses on the rest, so
             // recursion depth grows with the token count.
             var s = expression.Trim();
-            if (s[0] == '$')
+            if (s[0] == '$' || ColumnFilters.IsKnownName(s.Split(' ')[0]))
             {
                 if (s.Length < 2)
                 {

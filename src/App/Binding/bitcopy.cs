@@ -783,7 +783,7 @@ namespace App.Binding
 	{
 		internal static string FormatStamp(DateTime dateTime)
 		{
-			return dateTime.ToString(StringTable.hgp(), CultureInfo.InvariantCulture);
+			return dateTime.ToString("d", CultureInfo.InvariantCulture);
 		}
 
 		internal static DateTime ParseStamp(string text)
@@ -791,7 +791,7 @@ namespace App.Binding
 			DateTime dateTime;
 			try
 			{
-				DateTime.TryParseExact(text, StringTable.hgp(), CultureInfo.InvariantCulture, DateTimeStyles.None, out dateTime);
+				DateTime.TryParseExact(text, "d", CultureInfo.InvariantCulture, DateTimeStyles.None, out dateTime);
 				return dateTime;
 			}
 			catch (Exception)
