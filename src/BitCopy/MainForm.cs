@@ -230,7 +230,7 @@ namespace BitCopy
             grid.WrapperListChanged += OnWrapperListChanged;
             columnsButton.ColumnsNeeded += ( s, e ) => columnsButton.columns = CopyScheduler.Config.WrapperColumns;
             columnsButton.ColumnsChanged += OnColumnsChanged;
-            schedulesGrid.AddRowChanged( ( s, e ) => schedulePanel.LoadSchedule( e.GetRow(), currentNode != null && currentNode.GetTarget() is CopyGroup ) );
+            schedulesGrid.AddRowChanged( OnScheduleRowChanged );
             schedulePanel.AddScheduleChanged( OnScheduleChanged );
         }
 
@@ -243,6 +243,11 @@ namespace BitCopy
             if( schedulesGrid.GetCurrentItem() == null )
                 schedulePanel.LoadSchedule( null, false );
             runsPanel.SetRun( currentNode );
+        }
+
+        private void OnScheduleRowChanged( object sender, RowEventArgs e )
+        {
+            schedulePanel.LoadSchedule( e.GetRow(), currentNode != null && currentNode.GetTarget() is CopyGroup );
         }
 
         private void OnDirectoryRequested( object sender, NodeDirectoryEventArgs e )
@@ -679,6 +684,8 @@ namespace BitCopy
             if( grid != null )
             {
                 scheduleTimer.Stop();
+                grid.ItemSelected -= OnItemSelected;
+                schedulesGrid.RemoveRowChanged( OnScheduleRowChanged );
                 grid.UnhookHandlers();
                 adBar.StopRotation();
                 CopyScheduler.RemoveLogListener( new EventHandler<LogWriteArgs>( OnLogWritten ) );
