@@ -219,11 +219,12 @@ namespace Support
         }
 
         /// <summary>
-        /// The group's name and the set's name, as a path.
+        /// The group's name and the set's name, as a path; a link whose set is not bound yet (an
+        /// import re-points it by id) shows the set's id.
         /// </summary>
         internal string DisplayName()
         {
-            return this.Group.Name + StringTable.PATH_SEPARATOR() + this.CopySet.Name;
+            return this.Group.Name + StringTable.PATH_SEPARATOR() + (this.CopySet != null ? this.CopySet.Name : this.CopySetId);
         }
 
         /// <summary>

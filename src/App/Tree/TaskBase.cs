@@ -45,19 +45,9 @@ namespace App.Tree
             worker.Start();
         }
 
-        /// <summary>
-        /// A failure that leaves Run is reported as an error message.
-        /// </summary>
         private void Work()
         {
-            try
-            {
-                Run();
-            }
-            catch (Exception ex)
-            {
-                ReportError(ex.Message);
-            }
+            Run();
             busy = false;
             ImportCompleted?.Invoke(this, EventArgs.Empty);
         }
