@@ -148,6 +148,51 @@ namespace App.Tests
         }
 
         [Fact]
+        public void AnAskFirstReminderRunsNowOrIsPutOffAsTheDialogAnswers()
+        {
+            TestEnv.NewDataRoot();
+            MainForm form = TestEnv.Start();
+            string sourceNow = TestEnv.NewFolder("a.txt"), targetNow = TestEnv.NewFolder();
+            string sourceLater = TestEnv.NewFolder("b.txt"), targetLater = TestEnv.NewFolder();
+            DateTime due = DateTime.Now.AddMinutes(-1);
+            var now = new AbsoluteCopySet { Name = "Now", SourcePath = sourceNow, TargetPath = targetNow };
+            var later = new AbsoluteCopySet { Name = "Later", SourcePath = sourceLater, TargetPath = targetLater };
+            foreach (AbsoluteCopySet set in new[] { now, later })
+            {
+                set.Reminders.Add(new ScheduledCopyJob(due.TimeOfDay) { Enabled = true, AskToRun = true, CopyMode = CopyMode.CopyAll });
+                AddSet(form, set);
+            }
+            int asked = 0;
+            var answer = new System.Windows.Forms.Timer { Interval = 100 };
+            answer.Tick += (s, e) =>
+            {
+                RunScheduleDialog dialog = Application.OpenForms.OfType<RunScheduleDialog>().FirstOrDefault(f => f.Visible);
+                if (dialog == null)
+                    return;
+                asked++;
+                string radio = dialog.CurrentJob.GetTarget() == now ? "runNowRadio" : "runLaterRadio";
+                ((RadioButton)typeof(RunScheduleDialog).GetField(radio, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog)).Checked = true;
+                TestEnv.PressOk(dialog);
+            };
+            answer.Start();
+
+            Assert.True(CopyScheduler.CheckSchedules());
+            WaitIdle();
+            answer.Dispose();
+
+            Assert.Equal(2, asked);
+            Assert.Equal("a.txt", Read(targetNow, "a.txt"));
+            Assert.Single(now.GetRuns());
+            Assert.False(File.Exists(Path.Combine(targetLater, "b.txt")));
+            Assert.Empty(later.GetRuns());
+            ScheduledCopyJob putOff = later.Reminders[1];
+            Assert.IsType<App.Tree.OneTimeTrigger>(putOff.Frequency);
+            Assert.False(putOff.AskToRun);
+            Assert.True(putOff.GetNextRunTime(DateTime.Now) > DateTime.Now);
+            form.Close();
+        }
+
+        [Fact]
         public void CancelStopsTheRunningRunAndDropsAQueuedOne()
         {
             TestEnv.NewDataRoot();

@@ -55,6 +55,9 @@ namespace App.Tests
             CopyScheduler.Config.AskToClose = false;
             CopyScheduler.Config.AskToRemove = false;
             var form = new MainForm();
+            // As in MainForm.OnLoad, the window exists when the start goes on behind the check.
+            form.CreateControl();
+            IntPtr window = form.Handle;
             form.StartBehindLicenseCheck();
             form.Show();
             Application.DoEvents();

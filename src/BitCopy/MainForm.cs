@@ -232,6 +232,10 @@ namespace BitCopy
             columnsButton.ColumnsChanged += OnColumnsChanged;
             schedulesGrid.AddRowChanged( OnScheduleRowChanged );
             schedulePanel.AddScheduleChanged( OnScheduleChanged );
+            // The panel posts part of its loading to itself: it needs its window before the first
+            // selection, also while its tab is not shown.
+            schedulePanel.CreateControl();
+            IntPtr panelWindow = schedulePanel.Handle;
         }
 
         #region The content's events
