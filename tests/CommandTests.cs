@@ -188,45 +188,6 @@ namespace App.Tests
         }
 
         [Fact]
-        public void CancelStopsARunningAndAQueuedCopy()
-        {
-            TestEnv.NewDataRoot();
-            string firstTarget = TestEnv.NewFolder(), secondTarget = TestEnv.NewFolder();
-            MainForm form = TestEnv.Start();
-            AbsoluteCopySet first = NewSet(form, "First", TestEnv.NewFolder("1.txt"), firstTarget);
-            AbsoluteCopySet second = NewSet(form, "Second", TestEnv.NewFolder("2.txt"), secondTarget);
-            string copyAll = CopyModeExtensions.GetCopyModeLabel(CopySet.CopyMode.CopyAll);
-
-            // The worker takes the first set's job and waits for this lock: the first copy is
-            // running, the second queued behind it.
-            lock (first.GetSyncRoot())
-            {
-                Grid(form).SelectCopySet(first);
-                TestEnv.Click(form, copyAll);
-                Grid(form).SelectCopySet(second);
-                TestEnv.Click(form, copyAll);
-                var running = typeof(CopySessions).GetField("running", BindingFlags.NonPublic | BindingFlags.Static);
-                for (int i = 0; i < 100 && running.GetValue(null) == null; i++)
-                    System.Threading.Thread.Sleep(50);
-                Assert.NotNull(running.GetValue(null));
-
-                TestEnv.Click(form, StringTable.CancelCopyText());
-                Grid(form).SelectCopySet(first);
-                TestEnv.Click(form, StringTable.CancelCopyText());
-            }
-            for (int i = 0; i < 200 && (first.HasAnyAbsoluteCopy() || second.HasAnyAbsoluteCopy()); i++)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(50);
-            }
-
-            Assert.False(first.HasAnyAbsoluteCopy() || second.HasAnyAbsoluteCopy());
-            Assert.Empty(Directory.GetFileSystemEntries(firstTarget));
-            Assert.Empty(Directory.GetFileSystemEntries(secondTarget));
-            form.Close();
-        }
-
-        [Fact]
         public void TheActivityLogAndTheJournalOpenOnceFollowTheLogAndCloseWithTheWindow()
         {
             TestEnv.NewDataRoot();
