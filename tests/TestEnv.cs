@@ -14,6 +14,20 @@ namespace App.Tests
     /// </summary>
     internal static class TestEnv
     {
+        /// <summary>
+        /// Mono's Form.Dispose detaches a form from its owner also when the finalizer calls it; a
+        /// dialog left for the finalizer until GDI+ has shut down at exit then throws there. The
+        /// finalizers run before that: this handler is registered before GDI+ registers its own.
+        /// </summary>
+        static TestEnv()
+        {
+            AppDomain.CurrentDomain.ProcessExit += (s, e) =>
+            {
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+            };
+        }
+
         /// <summary>   A new empty data folder for the program (it keeps its data under XDG_DATA_HOME here). </summary>
         internal static string NewDataRoot()
         {

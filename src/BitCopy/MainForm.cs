@@ -398,9 +398,9 @@ namespace BitCopy
         private void NewCopySet()
         {
             var copySet = new AbsoluteCopySet();
-            var dialog = new EditCopySetDialog { IsFromParent = true, EditedCopySet = copySet };
-            if( dialog.ShowDialog( this ) != DialogResult.OK )
-                return;
+            using( var dialog = new EditCopySetDialog { IsFromParent = true, EditedCopySet = copySet } )
+                if( dialog.ShowDialog( this ) != DialogResult.OK )
+                    return;
             CopyScheduler.CopyRegistry.AbsoluteCopySets.Add( copySet );
             CopyScheduler.CopyRegistry.SortEverything();
             CopyScheduler.PublishStatus();
@@ -411,9 +411,9 @@ namespace BitCopy
         private void NewGroup()
         {
             var group = new CopyGroup();
-            var dialog = new EditCopyGroupDialog { Group = group, IsNewGroup = true };
-            if( dialog.ShowDialog( this ) != DialogResult.OK )
-                return;
+            using( var dialog = new EditCopyGroupDialog { Group = group, IsNewGroup = true } )
+                if( dialog.ShowDialog( this ) != DialogResult.OK )
+                    return;
             CopyScheduler.CopyRegistry.CopyGroups.Add( group );
             CopyScheduler.PublishStatus();
             grid.Reload( false, false );
@@ -433,8 +433,9 @@ namespace BitCopy
             if( target is CopySet copySet )
             {
                 copySet.Root.Lock.SetBusy( true );
-                var dialog = new EditCopySetDialog { IsFromParent = false, EditedCopySet = copySet };
-                DialogResult result = dialog.ShowDialog( this );
+                DialogResult result;
+                using( var dialog = new EditCopySetDialog { IsFromParent = false, EditedCopySet = copySet } )
+                    result = dialog.ShowDialog( this );
                 copySet.Root.Lock.SetBusy( false );
                 if( result != DialogResult.OK )
                     return;
@@ -442,9 +443,9 @@ namespace BitCopy
             else
             {
                 var link = target as CopySetLink;
-                var dialog = new EditCopyGroupDialog { Group = link != null ? link.Group : (CopyGroup)target, InitialLink = link };
-                if( dialog.ShowDialog( this ) != DialogResult.OK )
-                    return;
+                using( var dialog = new EditCopyGroupDialog { Group = link != null ? link.Group : (CopyGroup)target, InitialLink = link } )
+                    if( dialog.ShowDialog( this ) != DialogResult.OK )
+                        return;
             }
             grid.Reload( false, false );
             grid.SelectItemByKey( key );
