@@ -92,9 +92,9 @@ namespace App.Tests
             {
                 TestEnv.OnDialog<RestoreConfigurationDialog>(dialog =>
                 {
-                    Field<TextBox>(dialog, "tbConfigPath").Text = older;
-                    Field<Button>(dialog, "btRestore").PerformClick();
-                    Field<Button>(dialog, "btOK").PerformClick(); // its question is answered Yes
+                    TestEnv.Field<TextBox>(dialog, "tbConfigPath").Text = older;
+                    TestEnv.Field<Button>(dialog, "btRestore").PerformClick();
+                    TestEnv.Field<Button>(dialog, "btOK").PerformClick(); // its question is answered Yes
                 });
                 TestEnv.Click(form, StringTable.MenuRestore());
                 Assert.Single(boxes.Texts);
@@ -141,9 +141,9 @@ namespace App.Tests
             {
                 TestEnv.OnDialog<ExportConfigurationDialog>(dialog =>
                 {
-                    Press(Field<AllItemsCheckBox>(dialog, "chkWrappersAll"));
-                    Field<TextBox>(dialog, "textBoxExportFile").Text = wrongType;
-                    Field<Button>(dialog, "btnLoad").PerformClick();
+                    Press(TestEnv.Field<AllItemsCheckBox>(dialog, "chkWrappersAll"));
+                    TestEnv.Field<TextBox>(dialog, "textBoxExportFile").Text = wrongType;
+                    TestEnv.Field<Button>(dialog, "btnLoad").PerformClick();
                     dialog.Close();
                 });
                 TestEnv.Click(form, StringTable.MenuExport());
@@ -154,9 +154,9 @@ namespace App.Tests
             {
                 TestEnv.OnDialog<ImportConfigurationDialog>(dialog =>
                 {
-                    Field<TextBox>(dialog, "mSpecifyConfigTextBox").Text = plain;
-                    Field<Button>(dialog, "mImportButton").PerformClick();
-                    Field<Button>(dialog, "mApplyButton").PerformClick();
+                    TestEnv.Field<TextBox>(dialog, "mSpecifyConfigTextBox").Text = plain;
+                    TestEnv.Field<Button>(dialog, "mImportButton").PerformClick();
+                    TestEnv.Field<Button>(dialog, "mApplyButton").PerformClick();
                     dialog.Close();
                 });
                 TestEnv.Click(form, StringTable.MenuImport());
@@ -168,9 +168,9 @@ namespace App.Tests
                 bool canConfirm = true;
                 TestEnv.OnDialog<RestoreConfigurationDialog>(dialog =>
                 {
-                    Field<TextBox>(dialog, "tbConfigPath").Text = plain;
-                    Field<Button>(dialog, "btRestore").PerformClick();
-                    canConfirm = Field<Button>(dialog, "btOK").Enabled;
+                    TestEnv.Field<TextBox>(dialog, "tbConfigPath").Text = plain;
+                    TestEnv.Field<Button>(dialog, "btRestore").PerformClick();
+                    canConfirm = TestEnv.Field<Button>(dialog, "btOK").Enabled;
                     dialog.Close();
                 });
                 TestEnv.Click(form, StringTable.MenuRestore());
@@ -204,22 +204,22 @@ namespace App.Tests
             string result = null;
             TestEnv.OnDialog<T>(dialog =>
             {
-                var files = Field<FileDialog>(dialog, fileDialog);
+                var files = TestEnv.Field<FileDialog>(dialog, fileDialog);
                 var timer = new System.Windows.Forms.Timer { Interval = 200 };
                 timer.Tick += (s, e) =>
                 {
-                    if (!Field<Form>(files, "form", typeof(CommonDialog)).Visible)
+                    if (!TestEnv.Field<Form>(files, "form").Visible)
                         return;
                     timer.Stop();
-                    Field<ComboBox>(files, "fileNameComboBox", typeof(FileDialog)).Text = Path.GetFileName(picked);
-                    Field<Button>(files, "openSaveButton", typeof(FileDialog)).PerformClick();
+                    TestEnv.Field<ComboBox>(files, "fileNameComboBox").Text = Path.GetFileName(picked);
+                    TestEnv.Field<Button>(files, "openSaveButton").PerformClick();
                 };
                 timer.Start();
                 try
                 {
-                    Field<TextBox>(dialog, pathBox).Text = Path.GetDirectoryName(picked);
-                    Field<Button>(dialog, button).PerformClick();
-                    result = Field<TextBox>(dialog, pathBox).Text;
+                    TestEnv.Field<TextBox>(dialog, pathBox).Text = Path.GetDirectoryName(picked);
+                    TestEnv.Field<Button>(dialog, button).PerformClick();
+                    result = TestEnv.Field<TextBox>(dialog, pathBox).Text;
                 }
                 finally
                 {
@@ -266,10 +266,6 @@ namespace App.Tests
                 .OrderBy(line => line));
         }
 
-        private static T Field<T>(object owner, string name, Type declaring = null)
-        {
-            return (T)(declaring ?? owner.GetType()).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
 
         /// <summary>   Clicks a control as the user does (the "all" check boxes act in OnClick). </summary>
         private static void Press(Control control)
@@ -292,10 +288,10 @@ namespace App.Tests
         {
             TestEnv.OnDialog<ExportConfigurationDialog>(dialog =>
             {
-                Press(Field<AllItemsCheckBox>(dialog, "chkWrappersAll"));
-                Field<TextBox>(dialog, "textBoxExportFile").Text = archive;
-                Field<Button>(dialog, "btnLoad").PerformClick();
-                var exporter = Field<App.Tree.ReportExporter>(dialog, "Controller");
+                Press(TestEnv.Field<AllItemsCheckBox>(dialog, "chkWrappersAll"));
+                TestEnv.Field<TextBox>(dialog, "textBoxExportFile").Text = archive;
+                TestEnv.Field<Button>(dialog, "btnLoad").PerformClick();
+                var exporter = TestEnv.Field<App.Tree.ReportExporter>(dialog, "Controller");
                 Pump(() => !exporter.IsBusy() && Boxes.Current.Texts.Count > 0);
                 dialog.Close();
             });
@@ -307,15 +303,15 @@ namespace App.Tests
         {
             TestEnv.OnDialog<ImportConfigurationDialog>(dialog =>
             {
-                Field<TextBox>(dialog, "mSpecifyConfigTextBox").Text = archive;
-                Field<Button>(dialog, "mImportButton").PerformClick();
-                Press(Field<AllItemsCheckBox>(dialog, "mSCWAllItemsCheckBox"));
+                TestEnv.Field<TextBox>(dialog, "mSpecifyConfigTextBox").Text = archive;
+                TestEnv.Field<Button>(dialog, "mImportButton").PerformClick();
+                Press(TestEnv.Field<AllItemsCheckBox>(dialog, "mSCWAllItemsCheckBox"));
                 int shown = Boxes.Current.Texts.Count;
-                Field<Button>(dialog, "mApplyButton").PerformClick(); // its question is answered Yes
-                var importer = Field<App.Tree.CopyImporter>(dialog, "mImporter");
+                TestEnv.Field<Button>(dialog, "mApplyButton").PerformClick(); // its question is answered Yes
+                var importer = TestEnv.Field<App.Tree.CopyImporter>(dialog, "mImporter");
                 Pump(() => !importer.IsBusy() && Boxes.Current.Texts.Count > shown + 1);
                 if (reset)
-                    Field<Button>(dialog, "mResetButton").PerformClick();
+                    TestEnv.Field<Button>(dialog, "mResetButton").PerformClick();
                 dialog.Close(); // its question is answered Yes
             });
             TestEnv.Click(form, StringTable.MenuImport());
@@ -350,9 +346,9 @@ namespace App.Tests
                             string name = conflict.Conflict.GetFullPath();
                             Conflicts.Add(name);
                             var (radio, all) = Choose(name);
-                            Field<RadioButton>(conflict, radio).Checked = true;
-                            Field<CheckBox>(conflict, "boxFutureConflicts").Checked = all;
-                            Field<Button>(conflict, "btn_ok").PerformClick();
+                            TestEnv.Field<RadioButton>(conflict, radio).Checked = true;
+                            TestEnv.Field<CheckBox>(conflict, "boxFutureConflicts").Checked = all;
+                            TestEnv.Field<Button>(conflict, "btn_ok").PerformClick();
                         }
                     }
                 };

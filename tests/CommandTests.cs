@@ -70,7 +70,7 @@ namespace App.Tests
 
             TestEnv.OnDialog<EditCopySetDialog>(dialog =>
             {
-                Field<TextBox>(dialog, "nameTextBox").Text = "Other";
+                TestEnv.Field<TextBox>(dialog, "nameTextBox").Text = "Other";
                 dialog.DialogResult = DialogResult.Cancel;
             });
             TestEnv.Click(form, StringTable.MenuEdit());
@@ -168,13 +168,15 @@ namespace App.Tests
             AbsoluteCopySet set = NewSet(form, "Music", TestEnv.NewFolder("m.txt"), TestEnv.NewFolder());
 
             CopyGroup group = NewGroup(form, "Weekly", set);
-            Assert.Equal(set.Id, Assert.Single(group.Links).CopySetId);
+            CopySetLink link = Assert.Single(group.Links);
+            Assert.Equal(set.Id, link.CopySetId);
+            Assert.True(link.IsReady()); // at once, not after a restart
             Assert.Same(group, Grid(form).GetCurrentItem().GetTarget());
             Assert.Contains(group.Id, ConfigText());
 
             TestEnv.OnDialog<EditCopyGroupDialog>(dialog =>
             {
-                Field<TextBox>(dialog, "nameTextBox").Text = "Daily";
+                TestEnv.Field<TextBox>(dialog, "nameTextBox").Text = "Daily";
                 TestEnv.PressOk(dialog);
             });
             TestEnv.Click(form, StringTable.MenuEdit());
@@ -202,6 +204,8 @@ namespace App.Tests
             CopyScheduler.WriteLog(line);
             Application.DoEvents();
             Assert.Contains(line, TestEnv.Find<TextBoxEx>(log).Text);
+            TestEnv.Field<Button>(log, "btnClear").PerformClick();
+            Assert.Equal("", TestEnv.Find<TextBoxEx>(log).Text);
 
             TestEnv.Click(form, StringTable.MenuJournal());
             CopyJournalView journal = CopyJournalView.Current;
@@ -242,7 +246,7 @@ namespace App.Tests
         private static void FillAndOk(EditCopySetDialog dialog, string name, string source, string target)
         {
             if (name != null)
-                Field<TextBox>(dialog, "nameTextBox").Text = name;
+                TestEnv.Field<TextBox>(dialog, "nameTextBox").Text = name;
             if (source != null)
                 FolderBox(dialog, StringTable.GetString497()).Text = source;
             if (target != null)
@@ -257,14 +261,14 @@ namespace App.Tests
         {
             TestEnv.OnDialog<EditCopyGroupDialog>(dialog =>
             {
-                Field<TextBox>(dialog, "nameTextBox").Text = name;
+                TestEnv.Field<TextBox>(dialog, "nameTextBox").Text = name;
                 TestEnv.OnDialog<SelectAbsoluteCopySetDialog>(select =>
                 {
                     foreach (DataGridViewRow row in TestEnv.Find<AbsoluteCopySetsGridView>(select).Rows)
                         row.Cells[0].Value = sets.Contains(row.Tag);
                     TestEnv.PressOk(select);
                 });
-                Field<Button>(dialog, "addButton").PerformClick();
+                TestEnv.Field<Button>(dialog, "addButton").PerformClick();
                 TestEnv.PressOk(dialog);
                 if (dialog.DialogResult != DialogResult.OK)
                     dialog.DialogResult = DialogResult.Cancel;
@@ -308,7 +312,7 @@ namespace App.Tests
         private static DataGridViewRow Row(MainForm form, object target)
         {
             CopyWrappersGridView grid = Grid(form);
-            var items = Field<System.Collections.Generic.List<App.Binding.ReminderNode>>(grid, "items");
+            var items = TestEnv.Field<System.Collections.Generic.List<App.Binding.ReminderNode>>(grid, "items");
             return grid.Rows[items.FindIndex(item => item.GetTarget() == target)];
         }
 
@@ -322,10 +326,6 @@ namespace App.Tests
             return TestEnv.Find<CopyWrappersGridView>(form);
         }
 
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
 
         private static string ConfigText()
         {

@@ -25,9 +25,13 @@ namespace App.Tests
             string source = TestEnv.NewFolder("a.txt", "sub/b.txt"), target = TestEnv.NewFolder();
             MainForm form = TestEnv.Start();
             AbsoluteCopySet set = AddSet(form, "Docs", source, target);
+            TestEnv.Click(form, StringTable.MenuJournal());
 
             ClickCopyNow(form, CopyMode.CopyNewer);
             WaitIdle();
+            // The runs tab of the selected set and the open journal list the new run.
+            Until(() => TestEnv.Find<CopyRunSummaryGridView>(form).Rows.Count == 1);
+            Until(() => TestEnv.Find<JournalRunsGridView>(CopyJournalView.Current).Rows.Count == 1);
 
             Assert.Equal("a.txt", File.ReadAllText(Path.Combine(target, "a.txt")));
             Assert.Equal("sub/b.txt", File.ReadAllText(Path.Combine(target, "sub", "b.txt")));
@@ -189,6 +193,7 @@ namespace App.Tests
             Assert.IsType<App.Tree.OneTimeTrigger>(putOff.Frequency);
             Assert.False(putOff.AskToRun);
             Assert.True(putOff.GetNextRunTime(DateTime.Now) > DateTime.Now);
+            Assert.Equal(2, TestEnv.Find<SchedulersGridView>(form).Rows.Count); // the selected set's tab lists it
             form.Close();
         }
 
@@ -227,7 +232,12 @@ namespace App.Tests
 
                 TestEnv.Click(form, StringTable.CancelCopyText());
                 grid.SelectCopySet(running);
-                TestEnv.Click(form, StringTable.CancelCopyText());
+                typeof(CopyWrappersGridView).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(grid, new object[] { new KeyEventArgs(Keys.Apps) }); // the row's context menu
+                ToolStripMenuItem cancel = TestEnv.Field<ToolStripMenuItem>(grid, "cancelCopyMenuItem");
+                Assert.True(cancel.Enabled);
+                cancel.PerformClick();
+                TestEnv.Field<ContextMenuStrip>(grid, "contextMenu").Close();
             }
             finally
             {

@@ -36,10 +36,10 @@ namespace App.Tests
             {
                 TestEnv.OnDialog<EditNetworkShareDialog>(edit =>
                 {
-                    Field<TextBox>(edit, "specificNameTextBox").Text = "Archive";
-                    Field<ResourceCredentialControl>(edit, "credentialControl").SelectedCredential = credential;
-                    Field<CheckBox>(edit, "useSpecificOutgoingCredentialsCheckBox").Checked = true;
-                    Field<NumericUpDown>(edit, "limitTotalConcurrentThreadsUpDown").Value = 42;
+                    TestEnv.Field<TextBox>(edit, "specificNameTextBox").Text = "Archive";
+                    TestEnv.Field<ResourceCredentialControl>(edit, "credentialControl").SelectedCredential = credential;
+                    TestEnv.Field<CheckBox>(edit, "useSpecificOutgoingCredentialsCheckBox").Checked = true;
+                    TestEnv.Field<NumericUpDown>(edit, "limitTotalConcurrentThreadsUpDown").Value = 42;
                     TestEnv.PressOk(edit);
                 });
                 Press(drives, StringTable.EditButtonText());
@@ -67,8 +67,8 @@ namespace App.Tests
 
             TestEnv.OnDialog<EditMappedDriveDialog>(edit =>
             {
-                Field<TextBox>(edit, "txtDriveLetter").Text = "q";
-                Field<CheckBox>(edit, "chkHideDrive").Checked = true;
+                TestEnv.Field<TextBox>(edit, "txtDriveLetter").Text = "q";
+                TestEnv.Field<CheckBox>(edit, "chkHideDrive").Checked = true;
                 TestEnv.PressOk(edit);
             });
             Assert.True(MainForm.EditStorage(form, drive));
@@ -96,8 +96,8 @@ namespace App.Tests
                 Press(list, StringTable.AddButtonText());
                 TestEnv.OnDialog<EditCredentialDialog>(edit =>
                 {
-                    Field<TextBox>(edit, "netCredentialAddress").Text = "bob";
-                    Field<NumericUpDown>(edit, "nudTimeout").Value = 7;
+                    TestEnv.Field<TextBox>(edit, "netCredentialAddress").Text = "bob";
+                    TestEnv.Field<NumericUpDown>(edit, "nudTimeout").Value = 7;
                     TestEnv.PressOk(edit);
                 });
                 Press(list, StringTable.EditButtonText());
@@ -126,7 +126,7 @@ namespace App.Tests
             bool removableInUse = true;
             TestEnv.OnDialog<ManageDrivesDialog>(drives =>
             {
-                removableInUse = Field<Button>(drives, "removeButton").Enabled;
+                removableInUse = TestEnv.Field<Button>(drives, "removeButton").Enabled;
                 TestEnv.PressOk(drives);
             });
             TestEnv.Click(form, StringTable.MenuManageDrives());
@@ -158,13 +158,13 @@ namespace App.Tests
             var refusals = new List<string>();
             TestEnv.OnDialog<EditMappedDriveDialog>(edit =>
             {
-                Field<TextBox>(edit, "txtDriveLetter").Text = "y";
+                TestEnv.Field<TextBox>(edit, "txtDriveLetter").Text = "y";
                 RefusedOk(edit, refusals);
             });
             bool driveChanged = MainForm.EditStorage(form, drive);
             TestEnv.OnDialog<EditNetworkShareDialog>(edit =>
             {
-                Field<TextBox>(edit, "specificNameTextBox").Text = "other";
+                TestEnv.Field<TextBox>(edit, "specificNameTextBox").Text = "other";
                 RefusedOk(edit, refusals);
             });
             bool shareChanged = MainForm.EditStorage(form, share);
@@ -192,7 +192,7 @@ namespace App.Tests
                 {
                     FillCredential(edit, "server", "bob", "pw", 5);
                     RefusedOk(edit, refusals, keepOpen: true);
-                    Field<TextBox>(edit, "netCredentialName").Text = Unc("SERVER", "share");
+                    TestEnv.Field<TextBox>(edit, "netCredentialName").Text = Unc("SERVER", "share");
                     RefusedOk(edit, refusals);
                 });
                 Press(list, StringTable.AddButtonText());
@@ -222,10 +222,10 @@ namespace App.Tests
                 FolderBox(dialog, StringTable.GetString497()).Text = source;
                 FolderBox(dialog, StringTable.GetString898()).Text = TestEnv.NewFolder();
                 UseExpression(dialog, StringTable.GetString2256() + " " + StringTable.ftj() + " \".txt\"");
-                Field<CheckBox>(dialog, "includeSubdirectoriesCheckBox").Checked = true;
-                Field<Button>(dialog, "showTestPanelButton").PerformClick();
+                TestEnv.Field<CheckBox>(dialog, "includeSubdirectoriesCheckBox").Checked = true;
+                TestEnv.Field<Button>(dialog, "showTestPanelButton").PerformClick();
                 matches = RunTest(dialog, StringTable.GetString2162());
-                Field<CheckBox>(dialog, "showMatchesOnlyCheckBox").Checked = false;
+                TestEnv.Field<CheckBox>(dialog, "showMatchesOnlyCheckBox").Checked = false;
                 all = RunTest(dialog, StringTable.GetString2162());
                 flags = Column(dialog, StringTable.GetString2164());
             });
@@ -260,22 +260,22 @@ namespace App.Tests
                 UseExpression(dialog, string.Empty);
                 OnFileDialog(saved);
                 FilterCommand(dialog, StringTable.GetString2122());
-                opened = Field<TextBox>(dialog, "expressionTextBox").Text;
-                Field<TextBox>(dialog, "expressionTextBox").Text = changed;
+                opened = TestEnv.Field<TextBox>(dialog, "expressionTextBox").Text;
+                TestEnv.Field<TextBox>(dialog, "expressionTextBox").Text = changed;
                 FilterCommand(dialog, StringTable.GetString2124());
 
                 TestEnv.OnDialog<RenameDialog>(rename =>
                 {
-                    Field<TextBox>(rename, "tbNewName").Text = "plain";
+                    TestEnv.Field<TextBox>(rename, "tbNewName").Text = "plain";
                     TestEnv.PressOk(rename);
                 });
                 FilterCommand(dialog, StringTable.GetString2129());
-                renamed = (string)Field<ComboBox>(dialog, "filterComboBox").SelectedItem;
+                renamed = (string)TestEnv.Field<ComboBox>(dialog, "filterComboBox").SelectedItem;
                 Assert.Equal(changed, File.ReadAllText(Directory.GetFiles(root).Single()));
 
                 TestEnv.OnMessageBox(DialogResult.Yes);
                 FilterCommand(dialog, StringTable.GetString1003());
-                listed = Field<ComboBox>(dialog, "filterComboBox").Items.Cast<string>().ToArray();
+                listed = TestEnv.Field<ComboBox>(dialog, "filterComboBox").Items.Cast<string>().ToArray();
             });
 
             Assert.Equal(expression, opened);
@@ -297,14 +297,14 @@ namespace App.Tests
 
             InNewCopySet(form, dialog =>
             {
-                Field<TextBox>(dialog, "nameTextBox").Text = "Photos";
+                TestEnv.Field<TextBox>(dialog, "nameTextBox").Text = "Photos";
                 FolderBox(dialog, StringTable.GetString497()).Text = source;
                 FolderBox(dialog, StringTable.GetString898()).Text = TestEnv.NewFolder();
                 UseExpression(dialog, StringTable.GetString2162() + " " + StringTable.ftj());
-                Field<Button>(dialog, "showTestPanelButton").PerformClick();
+                TestEnv.Field<Button>(dialog, "showTestPanelButton").PerformClick();
                 TestEnv.OnMessageBox(DialogResult.OK, refusals.Add);
                 RunTest(dialog, null);
-                rows = Field<FilterExpressionGridView>(dialog, "expressionGridView").RowCount;
+                rows = TestEnv.Field<FilterExpressionGridView>(dialog, "expressionGridView").RowCount;
                 RefusedOk(dialog, refusals, keepOpen: true);
             });
 
@@ -328,10 +328,10 @@ namespace App.Tests
             InNewCopySet(form, dialog =>
             {
                 UseExpression(dialog, string.Empty);
-                Field<ComboBox>(dialog, "filterComboBox").SelectedItem = "one";
+                TestEnv.Field<ComboBox>(dialog, "filterComboBox").SelectedItem = "one";
                 TestEnv.OnDialog<RenameDialog>(rename =>
                 {
-                    Field<TextBox>(rename, "tbNewName").Text = "TWO";
+                    TestEnv.Field<TextBox>(rename, "tbNewName").Text = "TWO";
                     TestEnv.OnMessageBox(DialogResult.OK, refusals.Add);
                     TestEnv.PressOk(rename);
                 });
@@ -360,14 +360,14 @@ namespace App.Tests
 
         private static void UseExpression(EditCopySetDialog dialog, string expression)
         {
-            Field<RadioButton>(dialog, "expressionRadioButton").Checked = true;
-            Field<TextBox>(dialog, "expressionTextBox").Text = expression;
+            TestEnv.Field<RadioButton>(dialog, "expressionRadioButton").Checked = true;
+            TestEnv.Field<TextBox>(dialog, "expressionTextBox").Text = expression;
         }
 
         /// <summary>   Clicks the command of the dialog's filter menu. </summary>
         private static void FilterCommand(EditCopySetDialog dialog, string text)
         {
-            var menu = Field<ContextMenuStrip>(Field<MenuButtonControl>(dialog, "filterMenuButton"), "menu");
+            var menu = TestEnv.Field<ContextMenuStrip>(TestEnv.Field<MenuButtonControl>(dialog, "filterMenuButton"), "menu");
             menu.Items.OfType<ToolStripMenuItem>().First(i => i.Text == text).PerformClick();
             Application.DoEvents();
         }
@@ -385,8 +385,8 @@ namespace App.Tests
                 timer.Dispose();
                 FileDialog owner = window.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
                     .Select(f => f.GetValue(window)).OfType<FileDialog>().First();
-                Field<ComboBox>(owner, "fileNameComboBox").Text = path;
-                Field<Button>(owner, "openSaveButton").PerformClick();
+                TestEnv.Field<ComboBox>(owner, "fileNameComboBox").Text = path;
+                TestEnv.Field<Button>(owner, "openSaveButton").PerformClick();
             };
             timer.Start();
         }
@@ -413,17 +413,17 @@ namespace App.Tests
 
         private static void FillCredential(EditCredentialDialog edit, string name, string user, string password, int timeout)
         {
-            Field<TextBox>(edit, "netCredentialName").Text = name;
-            Field<TextBox>(edit, "netCredentialAddress").Text = user;
-            Field<TextBox>(edit, "netCredentialPassword").Text = password;
-            Field<NumericUpDown>(edit, "nudTimeout").Value = timeout;
+            TestEnv.Field<TextBox>(edit, "netCredentialName").Text = name;
+            TestEnv.Field<TextBox>(edit, "netCredentialAddress").Text = user;
+            TestEnv.Field<TextBox>(edit, "netCredentialPassword").Text = password;
+            TestEnv.Field<NumericUpDown>(edit, "nudTimeout").Value = timeout;
         }
 
         /// <summary>   Presses the test button and waits for the test to end; the names it shows. </summary>
         private static string[] RunTest(EditCopySetDialog dialog, string nameColumn)
         {
-            var tester = Field<FilterTester>(dialog, "tester");
-            Field<Button>(dialog, "testButton").PerformClick();
+            var tester = TestEnv.Field<FilterTester>(dialog, "tester");
+            TestEnv.Field<Button>(dialog, "testButton").PerformClick();
             var clock = Stopwatch.StartNew();
             while (tester.IsRunning() && clock.ElapsedMilliseconds < 10000)
             {
@@ -436,7 +436,7 @@ namespace App.Tests
 
         private static string[] Column(EditCopySetDialog dialog, string header)
         {
-            var grid = Field<FilterExpressionGridView>(dialog, "expressionGridView");
+            var grid = TestEnv.Field<FilterExpressionGridView>(dialog, "expressionGridView");
             int column = grid.Columns.Cast<DataGridViewColumn>().Single(c => c.HeaderText == header).Index;
             return grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[column].Value).ToArray();
         }
@@ -455,17 +455,6 @@ namespace App.Tests
         private static void Press(Form dialog, string text)
         {
             TestEnv.All<Button>(dialog).First(b => b.Text == text).PerformClick();
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            for (Type type = owner.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
-                if (field != null)
-                    return (T)field.GetValue(owner);
-            }
-            throw new MissingFieldException(owner.GetType().Name, name);
         }
 
         #endregion

@@ -168,5 +168,17 @@ namespace App.Tests
                     yield return inner;
             }
         }
+
+        /// <summary>   A private field of the owner, looked up on its type and the types it derives from. </summary>
+        internal static T Field<T>(object owner, string name)
+        {
+            for (Type type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+                if (field != null)
+                    return (T)field.GetValue(owner);
+            }
+            throw new MissingFieldException(owner.GetType().Name, name);
+        }
     }
 }

@@ -70,6 +70,14 @@ namespace BitCopy
             return Current;
         }
 
+        /// <summary>   Hands a finished run on to the open journal, from any thread. </summary>
+        internal static void AddNewRun( CopyItem2 run )
+        {
+            CopyJournalView view = Current;
+            if( view != null )
+                UiDispatcher.CurrentAsync( view, () => view.runsGrid.AddRun( run, false ) );
+        }
+
         /// <summary>   Reloads the runs, keeping the selected one. </summary>
         internal void RefreshJournal()
         {

@@ -77,9 +77,13 @@ namespace BitCopy
         internal void RefreshIfSameRun(ReminderNode node)
         {
             // Reloads the grid only when the changed node shares the shown run's target; other
-            // nodes are ignored.
-            if (node != null && currentRun != null && node.GetTarget() == currentRun.GetTarget())
+            // nodes are ignored. A copy set's run wraps a copy of its root, so sets compare by Id.
+            if (node != null && currentRun != null && RunKey(node).Equals(RunKey(currentRun)))
                 grid.SetRun(currentRun);
+        }
+        private static object RunKey(ReminderNode node)
+        {
+            return node.GetTarget() is CopySet copySet ? copySet.Root.Id : node.GetTarget();
         }
         internal void ApplyToolTipSettings()
         {

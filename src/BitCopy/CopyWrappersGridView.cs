@@ -393,7 +393,7 @@ namespace BitCopy {
 			this.editMenuItem.ToolTipText = "The copy set name, \"" + item.GetKindLabel() + StringTable.GetString158();
 			this.editMenuItem.Enabled = !item.HasAnyAbsoluteCopy();
 			this.cancelCopyMenuItem.ToolTipText = StringTable.CancelCopyTooltip() + item.GetKindLabel() + StringTable.GetString158();
-			this.cancelCopyMenuItem.Enabled = !item.HasAnyAbsoluteCopy();
+			this.cancelCopyMenuItem.Enabled = item.HasAnyAbsoluteCopy();
 			this.openSourceMenuItem.Visible = (this.openTargetMenuItem.Visible = !item.IsDirectoryCopy());
 			if (!item.IsDirectoryCopy()) {
 				string text = "Send or validate operations will not start for copy sets whose state is currently " + Environment.NewLine;

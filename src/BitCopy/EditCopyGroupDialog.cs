@@ -216,6 +216,7 @@ namespace BitCopy
 
 				// This must come after both comparisons, which need the old list.
 				this.Group.Links = this.editedLinks;
+				this.Group.VerifySources(false);
 
 				CopyScheduler.CopyRegistry.RefreshStates();
 

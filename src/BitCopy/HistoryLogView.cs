@@ -267,6 +267,7 @@ namespace BitCopy
       {
          // Clearing is left to the main form, which owns the activity log.
          MainForm.It.ClearActivityLogHelper();
+         logContent.Clear();
       }
 
       /// <summary>   Executes the 'activated' action. </summary>

@@ -365,7 +365,7 @@ namespace BitCopy
         {
             UiDispatcher.CurrentAsync( this, () =>
             {
-                if( e.GetNode() != currentNode )
+                if( currentNode == null || e.GetNode().GetTarget() != currentNode.GetTarget() )
                     return;
                 if( e.Handler() == ItemSourceKind.Added )
                     schedulesGrid.AddRow( e.Filter(), false );

@@ -478,8 +478,8 @@ namespace BitCopy
 
         }
         /// <summary>
-        /// Same pre-change handling as WeeksChanged. Index i is cast straight to DayOfWeek, where 0
-        /// is Sunday, although the list shows Monday first.
+        /// Same pre-change handling as WeeksChanged. The list shows Monday first, so index i is
+        /// DayOfWeek (i + 1) % 7, where 0 is Sunday.
         /// </summary>
         private void DaysChanged(object sender, ItemCheckEventArgs e)
         {
@@ -490,11 +490,11 @@ namespace BitCopy
             {
                 if ((i != e.Index) && clbWeekly.GetItemChecked(i))
                 {
-                    weekly.DaysOfWeek.Add((DayOfWeek)i);
+                    weekly.DaysOfWeek.Add((DayOfWeek)((i + 1) % 7));
                 }
                 else if ((i == e.Index) && (e.NewValue == CheckState.Checked))
                 {
-                    weekly.DaysOfWeek.Add((DayOfWeek)i);
+                    weekly.DaysOfWeek.Add((DayOfWeek)((i + 1) % 7));
                 }
             }
             BeginInvoke(new MethodInvoker(SetCheckAllCheckboxState));
@@ -562,14 +562,14 @@ namespace BitCopy
 
 
         /// <summary>
-        /// Casts each DayOfWeek value straight to a list index, the same mapping
+        /// Maps each DayOfWeek value to its list index (Monday first), the reverse of the mapping
         /// DaysChanged(object, ItemCheckEventArgs) uses.
         /// </summary>
         private void DaysChanged(List<DayOfWeek> days)
         {
             foreach (DayOfWeek day in Enum.GetValues(typeof(DayOfWeek)))
             {
-                clbWeekly.SetItemChecked((int)day, days.Contains(day));
+                clbWeekly.SetItemChecked(((int)day + 6) % 7, days.Contains(day));
             }
         }
 
@@ -875,7 +875,7 @@ namespace BitCopy
                         {
                             if (clbWeekly.GetItemChecked(i))
                             {
-                                weekly.DaysOfWeek.Add((DayOfWeek)i);
+                                weekly.DaysOfWeek.Add((DayOfWeek)((i + 1) % 7));
                             }
                         }
                         break;

@@ -200,6 +200,7 @@ namespace Support
             }
             job.Finish(completed);
             copySet.AddRun(job);
+            CopyJournalView.AddNewRun(job);
             copySet.SendMissingUpdates(job.VersionKey);
             EndJob(job);
 
