@@ -21,6 +21,8 @@ namespace App.Tests
             MainForm form = WithSets(TestEnv.Start(), "alpha", "beta");
             string before = Describe();
             string archive = NewArchivePath();
+            string filter = "saved" + StringTable.GetString2097(); // as EditCopySetDialog saves a filter
+            File.WriteAllText(Path.Combine(CopyScheduler.GetExportRoot(), filter), "size > 1");
 
             using (var boxes = new Boxes())
             {
@@ -40,6 +42,7 @@ namespace App.Tests
                 Assert.Contains(boxes.Texts, text => text.StartsWith(StringTable.jep()));
             }
             Assert.Equal(before, Describe());
+            Assert.Equal("size > 1", File.ReadAllText(Path.Combine(CopyScheduler.GetExportRoot(), filter)));
             form = TestEnv.Restart(form);
             Assert.Equal(before, Describe());
             form.Close();
@@ -100,6 +103,7 @@ namespace App.Tests
                 Assert.Single(boxes.Texts);
             }
             Assert.Equal(before, Describe());
+            Assert.Same(CopyScheduler.Config.RunningColor, TestEnv.Find<ColorLegendControl>(form).legend); // the legends edit the restored settings
             Assert.Contains("changed", File.ReadAllText(Directory.GetFiles(CopyScheduler.ScratchFolder).Single()));
             form = TestEnv.Restart(form);
             Assert.Equal(before, Describe());

@@ -55,11 +55,11 @@ namespace BitCopy
 		/// </summary>
 		private void Export_Load(object sender, System.EventArgs e)
 		{
-			// Rows are loaded before the DirectoryRequested subscription, so the initial load does
+			// Rows are loaded before the IncludedChanged subscription, so the initial load does
 			// not trigger List_OnJobWrapperChanged.
 			listOfJobsGridView.LoadRows(true);
 			listOfJobsGridView.LoadCopySets(CopyScheduler.CopyRegistry);
-			listOfJobsGridView.DirectoryRequested += List_OnJobWrapperChanged;
+			listOfJobsGridView.IncludedChanged += List_OnJobWrapperChanged;
 			
 			InitializeWrappersButtonState();
 			Controller.ImportCompleted += JobWrapperController_FrameExtended;
@@ -168,7 +168,7 @@ namespace BitCopy
 		private void Export_FormClosed(object sender, FormClosedEventArgs e)
 		{
 			//Unsubscribe from events
-			listOfJobsGridView.DirectoryRequested -= List_OnJobWrapperChanged;
+			listOfJobsGridView.IncludedChanged -= List_OnJobWrapperChanged;
 			// Grid menu events are unwired here because the form subscribes to the grid for its
 			// whole lifetime.
 			listOfJobsGridView.UnwireMenuEvents();
@@ -182,7 +182,7 @@ namespace BitCopy
 		}
 		
 		/// <summary>
-		/// Handler for the DirectoryRequested event of the list of jobs. Updates the "All" checkbox.
+		/// Handler for the IncludedChanged event of the list of jobs. Updates the "All" checkbox.
 		/// </summary>
 		private void List_OnJobWrapperChanged(object sender, EventArgs e)
 		{

@@ -32,7 +32,16 @@ namespace BitCopy
                     return;
             CopyScheduler.PublishStatus();
             grid.Reload();
+            ColorSetting[] colors = LegendColors();
+            for( int i = 0; i < legends.Count; i++ )
+                legends[ i ].BindLegend( colors[ i ] );
             OnSettingsChanged( this, EventArgs.Empty );
+        }
+
+        /// <summary>   The colour settings the legends show, in their order. </summary>
+        private static ColorSetting[] LegendColors()
+        {
+            return new[] { CopyScheduler.Config.RunningColor, CopyScheduler.Config.QueuedColor, CopyScheduler.Config.DriveUnavailableColor };
         }
 
         private void OnManageDrives( object sender, EventArgs e )

@@ -200,7 +200,7 @@ namespace BitCopy
             split.Panel2.Controls.Add( tabs );
 
             var legendBar = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true };
-            foreach( ColorSetting color in new[] { CopyScheduler.Config.RunningColor, CopyScheduler.Config.QueuedColor, CopyScheduler.Config.DriveUnavailableColor } )
+            foreach( ColorSetting color in LegendColors() )
             {
                 var legend = new ColorLegendControl();
                 legend.BindLegend( color );

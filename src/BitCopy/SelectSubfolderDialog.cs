@@ -68,15 +68,27 @@ namespace BitCopy
         private void TreePathChanged(object s, PathEventArgs e)
         {
             // Shows the full path; the event carries only the path relative to the root.
-            this.pathTextBox.Text = this.folderTree.RootPath() + StringTable.foz() + e.Path();
+            this.pathTextBox.Text = this.folderTree.RootPath() + Path.DirectorySeparatorChar + e.Path();
             this.OnPathChanged(e);
         }
 
         #endregion
 
+        /// <summary>
+        /// The tree's path, kept when the dialog closes: Mono lets a closed modal dialog's handles
+        /// go, and the tree's selection with them.
+        /// </summary>
         internal string SelectedPath()
         {
-            return this.folderTree.SelectedPath();
+            return this.closedPath ?? this.folderTree.SelectedPath();
+        }
+
+        private string closedPath;
+
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            this.closedPath = this.folderTree.SelectedPath();
+            base.OnFormClosing(e);
         }
 
         #region Events Raising

@@ -142,14 +142,14 @@ namespace BitCopy
 
         internal void LoadFolder(string s, string t = "")
         {
-            if (!s.EndsWith(StringTable.foz()))
-                s += StringTable.foz();
+            if (!s.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                s += Path.DirectorySeparatorChar;
             // Stops with the tree unchanged when the root check fails, so an earlier tree and root
             // stay loaded.
             if (!Utilities.IsPathAvailable(s, 5000)) return;
             // The root is stored without a trailing backslash; every path built from it adds one
             // separator, and substrings skip RootPath().Length + 1 characters.
-            this.SetRootPath(s.TrimEnd('\\'));
+            this.SetRootPath(s.TrimEnd(Path.DirectorySeparatorChar));
             this.Nodes.Clear();
 
             TreeNode u = new TreeNode() { Text = s, Tag = new FolderNodeTag() };
@@ -158,7 +158,7 @@ namespace BitCopy
 
             try
             {
-                foreach (string v in Directory.EnumerateDirectories(s, StringTable.ggz(), System.IO.SearchOption.TopDirectoryOnly))
+                foreach (string v in Directory.EnumerateDirectories(s, "*", System.IO.SearchOption.TopDirectoryOnly))
                 {
                     TreeNode w = new TreeNode();
                     // Top-level nodes hold the name relative to the root, which is also the
@@ -191,7 +191,7 @@ namespace BitCopy
             if (this.SelectedNode == null)
                 return string.Empty;
 
-            return this.RootPath() + StringTable.foz() + this.GetNodePath(this.SelectedNode);
+            return this.RootPath() + Path.DirectorySeparatorChar + this.GetNodePath(this.SelectedNode);
         }
 
         internal void SetSelectedPath(string v)
@@ -289,7 +289,7 @@ namespace BitCopy
             for (TreeNode t = node; t != null && t.Parent != null; t = t.Parent)
             {
                 if (!TextHelper.IsNullOrEmpty(r))
-                    r = StringTable.foz() + r;
+                    r = Path.DirectorySeparatorChar + r;
                 r = t.Text + r;
             }
             return r;
@@ -302,7 +302,7 @@ namespace BitCopy
         private void LoadSubfolders(TreeNode node)
         {
             string r = (node.Tag as FolderNodeTag).RelativePath;
-            string s = this.RootPath() + StringTable.foz() + r;
+            string s = this.RootPath() + Path.DirectorySeparatorChar + r;
 
             node.Nodes.Clear();
             // When the folder check fails the user is told and the node is left with no children,
@@ -315,7 +315,7 @@ namespace BitCopy
 
             try
             {
-                foreach (string v in Directory.EnumerateDirectories(s, StringTable.ggz(), System.IO.SearchOption.TopDirectoryOnly))
+                foreach (string v in Directory.EnumerateDirectories(s, "*", System.IO.SearchOption.TopDirectoryOnly))
                 {
                     try
                     {
@@ -329,7 +329,7 @@ namespace BitCopy
                     }
                     string w = v.Substring(s.Length + 1);
                     TreeNode x = new TreeNode(w, (int)TreeImageListIndex.FolderClosed, (int)TreeImageListIndex.FolderClosed);
-                    x.Tag = new FolderNodeTag() { RelativePath = r + StringTable.foz() + w, FolderName = w };
+                    x.Tag = new FolderNodeTag() { RelativePath = r + Path.DirectorySeparatorChar + w, FolderName = w };
                     x.Nodes.Add(new TreeNode(StringTable.fzi()));
                     node.Nodes.Add(x);
                 }

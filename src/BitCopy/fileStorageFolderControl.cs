@@ -258,10 +258,10 @@ public partial class FileStorageFolderControl : UserControl
 				{
 					string text = selectSubfolderDialog.SelectedPath();
 					// The picked folder must lie under the base folder; the prefix plus any
-					// leading backslash is cut to keep the path relative.
+					// leading separator is cut to keep the path relative.
 					if (text.StartsWith(GetBaseFolder(), ignoreCase: true, System.Globalization.CultureInfo.CurrentCulture))
 					{
-						folderTextBox.Text = text.Substring(GetBaseFolder().Length).TrimStart('\\');
+						folderTextBox.Text = text.Substring(GetBaseFolder().Length).TrimStart(System.IO.Path.DirectorySeparatorChar);
 					}
 					else
 					{

@@ -365,7 +365,7 @@ namespace App.Binding
 				{
 					continue;
 				}
-				if (!TextHelper.IsNullOrEmpty(extensions) && !TextHelper.AreEqual(Path.GetExtension(entryPath), true, extensions))
+				if (!TextHelper.IsNullOrEmpty(extensions) && !entryPath.EndsWith(extensions, StringComparison.OrdinalIgnoreCase))
 				{
 					continue;
 				}

@@ -562,7 +562,7 @@ namespace App.Tree
                     // otherwise a message is reported and nothing is extracted.
                     if (fileCacheWriter.ListEntries().Count == 1)
                     {
-                        exportedCopySetsFound = fileCacheWriter.ExtractAll(CopyScheduler.DataRoot , StringTable.fxf() , StringTable.iam()); // Only copy exports to cache if there's just one file in the archive
+                        exportedCopySetsFound = fileCacheWriter.ExtractAll(CopyScheduler.DataRoot , StringTable.GetString660() , StringTable.GetString2097()); // Only copy exports to cache if there's just one file in the archive
                     }
                     else
                     {

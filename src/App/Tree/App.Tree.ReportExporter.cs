@@ -59,6 +59,7 @@ namespace App.Tree
                 string serializedData = exportedRegistry.BuildSummary();
                 ArchiveStore fileWriter = new ArchiveStore(exportPath, ArchiveStore.OpenMode.Create);
                 fileWriter.basePath = CopyScheduler.DataRoot;
+                fileWriter.basePath = CopyScheduler.DataRoot;
                 // The timestamp string is used as the folder name inside the archive, so the
                 // summary and every exported file land under the same entry prefix.
                 string timestampString = DateTime.Now.ToString(StringTable.GetString159());
@@ -70,7 +71,7 @@ namespace App.Tree
                 {
                     // Only the top level of the export folder is scanned; subfolders are not
                     // archived.
-                    foreach (string currentPath in Directory.GetFiles(CopyScheduler.GetExportRoot(), StringTable.icd(), SearchOption.TopDirectoryOnly))
+                    foreach (string currentPath in Directory.GetFiles(CopyScheduler.GetExportRoot(), "*" + StringTable.GetString2097(), SearchOption.TopDirectoryOnly))
                     {
                         // Cancellation is checked before each file, so a cancel leaves the files
                         // added so far in the archive and stops further adds.
