@@ -270,7 +270,6 @@ namespace App.Tests
                 .OrderBy(line => line));
         }
 
-
         /// <summary>   Clicks a control as the user does (the "all" check boxes act in OnClick). </summary>
         private static void Press(Control control)
         {

@@ -326,7 +326,6 @@ namespace App.Tests
             return TestEnv.Find<CopyWrappersGridView>(form);
         }
 
-
         private static string ConfigText()
         {
             var path = (string)typeof(CopyScheduler).GetProperty("ConfigFilePath", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);

@@ -59,7 +59,6 @@ namespace App.Tree
                 string serializedData = exportedRegistry.BuildSummary();
                 ArchiveStore fileWriter = new ArchiveStore(exportPath, ArchiveStore.OpenMode.Create);
                 fileWriter.basePath = CopyScheduler.DataRoot;
-                fileWriter.basePath = CopyScheduler.DataRoot;
                 // The timestamp string is used as the folder name inside the archive, so the
                 // summary and every exported file land under the same entry prefix.
                 string timestampString = DateTime.Now.ToString(StringTable.GetString159());
