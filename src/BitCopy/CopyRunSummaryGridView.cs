@@ -277,10 +277,11 @@ namespace BitCopy
             else
                 return;
             RebuildIndex();
+            UpdateRowVisibility();
             if (selected != null && itemIndexes.ContainsKey(selected))
                 SelectCell(itemIndexes[selected], currColIdx);
             else
-                SelectCell(0);
+                SelectFirstVisibleRow();
             // Virtual rows fetch values on repaint, so invalidating shows the new order without
             // touching Rows.
             Invalidate();
