@@ -140,6 +140,9 @@ namespace App.Tests
             string before = Describe();
             string plain = Path.Combine(TestEnv.NewFolder("plain.txt"), "plain.txt");
             string wrongType = Path.Combine(TestEnv.NewFolder(), "config.txt");
+            string archive = NewArchivePath();
+            using (new Boxes())
+                Export(form, archive);
 
             using (var boxes = new Boxes())
             {
@@ -156,16 +159,28 @@ namespace App.Tests
             }
             using (var boxes = new Boxes())
             {
+                string loaded = null;
+                int rows = -1;
                 TestEnv.OnDialog<ImportConfigurationDialog>(dialog =>
                 {
                     TestEnv.Field<TextBox>(dialog, "mSpecifyConfigTextBox").Text = plain;
                     TestEnv.Field<Button>(dialog, "mImportButton").PerformClick();
                     TestEnv.Field<Button>(dialog, "mApplyButton").PerformClick();
+                    // A good archive loaded before a wrong file leaves nothing loaded to apply.
+                    TestEnv.Field<TextBox>(dialog, "mSpecifyConfigTextBox").Text = archive;
+                    TestEnv.Field<Button>(dialog, "mImportButton").PerformClick();
+                    TestEnv.Field<TextBox>(dialog, "mSpecifyConfigTextBox").Text = plain;
+                    TestEnv.Field<Button>(dialog, "mImportButton").PerformClick();
+                    loaded = TestEnv.Field<Label>(dialog, "mImportedPathLabel").Text;
+                    rows = TestEnv.Field<DataGridView>(dialog, "mSCWGridView").Rows.Count;
                     dialog.Close();
                 });
                 TestEnv.Click(form, StringTable.MenuImport());
                 Assert.StartsWith(StringTable.ZipFileHeader(), boxes.Texts[0]);
                 Assert.Equal(StringTable.NoImportLoadedText(), boxes.Texts[1]);
+                Assert.StartsWith(StringTable.ZipFileHeader(), boxes.Texts[2]);
+                Assert.Equal(string.Empty, loaded);
+                Assert.Equal(0, rows);
             }
             using (var boxes = new Boxes())
             {

@@ -212,6 +212,9 @@ namespace BitCopy
             else
             {
                 this.NewGridSyncSet();
+                this.mSCWGridView.LoadCopySets(this.mCopySetManager);
+                this.mIncomingLabel.Text = this.mSCWGridView.BuildSelectionSummary();
+                this.mImportedPathLabel.Text = string.Empty;
 
                 var busyScope = new BusyScope(this, false);
                 ArchiveStore objZipFile = null;
@@ -223,8 +226,8 @@ namespace BitCopy
                     var FileList = objZipFile.ListEntries();
 
                     // Only an archive with exactly one entry is accepted; an empty archive or one
-                    // with several entries falls to the invalid-file message and the grid is left
-                    // untouched from the previous load.
+                    // with several entries falls to the invalid-file message and the grid stays
+                    // empty with no path recorded as imported.
                     if (FileList.Count == 1)
                     {
                         try
