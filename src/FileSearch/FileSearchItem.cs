@@ -743,7 +743,7 @@ namespace FileSearch
                     if (form is BookmarkingForm fso)
                         fso.CommandText = properName;
                     else if (form is ElementProjectionData cmd)
-                        cmd.CommandText = properName;
+                        cmd.ElementStateVariable = properName;
 
                     if (!string.IsNullOrWhiteSpace(termToMatch))
                         termToMatch = StringMatcher.Replace(termToMatch, properName, properName,
