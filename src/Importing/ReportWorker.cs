@@ -30,10 +30,11 @@ namespace Importing
         internal override void WriteReport()
         {
             ScriptRunner.MessageReceived += OnScriptMessage;
+            ScriptRunner runner = null;
             try
             {
                 var content = project.Serialize();
-                var runner = new ScriptRunner(targetPath, ScriptMode.Create);
+                runner = new ScriptRunner(targetPath, ScriptMode.Create);
                 runner.Context = ProjectContext.Current;
                 // The same timestamp goes on every entry, so the project and its settings files
                 // share one date.
@@ -58,6 +59,7 @@ namespace Importing
 
                 // The archive is closed before the report is made or the file is deleted.
                 runner.Close();
+                runner = null;
                 var newLine = Environment.NewLine;
                 if (!cancelled)
                 {
@@ -96,6 +98,11 @@ namespace Importing
             }
             catch (Exception ex)
             {
+                if (runner != null)
+                {
+                    try { runner.Close(); } catch (Exception) { }
+                    Utilities.TryDeleteFile(targetPath, true);
+                }
                 ReportError(string.Concat(MessageTexts.ReportFailedStart(), targetPath, MessageTexts.ErrorSeparator(), ex.Message));
             }
 
