@@ -14,11 +14,13 @@ namespace Support
     {
         /// <summary>
         /// Returns a copy, so callers can loop over it while Entries is being changed. The copy is
-        /// taken without the lock.
+        /// taken under the lock on Entries.
         /// </summary>
         internal List<CopyItem> AllItems ()
         {
-            return ListCloner<CopyItem>.Clone (Entries);
+            lock (Entries) {
+                return ListCloner<CopyItem>.Clone (Entries);
+            }
         }
 
         /// <summary>
@@ -646,6 +648,10 @@ namespace Support
                     if (record !=
                         null) {
                         if (record.IsFixed ()) {
+                            var found = FindDriveEntry (record);
+                            if (found != null) {
+                                return found;
+                            }
                             var child = new ChildCopyItem ();
                             child.SubPath = record.SubPath;
                             child.MountLetter = record.DriveLetter ();
