@@ -123,6 +123,8 @@ namespace App.Tests
             Assert.Equal(new[] { "a.txt" }, Matches(filter, dir, Ext(".txt")));
             filter.IgnoreCase = true;
             Assert.Equal(new[] { "a.txt", "b.TXT", "c.doc" }, Matches(filter, dir, small));
+            string minus = " " + StringTable.GetString12() + " ";
+            Assert.Empty(Matches(filter, dir, StringTable.GetString2261() + " " + StringTable.LessThanSymbol() + " 8" + minus + "2" + minus + "2"));
             Assert.Equal(new[] { "c.doc" }, Matches(filter, dir, "!(" + Ext(".txt") + ") " + And() + " " + small));
             Assert.Equal(new[] { "a.txt", "b.TXT", "long name.doc" }, Matches(filter, dir, Ext(".txt") + " " + Or() + " " + large + " " + And() + " " + isLong));
             Assert.True(filter.ShouldICopy(Path.Combine(dir, "sub"), dir));

@@ -249,21 +249,21 @@ namespace Support
         }
 
         /// <summary>
-        /// Right-recursive with no precedence: "a-b-c" becomes a-(b-c) and "2*3+4" becomes 2*(3+4)
-        /// = 14.
+        /// Left-associative with the usual precedence: "a-b-c" becomes (a-b)-c and "2*3+4" becomes
+        /// (2*3)+4 = 10.
         /// </summary>
         internal static App.Binding.ExpressionNode BuildExpression(List<ErrorReport> tokens, SearchOptions options)
         {
-            App.Binding.ExpressionNode result = BuildOperand(tokens, options);
-            if (result != null && tokens.Count > 0)
+            App.Binding.ExpressionNode result = BuildTerm(tokens, options);
+            while (result != null && tokens.Count > 0)
             {
                 CopyColumn kind = tokens[0].Reason;
                 if (IsArithmeticOperator(kind))
                 {
-                    // The operator is consumed before recursing so the right side starts at its
+                    // The operator is consumed before building the right side so it starts at its
                     // first operand.
                     tokens.Remove(tokens[0]);
-                    App.Binding.ExpressionNode right = BuildExpression(tokens, options);
+                    App.Binding.ExpressionNode right = BuildTerm(tokens, options);
                     if (right != null)
                     {
                         result = new BitCopy.Items.ArithmeticNode(result, kind, right);
@@ -282,6 +282,23 @@ namespace Support
             return result;
         }
 
+        private static App.Binding.ExpressionNode BuildTerm(List<ErrorReport> tokens, SearchOptions options)
+        {
+            App.Binding.ExpressionNode result = BuildOperand(tokens, options);
+            while (result != null && tokens.Count > 0 && (tokens[0].Reason == CopyColumn.Multiply || tokens[0].Reason == CopyColumn.Divide))
+            {
+                CopyColumn kind = tokens[0].Reason;
+                tokens.Remove(tokens[0]);
+                App.Binding.ExpressionNode right = BuildOperand(tokens, options);
+                if (right == null)
+                {
+                    Fail((Localization.StringTable.MissingArithmeticOperand() + kind.ToString()), tokens);
+                }
+                result = new BitCopy.Items.ArithmeticNode(result, kind, right);
+            }
+            return result;
+        }
+
         /// <summary>
         /// Consumes the tokens of one operand from the front of the list and leaves the rest for
         /// the caller.
@@ -293,12 +310,12 @@ namespace Support
             {
                 return result;
             }
-            // Unary minus takes the whole remaining expression, so "-1+2" evaluates as -(1+2) =
-            // -3.
+            // Unary minus takes only the next operand, so "-1+2" evaluates as (-1)+2 =
+            // 1.
             if (tokens[0].Reason == CopyColumn.Minus)
             {
                 tokens.Remove(tokens[0]);
-                App.Binding.ExpressionNode operand = BuildExpression(tokens, options);
+                App.Binding.ExpressionNode operand = BuildOperand(tokens, options);
                 if (operand == null)
                 {
                     Fail(Localization.StringTable.MissingNegationOperand(), tokens);
@@ -357,9 +374,9 @@ namespace Support
             }
             else if (tokens[0].Reason == CopyColumn.Number)
             {
-                // double.Parse uses the current culture, so the decimal separator it accepts
-                // depends on the machine settings.
-                result = new BitCopy.Items.ConstantNode(double.Parse(tokens[0].Detail));
+                // double.Parse uses the invariant culture, so the dot is always the decimal
+                // separator.
+                result = new BitCopy.Items.ConstantNode(double.Parse(tokens[0].Detail, System.Globalization.CultureInfo.InvariantCulture));
                 tokens.Remove(tokens[0]);
             }
             else
