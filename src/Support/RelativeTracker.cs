@@ -47,7 +47,7 @@ namespace Support
 
     internal bool IsTracking
     {
-      get { return TrackedSet != null || State == TrackMode.None; }
+      get { return TrackedSet != null || State != TrackMode.None; }
     }
   }
 }
