@@ -214,10 +214,10 @@ namespace Support {
                     //
                     if (!nodeDone && !endOfPath) {
                         // Only a node not already handled above consumes the character by '?' or
-                        // an exact, case-sensitive match.
+                        // a match that ignores case.
                         if (patternChar == '?') {
                             currentStates[newCount++] = currentState;
-                        } else if (patternChar == pathChar) {
+                        } else if (char.ToUpperInvariant(patternChar) == char.ToUpperInvariant(pathChar)) {
                             currentStates[newCount++] = currentState;
                         }
                     }
