@@ -54,10 +54,11 @@ namespace App.Tree
             // fails.
             ArchiveStore.AddNotified(new EventHandler<ArchiveStore.ArchiveEventArgs>(OnArchiveNotified));
 
+            ArchiveStore fileWriter = null;
             try
             {
                 string serializedData = exportedRegistry.BuildSummary();
-                ArchiveStore fileWriter = new ArchiveStore(exportPath, ArchiveStore.OpenMode.Create);
+                fileWriter = new ArchiveStore(exportPath, ArchiveStore.OpenMode.Create);
                 fileWriter.basePath = CopyScheduler.DataRoot;
                 // The timestamp string is used as the folder name inside the archive, so the
                 // summary and every exported file land under the same entry prefix.
@@ -121,6 +122,7 @@ namespace App.Tree
             {
                 // Any failure while building or writing is reported as a message; the archive may
                 // be left partly written.
+                try { fileWriter?.Close(); } catch (Exception) { }
                 ReportError(StringTable.jbv() + exportPath + StringTable.hny() + error.Message);
             }
 
