@@ -158,12 +158,12 @@ namespace App.Tests
 
         private static string And()
         {
-            return StringTable.GetString606().Trim();
+            return StringTable.GetString605().Trim();
         }
 
         private static string Or()
         {
-            return StringTable.GetString605().Trim();
+            return StringTable.GetString606().Trim();
         }
 
         /// <summary>   The names of the folder's files that the filter copies under this expression. </summary>

@@ -16,12 +16,12 @@ namespace App.Binding
 
         private static string AndWord()
         {
-            return StringTable.GetString606().Trim();
+            return StringTable.GetString605().Trim();
         }
 
         private static string OrWord()
         {
-            return StringTable.GetString605().Trim();
+            return StringTable.GetString606().Trim();
         }
 
         /// <summary>
@@ -270,7 +270,7 @@ namespace App.Binding
 
         internal override string Render(string prefix)
         {
-            return StringTable.OpenParenthesis() + Left.Render(prefix) + (IsAnd ? StringTable.GetString606() : StringTable.GetString605()) + Right.Render(prefix) + StringTable.CloseParenthesis();
+            return StringTable.OpenParenthesis() + Left.Render(prefix) + (IsAnd ? StringTable.GetString605() : StringTable.GetString606()) + Right.Render(prefix) + StringTable.CloseParenthesis();
         }
 
         internal override void Accept(IVisitor visitor)
