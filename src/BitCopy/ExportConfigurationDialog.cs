@@ -222,7 +222,7 @@ namespace BitCopy
 			CopySetRegistry wrapperList = listOfJobsGridView.BuildCopySetCollection();
 			// Entries are replaced by a clone of the whole registry, so the export never changes
 			// the live CopyRegistry when unreferenced entries are pruned below.
-			wrapperList.Entries = ListCloner<CopyItem>.Clone(CopyScheduler.CopyRegistry.Entries);
+			wrapperList.Entries = CopyScheduler.CopyRegistry.AllItems();
 			// References must be resolved before the pruning step, since IsReferencedByAnyEntry
 			// relies on them.
 			wrapperList.ResolveReferences();

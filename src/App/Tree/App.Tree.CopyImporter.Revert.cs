@@ -52,7 +52,7 @@ namespace App.Tree
             CopySetRegistry registry = CopyScheduler.CopyRegistry;
             savedCopySets = ListCloner<BitCopy.AbsoluteCopySet>.Clone(registry.AbsoluteCopySets);
             savedGroups = ListCloner<CopyGroup>.Clone(registry.CopyGroups);
-            savedEntries = ListCloner<CopyItem>.Clone(registry.Entries);
+            savedEntries = registry.AllItems();
             savedCredentials = ListCloner<CopyGroup2>.Clone(registry.Credentials);
             savedLinks = new Dictionary<CopyGroup, List<CopySetLink>>();
             foreach (CopyGroup group in registry.CopyGroups)
