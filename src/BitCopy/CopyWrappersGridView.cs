@@ -274,7 +274,7 @@ namespace BitCopy {
 				UserSettings settings = CopyScheduler.Config;
 				ReminderNode item = this.items[row];
 				bool copyable = item.IsCopyable();
-				result = (item.HasAnyAbsoluteCopy() && !item.IsRelativeCopySet()) ? (item.HasAbsoluteAncestor() ? settings.RunningColor.Value : settings.QueuedColor.Value) : (copyable ? SystemColors.Control : settings.DriveUnavailableColor.Value);
+				result = (item.HasAnyAbsoluteCopy() && !item.IsRelativeCopySet()) ? (item.IsRunning() ? settings.RunningColor.Value : settings.QueuedColor.Value) : (copyable ? SystemColors.Control : settings.DriveUnavailableColor.Value);
 			}
 			return result;
 		}
@@ -726,7 +726,7 @@ namespace BitCopy {
 								});
 							}
 							string text = string.Empty;
-							if (item.HasAbsoluteAncestor()) {
+							if (item.IsRunning()) {
 								CopyItem2 job = item.GetCurrentJob();
 								// The start time uses invariant culture with the table's time
 								// format. DateTime.MinValue means the job has not started.
@@ -758,8 +758,8 @@ namespace BitCopy {
 								return;
 							}
 						} else if (e.ColumnIndex == this.fileCountColumn || e.ColumnIndex == this.fileSizeColumn) {
-							if (item.GetDetails() != null) {
-								CopyStatistics statistics = item.GetDetails();
+							if (item.GetStatistics() != null) {
+								CopyStatistics statistics = item.GetStatistics();
 								if (!TextHelper.IsNullOrWhiteSpace(statistics.LastCopyTimestamp)) {
 									string totals = string.Empty;
 									if (item.GetChildCount() > 0) {
@@ -868,11 +868,11 @@ namespace BitCopy {
 					return;
 				}
 				if (e.ColumnIndex == this.watchColumn) {
-					e.Value = item.IsSynced();
+					e.Value = item.IncludesSubdirectories();
 					return;
 				}
 				if (e.ColumnIndex == this.fileCountColumn) {
-					int count = item.GetSortIndex();
+					int count = item.GetEntryCount();
 					e.Value = ((count >= 0) ? (object)count : string.Empty);
 					return;
 				}
@@ -882,11 +882,11 @@ namespace BitCopy {
 					return;
 				}
 				if (e.ColumnIndex == this.filterUsageColumn) {
-					e.Value = item.GetRelativeName();
+					e.Value = item.GetFilterUsageLabel();
 					return;
 				}
 				if (e.ColumnIndex == this.filterColumn) {
-					e.Value = item.GetName();
+					e.Value = item.GetFilterPattern();
 				}
 			}
 		}
@@ -981,15 +981,15 @@ namespace BitCopy {
 			} else if (e.ColumnIndex == this.targetColumn) {
 				this.SortByText<string>((ReminderNode item) => TextHelper.ToSortKey(item.GetLabel()), ascending);
 			} else if (e.ColumnIndex == this.watchColumn) {
-				this.SortByText<string>((ReminderNode item) => (item.IsCopySet() && item.IsSynced()).ToString(), ascending);
+				this.SortByText<string>((ReminderNode item) => (item.IsCopySet() && item.IncludesSubdirectories()).ToString(), ascending);
 			} else if (e.ColumnIndex == this.fileCountColumn) {
-				this.SortBy<int>((ReminderNode item) => item.GetSortIndex(), ascending);
+				this.SortBy<int>((ReminderNode item) => item.GetEntryCount(), ascending);
 			} else if (e.ColumnIndex == this.fileSizeColumn) {
 				this.SortBy<long>((ReminderNode item) => item.GetSize(), ascending);
 			} else if (e.ColumnIndex == this.filterUsageColumn) {
-				this.SortByText<string>((ReminderNode item) => item.GetRelativeName(), ascending);
+				this.SortByText<string>((ReminderNode item) => item.GetFilterUsageLabel(), ascending);
 			} else if (e.ColumnIndex == this.filterColumn) {
-				this.SortByText<string>((ReminderNode item) => item.GetName(), ascending);
+				this.SortByText<string>((ReminderNode item) => item.GetFilterPattern(), ascending);
 			} else {
 				return;
 			}
@@ -1182,7 +1182,7 @@ namespace BitCopy {
 		}
 		internal void RefreshCellValues() {
 			for (int i = 0; i < base.Rows.Count; i++) {
-				if (this.items[i].HasAbsoluteAncestor()) {
+				if (this.items[i].IsRunning()) {
 					this.UpdateCellValue(this.progressColumn, i);
 					this.UpdateCellValue(this.fileCountColumn, i);
 					this.UpdateCellValue(this.fileSizeColumn, i);
@@ -1215,7 +1215,7 @@ namespace BitCopy {
 			int count = 0;
 			foreach (ReminderNode item in this.items) {
 				if (item.GetTarget() is AbsoluteCopySet || item.GetTarget() is CopySetLink) {
-					if (item.HasAbsoluteAncestor()) {
+					if (item.IsRunning()) {
 						CopyItem2 job = item.GetCurrentJob();
 						if (job != null) {
 							CopyItem2 found = item.FindJob(job.Mode);

@@ -62,7 +62,7 @@ namespace BitCopy
 			listOfJobsGridView.IncludedChanged += List_OnJobWrapperChanged;
 			
 			InitializeWrappersButtonState();
-			Controller.ImportCompleted += JobWrapperController_FrameExtended;
+			Controller.Completed += JobWrapperController_FrameExtended;
 			Controller.ImportReverted += JobWrapperController_FrameReduced;
 			Controller.ErrorMessage += JobWrapperController_InvalidFileRead;
 			Controller.InfoMessage += JobWrapperController_ValidFileRead;
@@ -175,7 +175,7 @@ namespace BitCopy
 			// Release is called before the handlers are removed, so controller events raised
 			// during Release still reach this form.
 			Controller.Release();
-			Controller.ImportCompleted -= JobWrapperController_FrameExtended;
+			Controller.Completed -= JobWrapperController_FrameExtended;
 			Controller.ImportReverted -= JobWrapperController_FrameReduced;
 			Controller.ErrorMessage -= JobWrapperController_InvalidFileRead;
 			Controller.InfoMessage -= JobWrapperController_ValidFileRead;

@@ -57,7 +57,7 @@ namespace BitCopy
             this.mSCWGridView.DirectoryRequested += new EventHandler<DirectoryEventArgs>(this.mucWrappersGrid_RowDirectoryResult);
             this.mSpecifyConfigTextBox.Text = CopyScheduler.Config.LastImportExportPath;
             this.SetupAllItemsCheckBox();
-            this.mImporter.ImportCompleted += new EventHandler<EventArgs>(this.ImportConfig_CopySetsAdded);
+            this.mImporter.Completed += new EventHandler<EventArgs>(this.ImportConfig_CopySetsAdded);
             this.mImporter.ImportReverted += new EventHandler<EventArgs>(this.ImportConfig_CopySetsRemoved);
             this.mImporter.InfoMessage += new EventHandler<InfoEventArgs>(this.mImporter_InfoMessage);
             this.mImporter.ErrorMessage += new EventHandler<ErrorEventArgs>(this.mImporter_ErrorMessage);
@@ -172,7 +172,7 @@ namespace BitCopy
             // The importer is detached before its events are unhooked so no late event reaches
             // this closed form.
             this.mImporter.Release();
-            this.mImporter.ImportCompleted -= new EventHandler<EventArgs>(this.ImportConfig_CopySetsAdded);
+            this.mImporter.Completed -= new EventHandler<EventArgs>(this.ImportConfig_CopySetsAdded);
             this.mImporter.ImportReverted -= new EventHandler<EventArgs>(this.ImportConfig_CopySetsRemoved);
             this.mImporter.InfoMessage -= new EventHandler<InfoEventArgs>(this.mImporter_InfoMessage);
             this.mImporter.ErrorMessage -= new EventHandler<ErrorEventArgs>(this.mImporter_ErrorMessage);
@@ -379,7 +379,7 @@ namespace BitCopy
 
         private void CrossLinkReset_Click(object sender, EventArgs e)
         {
-            this.mImporter.ImportEvent_RemoveCopySets();
+            this.mImporter.RevertImport();
 
             this.EnableDisable_OKCancelButtons();
         }

@@ -529,7 +529,7 @@ namespace BitCopy
                 DialogHelper.Beep( this );
                 return;
             }
-            node.ApplyAbsolute();
+            node.CancelCopy();
             CopyScheduler.RaiseStateChanged();
         }
 

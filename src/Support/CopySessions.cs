@@ -123,7 +123,7 @@ namespace Support
             foreach (ReminderNode node in CopyScheduler.CopyRegistry.FlatEntries())
             {
                 if (!node.HasAnyAbsoluteCopy())
-                    node.SetEnabled(false);
+                    node.VerifySources(false);
             }
             CopyScheduler.RaiseStateChanged();
         }

@@ -596,7 +596,7 @@ namespace App.Binding
             return ok;
         }
 
-        internal bool HasAbsoluteAncestor()
+        internal bool IsRunning()
         {
             bool result = false;
             // The root decides first: when it is an absolute copy set, the node's own kind is
@@ -628,7 +628,7 @@ namespace App.Binding
         internal bool HasAnyAbsoluteCopy()
         {
             bool result = false;
-            // Works like HasAbsoluteAncestor: the absolute root comes first, then the resolved
+            // Works like IsRunning: the absolute root comes first, then the resolved
             // copy set of a link, then any link of a group.
             if (this.GetRoot().target is AbsoluteCopySet root)
             {
@@ -654,7 +654,7 @@ namespace App.Binding
             return result;
         }
 
-        internal void ApplyAbsolute()
+        internal void CancelCopy()
         {
             // Under an absolute root the flag is set only when that root has an absolute copy.
             // Otherwise links and groups set it on every copy set they resolve to, with no such
@@ -696,7 +696,7 @@ namespace App.Binding
         /// <returns></returns>
         internal bool IsLocked()
         {
-            // As in HasAbsoluteAncestor, the lock of an absolute root takes priority over the
+            // As in IsRunning, the lock of an absolute root takes priority over the
             // node's own kind.
             if (GetRoot().target is AbsoluteCopySet root)
             {
@@ -754,7 +754,7 @@ namespace App.Binding
         /// <summary>
         /// Liefert ob Unterverzeichnisse einbezogen werden.
         /// </summary>
-        internal bool IsSynced()
+        internal bool IncludesSubdirectories()
         {
             // Vorbelegung auf False setzen für den Fall das weder ein CopySet noch eine Verknüpfung angegeben wurde.
             bool virtualFlag = false;
@@ -775,7 +775,7 @@ namespace App.Binding
             return virtualFlag;
         }
 
-        internal void SetSynced(bool value)
+        internal void SetIncludesSubdirectories(bool value)
         {
             // Only copy sets store this flag, so for links, which read it from their copy set, the
             // value set here is ignored.
@@ -907,7 +907,7 @@ namespace App.Binding
         /// <summary>
         /// Liefert die Anzahl der Einträge des letzten Standes.
         /// </summary>
-        internal int GetSortIndex()
+        internal int GetEntryCount()
         {
             // Vorgabe.
             int num = -1;
@@ -956,7 +956,7 @@ namespace App.Binding
         /// <summary>
         /// Liefert die Statistik für den CopySet.
         /// </summary>
-        internal CopyStatistics GetDetails()
+        internal CopyStatistics GetStatistics()
         {
             // Vorgabe der Statistik.
             CopyStatistics option = null;
@@ -979,7 +979,7 @@ namespace App.Binding
         /// <summary>
         /// Liefert die Bezeichnung des Dateifilters.
         /// </summary>
-        internal string GetRelativeName()
+        internal string GetFilterUsageLabel()
         {
             var value = string.Empty;
 
@@ -997,7 +997,7 @@ namespace App.Binding
         /// <summary>
         /// Liefert das Filtermuster des CopySet.
         /// </summary>
-        internal string GetName()
+        internal string GetFilterPattern()
         {
             var value = string.Empty;
 
@@ -1100,10 +1100,9 @@ namespace App.Binding
         /// <summary>
         /// Testet die Quell- sowie den Zielpfadeinträge und ob der Zielpfadname gültig ist.
         /// </summary>
-        internal void SetEnabled(bool isNew)
+        internal void VerifySources(bool isNew)
         {
-            // The method's name says "enabled", but it only starts source verification; isNew is
-            // passed on unchanged.
+            // It only starts source verification; isNew is passed on unchanged.
             switch (target)
             {
                 // CopySet

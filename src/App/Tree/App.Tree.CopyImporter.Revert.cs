@@ -65,7 +65,7 @@ namespace App.Tree
         /// <summary>
         /// Undoes the import: puts back the lists kept by Start and binds the links to them again.
         /// </summary>
-        internal void ImportEvent_RemoveCopySets()
+        internal void RevertImport()
         {
             CopySetRegistry registry = CopyScheduler.CopyRegistry;
             registry.AbsoluteCopySets = savedCopySets;

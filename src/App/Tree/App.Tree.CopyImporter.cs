@@ -89,7 +89,7 @@ namespace App.Tree
         /// </summary>
         private void ImportAll()
         {
-            MergeSavedSelections();
+            MergeCredentials();
             foreach (CopyItem commonRoot in importedRegistry.Entries)
             {
                 MergeItem(commonRoot);
@@ -209,7 +209,7 @@ namespace App.Tree
         /// Selections are matched by exact name only; an imported selection whose name already
         /// exists is dropped rather than merged.
         /// </summary>
-        private void MergeSavedSelections()
+        private void MergeCredentials()
         {
             CopySetRegistry knownSystemRootLayout = CopyScheduler.CopyRegistry;
 

@@ -18,7 +18,7 @@ namespace App.Tree
         /// <summary>
         /// Raised when Run has returned.
         /// </summary>
-        internal event EventHandler<EventArgs> ImportCompleted;
+        internal event EventHandler<EventArgs> Completed;
 
         /// <summary>
         /// Raised when the changes of a finished task have been undone.
@@ -49,7 +49,7 @@ namespace App.Tree
         {
             Run();
             busy = false;
-            ImportCompleted?.Invoke(this, EventArgs.Empty);
+            Completed?.Invoke(this, EventArgs.Empty);
         }
 
         internal bool IsBusy()
