@@ -31,16 +31,16 @@ namespace App.Tests
             AbsoluteCopySet made = NewSet(form, "Photos", source, target);
 
             Assert.NotNull(made);
-            Assert.Equal(source, made.SourcePath2);
-            Assert.Equal(target, made.TargetPath2);
+            Assert.Equal(source, made.FullSourcePath);
+            Assert.Equal(target, made.FullTargetPath);
             Assert.Same(made, Grid(form).GetCurrentItem().GetTarget());
             Assert.Contains(made.Id, ConfigText());
 
             form = TestEnv.Restart(form);
             AbsoluteCopySet read = CopyScheduler.CopyRegistry.FindCopySetByName("Photos");
             Assert.Equal(made.Id, read.Id);
-            Assert.Equal(source, read.SourcePath2);
-            Assert.Equal(target, read.TargetPath2);
+            Assert.Equal(source, read.FullSourcePath);
+            Assert.Equal(target, read.FullTargetPath);
             form.Close();
         }
 
@@ -81,11 +81,11 @@ namespace App.Tests
             TestEnv.Click(form, StringTable.MenuEdit());
             Assert.Same(set, CopyScheduler.CopyRegistry.FindCopySetByName("Letters"));
             Assert.Null(CopyScheduler.CopyRegistry.FindCopySetByName("Docs"));
-            Assert.Equal(otherTarget, set.TargetPath2);
+            Assert.Equal(otherTarget, set.FullTargetPath);
             Assert.False(set.Lock.IsBusy());
 
             form = TestEnv.Restart(form);
-            Assert.Equal(otherTarget, CopyScheduler.CopyRegistry.FindCopySetByName("Letters").TargetPath2);
+            Assert.Equal(otherTarget, CopyScheduler.CopyRegistry.FindCopySetByName("Letters").FullTargetPath);
             form.Close();
         }
 

@@ -123,8 +123,8 @@ namespace BitCopy
             this.StartedAt = now;
             this.TimeStamp = stamp.ToString(CultureInfo.InvariantCulture);
             this.Name = this.TimeStamp;
-            this.FromPath = scope.SourcePath2;
-            this.ToPath = scope.TargetPath2;
+            this.FromPath = scope.FullSourcePath;
+            this.ToPath = scope.FullTargetPath;
         }
 
         /// <summary>

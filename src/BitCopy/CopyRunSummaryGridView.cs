@@ -71,7 +71,7 @@ namespace BitCopy
         internal void SetRun(ReminderNode node)
         {
             run = node;
-            if (node != null && !node.IsDirectoryCopy())
+            if (node != null && !node.IsGroup())
             {
                 List<CopyItem2> list = node.GetAllJobs();
                 // Newest first, matching the descending date sort set in LoadItems so the header

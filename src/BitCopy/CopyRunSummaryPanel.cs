@@ -50,7 +50,7 @@ namespace BitCopy
                     currentRun = run;
                     // Directory copies have no run list, so the grid is cleared and only the title
                     // changes.
-                    if (run.IsDirectoryCopy())
+                    if (run.IsGroup())
                     {
                         titleLabel.Text = StringTable.DirectoryCopyText();
                         grid.SetRun(null);

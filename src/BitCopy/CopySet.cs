@@ -334,13 +334,13 @@ namespace BitCopy
         internal bool CheckSourcePath(string caption)
         {
             bool prompt = (this.Root.GetSourceItem() != null) ? this.Root.GetSourceItem().PromptWhenMissing : true;
-            return ValidateDirectory(caption, this.SourcePath2, true, prompt, true);
+            return ValidateDirectory(caption, this.FullSourcePath, true, prompt, true);
         }
 
         internal bool CheckTargetPath(string caption)
         {
             bool prompt = (this.Root.GetTargetItem() != null) ? this.Root.GetTargetItem().PromptWhenMissing : true;
-            return ValidateDirectory(caption, this.TargetPath2, false, prompt, true);
+            return ValidateDirectory(caption, this.FullTargetPath, false, prompt, true);
         }
 
         /// <summary>
@@ -479,7 +479,7 @@ namespace BitCopy
                         {
                             if (this.IncludeSubdirectories)
                             {
-                                string basePath = toTarget ? this.SourcePath2 : this.TargetPath2;
+                                string basePath = toTarget ? this.FullSourcePath : this.FullTargetPath;
                                 if (this.MatchesFilter(fileSystemInfo.FullName, basePath))
                                     this.ProcessDirectory(fileSystemInfo.FullName, toTarget);
                             }
@@ -631,7 +631,7 @@ namespace BitCopy
                 }
                 catch (Exception ex)
                 {
-                    this.Job.AddError(new CopyError(this.TargetPath2 + Path.DirectorySeparatorChar.ToString() + name, ex.Message, true));
+                    this.Job.AddError(new CopyError(this.FullTargetPath + Path.DirectorySeparatorChar.ToString() + name, ex.Message, true));
                     CopyScheduler.WriteLog(StringTable.MSG_ERR_SYNC() + name + StringTable.MSG_ALRM_R() + ex.Message);
                 }
             }
@@ -748,10 +748,10 @@ namespace BitCopy
             {
                 if (inScope)
                 {
-                    this.ProcessDirectory(this.SourcePath2, true);
+                    this.ProcessDirectory(this.FullSourcePath, true);
 
                     if (this.Job.Mode == CopyMode.MergeSourceAndTarget)
-                        this.ProcessDirectory(this.TargetPath2, false);
+                        this.ProcessDirectory(this.FullTargetPath, false);
                 }
                 foreach (RelativeCopySet lcs in this.Children)
                     lcs.Copy();
@@ -796,12 +796,12 @@ namespace BitCopy
         {
             this.IsReady = false;
             if (this.Parent == null || this.Parent.IsReady)
-                this.IsReady = Utilities.IsPathAvailable(this.SourcePath2, -1);
+                this.IsReady = Utilities.IsPathAvailable(this.FullSourcePath, -1);
             if (this.Parent == null && lookupGroup && this.Root.LookupSourceGroup && !this.IsReady)
             {
-                CopyGroup2 group = CopyScheduler.CopyRegistry.FindLongestGroupPrefix(this.SourcePath2);
+                CopyGroup2 group = CopyScheduler.CopyRegistry.FindLongestGroupPrefix(this.FullSourcePath);
                 if (group != null && group.TryConnect(false))
-                    this.IsReady = Utilities.IsPathAvailable(this.SourcePath2, -1);
+                    this.IsReady = Utilities.IsPathAvailable(this.FullSourcePath, -1);
             }
             foreach (RelativeCopySet lcs in this.Children)
                 lcs.VerifySource(false);
@@ -815,26 +815,26 @@ namespace BitCopy
         /// </summary>
         internal bool EnsureTargetDirectory(bool lookupGroup)
         {
-            bool result = Utilities.IsPathAvailable(Utilities.GetRootPath(this.TargetPath2), -1);
+            bool result = Utilities.IsPathAvailable(Utilities.GetRootPath(this.FullTargetPath), -1);
             if (this.Parent == null && lookupGroup && this.Root.LookupTargetGroup && !result)
             {
-                CopyGroup2 group = CopyScheduler.CopyRegistry.FindLongestGroupPrefix(this.TargetPath2);
+                CopyGroup2 group = CopyScheduler.CopyRegistry.FindLongestGroupPrefix(this.FullTargetPath);
                 if (group != null && group.TryConnect(false))
-                    result = Utilities.IsPathAvailable(this.TargetPath2, -1);
+                    result = Utilities.IsPathAvailable(this.FullTargetPath, -1);
             }
             if (!result)
             {
                 try
                 {
-                    Directory.CreateDirectory(this.TargetPath2);
-                    result = Utilities.IsPathAvailable(this.TargetPath2, -1);
+                    Directory.CreateDirectory(this.FullTargetPath);
+                    result = Utilities.IsPathAvailable(this.FullTargetPath, -1);
                 }
                 catch (Exception)
                 {
                 }
             }
             if (!result)
-                CopyScheduler.WriteLog(StringTable.STRERROR_T() + this.TargetPath2 + StringTable.STRERROR_F());
+                CopyScheduler.WriteLog(StringTable.STRERROR_T() + this.FullTargetPath + StringTable.STRERROR_F());
             return result;
         }
 
@@ -1061,7 +1061,7 @@ namespace BitCopy
         {
             get
             {
-                return this.Root.TargetPath2;
+                return this.Root.FullTargetPath;
             }
         }
 
@@ -1070,7 +1070,7 @@ namespace BitCopy
         /// backslashes removed so that prefix mapping in MapPath works. For example, "D:\B\"
         /// becomes "D:\B".
         /// </summary>
-        internal string TargetPath2
+        internal string FullTargetPath
         {
             get
             {
@@ -1089,26 +1089,26 @@ namespace BitCopy
         private string GetDestinationBase(bool toTarget)
         {
             if (!toTarget)
-                return this.SourcePath2;
-            return this.TargetPath2;
+                return this.FullSourcePath;
+            return this.FullTargetPath;
         }
 
         private string GetOriginBase(bool toTarget)
         {
             if (!toTarget)
-                return this.TargetPath2;
-            return this.SourcePath2;
+                return this.FullTargetPath;
+            return this.FullSourcePath;
         }
 
         internal string RootSourceDirectory
         {
             get
             {
-                return this.Root.SourcePath2;
+                return this.Root.FullSourcePath;
             }
         }
 
-        internal string SourcePath2
+        internal string FullSourcePath
         {
             get
             {

@@ -394,11 +394,11 @@ namespace BitCopy {
 			this.editMenuItem.Enabled = !item.HasAnyAbsoluteCopy();
 			this.cancelCopyMenuItem.ToolTipText = StringTable.CancelCopyTooltip() + item.GetKindLabel() + StringTable.GetString158();
 			this.cancelCopyMenuItem.Enabled = item.HasAnyAbsoluteCopy();
-			this.openSourceMenuItem.Visible = (this.openTargetMenuItem.Visible = !item.IsDirectoryCopy());
-			if (!item.IsDirectoryCopy()) {
+			this.openSourceMenuItem.Visible = (this.openTargetMenuItem.Visible = !item.IsGroup());
+			if (!item.IsGroup()) {
 				string text = "Send or validate operations will not start for copy sets whose state is currently " + Environment.NewLine;
-				this.openSourceMenuItem.ToolTipText = text + item.GetChecksum();
-				this.openTargetMenuItem.ToolTipText = text + item.GetAttributes();
+				this.openSourceMenuItem.ToolTipText = text + item.GetFullSourcePath();
+				this.openTargetMenuItem.ToolTipText = text + item.GetFullTargetPath();
 			}
 			this.PrepareLinksMenu(item);
 			this.PrepareTrackMenu(item);
@@ -407,7 +407,7 @@ namespace BitCopy {
 			this.rescanFullMenuItem.Enabled = (this.rescanMenuItem.Enabled = (relativeCopySet != null && !item.HasAnyAbsoluteCopy()));
 		}
 		private void PrepareLinksMenu(ReminderNode item) {
-			this.goToCopySetMenuItem.Visible = item.IsFileCopy();
+			this.goToCopySetMenuItem.Visible = item.IsLink();
 			foreach (object obj in this.linksMenuItem.DropDownItems) {
 				((ToolStripMenuItem)obj).Click -= this.OnLinkItemClick;
 			}
@@ -660,7 +660,7 @@ namespace BitCopy {
 						e.ToolTipText = string.Concat("Collapse the tree expanded from this wrapper to show the ", TextHelper.FormatCount(StringTable.CopySetWord(), count - 1), StringTable.GetString158());
 						return;
 					}
-					if (item.IsDirectoryCopy()) {
+					if (item.IsGroup()) {
 						e.ToolTipText = string.Concat("Collapse the tree expanded from this wrapper to show the ", TextHelper.FormatCount(StringTable.DirectoryWord(), count - 1), StringTable.GetString158());
 						return;
 					}
@@ -694,7 +694,7 @@ namespace BitCopy {
 						return;
 					}
 					if (e.ColumnIndex == this.sourceDeviceColumn) {
-						CopyItem device = item.GetTimestamp();
+						CopyItem device = item.GetSourceItem();
 						if (device != null) {
 							e.ToolTipText = string.Concat(StringTable.StorageLabel(), device.DisplayName(), ": ", device.DisplayPath());
 							return;
@@ -739,7 +739,7 @@ namespace BitCopy {
 							return;
 						}
 						if (e.ColumnIndex == this.targetDeviceColumn) {
-							CopyItem device = item.GetModified();
+							CopyItem device = item.GetTargetItem();
 							if (device != null) {
 								e.ToolTipText = string.Concat(StringTable.StorageLabel(), device.DisplayName(), ": ", device.DisplayPath());
 								return;
@@ -797,14 +797,14 @@ namespace BitCopy {
 			}
 			dataGridViewCell.Style.BackColor = base.BackgroundColor;
 			ReminderNode item = this.items[e.RowIndex];
-			int depth = item.GetSubCount();
+			int depth = item.GetDepth();
 			string text = string.Empty;
 			// Each nesting level adds a "- " prefix, and any nested row ends with ">". For
 			// example, a depth of 2 gives "- - >" before the source and target text.
 			while (depth-- > 0) {
 				text += "- ";
 			}
-			if (item.GetSubCount() > 0) {
+			if (item.GetDepth() > 0) {
 				text += ">";
 			}
 			if (e.ColumnIndex == this.expandColumn) {
@@ -833,7 +833,7 @@ namespace BitCopy {
 				return;
 			}
 			if (e.ColumnIndex == this.enabledColumn) {
-				e.Value = item.GetFlag();
+				e.Value = item.IsEnabled();
 				return;
 			}
 			if (e.ColumnIndex == this.nextTimeColumn) {
@@ -852,19 +852,19 @@ namespace BitCopy {
 				}
 			} else {
 				if (e.ColumnIndex == this.sourceDeviceColumn) {
-					e.Value = FileStorageResources.Instance.GetIcon(item.GetTimestamp());
+					e.Value = FileStorageResources.Instance.GetIcon(item.GetSourceItem());
 					return;
 				}
 				if (e.ColumnIndex == this.sourceColumn) {
-					e.Value = text + item.GetOwner();
+					e.Value = text + item.GetSourceRoot();
 					return;
 				}
 				if (e.ColumnIndex == this.targetDeviceColumn) {
-					e.Value = FileStorageResources.Instance.GetIcon(item.GetModified());
+					e.Value = FileStorageResources.Instance.GetIcon(item.GetTargetItem());
 					return;
 				}
 				if (e.ColumnIndex == this.targetColumn) {
-					e.Value = text + item.GetLabel();
+					e.Value = text + item.GetTargetRoot();
 					return;
 				}
 				if (e.ColumnIndex == this.watchColumn) {
@@ -965,7 +965,7 @@ namespace BitCopy {
 			} else if (e.ColumnIndex == this.pathColumn) {
 				this.SortBy<string>((ReminderNode item) => item.GetDisplayPath(), ascending);
 			} else if (e.ColumnIndex == this.enabledColumn) {
-				this.SortByText<string>((ReminderNode item) => item.GetFlag().ToString(), ascending);
+				this.SortByText<string>((ReminderNode item) => item.IsEnabled().ToString(), ascending);
 			} else if (e.ColumnIndex == this.nextTimeColumn) {
 				this.SortByText<string>((ReminderNode item) => item.GetNextTimeText(), ascending);
 			} else if (e.ColumnIndex == this.modeColumn) {
@@ -973,13 +973,13 @@ namespace BitCopy {
 			} else if (e.ColumnIndex == this.progressColumn) {
 				this.SortBy<int>((ReminderNode item) => item.GetProgressPercent(), ascending);
 			} else if (e.ColumnIndex == this.sourceDeviceColumn) {
-				this.SortByText<string>((ReminderNode item) => ((int)FileStorageResources.Instance.GetImageIndex(item.GetTimestamp())).ToString(), ascending);
+				this.SortByText<string>((ReminderNode item) => ((int)FileStorageResources.Instance.GetImageIndex(item.GetSourceItem())).ToString(), ascending);
 			} else if (e.ColumnIndex == this.sourceColumn) {
-				this.SortByText<string>((ReminderNode item) => TextHelper.ToSortKey(item.GetOwner()), ascending);
+				this.SortByText<string>((ReminderNode item) => TextHelper.ToSortKey(item.GetSourceRoot()), ascending);
 			} else if (e.ColumnIndex == this.targetDeviceColumn) {
-				this.SortByText<string>((ReminderNode item) => ((int)FileStorageResources.Instance.GetImageIndex(item.GetModified())).ToString(), ascending);
+				this.SortByText<string>((ReminderNode item) => ((int)FileStorageResources.Instance.GetImageIndex(item.GetTargetItem())).ToString(), ascending);
 			} else if (e.ColumnIndex == this.targetColumn) {
-				this.SortByText<string>((ReminderNode item) => TextHelper.ToSortKey(item.GetLabel()), ascending);
+				this.SortByText<string>((ReminderNode item) => TextHelper.ToSortKey(item.GetTargetRoot()), ascending);
 			} else if (e.ColumnIndex == this.watchColumn) {
 				this.SortByText<string>((ReminderNode item) => (item.IsCopySet() && item.IncludesSubdirectories()).ToString(), ascending);
 			} else if (e.ColumnIndex == this.fileCountColumn) {
@@ -1102,7 +1102,7 @@ namespace BitCopy {
 					// The enabled flag is toggled rather than read from the cell. The grid is in
 					// virtual mode, so the node stays the only owner of the state. Changes made
 					// while valueChangeFlag is set are ignored.
-					item.SetFlag(!item.GetFlag());
+					item.SetEnabled(!item.IsEnabled());
 					this.RaiseListChanged();
 					CopyScheduler.RaiseStateChanged();
 					return;
@@ -1129,19 +1129,19 @@ namespace BitCopy {
 		}
 		internal void SetAllCheckedState(bool enabled) {
 			foreach (ReminderNode item in this.items) {
-				item.SetFlag(enabled);
+				item.SetEnabled(enabled);
 			}
 			this.Invalidate();
 		}
 		internal void OpenSourceFolder() {
 			ReminderNode item = this.GetCurrentItem();
-			if (item == null || !Utilities.OpenPathInExplorer(item.GetChecksum())) {
+			if (item == null || !Utilities.OpenPathInExplorer(item.GetFullSourcePath())) {
 				DialogHelper.Beep(this);
 			}
 		}
 		internal void OpenTargetFolder() {
 			ReminderNode item = this.GetCurrentItem();
-			if (item == null || !Utilities.OpenPathInExplorer(item.GetAttributes())) {
+			if (item == null || !Utilities.OpenPathInExplorer(item.GetFullTargetPath())) {
 				DialogHelper.Beep(this);
 			}
 		}
@@ -1157,7 +1157,7 @@ namespace BitCopy {
 						}
 					}
 					if (e.ColumnIndex == this.sourceDeviceColumn || e.ColumnIndex == this.targetDeviceColumn) {
-						CopyItem device = (e.ColumnIndex == this.sourceDeviceColumn) ? item.GetTimestamp() : item.GetModified();
+						CopyItem device = (e.ColumnIndex == this.sourceDeviceColumn) ? item.GetSourceItem() : item.GetTargetItem();
 						if (MainForm.EditStorage(this, device)) {
 							this.Invalidate();
 							return;
@@ -1268,12 +1268,12 @@ namespace BitCopy {
 		}
 		internal int CheckedCount {
 			get {
-				return this.items.FindAll((ReminderNode item) => item.GetFlag()).Count;
+				return this.items.FindAll((ReminderNode item) => item.IsEnabled()).Count;
 			}
 		}
 		internal int UncheckedCount {
 			get {
-				return this.items.FindAll((ReminderNode item) => !item.GetFlag()).Count;
+				return this.items.FindAll((ReminderNode item) => !item.IsEnabled()).Count;
 			}
 		}
 		internal int ItemCount {
@@ -1285,7 +1285,7 @@ namespace BitCopy {
 			get {
 				bool result = true;
 				foreach (ReminderNode item in this.items) {
-					if (!item.GetFlag()) {
+					if (!item.IsEnabled()) {
 						result = false;
 						break;
 					}
@@ -1297,7 +1297,7 @@ namespace BitCopy {
 			get {
 				bool result = true;
 				foreach (ReminderNode item in this.items) {
-					if (item.GetFlag()) {
+					if (item.IsEnabled()) {
 						result = false;
 						break;
 					}

@@ -320,7 +320,7 @@ namespace BitCopy
         {
             var nextRun = DateTime.MaxValue;
             var reminders = new ReminderNode(EditedCopySet.Root);
-            if (reminders.GetFlag())
+            if (reminders.IsEnabled())
             {
                 nextRun = ScheduledCopyJob.GetEarliestNextRun(reminders.GetReminders(), DateTime.Now);
             }

@@ -94,9 +94,9 @@ namespace BitCopy
                 string Directory = String.Empty;
 
                 if (e.DirectoryType() == CopySet.DirectoryType.Source)
-                    Directory = e.Node().GetChecksum();
+                    Directory = e.Node().GetFullSourcePath();
                 else if (e.DirectoryType() == CopySet.DirectoryType.Target)
-                    Directory = e.Node().GetAttributes();
+                    Directory = e.Node().GetFullTargetPath();
 
                 Existing = Utilities.DirectoryExists(Directory, -1);
             }

@@ -25,7 +25,7 @@ namespace BitCopy
             ImportConflictDialog_Render();
             // Merging only applies to folder copies, so for any other item the merge option is
             // hidden and can never be chosen.
-            if (!Conflict.IsDirectoryCopy())
+            if (!Conflict.IsGroup())
             {
                 radioMergeLinks.Visible = tip_merge.Visible = false;
                 // Shrink by the distance from the merge tip's top to the OK button's top, so the

@@ -232,14 +232,14 @@ namespace BitCopy
         /// </summary>
         private void SetupContextMenuStrip(CopyNode w)
         {
-            copyPathToolStripMenuItem.Visible = openDirectoryInExplorerToolStripMenuItem.Visible = !w.IsDirectoryCopy();
-            if (!w.IsDirectoryCopy())
+            copyPathToolStripMenuItem.Visible = openDirectoryInExplorerToolStripMenuItem.Visible = !w.IsGroup();
+            if (!w.IsGroup())
             {
                 string prefix = StringTable.PathTipPrefix() + System.Environment.NewLine;
-                copyPathToolStripMenuItem.ToolTipText = prefix + w.GetChecksum();
-                openDirectoryInExplorerToolStripMenuItem.ToolTipText = prefix + w.GetAttributes();
+                copyPathToolStripMenuItem.ToolTipText = prefix + w.GetFullSourcePath();
+                openDirectoryInExplorerToolStripMenuItem.ToolTipText = prefix + w.GetFullTargetPath();
             }
-            viewLastResultsLogToolStripMenuItem.Visible = w.IsFileCopy();
+            viewLastResultsLogToolStripMenuItem.Visible = w.IsLink();
 
 
             // Handlers are detached before the items are cleared. The old items then keep no
@@ -332,7 +332,7 @@ namespace BitCopy
             }
             else if (e.ColumnIndex == ColResultIndex)
             {
-                CopyItem FileStorageResults = wrapper.GetTimestamp();
+                CopyItem FileStorageResults = wrapper.GetSourceItem();
                 if (FileStorageResults != null)
                 {
                     e.ToolTipText = StringTable.StorageTipPrefix() + FileStorageResults.DisplayName() + StringTable.StorageTipSeparator() + FileStorageResults.FormatSize();
@@ -347,16 +347,16 @@ namespace BitCopy
                     CopyNode lookupWrapper = GetLookupWrapper(link);
                     // A mismatch hint is shown only when the link's stored source hash differs
                     // from the current value on the set it refers to.
-                    if (lookupWrapper != null && link.GetSourcePath() != lookupWrapper.GetHash())
+                    if (lookupWrapper != null && link.GetSourcePath() != lookupWrapper.GetSourceDirectory())
                     {
-                        e.ToolTipText = StringTable.SourceMismatchTip() + System.Environment.NewLine + StringTable.SourceMismatchDetail() + lookupWrapper.GetOwner() + StringTable.GetString158();
+                        e.ToolTipText = StringTable.SourceMismatchTip() + System.Environment.NewLine + StringTable.SourceMismatchDetail() + lookupWrapper.GetSourceRoot() + StringTable.GetString158();
                     }
                     return;
                 }
             }
             else if (e.ColumnIndex == ColTargetDefinedIndex)
             {
-                CopyItem fileStorageDest = wrapper.GetModified();
+                CopyItem fileStorageDest = wrapper.GetTargetItem();
                 if (fileStorageDest != null)
                 {
                     e.ToolTipText = StringTable.StorageTipPrefix() + fileStorageDest.DisplayName() + StringTable.StorageTipSeparator() + fileStorageDest.FormatSize();
@@ -369,9 +369,9 @@ namespace BitCopy
                 if ((link = wrapper.GetTarget() as CopySetLink) != null)
                 {
                     CopyNode lookupWrapper = GetLookupWrapper(link);
-                    if (lookupWrapper != null && link.GetTargetPath() != lookupWrapper.GetPermissions())
+                    if (lookupWrapper != null && link.GetTargetPath() != lookupWrapper.GetTargetDirectory())
                     {
-                        e.ToolTipText = StringTable.TargetMismatchTip() + System.Environment.NewLine + StringTable.TargetMismatchDetail() + lookupWrapper.GetLabel() + StringTable.GetString158();
+                        e.ToolTipText = StringTable.TargetMismatchTip() + System.Environment.NewLine + StringTable.TargetMismatchDetail() + lookupWrapper.GetTargetRoot() + StringTable.GetString158();
                     }
                 }
             }
@@ -432,27 +432,27 @@ namespace BitCopy
             }
             else if (e.ColumnIndex == ColDirectoryIndex)
             {
-                e.Value = wrapper.GetFlag();
+                e.Value = wrapper.IsEnabled();
                 return;
             }
             else if (e.ColumnIndex == ColValidIndex)
             {
-                e.Value = cellText + wrapper.GetOwner();
+                e.Value = cellText + wrapper.GetSourceRoot();
                 return;
             }
             else if (e.ColumnIndex == ColResultIndex)
             {
-                e.Value = FileStorageResources.Instance.GetIcon(wrapper.GetTimestamp());
+                e.Value = FileStorageResources.Instance.GetIcon(wrapper.GetSourceItem());
                 return;
             }
             else if (e.ColumnIndex == ColTargetDefinedIndex)
             {
-                e.Value = FileStorageResources.Instance.GetIcon(wrapper.GetModified());
+                e.Value = FileStorageResources.Instance.GetIcon(wrapper.GetTargetItem());
                 return;
             }
             else if (e.ColumnIndex == ColTargetValidIndex)
             {
-                e.Value = cellText + wrapper.GetLabel();
+                e.Value = cellText + wrapper.GetTargetRoot();
                 return;
             }
         }
@@ -473,7 +473,7 @@ namespace BitCopy
                     if ((link = wrapper.GetTarget() as CopySetLink) != null)
                     {
                         CopyNode lookupWrapper = GetLookupWrapper(link);
-                        if (lookupWrapper != null && link.GetSourcePath() != lookupWrapper.GetHash())
+                        if (lookupWrapper != null && link.GetSourcePath() != lookupWrapper.GetSourceDirectory())
                         {
                             e.CellStyle.ForeColor = foreColor;
                         }
@@ -485,7 +485,7 @@ namespace BitCopy
                     if ((link = wrapper.GetTarget() as CopySetLink) != null)
                     {
                         CopyNode lookupWrapper = GetLookupWrapper(link);
-                        if (lookupWrapper != null && link.GetTargetPath() != lookupWrapper.GetPermissions())
+                        if (lookupWrapper != null && link.GetTargetPath() != lookupWrapper.GetTargetDirectory())
                         {
                             e.CellStyle.ForeColor = foreColor;
                         }
@@ -545,23 +545,23 @@ namespace BitCopy
             }
             else if (e.ColumnIndex == ColDirectoryIndex)
             {
-                SortWrappersWithSet<bool>((w) => w.GetFlag(), toggle);
+                SortWrappersWithSet<bool>((w) => w.IsEnabled(), toggle);
             }
             else if (e.ColumnIndex == ColResultIndex)
             {
-                SortWrappersWithSet<string>((w) => ((int)FileStorageResources.Instance.GetImageIndex(w.GetTimestamp())).ToString(), toggle);
+                SortWrappersWithSet<string>((w) => ((int)FileStorageResources.Instance.GetImageIndex(w.GetSourceItem())).ToString(), toggle);
             }
             else if (e.ColumnIndex == ColValidIndex)
             {
-                SortWrappersWithSet<string>((w) => w.GetOwner(), toggle);
+                SortWrappersWithSet<string>((w) => w.GetSourceRoot(), toggle);
             }
             else if (e.ColumnIndex == ColTargetDefinedIndex)
             {
-                SortWrappersWithSet<string>((w) => ((int)FileStorageResources.Instance.GetImageIndex(w.GetModified())).ToString(), toggle);
+                SortWrappersWithSet<string>((w) => ((int)FileStorageResources.Instance.GetImageIndex(w.GetTargetItem())).ToString(), toggle);
             }
             else if (e.ColumnIndex == ColTargetValidIndex)
             {
-                SortWrappersWithSet<string>((w) => w.GetLabel(), toggle);
+                SortWrappersWithSet<string>((w) => w.GetTargetRoot(), toggle);
             }
             else
             {
@@ -663,12 +663,12 @@ namespace BitCopy
         {
             CopyNode selectedWrapper = GetCurrentEntry();
             // Beeps when nothing is selected or the path could not be opened.
-            if (selectedWrapper == null || !Utilities.OpenPathInExplorer(selectedWrapper.GetChecksum())) CopyScheduler.BeepNotice(true);
+            if (selectedWrapper == null || !Utilities.OpenPathInExplorer(selectedWrapper.GetFullSourcePath())) CopyScheduler.BeepNotice(true);
         }
         internal void ValidateTargetPath()
         {
             CopyNode selectedWrapper = GetCurrentEntry();
-            if (selectedWrapper == null || !Utilities.OpenPathInExplorer(selectedWrapper.GetAttributes())) CopyScheduler.BeepNotice(true);
+            if (selectedWrapper == null || !Utilities.OpenPathInExplorer(selectedWrapper.GetFullTargetPath())) CopyScheduler.BeepNotice(true);
         }
 
         protected override void OnCellDoubleClick(DataGridViewCellEventArgs e)

@@ -89,7 +89,7 @@ namespace Support {
 		protected object target;
 
 		/// <summary>
-		/// Stores the instance as given; each node reads through to it, so changes made via SetFlag
+		/// Stores the instance as given; each node reads through to it, so changes made via SetEnabled
 		/// land on the wrapped object.
 		/// </summary>
 		protected CopyNodeBase( CopySet value ) {
@@ -134,12 +134,12 @@ namespace Support {
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal bool IsFileCopy() {
+		internal bool IsLink() {
 			return ( GetTarget() is CopySetLink );
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal bool IsDirectoryCopy() {
+		internal bool IsGroup() {
 			return ( GetTarget() is CopyGroup );
 		}
 
@@ -154,7 +154,7 @@ namespace Support {
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal bool GetFlag() {
+		internal bool IsEnabled() {
 			var output = false;
 
 			if ( target is CopySet ) {
@@ -169,7 +169,7 @@ namespace Support {
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal void SetFlag( bool value ) {
+		internal void SetEnabled( bool value ) {
 			if ( target is CopySet ) {
 				( ( CopySet )target ).Enabled = value;
 
@@ -257,7 +257,7 @@ namespace Support {
 		/// Only absolute copy sets and links carry this item; every other target gives null.
 		/// </summary>
 		[System.Runtime.CompilerServices.SpecialName]
-		internal CopyItem GetTimestamp() {
+		internal CopyItem GetSourceItem() {
 			CopyItem output = null;
 			var absoluteCopySet = target as AbsoluteCopySet;
 
@@ -275,10 +275,10 @@ namespace Support {
 		}
 
 		/// <summary>
-		/// For a link this returns GetSourcePath(), the same value GetChecksum returns.
+		/// For a link this returns GetSourcePath(), the same value GetFullSourcePath returns.
 		/// </summary>
 		[System.Runtime.CompilerServices.SpecialName]
-		internal string GetHash() {
+		internal string GetSourceDirectory() {
 			var output = string.Empty;
 			var copySet = target as CopySet;
 
@@ -296,12 +296,12 @@ namespace Support {
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal string GetChecksum() {
+		internal string GetFullSourcePath() {
 			var output = string.Empty;
 			var copySet = target as CopySet;
 
 			if ( copySet != null ) {
-				output = copySet.SourcePath2;
+				output = copySet.FullSourcePath;
 			} else {
 				var copySetLink = target as CopySetLink;
 
@@ -314,7 +314,7 @@ namespace Support {
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal string GetOwner() {
+		internal string GetSourceRoot() {
 			var output = string.Empty;
 			var copySet = target as CopySet;
 
@@ -332,7 +332,7 @@ namespace Support {
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal CopyItem GetModified() {
+		internal CopyItem GetTargetItem() {
 			CopyItem output = null;
 			var absoluteCopySet = target as AbsoluteCopySet;
 
@@ -350,10 +350,10 @@ namespace Support {
 		}
 
 		/// <summary>
-		/// For a link this returns GetTargetPath(), the same value GetAttributes returns.
+		/// For a link this returns GetTargetPath(), the same value GetFullTargetPath returns.
 		/// </summary>
 		[System.Runtime.CompilerServices.SpecialName]
-		internal string GetPermissions() {
+		internal string GetTargetDirectory() {
 			var output = string.Empty;
 			var copySet = target as CopySet;
 
@@ -371,12 +371,12 @@ namespace Support {
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal string GetAttributes() {
+		internal string GetFullTargetPath() {
 			var output = string.Empty;
 			var copySet = target as CopySet;
 
 			if ( copySet != null ) {
-				output = copySet.TargetPath2;
+				output = copySet.FullTargetPath;
 			} else {
 				var copySetLink = target as CopySetLink;
 
@@ -389,7 +389,7 @@ namespace Support {
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal string GetLabel() {
+		internal string GetTargetRoot() {
 			var output = string.Empty;
 			var copySet = target as CopySet;
 
@@ -410,7 +410,7 @@ namespace Support {
 		/// Anything that is not a copy set reports 0.
 		/// </summary>
 		[System.Runtime.CompilerServices.SpecialName]
-		internal int GetSubCount() {
+		internal int GetDepth() {
 			var output = 0;
 			var copySet = target as CopySet;
 

@@ -247,7 +247,7 @@ namespace App.Binding
         {
             // Whether a node can be scheduled depends only on its kind, not on whether any
             // reminders are actually set.
-            return this.IsAbsoluteCopySet() || this.IsDirectoryCopy() || this.IsFileCopy();
+            return this.IsAbsoluteCopySet() || this.IsGroup() || this.IsLink();
         }
 
         /// <summary>
@@ -562,7 +562,7 @@ namespace App.Binding
         {
             // A disabled root switches off scheduling for every node beneath it, even when the
             // node itself is enabled.
-            return this.GetFlag() && this.GetRoot().GetFlag();
+            return this.IsEnabled() && this.GetRoot().IsEnabled();
         }
 
         internal string GetNextTimeText()
