@@ -30,7 +30,7 @@ namespace App.Tests
 
             var credential = new CopyGroup2 { Prefix = root, UserName = "bob" + Odd, Timeout = 7 };
             credential.SetPassword(Odd);
-            registry.AddGroup(credential);
+            registry.AddCredential(credential);
             var share = new ShareItem { FilePath = root, Name = Odd, AutoConnect = true, AddedTime = new DateTime(2024, 1, 2, 3, 4, 5), CreationTime = File.GetCreationTime(root) };
             share.BrowseCredential = credential;
             registry.AddEntry(share);
@@ -99,12 +99,12 @@ namespace App.Tests
             TestEnv.NewDataRoot();
             var registry = new CopySetRegistry();
             foreach (string prefix in new[] { @"\\srv", @"\\srv\share\deep", @"\\srv\share", @"\\other" })
-                registry.AddGroup(new CopyGroup2 { Prefix = prefix, UserName = prefix });
+                registry.AddCredential(new CopyGroup2 { Prefix = prefix, UserName = prefix });
 
-            Assert.Equal(@"\\srv\share", registry.FindLongestGroupPrefix(@"\\SRV\Share\dir").UserName);
-            Assert.Equal(@"\\srv\share\deep", registry.FindLongestGroupPrefix(@"\\srv\share\deep\x").UserName);
-            Assert.Equal(@"\\srv", registry.FindLongestGroupPrefix(@"\\srv\public").UserName);
-            Assert.Null(registry.FindLongestGroupPrefix(@"\\third\share"));
+            Assert.Equal(@"\\srv\share", registry.FindCredentialFor(@"\\SRV\Share\dir").UserName);
+            Assert.Equal(@"\\srv\share\deep", registry.FindCredentialFor(@"\\srv\share\deep\x").UserName);
+            Assert.Equal(@"\\srv", registry.FindCredentialFor(@"\\srv\public").UserName);
+            Assert.Null(registry.FindCredentialFor(@"\\third\share"));
         }
 
         [Fact]

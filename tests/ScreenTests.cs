@@ -30,7 +30,7 @@ namespace App.Tests
             var share = new ShareItem { FilePath = Unc("server", "share") };
             CopyScheduler.CopyRegistry.AddEntry(share);
             var credential = new CopyGroup2 { Prefix = Unc("server", "share"), UserName = "ann" };
-            CopyScheduler.CopyRegistry.AddGroup(credential);
+            CopyScheduler.CopyRegistry.AddCredential(credential);
 
             TestEnv.OnDialog<ManageDrivesDialog>(drives =>
             {
@@ -183,7 +183,7 @@ namespace App.Tests
         {
             TestEnv.NewDataRoot();
             MainForm form = TestEnv.Start();
-            CopyScheduler.CopyRegistry.AddGroup(new CopyGroup2 { Prefix = Unc("server", "share"), UserName = "ann" });
+            CopyScheduler.CopyRegistry.AddCredential(new CopyGroup2 { Prefix = Unc("server", "share"), UserName = "ann" });
 
             var refusals = new List<string>();
             TestEnv.OnDialog<NetworkCredentialsDialog>(list =>

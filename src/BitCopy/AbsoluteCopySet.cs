@@ -240,7 +240,7 @@ namespace BitCopy
             CopyItem2 job = this.CurrentJob;
             if (job == null || job.IsQueued || !job.IsGroupRun())
                 return null;
-            return CopySetLink.FindBySubPath(CopyScheduler.CopyRegistry.FindResourcesByName(this.Id), job.VersionKey, this.Id);
+            return CopySetLink.FindBySubPath(CopyScheduler.CopyRegistry.FindLinksToCopySet(this.Id), job.VersionKey, this.Id);
         }
 
         #endregion Private methods

@@ -96,8 +96,8 @@ namespace BitCopy
         {
             CopyPlan plan = parent.Plan;
             this.Parent = parent;
-            this.Predict = plan.IsEnabled;
-            this.Verify = plan.IsRelative;
+            this.Predict = plan.Predict;
+            this.Verify = plan.Verify;
             this.Mode = plan.Mode;
             if (this.Mode == CopySet.CopyMode.None || this.Mode == CopySet.CopyMode.UseCopyLinkManualModes)
                 this.Mode = parent.LastCopyMode;

@@ -799,7 +799,7 @@ namespace BitCopy
                 this.IsReady = Utilities.IsPathAvailable(this.FullSourcePath, -1);
             if (this.Parent == null && lookupGroup && this.Root.LookupSourceGroup && !this.IsReady)
             {
-                CopyGroup2 group = CopyScheduler.CopyRegistry.FindLongestGroupPrefix(this.FullSourcePath);
+                CopyGroup2 group = CopyScheduler.CopyRegistry.FindCredentialFor(this.FullSourcePath);
                 if (group != null && group.TryConnect(false))
                     this.IsReady = Utilities.IsPathAvailable(this.FullSourcePath, -1);
             }
@@ -818,7 +818,7 @@ namespace BitCopy
             bool result = Utilities.IsPathAvailable(Utilities.GetRootPath(this.FullTargetPath), -1);
             if (this.Parent == null && lookupGroup && this.Root.LookupTargetGroup && !result)
             {
-                CopyGroup2 group = CopyScheduler.CopyRegistry.FindLongestGroupPrefix(this.FullTargetPath);
+                CopyGroup2 group = CopyScheduler.CopyRegistry.FindCredentialFor(this.FullTargetPath);
                 if (group != null && group.TryConnect(false))
                     result = Utilities.IsPathAvailable(this.FullTargetPath, -1);
             }

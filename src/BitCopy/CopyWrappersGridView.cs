@@ -415,7 +415,7 @@ namespace BitCopy {
 			bool visible = false;
 			AbsoluteCopySet absoluteCopySet = item.GetTarget() as AbsoluteCopySet;
 			if (absoluteCopySet != null) {
-				List<CopySetLink> list = CopyScheduler.CopyRegistry.FindResourcesByName(absoluteCopySet.Id);
+				List<CopySetLink> list = CopyScheduler.CopyRegistry.FindLinksToCopySet(absoluteCopySet.Id);
 				foreach (CopySetLink link in list) {
 					ToolStripMenuItem toolStripMenuItem = new ToolStripMenuItem();
 					toolStripMenuItem.Name = link.DisplayName() + "mneUndoCopySetRevertTreeActions";
@@ -1044,7 +1044,7 @@ namespace BitCopy {
 			// hidden or fading form gets no busy overlay.
 			BusyScope busyScope = (form.Visible && form.Opacity == 1.0) ? new BusyScope(form, false) : null;
 			if (stopRunners) {
-				CopyScheduler.StopRunners(false);
+				CopyScheduler.DisconnectCredentials(false);
 			}
 			CopyScheduler.PauseAll(false);
 			CopyScheduler.CopyRegistry.SortEverything();

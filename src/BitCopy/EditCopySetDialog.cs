@@ -1027,7 +1027,7 @@ namespace BitCopy
             {
                 isValid = true;
                 string logText = StringTable.GetString2150() + root.Name + StringTable.GetString743() + newName;
-                List<CopySetLink> links = CopyScheduler.CopyRegistry.FindResourcesByName(root.Id);
+                List<CopySetLink> links = CopyScheduler.CopyRegistry.FindLinksToCopySet(root.Id);
                 if (links.Count > 0)
                 {
                     logText = logText + StringTable.GetString33() + TextHelper.FormatCount(StringTable.GetString913(), links.Count) + StringTable.GetString2151();

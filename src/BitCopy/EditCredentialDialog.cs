@@ -93,7 +93,7 @@ public class EditCredentialDialog : LimitSizingForm {
         {
             ShowMessage(StringTable.jii() + edName + StringTable.fqr(), netCredentialName, System.Windows.Forms.MessageBoxIcon.Hand);
         }
-        else if (0 != string.Compare(editedCredential.Prefix, edName, true) && AppOptions.FindGroupByExactName(edName) != null)
+        else if (0 != string.Compare(editedCredential.Prefix, edName, true) && AppOptions.FindCredentialByPrefix(edName) != null)
         {
             ShowMessage(StringTable.jij() + edName + StringTable.GetString150(), netCredentialName, System.Windows.Forms.MessageBoxIcon.Hand);
         }
@@ -116,7 +116,7 @@ public class EditCredentialDialog : LimitSizingForm {
             }
 
             if (isNewEntry)
-                if (!AppOptions.AddGroup(editedCredential))
+                if (!AppOptions.AddCredential(editedCredential))
                 {
                     ShowError(StringTable.jij() + edName + StringTable.GetString150(), null, System.Windows.Forms.MessageBoxIcon.Hand);
                     // Keeps the dialog open when the registry rejects the new entry.

@@ -465,7 +465,7 @@ namespace BitCopy
             switch( node.GetTarget() )
             {
                 case AbsoluteCopySet copySet:
-                    registry.RemoveResourcesFor( copySet );
+                    registry.RemoveLinksTo( copySet );
                     registry.AbsoluteCopySets.Remove( copySet );
                     copySet.Detach();
                     break;

@@ -103,7 +103,7 @@ namespace BitCopy
 
         private void RemoveButton_Click(object sender, EventArgs e)
         {
-            if (CopyScheduler.CopyRegistry.RemoveGroup(GetSelectedCredential().Prefix))
+            if (CopyScheduler.CopyRegistry.RemoveCredential(GetSelectedCredential().Prefix))
             {
                 CopyScheduler.PublishStatus();
             }

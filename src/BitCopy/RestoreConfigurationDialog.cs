@@ -319,7 +319,7 @@ namespace BitCopy
             CopyScheduler.CopyRegistry.SortEverything();
             AbsoluteCopySet.ResetCopyArgs();
             CopySessions.MarkSources();
-            CopyScheduler.StopRunners(true);
+            CopyScheduler.DisconnectCredentials(true);
             CopyScheduler.CopyRegistry.DisableDirectoryEntries();
         }
 

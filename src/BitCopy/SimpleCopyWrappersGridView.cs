@@ -255,7 +255,7 @@ namespace BitCopy
             {
                 // Lists every link that refers to this absolute set by name. The submenu is shown
                 // only when there is at least one such link, and only for absolute sets.
-                List<CopySetLink> links = currentCopySets.FindResourcesByName(absoluteCopySet.Id);
+                List<CopySetLink> links = currentCopySets.FindLinksToCopySet(absoluteCopySet.Id);
                 foreach (CopySetLink link in links)
                 {
                     ToolStripMenuItem item = new ToolStripMenuItem()
@@ -501,7 +501,7 @@ namespace BitCopy
         /// </summary>
         private void SortWrappers<T>(Func<CopyNode, T> func, bool descendingOrder)
         {
-            wrappers = CopySetRegistry.SortCredentialsOf<T>(SortableEntries, func, descendingOrder);
+            wrappers = CopySetRegistry.SortDepthFirst<T>(SortableEntries, func, descendingOrder);
         }
         /// <summary>
         /// Adds the display path as a tie-breaker so rows with equal keys keep a stable order. For
@@ -872,7 +872,7 @@ namespace BitCopy
                 {
                     // Links are looked up in the registry by the set's name. Each one is wrapped
                     // afresh, which works because the map is keyed by target.
-                    foreach (CopySetLink link in currentCopySets.FindResourcesByName(absoluteCopySet.Id))
+                    foreach (CopySetLink link in currentCopySets.FindLinksToCopySet(absoluteCopySet.Id))
                         SetIncluded(new CopyNode(link), false);
                 }
             }

@@ -10,8 +10,8 @@ namespace Support
     {
         #region Internal vars
 
-        internal bool IsEnabled = true;
-        internal bool IsRelative = false;
+        internal bool Predict = true;
+        internal bool Verify = false;
         internal RelativeCopySet Owner = null;
         internal CopySet.CopyMode Mode = CopySet.CopyMode.None;
         internal DateTime Timestamp = DateTime.MinValue;
@@ -20,10 +20,10 @@ namespace Support
 
         #region Internal constructor/destructor
 
-        internal CopyPlan(bool isEnabled, bool isRelative, CopySet.CopyMode mode, DateTime timestamp, RelativeCopySet owner = null)
+        internal CopyPlan(bool predict, bool verify, CopySet.CopyMode mode, DateTime timestamp, RelativeCopySet owner = null)
         {
-            IsEnabled = isEnabled;
-            IsRelative = isRelative;
+            Predict = predict;
+            Verify = verify;
             Mode = mode;
             Timestamp = timestamp;
             Owner = owner;

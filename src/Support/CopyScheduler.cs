@@ -156,7 +156,7 @@ namespace Support
       CopySessions.Instantiate();
 
       // Any runners left active from the previous session are turned off at startup.
-      StopRunners(true);
+      DisconnectCredentials(true);
 
       CopyRegistry.DisableDirectoryEntries();
 
@@ -319,7 +319,7 @@ namespace Support
     internal static void PauseAll(bool stopRunners)
     {
       if (stopRunners)
-        StopRunners(false);
+        DisconnectCredentials(false);
 
       foreach (AbsoluteCopySet copyThis in CopyRegistry.AbsoluteCopySets)
       {
@@ -819,7 +819,7 @@ namespace Support
       return false;
     }
 
-    internal static void StopRunners(bool ShowLoad = false)
+    internal static void DisconnectCredentials(bool showSplashMessage = false)
     {
       List<CopyGroup2> groups = CopyRegistry.Credentials;
       lock (groups)
@@ -827,7 +827,7 @@ namespace Support
         foreach (CopyGroup2 group in groups)
         {
           group.SetActive(false);
-          if (ShowLoad)
+          if (showSplashMessage)
             SplashScreen.ShowMessage(StringTable.GetString696() + group.Prefix + StringTable.GetString697());
         }
       }

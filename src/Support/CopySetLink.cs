@@ -284,7 +284,7 @@ namespace Support
         /// </summary>
         internal static string UniqueSubPath(List<CopySetLink> links, string copySetId)
         {
-            List<CopySetLink> registered = CopyScheduler.CopyRegistry.FindResourcesByName(copySetId);
+            List<CopySetLink> registered = CopyScheduler.CopyRegistry.FindLinksToCopySet(copySetId);
             int number = 1;
             while (FindBySubPath(links, number.ToString(), copySetId) != null || FindBySubPath(registered, number.ToString(), copySetId) != null)
                 number++;

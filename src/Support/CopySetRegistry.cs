@@ -123,7 +123,7 @@ namespace Support
             link.SetTargetItem (FindEntryByPath (link.TargetKey));
         }
 
-        internal List<CopySetLink> FindResourcesByName (string copySetId)
+        internal List<CopySetLink> FindLinksToCopySet (string copySetId)
         {
             var list = new List<CopySetLink> ();
             if (!TextHelper.IsNullOrEmpty (copySetId)) {
@@ -163,13 +163,13 @@ namespace Support
 
         internal List<ReminderNode> GetSortedNodes<T0> (Func<ReminderNode, T0> keySelector, bool descending)
         {
-            return SortCredentialsOf (
+            return SortDepthFirst (
                 TreeEntries (),
                 keySelector,
                 descending);
         }
 
-        internal static List<ReminderNode> SortCredentialsOf<T0> (IEnumerable<ReminderNode> nodes, Func<ReminderNode, T0> keySelector,
+        internal static List<ReminderNode> SortDepthFirst<T0> (IEnumerable<ReminderNode> nodes, Func<ReminderNode, T0> keySelector,
                                           bool descending)
         {
             var list = new List<ReminderNode> ();
@@ -211,7 +211,7 @@ namespace Support
             }
         }
 
-        internal IEnumerable<CopyNode> AllCredentials ()
+        internal IEnumerable<CopyNode> TopLevelNodes ()
         {
             foreach (CopyGroup group in CopyGroups) {
                 yield return new CopyNode (group);
@@ -244,13 +244,13 @@ namespace Support
 
         internal List<CopyNode> SortAllEntries<T0> (Func<CopyNode, T0> keySelector, bool descending)
         {
-            return SortCredentialsOf (
-                AllCredentials (),
+            return SortDepthFirst (
+                TopLevelNodes (),
                 keySelector,
                 descending);
         }
 
-        internal static List<CopyNode> SortCredentialsOf<T0> (IEnumerable<CopyNode> nodes, Func<CopyNode, T0> keySelector,
+        internal static List<CopyNode> SortDepthFirst<T0> (IEnumerable<CopyNode> nodes, Func<CopyNode, T0> keySelector,
                                           bool descending)
         {
             var list = new List<CopyNode> ();
@@ -433,7 +433,7 @@ namespace Support
         /// Matches are gathered first and removed afterwards, because removing from Links while
         /// looping over it with foreach would throw.
         /// </summary>
-        internal void RemoveResourcesFor (AbsoluteCopySet copySet)
+        internal void RemoveLinksTo (AbsoluteCopySet copySet)
         {
             foreach (CopyGroup group in CopyGroups) {
                 var list = new List<CopySetLink> ();
@@ -853,13 +853,13 @@ namespace Support
                 record);
             if (item ==
                 null) {
-                item = FindCredentialEntry (
+                item = FindFileEntry (
                     record);
             }
             return item;
         }
 
-        internal FileItem FindCredentialEntry (CopySetRecord record)
+        internal FileItem FindFileEntry (CopySetRecord record)
         {
             if (record == null) {
                 return null;
@@ -1200,7 +1200,7 @@ namespace Support
         /// rebuilt from the stored one's serialized text, so changes to it do not reach the stored
         /// list.
         /// </summary>
-        internal CopyGroup2 FindLongestGroupPrefix (string path)
+        internal CopyGroup2 FindCredentialFor (string path)
         {
             CopyGroup2 result = null;
             var num = 0;
@@ -1226,9 +1226,9 @@ namespace Support
 
         /// <summary>
         /// Prefixes are compared case-insensitively, so prefixes that differ only in case count as
-        /// duplicates for AddGroup and RemoveGroup.
+        /// duplicates for AddCredential and RemoveCredential.
         /// </summary>
-        internal CopyGroup2 FindGroupByExactName (string prefix)
+        internal CopyGroup2 FindCredentialByPrefix (string prefix)
         {
             lock (Credentials) {
                 foreach (CopyGroup2 credential in Credentials) {
@@ -1245,15 +1245,15 @@ namespace Support
             return null;
         }
 
-        internal bool AddGroup (CopyGroup2 credential)
+        internal bool AddCredential (CopyGroup2 credential)
         {
             var added = false;
             lock (Credentials) {
-                // This runs under the lock on Credentials, and FindGroupByExactName takes the same
+                // This runs under the lock on Credentials, and FindCredentialByPrefix takes the same
                 // lock again on the same thread. That is allowed because Monitor locks are
                 // reentrant. The lookup and the add happen in one locked step, so two callers
                 // cannot both add the same prefix.
-                if (FindGroupByExactName (
+                if (FindCredentialByPrefix (
                         credential.Prefix) ==
                     null) {
                     Credentials.Add (credential);
@@ -1263,11 +1263,11 @@ namespace Support
             return added;
         }
 
-        internal bool RemoveGroup (string prefix)
+        internal bool RemoveCredential (string prefix)
         {
             var removed = false;
             lock (Credentials) {
-                var credential = FindGroupByExactName (
+                var credential = FindCredentialByPrefix (
                     prefix);
                 if (credential != null) {
                     Credentials.Remove (credential);

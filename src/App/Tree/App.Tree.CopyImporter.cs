@@ -215,9 +215,9 @@ namespace App.Tree
 
             foreach (CopyGroup2 importedSavedSelection in importedRegistry.Credentials)
             {
-                if (knownSystemRootLayout.FindGroupByExactName(importedSavedSelection.Prefix) == null)
+                if (knownSystemRootLayout.FindCredentialByPrefix(importedSavedSelection.Prefix) == null)
                 {
-                    knownSystemRootLayout.AddGroup(importedSavedSelection);
+                    knownSystemRootLayout.AddCredential(importedSavedSelection);
                 }
             }
         }

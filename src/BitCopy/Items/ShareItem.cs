@@ -17,7 +17,7 @@ namespace BitCopy.Items
 			// share that has AutoConnect set, and then availability is checked again.
 			if (!(IsAvailable = BitCopy.Utilities.IsPathAvailable(FilePath, -1)) && AutoConnect)
 			{
-				var group = CopyScheduler.CopyRegistry.FindLongestGroupPrefix(FilePath);
+				var group = CopyScheduler.CopyRegistry.FindCredentialFor(FilePath);
 				if (group != null && group.TryConnect(false))
 					IsAvailable = BitCopy.Utilities.IsPathAvailable(FilePath, -1);
 			}
@@ -47,7 +47,7 @@ namespace BitCopy.Items
 		/// </summary>
 		internal CopyGroup2 BrowseCredential
 		{
-			get => CopyScheduler.CopyRegistry.FindGroupByExactName(credential);
+			get => CopyScheduler.CopyRegistry.FindCredentialByPrefix(credential);
 			set => credential = (value != null) ? value.Prefix : string.Empty;
 		}
 
