@@ -14,13 +14,13 @@ namespace BitCopy
     public class CopySetLinksGridView : BetterGridView
     {
         /// <summary>
-        /// Despite their names, these hold column indexes: set name, used check box, source path,
+        /// These hold column indexes: set name, used check box, source path,
         /// and target path.
         /// </summary>
-        private int dSource;
-        private int dEnabled;
-        private int dUsed;
-        private int dDestColWidth;
+        private int nameColumn;
+        private int usedColumn;
+        private int sourceColumn;
+        private int targetColumn;
         private List<CopySetLink> mAllLinks = new List<CopySetLink>();
         /// <summary>
         /// Maps each link to its row so a selection survives re-sorting. A link may appear only
@@ -43,7 +43,7 @@ namespace BitCopy
 
         private int GetCurrColumnIndex()
         {
-            return dSource;
+            return nameColumn;
         }
 
         internal void InitializeColumns()
@@ -56,19 +56,19 @@ namespace BitCopy
             Rows.Clear();
             Columns.Clear();
 
-            dSource = AddSizedTextColumn( StringTable.Links, 200 );
-            SetColumnToolTip( dSource, StringTable.SourcesAndDestinations );
+            nameColumn = AddSizedTextColumn( StringTable.Links, 200 );
+            SetColumnToolTip( nameColumn, StringTable.SourcesAndDestinations );
 
-            dEnabled = AddCheckBoxColumnFixed( StringTable.Used, 60, true );
-            SetColumnToolTip( dEnabled, StringTable.MarkedForUseInSet );
+            usedColumn = AddCheckBoxColumnFixed( StringTable.Used, 60, true );
+            SetColumnToolTip( usedColumn, StringTable.MarkedForUseInSet );
 
-            dUsed = AddSizedTextColumn( Usage.Src, 200 );
-            SetColumnToolTip( dUsed, StringTable.TheSourceForFileCopyingForThisSet );
-            SetColumnAutoSizeFlag( dUsed, false );
+            sourceColumn = AddSizedTextColumn( Usage.Src, 200 );
+            SetColumnToolTip( sourceColumn, StringTable.TheSourceForFileCopyingForThisSet );
+            SetColumnAutoSizeFlag( sourceColumn, false );
 
-            dDestColWidth = AddSizedTextColumn( Usage.Dst, 200 );
-            SetColumnToolTip( dDestColWidth, StringTable.TheDestinationOfFilesFromTheSource );
-            SetColumnAutoSizeFlag( dDestColWidth, false );
+            targetColumn = AddSizedTextColumn( Usage.Dst, 200 );
+            SetColumnToolTip( targetColumn, StringTable.TheDestinationOfFilesFromTheSource );
+            SetColumnAutoSizeFlag( targetColumn, false );
 
             RefreshLayout();
         }
@@ -83,14 +83,14 @@ namespace BitCopy
                 if( width > 0 )
                 {
                     int calcWidth = 0;
-                    int use1stColWidth = 0;
+                    int usedColumnWidth = 0;
 
                     using( Graphics gfx = this.CreateGraphics() )
-                        use1stColWidth = MeasureTextWidth( gfx, StringTable.Copy );
+                        usedColumnWidth = MeasureTextWidth( gfx, StringTable.Copy );
 
                     // The used column is sized to the measured width of StringTable.Copy, and that
                     // width is taken out of the total first.
-                    calcWidth += Columns[dEnabled].Width = use1stColWidth;
+                    calcWidth += Columns[usedColumn].Width = usedColumnWidth;
 
                     // First() throws if there is no VScrollBar child, so the null check below
                     // never catches that case.
@@ -101,15 +101,15 @@ namespace BitCopy
                     // 600-40-17-4+1 = 540.
                     int remainingWidth = width - calcWidth - ( vertScrollVisible ? SystemInformation.VerticalScrollBarWidth : 0 ) - ( Columns.Count ) + 1;
 
-                    int preferredSourceColWidth = Columns[dSource].GetPreferredWidth(DataGridViewAutoSizeColumnMode.AllCells, true);
+                    int preferredSourceColWidth = Columns[nameColumn].GetPreferredWidth(DataGridViewAutoSizeColumnMode.AllCells, true);
                     // Set and source columns each take at most a third of the remaining width. The
                     // target column gets whatever is left.
-                    Columns[dSource].Width = Math.Min(preferredSourceColWidth, remainingWidth/3);
+                    Columns[nameColumn].Width = Math.Min(preferredSourceColWidth, remainingWidth/3);
 
-                    int preferredPathColWidth = Columns[dUsed].GetPreferredWidth(DataGridViewAutoSizeColumnMode.AllCells, true);
-                    Columns[dUsed].Width = Math.Min(preferredPathColWidth, remainingWidth / 3);
+                    int preferredPathColWidth = Columns[sourceColumn].GetPreferredWidth(DataGridViewAutoSizeColumnMode.AllCells, true);
+                    Columns[sourceColumn].Width = Math.Min(preferredPathColWidth, remainingWidth / 3);
 
-                    Columns[dDestColWidth].Width = remainingWidth - Columns[dSource].Width - Columns[dUsed].Width;
+                    Columns[targetColumn].Width = remainingWidth - Columns[nameColumn].Width - Columns[sourceColumn].Width;
                 }
 
                 ResumeDrawing(false);
@@ -124,7 +124,7 @@ namespace BitCopy
             // sorting the set column.
             mAllLinks = mAllLinks.OrderBy( l => l.CopySet.Name + l.LinkCount.ToString() ).ToList();
 
-            SetColumnSortParams( dSource, true );
+            SetColumnSortParams( nameColumn, true );
 
             AddRows( mAllLinks.Count );
             CalculateLinksAndIndexLookup();
@@ -167,13 +167,13 @@ namespace BitCopy
             }
 
             ReverseColumnSortParams( e.ColumnIndex );
-            if( e.ColumnIndex == dSource )
+            if( e.ColumnIndex == nameColumn )
                 SortListOfLinks( l => l.CopySet.Name + l.LinkCount.ToString() );
-            else if( e.ColumnIndex == dEnabled )
+            else if( e.ColumnIndex == usedColumn )
                 SortListOfLinks( l => l.Enabled.ToString() + l.CopySet.Name );
-            else if( e.ColumnIndex == dUsed )
+            else if( e.ColumnIndex == sourceColumn )
                 SortListOfLinks( l => l.GetSourcePath() );
-            else if( e.ColumnIndex == dDestColWidth )
+            else if( e.ColumnIndex == targetColumn )
                 SortListOfLinks( l => l.GetTargetPath() );
             else
                 return;
@@ -202,11 +202,11 @@ namespace BitCopy
 
             // A tooltip is shown only when the link's path differs from the set's default
             // directory, which matches the blue highlight in OnCellFormatting.
-            if( e.ColumnIndex == dUsed && link.GetSourcePath() != link.CopySet.GetSourceDirectory() )
+            if( e.ColumnIndex == sourceColumn && link.GetSourcePath() != link.CopySet.GetSourceDirectory() )
             {
                 e.ToolTipText = StringTable.CourseSourcePath + Environment.NewLine + StringTable.FullPathSource + link.CopySet.GetSourceDirectory();
             }
-            else if( e.ColumnIndex == dDestColWidth && link.GetTargetPath() != link.CopySet.GetTargetDirectory() )
+            else if( e.ColumnIndex == targetColumn && link.GetTargetPath() != link.CopySet.GetTargetDirectory() )
             {
                 e.ToolTipText = StringTable.CourseTargetPath + Environment.NewLine + StringTable.FullPathDest + link.CopySet.GetTargetDirectory();
             }
@@ -223,18 +223,18 @@ namespace BitCopy
                 return;
 
             CopySetLink link = mAllLinks[e.RowIndex];
-            if( e.ColumnIndex == dSource )
+            if( e.ColumnIndex == nameColumn )
             {
                 e.Value = link.CopySet.Name;
                 // The count suffix appears only when the set has more than one target.
                 if( link.LinkCount > 1 )
                     e.Value += string.Format( StringTable.OneOf , link.LinkCount );
             }
-            else if( e.ColumnIndex == dEnabled )
+            else if( e.ColumnIndex == usedColumn )
                 e.Value = link.Enabled;
-            else if( e.ColumnIndex == dUsed )
+            else if( e.ColumnIndex == sourceColumn )
                 e.Value = link.GetSourcePath();
-            else if( e.ColumnIndex == dDestColWidth )
+            else if( e.ColumnIndex == targetColumn )
                 e.Value = link.GetTargetPath();
         }
 
@@ -250,7 +250,7 @@ namespace BitCopy
             if( !mNeedsSaveFlag.IsBusy() )
             {
                 CopySetLink link = mAllLinks[e.RowIndex];
-                if( e.ColumnIndex == dEnabled )
+                if( e.ColumnIndex == usedColumn )
                     link.Enabled = !link.Enabled;
             }
         }
@@ -263,8 +263,8 @@ namespace BitCopy
                     return;
 
                 CopySetLink link = mAllLinks[e.RowIndex];
-                if( ( ( e.ColumnIndex == dUsed) && link.GetSourcePath() != link.CopySet.GetSourceDirectory() ) 
-                    || ( ( e.ColumnIndex == dDestColWidth ) && link.GetTargetPath() != link.CopySet.GetTargetDirectory() )) {
+                if( ( ( e.ColumnIndex == sourceColumn) && link.GetSourcePath() != link.CopySet.GetSourceDirectory() ) 
+                    || ( ( e.ColumnIndex == targetColumn ) && link.GetTargetPath() != link.CopySet.GetTargetDirectory() )) {
                         e.CellStyle.ForeColor = Color.Blue;
                 }
             }

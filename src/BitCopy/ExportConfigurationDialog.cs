@@ -62,10 +62,10 @@ namespace BitCopy
 			listOfJobsGridView.IncludedChanged += List_OnJobWrapperChanged;
 			
 			InitializeWrappersButtonState();
-			Controller.Completed += JobWrapperController_FrameExtended;
-			Controller.ImportReverted += JobWrapperController_FrameReduced;
-			Controller.ErrorMessage += JobWrapperController_InvalidFileRead;
-			Controller.InfoMessage += JobWrapperController_ValidFileRead;
+			Controller.Completed += Controller_Completed;
+			Controller.ImportReverted += Controller_ImportReverted;
+			Controller.ErrorMessage += Controller_ErrorMessage;
+			Controller.InfoMessage += Controller_InfoMessage;
 			
 			// The field is filled before the tooltips and buttons are set up, and the last used
 			// path is reused across dialog sessions.
@@ -106,17 +106,17 @@ namespace BitCopy
 		/// <summary>
 		/// Handler for ValidFileRead event.
 		/// </summary>
-		private void JobWrapperController_ValidFileRead(object sender, InfoEventArgs e)
+		private void Controller_InfoMessage(object sender, InfoEventArgs e)
 		{
 			//Need to use current to make sure it is run on the correct thread.
-			UiDispatcher.CurrentAsync(this,() => HandleValidImportFileRead(e.Message));
+			UiDispatcher.CurrentAsync(this,() => HandleInfoMessage(e.Message));
 		}
 		
 		/// <summary>
 		/// Updates GUI and shows an information message.
 		/// </summary>
 		/// <param name="msg">The status message</param>
-		private void HandleValidImportFileRead(string msg)
+		private void HandleInfoMessage(string msg)
 		{
 			FormatButtonLoadAndSave();
 			ShowMessage(msg,null,MessageBoxIcon.Information);
@@ -125,17 +125,17 @@ namespace BitCopy
 		/// <summary>
 		/// Handler for InvalidFileRead event.
 		/// </summary>
-		private void JobWrapperController_InvalidFileRead(object sender, Support.ErrorEventArgs e)
+		private void Controller_ErrorMessage(object sender, Support.ErrorEventArgs e)
 		{
 			//Need to use current to make sure it is run on the correct thread.
-			UiDispatcher.CurrentAsync(this,() => HandleInvalidImportFileRead(e.Message));
+			UiDispatcher.CurrentAsync(this,() => HandleErrorMessage(e.Message));
 		}
 		
 		/// <summary>
 		/// Updates GUI and shows an error message.
 		/// </summary>
 		/// <param name="msg">The status message</param>
-		private void HandleInvalidImportFileRead(string msg)
+		private void HandleErrorMessage(string msg)
 		{
 			FormatButtonLoadAndSave();
 			ShowMessage(msg,null,MessageBoxIcon.Error);
@@ -175,10 +175,10 @@ namespace BitCopy
 			// Release is called before the handlers are removed, so controller events raised
 			// during Release still reach this form.
 			Controller.Release();
-			Controller.Completed -= JobWrapperController_FrameExtended;
-			Controller.ImportReverted -= JobWrapperController_FrameReduced;
-			Controller.ErrorMessage -= JobWrapperController_InvalidFileRead;
-			Controller.InfoMessage -= JobWrapperController_ValidFileRead;
+			Controller.Completed -= Controller_Completed;
+			Controller.ImportReverted -= Controller_ImportReverted;
+			Controller.ErrorMessage -= Controller_ErrorMessage;
+			Controller.InfoMessage -= Controller_InfoMessage;
 		}
 		
 		/// <summary>
@@ -379,17 +379,17 @@ namespace BitCopy
 		/// <summary>
 		/// Handler for FrameReduced event
 		/// </summary>
-		private void JobWrapperController_FrameReduced(object sender, EventArgs e)
+		private void Controller_ImportReverted(object sender, EventArgs e)
 		{
 			// Posted to the UI thread like the file-read handlers, because FormatButtonLoadAndSave
 			// changes button state.
-			UiDispatcher.CurrentAsync(this,() => HandleFrameReduced());
+			UiDispatcher.CurrentAsync(this,() => HandleImportReverted());
 		}
 		
 		/// <summary>
 		/// Updates the buttons after the FrameReduced event.
 		/// </summary>
-		private void HandleFrameReduced()
+		private void HandleImportReverted()
 		{
 			FormatButtonLoadAndSave();
 		}
@@ -397,15 +397,15 @@ namespace BitCopy
 		/// <summary>
 		/// Handler for FrameExtended event
 		/// </summary>
-		private void JobWrapperController_FrameExtended(object sender, EventArgs e)
+		private void Controller_Completed(object sender, EventArgs e)
 		{
-			UiDispatcher.CurrentAsync(this,() => HandleFrameExtended());
+			UiDispatcher.CurrentAsync(this,() => HandleCompleted());
 		}
 		
 		/// <summary>
 		/// Updates the buttons after the FrameExtended event.
 		/// </summary>
-		private void HandleFrameExtended()
+		private void HandleCompleted()
 		{
 			FormatButtonLoadAndSave();
 		}

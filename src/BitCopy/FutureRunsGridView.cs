@@ -17,12 +17,12 @@ namespace BitCopy
         /// <summary>
         /// Column indexes are assigned by BuildColumns and are only valid after it has run.
         /// </summary>
-        private Int32 MissedRunsColumn;
-        private Int32 NextRunsColumn;
-        private Int32 PriorityColumn;
-        private Int32 UserColumn;
-        private Int32 AlertWindowsColumn;
-        private Int32 Alert10MinColumn;
+        private Int32 RunTimeColumn;
+        private Int32 PathColumn;
+        private Int32 WakeColumn;
+        private Int32 FrequencyColumn;
+        private Int32 ModeColumn;
+        private Int32 VerifyColumn;
 
         public FutureRunsGridView()
         {
@@ -39,9 +39,9 @@ namespace BitCopy
             ((System.ComponentModel.ISupportInitialize)this).EndInit();
             this.ResumeLayout(false);
         }
-        private Int32 getMissedRunsColumn()
+        private Int32 getRunTimeColumn()
         {
-            return this.MissedRunsColumn;
+            return this.RunTimeColumn;
         }
 
         /// <summary>
@@ -56,35 +56,35 @@ namespace BitCopy
             this.Columns.Clear();
 
             // 0
-            this.MissedRunsColumn = this.AddSizedTextColumn(StringTable.irl(), 110);
-            this.SetColumnToolTip(this.MissedRunsColumn, StringTable.irm());
-            this.SetColumnAutoSizeFlag(this.MissedRunsColumn, false);
+            this.RunTimeColumn = this.AddSizedTextColumn(StringTable.irl(), 110);
+            this.SetColumnToolTip(this.RunTimeColumn, StringTable.irm());
+            this.SetColumnAutoSizeFlag(this.RunTimeColumn, false);
 
             // 1
-            this.NextRunsColumn = this.AddSizedTextColumn(StringTable.irn(), 100);
+            this.PathColumn = this.AddSizedTextColumn(StringTable.irn(), 100);
             // The NextRuns tooltip includes this grid's caption as it is at build time, so a later
             // caption change does not update it.
-            this.SetColumnToolTip(this.NextRunsColumn, StringTable.iro() + this.Caption() + Environment.NewLine + StringTable.irp());
-            this.Columns[this.NextRunsColumn].MinimumWidth = 100;
-            this.AddFilterColumn(this.NextRunsColumn);
+            this.SetColumnToolTip(this.PathColumn, StringTable.iro() + this.Caption() + Environment.NewLine + StringTable.irp());
+            this.Columns[this.PathColumn].MinimumWidth = 100;
+            this.AddFilterColumn(this.PathColumn);
 
             // 2
-            this.PriorityColumn = this.AddCheckBoxColumnWithWidth(StringTable.gtb(), 70);
-            this.SetColumnToolTip(this.PriorityColumn, StringTable.irq());
-            this.SetColumnAutoSizeFlag(this.PriorityColumn, false);
+            this.WakeColumn = this.AddCheckBoxColumnWithWidth(StringTable.gtb(), 70);
+            this.SetColumnToolTip(this.WakeColumn, StringTable.irq());
+            this.SetColumnAutoSizeFlag(this.WakeColumn, false);
 
             // 3
-            this.UserColumn = this.AddSizedTextColumn(StringTable.irr(), 80);
-            this.SetColumnToolTip(this.UserColumn, StringTable.irs());
-            this.SetColumnAutoSizeFlag(this.UserColumn, false);
+            this.FrequencyColumn = this.AddSizedTextColumn(StringTable.irr(), 80);
+            this.SetColumnToolTip(this.FrequencyColumn, StringTable.irs());
+            this.SetColumnAutoSizeFlag(this.FrequencyColumn, false);
 
             // 4
-            this.AlertWindowsColumn = this.AddAlignedTextColumn(StringTable.irt(), 70, DataGridViewContentAlignment.MiddleLeft);
-            this.SetColumnToolTip(this.AlertWindowsColumn, StringTable.iru());
+            this.ModeColumn = this.AddAlignedTextColumn(StringTable.irt(), 70, DataGridViewContentAlignment.MiddleLeft);
+            this.SetColumnToolTip(this.ModeColumn, StringTable.iru());
 
             // 5
-            this.Alert10MinColumn = this.AddCheckBoxColumnFixed(StringTable.gug(), 60, true);
-            this.SetColumnToolTip(this.Alert10MinColumn, StringTable.irv());
+            this.VerifyColumn = this.AddCheckBoxColumnFixed(StringTable.gug(), 60, true);
+            this.SetColumnToolTip(this.VerifyColumn, StringTable.irv());
 
             // finalize
             this.SetSearchEnabled(true);
@@ -142,20 +142,20 @@ namespace BitCopy
             {
                 if (this.Rows[rowIndex].Tag is FutureRun run)
                 {
-                    this.SetCellText(rowIndex, this.MissedRunsColumn, TimeHelper.FormatForDisplay(run.RunTime));
+                    this.SetCellText(rowIndex, this.RunTimeColumn, TimeHelper.FormatForDisplay(run.RunTime));
                     // The longer time form appears as a tooltip only while tracing is on, and rows
                     // filled earlier keep whatever tooltip they had.
-                    if (CopyScheduler.IsTracing) this.Rows[rowIndex].Cells[this.MissedRunsColumn].ToolTipText = TimeHelper.ToLongText(run.RunTime);
+                    if (CopyScheduler.IsTracing) this.Rows[rowIndex].Cells[this.RunTimeColumn].ToolTipText = TimeHelper.ToLongText(run.RunTime);
 
-                    this.SetCellText(rowIndex, this.NextRunsColumn, run.DisplayPath);
+                    this.SetCellText(rowIndex, this.PathColumn, run.DisplayPath);
 
-                    this.SetCellBool(rowIndex, this.PriorityColumn, run.WakeToRun);
+                    this.SetCellBool(rowIndex, this.WakeColumn, run.WakeToRun);
 
-                    this.SetCellText(rowIndex, this.UserColumn, run.FrequencyText);
+                    this.SetCellText(rowIndex, this.FrequencyColumn, run.FrequencyText);
 
-                    this.SetCellText(rowIndex, this.AlertWindowsColumn, CopyModeExtensions.GetCopyModeLabel(run.CopyMode));
+                    this.SetCellText(rowIndex, this.ModeColumn, CopyModeExtensions.GetCopyModeLabel(run.CopyMode));
 
-                    this.SetCellBool(rowIndex, this.Alert10MinColumn, run.Verify);
+                    this.SetCellBool(rowIndex, this.VerifyColumn, run.Verify);
                 }
             }
         }
@@ -172,7 +172,7 @@ namespace BitCopy
                 if (row.Tag is FutureRun)
                 {
                     row.Selected = true;
-                    this.CurrentCell = row.Cells[this.getMissedRunsColumn()];
+                    this.CurrentCell = row.Cells[this.getRunTimeColumn()];
 
                     this.OnSelectionChanged(new EventArgs());
                 }
@@ -210,11 +210,11 @@ namespace BitCopy
             }
 
 
-            colTotal += this.Columns[this.MissedRunsColumn].Width = w1;
-            colTotal += this.Columns[this.PriorityColumn].Width = w2;
-            colTotal += this.Columns[this.UserColumn].Width = w3;
-            colTotal += this.Columns[this.Alert10MinColumn].Width = w4;
-            colTotal += this.Columns[this.AlertWindowsColumn].Width = w5;
+            colTotal += this.Columns[this.RunTimeColumn].Width = w1;
+            colTotal += this.Columns[this.WakeColumn].Width = w2;
+            colTotal += this.Columns[this.FrequencyColumn].Width = w3;
+            colTotal += this.Columns[this.VerifyColumn].Width = w4;
+            colTotal += this.Columns[this.ModeColumn].Width = w5;
 
             // First() throws if the grid has no VScrollBar child, so the null check after it never
             // fails in practice.
@@ -224,7 +224,7 @@ namespace BitCopy
             // Subtracts one pixel per column for the grid lines, then adds 4 back. For example,
             // w=800 with 460 px of fixed columns and a 17 px scrollbar gives 800-460-17-6+4=321.
             Int32 remainingWidth = w - colTotal - (isScrollbarVisible ? SystemInformation.VerticalScrollBarWidth : 0) - this.Columns.Count + 4;
-            this.Columns[this.NextRunsColumn].Width = remainingWidth;
+            this.Columns[this.PathColumn].Width = remainingWidth;
         }
 
         #endregion
@@ -262,9 +262,9 @@ namespace BitCopy
 
             // Breaks ties on the MissedRuns column in reverse order, and the negation for
             // ascending order makes the tie-break run opposite to the main sort direction.
-            if (e.SortResult == 0 && e.Column.Index != this.MissedRunsColumn)
+            if (e.SortResult == 0 && e.Column.Index != this.RunTimeColumn)
             {
-                e.SortResult = String.Compare(this[this.MissedRunsColumn, e.RowIndex2].Value.ToString(), this[this.MissedRunsColumn, e.RowIndex1].Value.ToString());
+                e.SortResult = String.Compare(this[this.RunTimeColumn, e.RowIndex2].Value.ToString(), this[this.RunTimeColumn, e.RowIndex1].Value.ToString());
                 if (this.SortOrder == SortOrder.Ascending) e.SortResult = -(e.SortResult);
             }
 

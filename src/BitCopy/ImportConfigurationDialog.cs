@@ -217,13 +217,13 @@ namespace BitCopy
                 this.mImportedPathLabel.Text = string.Empty;
 
                 var busyScope = new BusyScope(this, false);
-                ArchiveStore objZipFile = null;
+                ArchiveStore archive = null;
 
                 try
                 {
-                    objZipFile = new ArchiveStore(strSpecifyConfigFile, ArchiveStore.OpenMode.Read);
+                    archive = new ArchiveStore(strSpecifyConfigFile, ArchiveStore.OpenMode.Read);
 
-                    var FileList = objZipFile.ListEntries();
+                    var FileList = archive.ListEntries();
 
                     // Only an archive with exactly one entry is accepted; an empty archive or one
                     // with several entries falls to the invalid-file message and the grid stays
@@ -232,7 +232,7 @@ namespace BitCopy
                     {
                         try
                         {
-                            objZipFile.ReadBytes(FileList[0], StringTable.ImportConfigEntryName(), out Byte[] Buffer_Content);
+                            archive.ReadBytes(FileList[0], StringTable.ImportConfigEntryName(), out Byte[] Buffer_Content);
 
                             // A null buffer skips parsing, leaving the empty registry created
                             // above, so the grid ends up with no rows rather than the previous
@@ -280,7 +280,7 @@ namespace BitCopy
                     // Close runs outside both try blocks so the archive is released whether
                     // loading succeeded or failed; a failure while closing is swallowed so it
                     // cannot hide the message already shown.
-                    objZipFile?.Close();
+                    archive?.Close();
                 }
                 catch
                 {
