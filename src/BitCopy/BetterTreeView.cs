@@ -22,15 +22,14 @@ namespace BitCopy {
 		protected override void OnDrawNode(DrawTreeNodeEventArgs e) {
 			// Nodes without a handle, not visible, or under a collapsed parent are skipped, so no
 			// stale bounds are painted.
-			if(e==null || e.Node==null || (IntPtr)e.Node.Handle==IntPtr.Zero ||
+			if(e==null || e.Node==null || e.Node.Handle==IntPtr.Zero ||
 			   e.Graphics==null || e.Node.IsVisible==false || (
 				   e.Node.Parent!=null && e.Node.Parent.IsExpanded==false
 			   )
 			   ) return;
-			var SelectedState = TreeNodeStates.Selected;
 			bool NotFocused = e.Node.TreeView.Focused==false;
 
-			bool selected = (e.State & SelectedState)==SelectedState;
+			bool selected = (e.State & TreeNodeStates.Selected)==TreeNodeStates.Selected;
 			// Orchid marks the selection while the tree has focus; the system highlight color is
 			// used when it does not.
 			if(selected)
@@ -65,7 +64,7 @@ namespace BitCopy {
 				NotifyHeader tv_info=(NotifyHeader)Marshal.PtrToStructure(m.LParam,typeof(NotifyHeader));
 				// When the notify code is -12, any exception from the base handler is swallowed;
 				// every other message goes to the base handler unchanged.
-				if(tv_info.Code==-12) {
+				if(tv_info.Code==unchecked((int)NotifyCode.CustomDraw)) {
 					try {
 						base.WndProc(ref m);// shush
 					} catch(Exception) {

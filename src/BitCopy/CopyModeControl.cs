@@ -53,7 +53,7 @@ namespace BitCopy
                 if (considerManualCopyModes)
                 {
                     // The manual entry always sits at index 5, after the five fixed modes.
-                    comboBox1.Items.RemoveAt(5);
+                    comboBox1.Items.RemoveAt((int)CopySet.CopyMode.UseCopyLinkManualModes);
                     considerManualCopyModes = false;
                 }
             }

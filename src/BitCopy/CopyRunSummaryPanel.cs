@@ -133,7 +133,7 @@ namespace BitCopy
             openButton.Size = new System.Drawing.Size(85, 23);
             openButton.TabIndex = 1;
             openButton.Text = StringTable.OpenButtonText();
-            toolTip.SetToolTip((Control) openButton, StringTable.OpenButtonTip());
+            toolTip.SetToolTip(openButton, StringTable.OpenButtonTip());
             openButton.UseVisualStyleBackColor = true;
             openButton.Click += new System.EventHandler(OpenButton_Click);
             titleLabel.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;

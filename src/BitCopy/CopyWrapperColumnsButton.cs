@@ -29,13 +29,13 @@ namespace BitCopy
         private void CopyWrapperColumnsButton_Click(Object sender, EventArgs e)
         {
             ColumnsPopup form = new ColumnsPopup();
-            form.AddEntry(1u, StringTable.GetString343(), StringTable.GetString344());
-            form.AddEntry(64u, StringTable.GetString345(), StringTable.GetString346());
-            form.AddEntry(2u, StringTable.GetString347(), StringTable.GetString348());
-            form.AddEntry(4u, StringTable.GetString349(), StringTable.GetString350());
-            form.AddEntry(8u, StringTable.GetString351(), StringTable.GetString352());
-            form.AddEntry(16u, StringTable.GetString353(), StringTable.GetString354());
-            form.AddEntry(32u, StringTable.GetString355(), StringTable.GetString356());
+            form.AddEntry((uint)CopyWrapperColumns.NextCopyTime, StringTable.GetString343(), StringTable.GetString344());
+            form.AddEntry((uint)CopyWrapperColumns.ManualCopyMode, StringTable.GetString345(), StringTable.GetString346());
+            form.AddEntry((uint)CopyWrapperColumns.Progress, StringTable.GetString347(), StringTable.GetString348());
+            form.AddEntry((uint)CopyWrapperColumns.FileCount, StringTable.GetString349(), StringTable.GetString350());
+            form.AddEntry((uint)CopyWrapperColumns.FileSize, StringTable.GetString351(), StringTable.GetString352());
+            form.AddEntry((uint)CopyWrapperColumns.FilterUsage, StringTable.GetString353(), StringTable.GetString354());
+            form.AddEntry((uint)CopyWrapperColumns.Filter, StringTable.GetString355(), StringTable.GetString356());
             form.Font = Font;
             form.SelectionChanged += Form_ValuesChanged;
             form.PositionBelow(SettingsButton);

@@ -320,7 +320,7 @@ namespace BitCopy {
 			if (item != null) {
 				CopySetLink link = item.GetTarget() as CopySetLink;
 				if (link != null) {
-					this.SelectCopySet((CopySet)link.CopySet);
+					this.SelectCopySet(link.CopySet);
 					return;
 				}
 			}
@@ -1152,7 +1152,7 @@ namespace BitCopy {
 					if (e.ColumnIndex == this.pathColumn) {
 						CopySetLink link = item.GetTarget() as CopySetLink;
 						if (link != null) {
-							this.SelectCopySet((CopySet)link.CopySet);
+							this.SelectCopySet(link.CopySet);
 							return;
 						}
 					}

@@ -58,7 +58,7 @@ namespace BitCopy
 			{
 				CopySetLink copy = link.Clone();
 				CopyScheduler.CopyRegistry.ResolveResourcePaths(copy);
-				if ((object)link == (object)this.InitialLink)
+				if (link == this.InitialLink)
 					linkToSelect = copy;
 
 				this.editedLinks.Add(copy);
@@ -76,7 +76,6 @@ namespace BitCopy
 		{
 			// MaxValue stands for "no next run" when the group is disabled or has no jobs.
 			DateTime nextRun = DateTime.MaxValue;
-			new ReminderNode(this.Group);
 			if (this.Group.Enabled)
 			{
 				System.Collections.Generic.List<ScheduledCopyJob> jobs = new System.Collections.Generic.List<ScheduledCopyJob>();

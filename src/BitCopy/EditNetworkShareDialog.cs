@@ -18,29 +18,29 @@ namespace BitCopy
 
         private void EditNetworkShareDialog_Load( object sender, EventArgs e )
         {
-            Text = StringTable.EditNetworkShareDialog() + ((CopyItem)item).Name;
+            Text = StringTable.EditNetworkShareDialog() + item.Name;
 
             //
             // Initialize values
             //
-            useSpecificOutgoingCredentialsCheckBox.Checked = ((Items.ShareItem)item).AutoConnect;
-            credentialControl.SelectedCredential = ((Items.ShareItem)item).BrowseCredential;
-            credentialControl.ResourceName = ((Items.ShareItem)item).FilePath;
-            overflowControl.Text = ((Items.ShareItem)item).FilePath;
-            limitTotalConcurrentThreadsCheckBox.Checked = ((Items.ShareItem)item).EnableTimeCheck;
+            useSpecificOutgoingCredentialsCheckBox.Checked = item.AutoConnect;
+            credentialControl.SelectedCredential = item.BrowseCredential;
+            credentialControl.ResourceName = item.FilePath;
+            overflowControl.Text = item.FilePath;
+            limitTotalConcurrentThreadsCheckBox.Checked = item.EnableTimeCheck;
             // NumericUpDown throws ArgumentOutOfRangeException if the stored count is outside the
             // designer range of 1 to 999.
-            limitTotalConcurrentThreadsUpDown.Value = ((Items.ShareItem)item).TimeDifferenceToleranceSeconds;
-            limitItemConcurrentThreadsUpDown.Checked = ((Items.ShareItem)item).PromptToIgnoreTimeDifference;
+            limitTotalConcurrentThreadsUpDown.Value = item.TimeDifferenceToleranceSeconds;
+            limitItemConcurrentThreadsUpDown.Checked = item.PromptToIgnoreTimeDifference;
 
             // Checking this radio raises browseRadio_CheckedChanged before the name is filled in.
             // The next line must come after it so the item name, not a stale value, ends up in the
             // box.
             specificNameRadioButton.Checked = true;
-            specificNameTextBox.Text = ((CopyItem)item).Name;
-            browseSpecificNameRadioButton.Text = StringTable.TargetHostBrowse() + ((Items.ShareItem)item).FilePath;
+            specificNameTextBox.Text = item.Name;
+            browseSpecificNameRadioButton.Text = StringTable.TargetHostBrowse() + item.FilePath;
 
-            informationLabel.Text += StringTable.CreationDateLabel() + TimeHelper.AgeString( ((CopyItem)item).CreationTime );
+            informationLabel.Text += StringTable.CreationDateLabel() + TimeHelper.AgeString( item.CreationTime );
 
             UpdateToolTip();
 
@@ -64,9 +64,9 @@ namespace BitCopy
         {
             // All checks run before any field is assigned, so a rejected edit leaves the item
             // unchanged.
-            if (CopyScheduler.IsWorkingOn( (CopyItem)item ))
+            if (CopyScheduler.IsWorkingOn( item ))
             {
-                ShowMessage( StringTable.NetworkShareCopyingEditError1() + ((Items.ShareItem)item).DisplayName() + StringTable.NetworkShareCopyingEditError2(), null, MessageBoxIcon.Error );
+                ShowMessage( StringTable.NetworkShareCopyingEditError1() + item.DisplayName() + StringTable.NetworkShareCopyingEditError2(), null, MessageBoxIcon.Error );
                 return;
             }
 
@@ -83,13 +83,13 @@ namespace BitCopy
                 return;
             }
             
-            ((CopyItem)item).Name = specificNameTextBox.Text.Trim();
+            item.Name = specificNameTextBox.Text.Trim();
 
-            ((Items.ShareItem)item).AutoConnect = useSpecificOutgoingCredentialsCheckBox.Checked;
-            ((Items.ShareItem)item).BrowseCredential = credentialControl.SelectedCredential;
-            ((Items.ShareItem)item).EnableTimeCheck = limitTotalConcurrentThreadsCheckBox.Checked;
-            ((Items.ShareItem)item).TimeDifferenceToleranceSeconds = (int)limitTotalConcurrentThreadsUpDown.Value;
-            ((Items.ShareItem)item).PromptToIgnoreTimeDifference = limitItemConcurrentThreadsUpDown.Checked;
+            item.AutoConnect = useSpecificOutgoingCredentialsCheckBox.Checked;
+            item.BrowseCredential = credentialControl.SelectedCredential;
+            item.EnableTimeCheck = limitTotalConcurrentThreadsCheckBox.Checked;
+            item.TimeDifferenceToleranceSeconds = (int)limitTotalConcurrentThreadsUpDown.Value;
+            item.PromptToIgnoreTimeDifference = limitItemConcurrentThreadsUpDown.Checked;
 
             // This is called only after every field is written, so the published status reflects
             // the complete edit.
@@ -102,7 +102,7 @@ namespace BitCopy
             {
                 // This overwrites whatever name was typed. Switching back to the other radio does
                 // not restore it.
-                specificNameTextBox.Text = ((Items.ShareItem)item).FilePath;
+                specificNameTextBox.Text = item.FilePath;
             }
 
             enableThreadControls();

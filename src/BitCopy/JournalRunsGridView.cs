@@ -780,8 +780,7 @@ namespace BitCopy
             // First, add in the runs of every copy set
             List<CopyItem2> hashtable = new List<CopyItem2>();
             foreach (AbsoluteCopySet d in CopyScheduler.CopyRegistry.AbsoluteCopySets) {
-                List<CopyItem2> tempHashtable = d.GetRuns();
-                hashtable.AddRange(tempHashtable);
+                hashtable.AddRange(d.GetRuns());
             }
 
             // Now add the runs still in progress

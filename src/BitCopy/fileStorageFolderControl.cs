@@ -212,10 +212,9 @@ public partial class FileStorageFolderControl : UserControl
 		ManageDrivesDialog manageDrivesDialog = new ManageDrivesDialog();
 		manageDrivesDialog.SetPickMode(true);
 		manageDrivesDialog.SetSelectedItem(SelectedItem);
-		ManageDrivesDialog manageDrivesDialog2 = manageDrivesDialog;
-		if (manageDrivesDialog2.ShowDialog(this) == DialogResult.OK && manageDrivesDialog2.GetSelectedItem() != null)
+		if (manageDrivesDialog.ShowDialog(this) == DialogResult.OK && manageDrivesDialog.GetSelectedItem() != null)
 		{
-			SetSelectedItem(manageDrivesDialog2.GetSelectedItem());
+			SetSelectedItem(manageDrivesDialog.GetSelectedItem());
 			// An absolute path cannot be kept once a drive is chosen, because paths are relative
 			// to the drive.
 			if (Utilities.IsAbsolutePath(GetPathText()))

@@ -401,8 +401,7 @@ namespace Support
       if (high == 0)
         high = 1;
 
-      TimeSpan result2 = TimeSpan.FromDays(high);
-      return result2;
+      return TimeSpan.FromDays(high);
     }
 
     private static int tryPatternLengthScheduleCount(int days)
@@ -720,15 +719,13 @@ namespace Support
       bool unsentFound = false;
       foreach (AbsoluteCopySet acs in CopyRegistry.AbsoluteCopySets)
       {
-        bool unsent = acs.SendMissingUpdates(string.Empty);
-        unsentFound |= unsent;
+        unsentFound |= acs.SendMissingUpdates(string.Empty);
       }
       foreach (CopyGroup group in CopyRegistry.CopyGroups)
       {
         foreach (CopySetLink link in group.Links)
         {
-          bool unsent = link.CopySet.SendMissingUpdates(link.SubPath);
-          unsentFound |= unsent;
+          unsentFound |= link.CopySet.SendMissingUpdates(link.SubPath);
         }
       }
       return unsentFound;
@@ -753,8 +750,7 @@ namespace Support
 
           foreach (AbsoluteCopySet ac in CopyRegistry.AbsoluteCopySets)
           {
-            List<CopyItem2> versionList = ac.GetRuns();
-            allData.AddRange(versionList);
+            allData.AddRange(ac.GetRuns());
           }
           // Sorting by name in descending order means the total is built from the names at the top
           // of the list first. Everything past the limit is what gets trimmed.
@@ -800,7 +796,7 @@ namespace Support
       {
         if (acs.IsRunning())
         {
-          if ((object)acs.GetSourceItem() == (object)item || (object)acs.GetTargetItem() == (object)item)
+          if (acs.GetSourceItem() == item || acs.GetTargetItem() == item)
             return true;
         }
       }
@@ -811,7 +807,7 @@ namespace Support
           AbsoluteCopySet acs = link.CopySet;
           if (acs != null && acs.IsRunning())
           {
-            if ((object)acs.GetSourceItem() == (object)item || (object)acs.GetTargetItem() == (object)item)
+            if (acs.GetSourceItem() == item || acs.GetTargetItem() == item)
               return true;
           }
         }

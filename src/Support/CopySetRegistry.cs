@@ -373,10 +373,8 @@ namespace Support
             var text = name;
             var num = 0;
             while (FindEntry (text) != null) {
-                var text2 = name;
-                var num2 = num+1;
-                num = num2;
-                text = text2+num2.ToString ();
+                num++;
+                text = name+num.ToString ();
             }
             return text;
         }
@@ -418,7 +416,6 @@ namespace Support
                     +string
                        .Format (
                             StringTable.GetString730 (),
-                            (object)
                             ++num);
             }
             return text2;
@@ -696,19 +693,18 @@ namespace Support
                         share.FilePath = text;
                         share.AddedTime = DateTime.Now;
                         share.IsNetworkPath = true;
-                        var share2 = share;
                         // Refresh(true) probes the share. Unreachable shares are not registered
                         // and fall through to null.
-                        share2.IsAvailable = share2.Refresh (true);
-                        if (share2.IsAvailable) {
+                        share.IsAvailable = share.Refresh (true);
+                        if (share.IsAvailable) {
                             try {
-                                share2.CreationTime = File
+                                share.CreationTime = File
                                          .GetCreationTime (
-                                              share2.ShareKey ());
+                                              share.ShareKey ());
                             } catch (Exception) {
                             }
-                            AddEntry (share2);
-                            return share2;
+                            AddEntry (share);
+                            return share;
                         }
                     }
                 }

@@ -330,7 +330,7 @@ namespace Support
     public Boolean                          RunHistorySpaceLimitEnabled = false;
     public Int32                            RunHistoryRetentionCount = 1000;
     public Boolean                          FileSystemTimeoutEnabled = false;
-    public Single                           FontSize = 8.25f;
+    public Single                           FontSize = SmallFontSize;
     /// <summary>
     /// These two have no id in the settings string, so they keep their defaults on every start.
     /// </summary>

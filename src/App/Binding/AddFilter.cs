@@ -207,7 +207,7 @@ namespace App.Binding
         {
             // Null is returned only for an empty expression; any malformed input throws
             // GridException instead.
-            var result = (Comparison)null;
+            Comparison result = null;
             if (!TextHelper.IsNullOrWhiteSpace(expression))
             {
                 var tokens = new List<QueryToken>();

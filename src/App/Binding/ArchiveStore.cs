@@ -435,7 +435,7 @@ namespace App.Binding
 		internal ArchiveIndex(string text)
 		{
 			string currentKey = string.Empty;
-			string[] sections = text.Split(new char[] { '§' });
+			string[] sections = text.Split(new char[] { SectionSeparator });
 			for (int i = 0; i < sections.Length; i++)
 			{
 				string section = sections[i];
@@ -449,7 +449,7 @@ namespace App.Binding
 					}
 					else if (name == StringTable.hmm())
 					{
-						string[] items = value.Split(new char[] { '¦' });
+						string[] items = value.Split(new char[] { EntrySeparator });
 						for (int j = 0; j < items.Length; j++)
 						{
 							string item = items[j];
@@ -484,7 +484,7 @@ namespace App.Binding
 			{
 				if (builder.Length > 0)
 				{
-					builder.Append('§');
+					builder.Append(SectionSeparator);
 				}
 				builder.Append(string.Concat(StringTable.gci() + "=", ConfigSerializer.SerializeField(directory)));
 			}
@@ -500,7 +500,7 @@ namespace App.Binding
 			builder = new StringBuilder(string.Empty, capacity);
 			foreach (string key in entries.Keys)
 			{
-				builder.Append('§');
+				builder.Append(SectionSeparator);
 				builder.Append(StringTable.hmm() + "=");
 				builder.Append(StringTable.hmn() + "=");
 				builder.Append(key);
@@ -508,7 +508,7 @@ namespace App.Binding
 				{
 					foreach (ArchiveEntry entry in entries[key][directoryIndex])
 					{
-						builder.Append('¦');
+						builder.Append(EntrySeparator);
 						builder.Append(StringTable.hmo() + "=");
 						builder.Append(entry.Serialize());
 					}
@@ -591,13 +591,11 @@ namespace App.Binding
 		private int GetOrAddDirectory(string directory)
 		{
 			int position = FindDirectory(directory);
-			int count;
 			if (position == -1)
 			{
 				directories.Add(directory);
-				count = directories.Count - 1;
-				position = count;
-				directoryLookup.Add(directory, count);
+				position = directories.Count - 1;
+				directoryLookup.Add(directory, position);
 			}
 			return position;
 		}
@@ -726,7 +724,7 @@ namespace App.Binding
 
 		internal ArchiveEntry(string text)
 		{
-			string[] fields = text.Split(new char[] { '|' });
+			string[] fields = text.Split(new char[] { Separator });
 			for (int i = 0; i < fields.Length; i++)
 			{
 				string field = fields[i];

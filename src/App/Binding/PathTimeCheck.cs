@@ -68,10 +68,7 @@ namespace App.Binding
         /// </summary>
         internal PathTimeCheck(string t) : base(t)
         {
-            // This first Split discards its result; parsing happens in the loop below.
-            t.Split(new char[] { '^' });
-
-            foreach (string s in t.Split(new char[] { '^' }))
+            foreach (string s in t.Split(FieldSeparator))
             {
                 string k, v;
                 if (ConfigSerializer.GetKeyValue(s, out k, out v))

@@ -495,8 +495,7 @@ namespace App.Binding
                                         RunTime = date2
                                     };
 
-                                    FutureRun entry = futureRun;
-                                    list.Add(entry);
+                                    list.Add(futureRun);
                                 }
                             }
                         }
@@ -1135,7 +1134,7 @@ namespace App.Binding
                     // Returns a node around a copy of the absolute root, not around this copy set,
                     // so edits on the result do not reach the live tree. Other kinds return this
                     // same node.
-                    parent = new ReminderNode((CopySet)copySet.Root.CreateCopy());
+                    parent = new ReminderNode(copySet.Root.CreateCopy());
                     break;
 
                 default:
@@ -1201,8 +1200,7 @@ namespace App.Binding
         {
             // Matching entries are gathered first and removed afterwards, because removing them
             // while enumerating intervalList would throw.
-            ReminderNode parent = this;
-            List<ScheduledCopyJob> intervalList = parent.GetReminders();
+            List<ScheduledCopyJob> intervalList = GetReminders();
 
             bool atleastone = false;
 
@@ -1215,7 +1213,7 @@ namespace App.Binding
                     // Every removed reminder raises its own event with the node and that reminder;
                     // the state-changed event fires once at the end, and only when something was
                     // removed.
-                    CopyScheduler.RaiseRunEvent(parent, interval, ItemSourceKind.Recycle);
+                    CopyScheduler.RaiseRunEvent(this, interval, ItemSourceKind.Recycle);
                     atleastone = true;
 
                 }

@@ -56,7 +56,7 @@ namespace App.Binding {
     /// value makes the parse calls throw.
     /// </summary>
     internal ScheduledCopyJob(string settings) {
-      foreach (string part in settings.Split(';')) {
+      foreach (string part in settings.Split(FieldSeparator)) {
         string key;
         string value;
         if (ConfigSerializer.GetKeyValue(part, out key, out value)) {
@@ -99,7 +99,7 @@ namespace App.Binding {
                             this.RepeatInterval = ConfigSerializer.ToTimeSpan(value);
                             // A zero interval is replaced by one hour so the repeat arithmetic
                             // never divides by zero.
-                            if (this.RepeatInterval == new TimeSpan(0, 0, 0)) {
+                            if (this.RepeatInterval == TimeSpan.Zero) {
                               this.RepeatInterval = new TimeSpan(1, 0, 0);
                             }
                           }

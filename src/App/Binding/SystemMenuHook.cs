@@ -162,9 +162,9 @@ namespace App.Binding
                         AppendMenu(systemMenu, MfSeparator, 0, StringTable.GetString10());
                     }
 
-                    // Flag 0 equals MfString; items are appended in the order they were queued so
+                    // Items are appended in the order they were queued so
                     // their ids stay in sequence.
-                    AppendMenu(systemMenu, 0, item.GetItemId(), item.GetCaption());
+                    AppendMenu(systemMenu, MfString, item.GetItemId(), item.GetCaption());
                 }
                 // Очистить лист, больше не требуется
                 pendingItems = null;

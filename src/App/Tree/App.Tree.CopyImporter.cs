@@ -316,7 +316,7 @@ namespace App.Tree
                     {
                         if (ConflictHandler != null)
                         {
-                            ImportConflictState ret = ConflictHandler(new ReminderNode((BitCopy.CopySet)importedSet), new ReminderNode((BitCopy.CopySet)clashSet));
+                            ImportConflictState ret = ConflictHandler(new ReminderNode(importedSet), new ReminderNode(clashSet));
                             optionToApply = ret.Choice;
                             if (ret.ApplyToAll == true)
                             {

@@ -21,7 +21,7 @@ namespace BitCopy.Items
 
 			// The text is a list of key/value pairs separated by '^'. Pairs that fail to parse or
 			// have unknown keys are ignored, and a malformed bool value throws from bool.Parse.
-			foreach (var part in text.Split('^'))
+			foreach (var part in text.Split(FieldSeparator))
 			{
 				if (ConfigSerializer.GetKeyValue(part, out var key, out var value))
 				{

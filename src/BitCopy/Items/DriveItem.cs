@@ -31,7 +31,7 @@ namespace BitCopy.Items
 		internal DriveItem() {}
 		internal DriveItem(string text) : base(text)
 		{
-			foreach (var part in text.Split('^'))
+			foreach (var part in text.Split(FieldSeparator))
 			{
 				// Only the first character of the value is kept, upper-cased; an empty value
 				// leaves DriveLetter unchanged. If the key appears more than once, the last
