@@ -12,7 +12,7 @@ using Xunit;
 namespace App.Tests
 {
     /// <summary>
-    /// The model and its config file (issues 4, 6 and 7): what the program saves it reads back,
+    /// The model and its config file: what the program saves it reads back,
     /// the location lines, the credential lookup and the file filter's rules.
     /// </summary>
     public class ModelTests

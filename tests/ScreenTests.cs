@@ -15,8 +15,8 @@ using Xunit;
 namespace App.Tests
 {
     /// <summary>
-    /// The storage and credential screens (issue 10) and the copy-set dialog's filter editing and
-    /// testing (issue 11), each opened the way the program opens it.
+    /// The storage and credential screens and the copy-set dialog's filter editing and testing,
+    /// each opened the way the program opens it.
     /// </summary>
     public class ScreenTests
     {

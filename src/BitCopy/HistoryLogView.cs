@@ -184,7 +184,7 @@ namespace BitCopy
       /// <summary>   Updates the find relative settings. </summary>
       internal void RefreshFindBar()
       {
-         // Balloon tips in this window follow the global ShowBallonTips setting.
+         // Balloon tips in this window follow the global ShowTrayNotifications setting.
          toolTip.Active = CopyScheduler.Config.ShowTrayNotifications;
          findBar.UpdateFindRelatedSettings();
       }
