@@ -228,7 +228,7 @@ namespace App.Tests
                 Until(() => held.IsSet);
                 grid.SelectCopySet(queued);
                 ClickCopyNow(form, CopyMode.CopyAll);
-                Assert.True(queued.HasAnyAbsoluteCopy());
+                Assert.True(queued.HasJob());
 
                 TestEnv.Click(form, StringTable.CancelCopyText());
                 grid.SelectCopySet(running);

@@ -48,7 +48,7 @@ namespace BitCopy
         /// <summary>
         /// True while a job is queued or running.
         /// </summary>
-        internal bool HasAnyAbsoluteCopy()
+        internal bool HasJob()
         {
             return this.CurrentJob != null;
         }

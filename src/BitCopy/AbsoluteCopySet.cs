@@ -188,7 +188,7 @@ namespace BitCopy
         /// </summary>
         internal void StartCopy(bool start)
         {
-            if (!start && this.HasAnyAbsoluteCopy() && !this.IsRunning())
+            if (!start && this.HasJob() && !this.IsRunning())
                 this.IsCancelled = true;
         }
 

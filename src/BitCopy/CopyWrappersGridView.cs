@@ -274,7 +274,7 @@ namespace BitCopy {
 				UserSettings settings = CopyScheduler.Config;
 				ReminderNode item = this.items[row];
 				bool copyable = item.IsCopyable();
-				result = (item.HasAnyAbsoluteCopy() && !item.IsRelativeCopySet()) ? (item.IsRunning() ? settings.RunningColor.Value : settings.QueuedColor.Value) : (copyable ? SystemColors.Control : settings.DriveUnavailableColor.Value);
+				result = (item.HasJob() && !item.IsRelativeCopySet()) ? (item.IsRunning() ? settings.RunningColor.Value : settings.QueuedColor.Value) : (copyable ? SystemColors.Control : settings.DriveUnavailableColor.Value);
 			}
 			return result;
 		}
@@ -287,16 +287,16 @@ namespace BitCopy {
 		private void OnExpandAllClick(object sender, EventArgs e) {
 			ReminderNode item = this.GetCurrentItem();
 			if (item != null && item.GetChildCount() > 0) {
-				item.SetChecked(true);
-				item.SetCheckedRecursive(true, false);
+				item.SetExpanded(true);
+				item.SetExpandedRecursive(true, false);
 				this.UpdateRowVisibility(true);
 			}
 		}
 		private void OnCollapseAllClick(object sender, EventArgs e) {
 			ReminderNode item = this.GetCurrentItem();
 			if (item != null && item.GetChildCount() > 0) {
-				item.SetChecked(false);
-				item.SetCheckedRecursive(false, false);
+				item.SetExpanded(false);
+				item.SetExpandedRecursive(false, false);
 				this.UpdateRowVisibility(true);
 			}
 		}
@@ -307,7 +307,7 @@ namespace BitCopy {
 			this.EditCopySet();
 		}
 		private void OnEditClick(object sender, EventArgs e) {
-			MainForm.It.CopySetOpenDirWatchSetupDlg(this.GetCurrentItem());
+			MainForm.It.EditNodeFromGrid(this.GetCurrentItem());
 		}
 		private void OnOpenSourceClick(object sender, EventArgs e) {
 			this.OpenSourceFolder();
@@ -346,7 +346,7 @@ namespace BitCopy {
 			ReminderNode item = this.GetCurrentItem();
 			if (item != null) {
 				CopySet copySet = item.GetTarget() as CopySet;
-				if (copySet != null && !item.HasAnyAbsoluteCopy()) {
+				if (copySet != null && !item.HasJob()) {
 					// The child is created detached and joins Children only after OK, so a
 					// cancelled dialog leaves the tree unchanged.
 					RelativeCopySet relativeCopySet = copySet.AddChild(false);
@@ -386,14 +386,14 @@ namespace BitCopy {
 			}
 		}
 		private void PrepareContextMenu(ReminderNode item) {
-			this.expandAllMenuItem.Visible = (!item.AllChecked() && item.CountDescendants() > 1);
-			this.collapseAllMenuItem.Visible = (item.GetChildCount() > 0 && item.IsChecked());
+			this.expandAllMenuItem.Visible = (!item.AllExpanded() && item.CountDescendants() > 1);
+			this.collapseAllMenuItem.Visible = (item.GetChildCount() > 0 && item.IsExpanded());
 			this.addSubsetMenuItem.Visible = item.IsCopySet();
 			this.addSubsetMenuItem.Enabled = item.IsRelativeCopy();
 			this.editMenuItem.ToolTipText = "The copy set name, \"" + item.GetKindLabel() + StringTable.GetString158();
-			this.editMenuItem.Enabled = !item.HasAnyAbsoluteCopy();
+			this.editMenuItem.Enabled = !item.HasJob();
 			this.cancelCopyMenuItem.ToolTipText = StringTable.CancelCopyTooltip() + item.GetKindLabel() + StringTable.GetString158();
-			this.cancelCopyMenuItem.Enabled = item.HasAnyAbsoluteCopy();
+			this.cancelCopyMenuItem.Enabled = item.HasJob();
 			this.openSourceMenuItem.Visible = (this.openTargetMenuItem.Visible = !item.IsGroup());
 			if (!item.IsGroup()) {
 				string text = "Send or validate operations will not start for copy sets whose state is currently " + Environment.NewLine;
@@ -404,7 +404,7 @@ namespace BitCopy {
 			this.PrepareTrackMenu(item);
 			RelativeCopySet relativeCopySet = item.GetTarget() as RelativeCopySet;
 			this.rescanMenuItem.Visible = (this.rescanFullMenuItem.Visible = (relativeCopySet != null));
-			this.rescanFullMenuItem.Enabled = (this.rescanMenuItem.Enabled = (relativeCopySet != null && !item.HasAnyAbsoluteCopy()));
+			this.rescanFullMenuItem.Enabled = (this.rescanMenuItem.Enabled = (relativeCopySet != null && !item.HasJob()));
 		}
 		private void PrepareLinksMenu(ReminderNode item) {
 			this.goToCopySetMenuItem.Visible = item.IsLink();
@@ -446,7 +446,7 @@ namespace BitCopy {
 			if (visible) {
 				this.copyTrackMenuItem.Enabled = this.moveTrackMenuItem.Enabled = item.IsRelativeCopySet();
 				this.cancelTrackMenuItem.Enabled = CopyScheduler.CopyRegistry.Tracker.TrackedSet != null;
-				this.pasteMenuItem.Enabled = CopyScheduler.CopyRegistry.Tracker.TrackedSet != null && !item.HasAnyAbsoluteCopy();
+				this.pasteMenuItem.Enabled = CopyScheduler.CopyRegistry.Tracker.TrackedSet != null && !item.HasJob();
 			}
 		}
 		private void OnCopyTrackClick(object sender, EventArgs e) {
@@ -472,9 +472,9 @@ namespace BitCopy {
 			RelativeCopySet tracked = tracker.TrackedSet;
 			RelativeTracker.TrackMode mode = tracker.State;
 			ReminderNode item = this.GetCurrentItem();
-			// This reads item.HasAnyAbsoluteCopy before item is null-checked, so there must be a
+			// This reads item.HasJob before item is null-checked, so there must be a
 			// current row when Paste is chosen.
-			if (tracked != null && !item.HasAnyAbsoluteCopy()) {
+			if (tracked != null && !item.HasJob()) {
 				if (item != null) {
 					CopySet target = item.GetTarget() as CopySet;
 					if (target != null) {
@@ -544,7 +544,7 @@ namespace BitCopy {
 				int rowIndex = e.RowIndex;
 				ReminderNode item = this.items[rowIndex];
 				if (item.GetChildCount() > 0) {
-					item.SetChecked(!item.IsChecked());
+					item.SetExpanded(!item.IsExpanded());
 				}
 				this.UpdateRowVisibility(true);
 			}
@@ -574,18 +574,18 @@ namespace BitCopy {
 					ReminderNode item = this.GetCurrentItem();
 					if (item != null && item.GetChildCount() > 0) {
 						if (e.KeyCode == Keys.Space) {
-							item.ApplyChecked(!item.IsChecked());
+							item.SetExpandedWithSubtree(!item.IsExpanded());
 							this.UpdateRowVisibility(true);
 							return;
 						}
 						if (Utilities.IsNumLockOn()) {
-							if (e.KeyCode == Keys.Right && !item.IsChecked()) {
-								item.SetChecked(true);
+							if (e.KeyCode == Keys.Right && !item.IsExpanded()) {
+								item.SetExpanded(true);
 								this.UpdateRowVisibility(true);
 								return;
 							}
-							if (e.KeyCode == Keys.Left && item.IsChecked()) {
-								item.SetChecked(false);
+							if (e.KeyCode == Keys.Left && item.IsExpanded()) {
+								item.SetExpanded(false);
 								// In this branch Left and Right only expand or collapse while Num
 								// Lock is on; otherwise the key falls through to normal cell
 								// navigation.
@@ -600,8 +600,8 @@ namespace BitCopy {
 		}
 		internal void SetAllExpanded(bool expanded) {
 			foreach (ReminderNode item in this.items) {
-				item.SetChecked(expanded);
-				item.SetCheckedRecursive(expanded, true);
+				item.SetExpanded(expanded);
+				item.SetExpandedRecursive(expanded, true);
 			}
 			this.UpdateRowVisibility(true);
 			if (expanded && base.CurrentRow != null) {
@@ -617,7 +617,7 @@ namespace BitCopy {
 				ReminderNode item = this.items[dataGridViewRow.Index];
 				bool visible = true;
 				for (ReminderNode parent = item.GetParent(); parent != null; parent = parent.GetParent()) {
-					if (!parent.IsChecked()) {
+					if (!parent.IsExpanded()) {
 						visible = false;
 						break;
 					}
@@ -680,7 +680,7 @@ namespace BitCopy {
 					if (CopyScheduler.IsTracing) {
 						e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, string.Format("ID: {0}", item.IsLocked()));
 					}
-					if (item.HasAnyAbsoluteCopy()) {
+					if (item.HasJob()) {
 						CopyItem2 job = item.GetTarget2().GetCurrentJob();
 						if (job != null) {
 							string waiting = job.IsQueued ? "Copying is waiting in queue. " : string.Empty;
@@ -812,7 +812,7 @@ namespace BitCopy {
 					e.Value = StringTable.GetString10();
 					return;
 				}
-				bool collapsed = !item.IsChecked();
+				bool collapsed = !item.IsExpanded();
 				e.Value = collapsed ? StringTable.ExpandGlyph() : StringTable.GetString12();
 				return;
 			}
@@ -900,7 +900,7 @@ namespace BitCopy {
 				DataGridViewCell dataGridViewCell = base.Rows[e.RowIndex].Cells[e.ColumnIndex];
 				// Cells are editable only when the item has no absolute copy. Editable cells are
 				// the Enabled column, and the Watch column for copy sets only.
-				dataGridViewCell.ReadOnly = (item.HasAnyAbsoluteCopy() || (e.ColumnIndex != this.enabledColumn && e.ColumnIndex != this.watchColumn) || (e.ColumnIndex == this.watchColumn && !item.IsCopySet()));
+				dataGridViewCell.ReadOnly = (item.HasJob() || (e.ColumnIndex != this.enabledColumn && e.ColumnIndex != this.watchColumn) || (e.ColumnIndex == this.watchColumn && !item.IsCopySet()));
 				Color color = Color.Blue;
 				if (e.ColumnIndex == this.sourceColumn) {
 					CopySetLink link = item.GetTarget() as CopySetLink;
@@ -1120,14 +1120,14 @@ namespace BitCopy {
 		private void RaiseListChanged() {
 			this.WrapperListChanged?.Invoke(this, new EventArgs());
 		}
-		internal void SetCurrentCheckedState(bool enabled) {
+		internal void SetCurrentEnabled(bool enabled) {
 			ReminderNode item = this.GetCurrentItem();
 			if (item != null) {
 				item.SetCopyEnabled(enabled, true);
 			}
 			this.Invalidate();
 		}
-		internal void SetAllCheckedState(bool enabled) {
+		internal void SetAllEnabled(bool enabled) {
 			foreach (ReminderNode item in this.items) {
 				item.SetEnabled(enabled);
 			}
@@ -1171,7 +1171,7 @@ namespace BitCopy {
 							this.RequestDirectory(item, CopySet.DirectoryType.Target);
 							return;
 						}
-						if (!item.HasAnyAbsoluteCopy()) {
+						if (!item.HasJob()) {
 							this.OnItemActivated(item);
 							return;
 						}
@@ -1306,7 +1306,7 @@ namespace BitCopy {
 			}
 		}
 		private void ShowRow(int row) {
-			this.items[row].CheckAncestors();
+			this.items[row].ExpandAncestors();
 			this.UpdateRowVisibility(true);
 		}
 		private void SelectRow(int row, int column = DefaultColumn) {
@@ -1338,7 +1338,7 @@ namespace BitCopy {
 		internal int SelectItemByKey(string key) {
 			int row = -1;
 			foreach (ReminderNode item in this.items) {
-				if (item.GetTargetName() == key) {
+				if (item.GetTargetId() == key) {
 					row = this.GetRowIndex(item);
 					this.SelectRow(row, DefaultColumn);
 					break;

@@ -241,9 +241,9 @@ namespace BitCopy
             {
                 if (this.Rows[e.RowIndex].Tag is FutureRun run)
                 {
-                    if (CopyScheduler.CopyRegistry.FindEntryByName(run.TargetName) != null)
+                    if (CopyScheduler.CopyRegistry.FindEntryByName(run.TargetId) != null)
                     {
-                        MainForm.It.ShowNodeSchedule(run.TargetName);
+                        MainForm.It.ShowNodeSchedule(run.TargetId);
                         scheduleOpenRequestedIfSubscheduleWasEditedFromDetailsView = true;
                     }
                 }

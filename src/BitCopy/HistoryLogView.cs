@@ -93,7 +93,7 @@ namespace BitCopy
       {
          // The main form gets the first chance to handle Alt+key shortcuts. Only keys it does not
          // handle reach the default processing.
-         return MainForm.It.ProcessCommanKeyHelper(this, keyData) // process alt+key
+         return MainForm.It.ProcessMenuShortcut(this, keyData) // process alt+key
                 || base.ProcessCmdKey(ref msg, keyData);
       }
 
@@ -131,9 +131,9 @@ namespace BitCopy
          findBar.TextBoxToSearch = logContent;
          findBar.DefaultCaretPosition = FindBarControl.DefaultPosition.End;
          findBar.AddVisibilityHandler(FindbarVisibilityEventHandler);
-         // InitFind and FinishFind bracket the bulk load of the history and the listener hookup.
+         // BeginBulkAppend and EndBulkAppend bracket the bulk load of the history and the listener hookup.
          // Keep the appends between these two calls.
-         logContent.InitFind();
+         logContent.BeginBulkAppend();
 
          lock (CopyScheduler.LogWriter)
          {
@@ -144,7 +144,7 @@ namespace BitCopy
          }
          CopyScheduler.AddLogListener(LogWriteEventHandler);
 
-         logContent.FinishFind();
+         logContent.EndBulkAppend();
 
          Visible = true;
 
@@ -273,7 +273,7 @@ namespace BitCopy
       /// <summary>   Executes the 'activated' action. </summary>
       /// <param name="sender"> Source of the event. </param>
       /// <param name="e">      Not used. </param>
-      private void OnFormActivated(object sender, EventArgs e) => MainForm.It.ShowMainMenu(MainForm.SecondaryViewType.HistoryLogType);
+      private void OnFormActivated(object sender, EventArgs e) => MainForm.It.MarkFrontWindow(MainForm.SecondaryViewType.HistoryLogType);
       
       /// <summary>   Executes the 'find' menu item checked changed action. </summary>
       /// <param name="sender"> Source of the event. </param>

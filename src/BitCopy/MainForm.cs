@@ -423,12 +423,12 @@ namespace BitCopy
         /// <summary>   Opens the node's edit dialog: a group's for a group or link, else a set's. </summary>
         private void EditNode( ReminderNode node )
         {
-            if( node == null || node.HasAnyAbsoluteCopy() )
+            if( node == null || node.HasJob() )
             {
                 DialogHelper.Beep( this );
                 return;
             }
-            string key = node.GetTargetName();
+            string key = node.GetTargetId();
             object target = node.GetTarget();
             if( target is CopySet copySet )
             {
@@ -454,7 +454,7 @@ namespace BitCopy
         private void DeleteCurrent()
         {
             ReminderNode node = grid.GetCurrentItem();
-            if( node == null || node.HasAnyAbsoluteCopy() )
+            if( node == null || node.HasJob() )
             {
                 DialogHelper.Beep( this );
                 return;
@@ -486,7 +486,7 @@ namespace BitCopy
 
         private void SetAllEnabled( bool enabled )
         {
-            grid.SetAllCheckedState( enabled );
+            grid.SetAllEnabled( enabled );
             CopyScheduler.RaiseStateChanged();
             CopyScheduler.PublishStatus();
         }
@@ -495,7 +495,7 @@ namespace BitCopy
         private void CopyNow( CopySet.CopyMode mode, bool predict )
         {
             ReminderNode node = grid.GetCurrentItem();
-            if( node == null || !node.IsCopyable() || node.HasAnyAbsoluteCopy() )
+            if( node == null || !node.IsCopyable() || node.HasJob() )
             {
                 DialogHelper.Beep( this );
                 return;
@@ -524,7 +524,7 @@ namespace BitCopy
 
         internal void CopySetCancelCopy( ReminderNode node )
         {
-            if( node == null || !node.HasAnyAbsoluteCopy() )
+            if( node == null || !node.HasJob() )
             {
                 DialogHelper.Beep( this );
                 return;
@@ -533,7 +533,7 @@ namespace BitCopy
             CopyScheduler.RaiseStateChanged();
         }
 
-        internal void CopySetOpenDirWatchSetupDlg( ReminderNode node )
+        internal void EditNodeFromGrid( ReminderNode node )
         {
             EditNode( node );
         }
@@ -581,7 +581,7 @@ namespace BitCopy
         }
 
         /// <summary>   Gives a secondary window the main menu's shortcut keys. </summary>
-        internal bool ProcessCommanKeyHelper( Form form, Keys keyData )
+        internal bool ProcessMenuShortcut( Form form, Keys keyData )
         {
             return ProcessShortcut( mainMenu.Items, keyData );
         }
@@ -613,7 +613,7 @@ namespace BitCopy
         }
 
         /// <summary>   Marks in the View menu which secondary window is in front. </summary>
-        internal void ShowMainMenu( SecondaryViewType view )
+        internal void MarkFrontWindow( SecondaryViewType view )
         {
             activityLogMenuItem.Checked = view == SecondaryViewType.HistoryLogType;
             journalMenuItem.Checked = view == SecondaryViewType.CopyJournalType;

@@ -21,7 +21,7 @@ namespace BitCopy
         private BusyFlag miBusyFlag = new BusyFlag();
 
         /// <summary>
-        /// Lower bound for the repeat interval picker. IntervalEndChangedHandler raises any smaller
+        /// Lower bound for the repeat interval picker. RepeatIntervalChanged raises any smaller
         /// user value to this.
         /// </summary>
         private TimeSpan miMinExecutionInterval = TimeSpan.FromMinutes(5);
@@ -90,7 +90,7 @@ namespace BitCopy
         /// Returns the day list for the selected schedule type: weekly (1) or monthly (2). For
         /// daily and one-time it returns null, and the all-items box then counts zero items.
         /// </summary>
-        private CheckedListBox CopyModeCheckBoxProvider() {
+        private CheckedListBox SelectedDayList() {
             int iSelectedScheduleMode = cboScheduleType.SelectedIndex;
             CheckedListBox clb = null;
             if (iSelectedScheduleMode==1) {
@@ -304,7 +304,7 @@ namespace BitCopy
             tpDailyIntervalEndTime.Size = new System.Drawing.Size(58, 20);
             tpDailyIntervalEndTime.TabIndex = 1;
             tpDailyIntervalEndTime.Value = new DateTime(2023, 2, 10, 0, 0, 0, 0);
-            tpDailyIntervalEndTime.ValueChanged += IntervalEndChangedHandler;
+            tpDailyIntervalEndTime.ValueChanged += RepeatIntervalChanged;
             tpDailyIntervalEndTime.Leave += TimeEditLeave;
             // 
             // lblDailyIntervalEnd
@@ -368,7 +368,7 @@ namespace BitCopy
             clbMonthly.Name = "clbMonthly";
             clbMonthly.Size = new System.Drawing.Size(206, 119);
             clbMonthly.TabIndex = 12;
-            clbMonthly.ItemCheck += WeeksChanged;
+            clbMonthly.ItemCheck += MonthDays_ItemCheck;
             // 
             // cboScheduleType
             // 
@@ -419,7 +419,7 @@ namespace BitCopy
             clbWeekly.Name = "clbWeekly";
             clbWeekly.Size = new System.Drawing.Size(96, 109);
             clbWeekly.TabIndex = 13;
-            clbWeekly.ItemCheck += DaysChanged;
+            clbWeekly.ItemCheck += WeekDays_ItemCheck;
             // 
             // lblScheduleConfigurationErrors
             // 
@@ -456,7 +456,7 @@ namespace BitCopy
         /// from e.NewValue rather than GetItemChecked. List index i stands for day i+1 of the
         /// month.
         /// </summary>
-        private void WeeksChanged(object sender, ItemCheckEventArgs e)
+        private void MonthDays_ItemCheck(object sender, ItemCheckEventArgs e)
         {
             var monthly = new MonthlyTrigger();
             monthly.DaysOfMonth.Clear();
@@ -478,10 +478,10 @@ namespace BitCopy
 
         }
         /// <summary>
-        /// Same pre-change handling as WeeksChanged. The list shows Monday first, so index i is
+        /// Same pre-change handling as MonthDays_ItemCheck. The list shows Monday first, so index i is
         /// DayOfWeek (i + 1) % 7, where 0 is Sunday.
         /// </summary>
-        private void DaysChanged(object sender, ItemCheckEventArgs e)
+        private void WeekDays_ItemCheck(object sender, ItemCheckEventArgs e)
         {
             var weekly = new WeeklyTrigger();
             weekly.DaysOfWeek.Clear();
@@ -517,7 +517,7 @@ namespace BitCopy
 
         private int CheckAllItemCount()
         {
-            var clb = CopyModeCheckBoxProvider();
+            var clb = SelectedDayList();
             if (clb == null)
             {
                 return 0;
@@ -527,7 +527,7 @@ namespace BitCopy
         }
         private int CheckAllCheckedCount()
         {
-            var clb = CopyModeCheckBoxProvider();
+            var clb = SelectedDayList();
             if (clb == null)
             {
                 return 0;
@@ -544,7 +544,7 @@ namespace BitCopy
         {
             miBusyFlag.SetBusy(true);
 
-            var clb = CopyModeCheckBoxProvider();
+            var clb = SelectedDayList();
             if (clb != null)
             {
                 ListHelper.SetAllChecked(clb, state);
@@ -563,9 +563,9 @@ namespace BitCopy
 
         /// <summary>
         /// Maps each DayOfWeek value to its list index (Monday first), the reverse of the mapping
-        /// DaysChanged(object, ItemCheckEventArgs) uses.
+        /// WeekDays_ItemCheck uses.
         /// </summary>
-        private void DaysChanged(List<DayOfWeek> days)
+        private void CheckDaysOfWeek(List<DayOfWeek> days)
         {
             foreach (DayOfWeek day in Enum.GetValues(typeof(DayOfWeek)))
             {
@@ -576,7 +576,7 @@ namespace BitCopy
         /// <summary>
         /// Day n of the month is stored at list index n-1.
         /// </summary>
-        private void WeeksChanged(List<int> weeks)
+        private void CheckDaysOfMonth(List<int> weeks)
         {
             for (var i=0; i<clbMonthly.Items.Count; i++)
             {
@@ -585,12 +585,12 @@ namespace BitCopy
         }
         #endregion
 
-        private TimeSpan GetDailyIntervalBegin()
+        private TimeSpan GetRepeatUntil()
         {
             return tpDailyIntervalBeginTime.CurrentTime;
         }
 
-        private TimeSpan GetDailyIntervalEnd()
+        private TimeSpan GetRepeatInterval()
         {
             return tpDailyIntervalEndTime.CurrentTime;
         }
@@ -656,13 +656,13 @@ namespace BitCopy
                     cboScheduleType.SelectedIndex = 1;
                     // ShowWeekly clears every day, so the days are checked after it.
                     ShowWeekly();
-                    DaysChanged(weekly.DaysOfWeek);
+                    CheckDaysOfWeek(weekly.DaysOfWeek);
                 }
                 else if (schedule.Frequency is MonthlyTrigger monthly)
                 {
                     cboScheduleType.SelectedIndex = 2;
                     ShowMonthly();
-                    WeeksChanged(monthly.DaysOfMonth);
+                    CheckDaysOfMonth(monthly.DaysOfMonth);
                 }
                 else if (schedule.Frequency is OneTimeTrigger single)
                 {
@@ -760,13 +760,13 @@ namespace BitCopy
             }
         }
 
-        private void IntervalEndChangedHandler(object sender, EventArgs e)
+        private void RepeatIntervalChanged(object sender, EventArgs e)
         {
             if (!miBusyFlag.IsBusy())
             {
                 miLastUserChanges = DateTime.Now;
                 //any change to end time that would disable repetition => set to minimum repetition
-                if (GetDailyIntervalEnd()<miMinExecutionInterval)
+                if (GetRepeatInterval()<miMinExecutionInterval)
                 {
                     // Assigning CurrentTime here may raise ValueChanged again. The value then
                     // equals the minimum, so it is not raised further.
@@ -922,8 +922,8 @@ namespace BitCopy
             var newSchedule = new ScheduledCopyJob(GetExecutionTime())
             {
                 RepeatEnabled = chkDailyInterval.Checked,
-                RepeatInterval = GetDailyIntervalEnd(),
-                RepeatUntil = GetDailyIntervalBegin(),
+                RepeatInterval = GetRepeatInterval(),
+                RepeatUntil = GetRepeatUntil(),
                 Frequency = yScheduleTrigger,
                 Enabled = chkEnabled.Checked,
                 WakeToRun = chkVerifyTargetContents.Checked,

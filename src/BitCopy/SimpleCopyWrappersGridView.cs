@@ -30,7 +30,7 @@ namespace BitCopy
         /// Used as a column index wherever a default cell is selected. With the checkbox column
         /// present it is the third column, which is the name column.
         /// </summary>
-        private const int NameColPropsVersion = 2;
+        private const int DefaultColumnIndex = 2;
         /// <summary>
         /// Stays -1 when LoadRows is called without the checkbox column. IncludeColumnVisible tests
         /// this value.
@@ -38,11 +38,11 @@ namespace BitCopy
         private int ColIncludedIndex = -1;
         private int ColNameIndex;
         private int ColStatusIndex;
-        private int ColDirectoryIndex;
-        private int ColResultIndex;
-        private int ColValidIndex;
-        private int ColTargetDefinedIndex;
-        private int ColTargetValidIndex;
+        private int ColEnabledIndex;
+        private int ColSourceStorageIndex;
+        private int ColSourceIndex;
+        private int ColTargetStorageIndex;
+        private int ColTargetIndex;
         private List<CopyNode> wrappers = new List<CopyNode>();
         private CopySetRegistry currentCopySets;
         /// <summary>
@@ -152,24 +152,24 @@ namespace BitCopy
             ColNameIndex = AddSizedTextColumnWithMinWidth(StringTable.NameColumnHeader(), 200, 20);
             SetColumnToolTip(ColNameIndex, StringTable.NameColumnTip());
 
-            ColDirectoryIndex = AddCheckBoxColumnFixedWithTip(StringTable.FlagColumnHeader(), 60, StringTable.FlagColumnTip(), false);
+            ColEnabledIndex = AddCheckBoxColumnFixedWithTip(StringTable.FlagColumnHeader(), 60, StringTable.FlagColumnTip(), false);
 
 
-            ColResultIndex = AddImageColumn(string.Empty, 20, DataGridViewImageCellLayout.Normal);
-            SetColumnAutoSizeFlag(ColResultIndex, false);
-            SetColumnToolTip(ColResultIndex, StringTable.SourceStorageColumnTip());
+            ColSourceStorageIndex = AddImageColumn(string.Empty, 20, DataGridViewImageCellLayout.Normal);
+            SetColumnAutoSizeFlag(ColSourceStorageIndex, false);
+            SetColumnToolTip(ColSourceStorageIndex, StringTable.SourceStorageColumnTip());
 
-            ColValidIndex = AddSizedTextColumnWithMinWidth(StringTable.SourceColumnHeader(), 200, 20);
-            SetColumnToolTip(ColValidIndex, StringTable.SourceColumnTip() + System.Environment.NewLine + StringTable.PathColumnTipSuffix());
-            SetColumnAutoSizeFlag(ColValidIndex, false);
+            ColSourceIndex = AddSizedTextColumnWithMinWidth(StringTable.SourceColumnHeader(), 200, 20);
+            SetColumnToolTip(ColSourceIndex, StringTable.SourceColumnTip() + System.Environment.NewLine + StringTable.PathColumnTipSuffix());
+            SetColumnAutoSizeFlag(ColSourceIndex, false);
 
-            ColTargetDefinedIndex = AddImageColumn(string.Empty, 20, DataGridViewImageCellLayout.Normal);
-            SetColumnAutoSizeFlag(ColTargetDefinedIndex, false);
-            SetColumnToolTip(ColTargetDefinedIndex, StringTable.TargetStorageColumnTip());
+            ColTargetStorageIndex = AddImageColumn(string.Empty, 20, DataGridViewImageCellLayout.Normal);
+            SetColumnAutoSizeFlag(ColTargetStorageIndex, false);
+            SetColumnToolTip(ColTargetStorageIndex, StringTable.TargetStorageColumnTip());
 
-            ColTargetValidIndex = AddSizedTextColumnWithMinWidth(StringTable.TargetColumnHeader(), 200, 20);
-            SetColumnToolTip(ColTargetValidIndex, StringTable.TargetColumnTip() + System.Environment.NewLine + StringTable.PathColumnTipSuffix());
-            SetColumnAutoSizeFlag(ColTargetValidIndex, false);
+            ColTargetIndex = AddSizedTextColumnWithMinWidth(StringTable.TargetColumnHeader(), 200, 20);
+            SetColumnToolTip(ColTargetIndex, StringTable.TargetColumnTip() + System.Environment.NewLine + StringTable.PathColumnTipSuffix());
+            SetColumnAutoSizeFlag(ColTargetIndex, false);
 
             RefreshLayout();
         }
@@ -330,7 +330,7 @@ namespace BitCopy
                 }
                 return;
             }
-            else if (e.ColumnIndex == ColResultIndex)
+            else if (e.ColumnIndex == ColSourceStorageIndex)
             {
                 CopyItem FileStorageResults = wrapper.GetSourceItem();
                 if (FileStorageResults != null)
@@ -339,7 +339,7 @@ namespace BitCopy
                 }
                 return;
             }
-            else if (e.ColumnIndex == ColValidIndex)
+            else if (e.ColumnIndex == ColSourceIndex)
             {
                 CopySetLink link;
                 if ((link = wrapper.GetTarget() as CopySetLink) != null)
@@ -354,7 +354,7 @@ namespace BitCopy
                     return;
                 }
             }
-            else if (e.ColumnIndex == ColTargetDefinedIndex)
+            else if (e.ColumnIndex == ColTargetStorageIndex)
             {
                 CopyItem fileStorageDest = wrapper.GetTargetItem();
                 if (fileStorageDest != null)
@@ -363,7 +363,7 @@ namespace BitCopy
                 }
                 return;
             }
-            else if (e.ColumnIndex == ColTargetValidIndex)
+            else if (e.ColumnIndex == ColTargetIndex)
             {
                 CopySetLink link;
                 if ((link = wrapper.GetTarget() as CopySetLink) != null)
@@ -430,27 +430,27 @@ namespace BitCopy
                 e.Value = name;
                 return;
             }
-            else if (e.ColumnIndex == ColDirectoryIndex)
+            else if (e.ColumnIndex == ColEnabledIndex)
             {
                 e.Value = wrapper.IsEnabled();
                 return;
             }
-            else if (e.ColumnIndex == ColValidIndex)
+            else if (e.ColumnIndex == ColSourceIndex)
             {
                 e.Value = cellText + wrapper.GetSourceRoot();
                 return;
             }
-            else if (e.ColumnIndex == ColResultIndex)
+            else if (e.ColumnIndex == ColSourceStorageIndex)
             {
                 e.Value = FileStorageResources.Instance.GetIcon(wrapper.GetSourceItem());
                 return;
             }
-            else if (e.ColumnIndex == ColTargetDefinedIndex)
+            else if (e.ColumnIndex == ColTargetStorageIndex)
             {
                 e.Value = FileStorageResources.Instance.GetIcon(wrapper.GetTargetItem());
                 return;
             }
-            else if (e.ColumnIndex == ColTargetValidIndex)
+            else if (e.ColumnIndex == ColTargetIndex)
             {
                 e.Value = cellText + wrapper.GetTargetRoot();
                 return;
@@ -467,7 +467,7 @@ namespace BitCopy
                 CopyNode wrapper = wrappers[e.RowIndex];
 
                 Color foreColor = Color.Blue;
-                if (e.ColumnIndex == ColValidIndex)
+                if (e.ColumnIndex == ColSourceIndex)
                 {
                     CopySetLink link;
                     if ((link = wrapper.GetTarget() as CopySetLink) != null)
@@ -479,7 +479,7 @@ namespace BitCopy
                         }
                     }
                 }
-                else if (e.ColumnIndex == ColTargetValidIndex)
+                else if (e.ColumnIndex == ColTargetIndex)
                 {
                     CopySetLink link;
                     if ((link = wrapper.GetTarget() as CopySetLink) != null)
@@ -543,23 +543,23 @@ namespace BitCopy
             {
                 SortWrappers<string>((w) => w.GetDisplayPath(), toggle);
             }
-            else if (e.ColumnIndex == ColDirectoryIndex)
+            else if (e.ColumnIndex == ColEnabledIndex)
             {
                 SortWrappersWithSet<bool>((w) => w.IsEnabled(), toggle);
             }
-            else if (e.ColumnIndex == ColResultIndex)
+            else if (e.ColumnIndex == ColSourceStorageIndex)
             {
                 SortWrappersWithSet<string>((w) => ((int)FileStorageResources.Instance.GetImageIndex(w.GetSourceItem())).ToString(), toggle);
             }
-            else if (e.ColumnIndex == ColValidIndex)
+            else if (e.ColumnIndex == ColSourceIndex)
             {
                 SortWrappersWithSet<string>((w) => w.GetSourceRoot(), toggle);
             }
-            else if (e.ColumnIndex == ColTargetDefinedIndex)
+            else if (e.ColumnIndex == ColTargetStorageIndex)
             {
                 SortWrappersWithSet<string>((w) => ((int)FileStorageResources.Instance.GetImageIndex(w.GetTargetItem())).ToString(), toggle);
             }
-            else if (e.ColumnIndex == ColTargetValidIndex)
+            else if (e.ColumnIndex == ColTargetIndex)
             {
                 SortWrappersWithSet<string>((w) => w.GetTargetRoot(), toggle);
             }
@@ -579,7 +579,7 @@ namespace BitCopy
             }
             else
             {
-                SelectRowColumn(0, NameColPropsVersion);
+                SelectRowColumn(0, DefaultColumnIndex);
             }
             this.Invalidate();
         }
@@ -633,7 +633,7 @@ namespace BitCopy
             AddRows(wrappers.Count);
             RefreshPropsDict();
             RefreshLayout();
-            SelectRowColumn(0, NameColPropsVersion);
+            SelectRowColumn(0, DefaultColumnIndex);
 
             operationInfoForm.End();
 
@@ -689,12 +689,12 @@ namespace BitCopy
                             return;
                         }
                     }
-                    else if (e.ColumnIndex == ColValidIndex)
+                    else if (e.ColumnIndex == ColSourceIndex)
                     {
                         OpenDirectoryInExplorer(wrapper, CopySet.DirectoryType.Source);
                         return;
                     }
-                    else if (e.ColumnIndex == ColTargetValidIndex)
+                    else if (e.ColumnIndex == ColTargetIndex)
                     {
                         OpenDirectoryInExplorer(wrapper, CopySet.DirectoryType.Target);
                         return;
@@ -724,7 +724,7 @@ namespace BitCopy
         /// Does nothing when the coordinates are out of range, so callers can pass -1 from a failed
         /// lookup.
         /// </summary>
-        private void SelectRowColumn(int r, int c = NameColPropsVersion)
+        private void SelectRowColumn(int r, int c = DefaultColumnIndex)
         {
             if (CellCoordsInRange(r, c))
             {
@@ -745,7 +745,7 @@ namespace BitCopy
             int rowIndex = -1;
             foreach (CopyNode wrapper in wrappers)
             {
-                if (wrapper.GetTargetName() == id)
+                if (wrapper.GetTargetId() == id)
                 {
                     rowIndex = FindWrapperRowIndex(wrapper);
                     SelectRowColumn(rowIndex);
@@ -776,7 +776,7 @@ namespace BitCopy
 
         internal override void RefreshLayout()
         {
-            FitColumnToViewport(ColTargetValidIndex, DataGridViewAutoSizeColumnMode.AllCells);
+            FitColumnToViewport(ColTargetIndex, DataGridViewAutoSizeColumnMode.AllCells);
         }
         /// <summary>
         /// Builds new objects for the included entries, leaving the grid's own sets and groups

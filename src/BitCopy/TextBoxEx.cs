@@ -5,12 +5,12 @@ using System.Windows.Forms;
 
 namespace BitCopy {
 	/// <summary>
-	/// A multi-line text box that lines are appended to. Between InitFind and FinishFind the lines
+	/// A multi-line text box that lines are appended to. Between BeginBulkAppend and EndBulkAppend the lines
 	/// are only collected and then shown at once, which is much faster for a long history.
 	/// </summary>
 	public class TextBoxEx: TextBox {
 
-		/// <summary>The lines collected since InitFind; null when lines go straight to the box.</summary>
+		/// <summary>The lines collected since BeginBulkAppend; null when lines go straight to the box.</summary>
 		private StringBuilder pendingText;
 
 		/// <summary>
@@ -23,18 +23,18 @@ namespace BitCopy {
 		}
 
 		/// <summary>Starts collecting appended lines after the current text.</summary>
-		internal void InitFind() {
+		internal void BeginBulkAppend() {
 			pendingText=new StringBuilder(Text);
 		}
 
-		/// <summary>Shows the text with the lines collected since InitFind.</summary>
-		internal void FinishFind() {
+		/// <summary>Shows the text with the lines collected since BeginBulkAppend.</summary>
+		internal void EndBulkAppend() {
 			Text=pendingText.ToString();
 			pendingText=null;
 		}
 
 		/// <summary>
-		/// Adds the line and a line break: to the collected text between InitFind and FinishFind,
+		/// Adds the line and a line break: to the collected text between BeginBulkAppend and EndBulkAppend,
 		/// otherwise to the end of the box.
 		/// </summary>
 		internal void AppendOrConcatenateText(string line) {

@@ -114,7 +114,7 @@ namespace Support {
 		/// unknown target gives an empty string.
 		/// </summary>
 		[System.Runtime.CompilerServices.SpecialName]
-		internal string GetTargetName() {
+		internal string GetTargetId() {
 			var output = string.Empty;
 
 			if ( target is AbsoluteCopySet ) {

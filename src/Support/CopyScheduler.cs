@@ -441,7 +441,7 @@ namespace Support
               DateTime task = copyOut.GetNextRunTime(retroNow);
               if ((task < now) && (retroNow < task) && (node.GetStartTime() != task))
               {
-                if (!node.HasAnyAbsoluteCopy() && !node.IsLocked())
+                if (!node.HasJob() && !node.IsLocked())
                 {
                   // A fired one-time trigger is removed before the run starts, so it cannot fire
                   // again on the next tick.
@@ -497,7 +497,7 @@ namespace Support
                     node.SetEndTime(task);
                     RaiseStateChanged();
 
-                    string action = node.HasAnyAbsoluteCopy() ? StringTable.GetString679() : StringTable.GetString678();
+                    string action = node.HasJob() ? StringTable.GetString679() : StringTable.GetString678();
                     WriteLog(StringTable.GetString680() + node.GetFullPath() + StringTable.GetString681() + TimeHelper.FormatForDisplay(task) + StringTable.GetString682() + action + StringTable.GetString158());
                   }
                 }

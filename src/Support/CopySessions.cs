@@ -122,7 +122,7 @@ namespace Support
         {
             foreach (ReminderNode node in CopyScheduler.CopyRegistry.FlatEntries())
             {
-                if (!node.HasAnyAbsoluteCopy())
+                if (!node.HasJob())
                     node.VerifySources(false);
             }
             CopyScheduler.RaiseStateChanged();

@@ -260,7 +260,7 @@ namespace Support
         internal IEnumerable<AbsoluteCopySet> StartCopy(bool predict, bool verify, CopyMode mode, DateTime when)
         {
             List<AbsoluteCopySet> result = new List<AbsoluteCopySet>();
-            if (this.Enabled && this.CopySet != null && !this.CopySet.HasAnyAbsoluteCopy())
+            if (this.Enabled && this.CopySet != null && !this.CopySet.HasJob())
             {
                 if (mode == CopyMode.UseCopyLinkManualModes)
                     mode = this.LastCopyMode;

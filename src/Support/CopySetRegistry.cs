@@ -310,7 +310,7 @@ namespace Support
         internal ReminderNode FindEntryByName (string name)
         {
             foreach (ReminderNode node in FlatEntries ()) {
-                if (node.GetTargetName () == name) {
+                if (node.GetTargetId () == name) {
                     return node;
                 }
             }

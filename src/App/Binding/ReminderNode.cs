@@ -137,10 +137,10 @@ namespace App.Binding
         /// <summary>
         /// Liefert den Markierungszustand des Knotens.
         /// </summary>
-        internal bool IsChecked()
+        internal bool IsExpanded()
         {
             // Leaf cases count as checked: a copy set with exactly one node from CountNodes, a
-            // group without links, and every link. So AllChecked never fails on such a leaf,
+            // group without links, and every link. So AllExpanded never fails on such a leaf,
             // whatever its Expanded flag says.
             switch (this.GetTarget())
             {
@@ -156,9 +156,9 @@ namespace App.Binding
         /// <summary>
         /// Setzt den Markierungszustand des Knotens.
         /// </summary>
-        internal void SetChecked(bool value)
+        internal void SetExpanded(bool value)
         {
-            // Links have no Expanded flag, so setting the check state on a link node is silently
+            // Links have no Expanded flag, so setting the expanded state on a link node is silently
             // ignored.
             switch (this.GetTarget())
             {
@@ -174,16 +174,16 @@ namespace App.Binding
         /// <summary>
         /// Liefert True wenn der Knoten und alle untergeordneten Knoten markiert sind.
         /// </summary>
-        internal bool AllChecked()
+        internal bool AllExpanded()
         {
             // Stops at the first unchecked node, so an empty subtree reports only this node's own
             // state.
-            bool result = IsChecked();
+            bool result = IsExpanded();
             if (result)
             {
                 foreach (ReminderNode subNode in this.GetChildren())
                 {
-                    result = subNode.AllChecked();
+                    result = subNode.AllExpanded();
                     if (!result) break;
                 }
             }
@@ -196,38 +196,38 @@ namespace App.Binding
         /// </summary>
         /// <param name="value">Der zu setzende Markierungszustand.</param>
         /// <param name="all">Wenn True werden nur die direkt untergeordneten Knoten gesetzt, ansonsten rekursiv alle.</param>
-        internal void SetCheckedRecursive(bool value, bool all = false)
+        internal void SetExpandedRecursive(bool value, bool all = false)
         {
             // The "all" flag works opposite to what its name suggests: true keeps this to direct
             // children, and false, the default, recurses through every level.
             foreach (ReminderNode subNode in this.GetChildren())
             {
-                subNode.SetChecked(value);
+                subNode.SetExpanded(value);
                 if (!all)
                 {
-                    subNode.SetCheckedRecursive(value, all);
+                    subNode.SetExpandedRecursive(value, all);
                 }
             }
         }
 
         /// <summary>
-        /// Sets this node first and then its whole subtree, because SetCheckedRecursive never
+        /// Sets this node first and then its whole subtree, because SetExpandedRecursive never
         /// touches the node it is called on.
         /// </summary>
-        internal void ApplyChecked(bool value)
+        internal void SetExpandedWithSubtree(bool value)
         {
-            this.SetChecked(value);
-            this.SetCheckedRecursive(value, false);
+            this.SetExpanded(value);
+            this.SetExpandedRecursive(value, false);
         }
 
-        internal void CheckAncestors()
+        internal void ExpandAncestors()
         {
             // Marks every ancestor as checked, but leaves this node itself unchanged.
             ReminderNode currentNode = this;
             while (currentNode != null && currentNode.GetParent() != null)
             {
                 currentNode = currentNode.GetParent();
-                currentNode.SetChecked(true);
+                currentNode.SetExpanded(true);
             }
         }
 
@@ -487,7 +487,7 @@ namespace App.Binding
                                     FutureRun futureRun = new FutureRun
                                     {
                                         DisplayPath = GetDisplayPath(),
-                                        TargetName = GetTargetName(),
+                                        TargetId = GetTargetId(),
                                         FrequencyText = interval.Frequency.GetTypeKey(),
                                         CopyMode = interval.CopyMode,
                                         Verify = interval.Verify,
@@ -624,24 +624,24 @@ namespace App.Binding
             return result;
         }
 
-        internal bool HasAnyAbsoluteCopy()
+        internal bool HasJob()
         {
             bool result = false;
             // Works like IsRunning: the absolute root comes first, then the resolved
             // copy set of a link, then any link of a group.
             if (this.GetRoot().target is AbsoluteCopySet root)
             {
-                result = root.HasAnyAbsoluteCopy();
+                result = root.HasJob();
             }
             else if (target is CopySetLink table)
             {
-                result = table.CopySet?.HasAnyAbsoluteCopy() == true;
+                result = table.CopySet?.HasJob() == true;
             }
             else if (target is CopyGroup dataset)
             {
                 foreach (CopySetLink link in dataset.Links)
                 {
-                    if (link.CopySet != null && link.CopySet.HasAnyAbsoluteCopy() == true)
+                    if (link.CopySet != null && link.CopySet.HasJob() == true)
                     {
                         result = true;
                         break;
@@ -658,7 +658,7 @@ namespace App.Binding
             // Under an absolute root the flag is set only when that root has an absolute copy.
             // Otherwise links and groups set it on every copy set they resolve to, with no such
             // condition.
-            if (GetRoot().target is AbsoluteCopySet root && root.HasAnyAbsoluteCopy())
+            if (GetRoot().target is AbsoluteCopySet root && root.HasJob())
             {
                     root.IsCancelled = true;
             }
@@ -686,7 +686,7 @@ namespace App.Binding
         internal bool IsRelativeCopy()
         {
             // Only copy set nodes can count as relative; links and groups always return false.
-            return GetTarget() is CopySet && !this.HasAnyAbsoluteCopy();
+            return GetTarget() is CopySet && !this.HasJob();
         }
 
         /// <summary>
