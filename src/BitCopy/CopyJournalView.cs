@@ -75,7 +75,7 @@ namespace BitCopy
         {
             CopyJournalView view = Current;
             if( view != null )
-                UiDispatcher.CurrentAsync( view, () => view.runsGrid.AddRun( run, false ) );
+                UiDispatcher.RunOnUiThreadAsync( view, () => view.runsGrid.AddRun( run, false ) );
         }
 
         /// <summary>   Reloads the runs, keeping the selected one. </summary>

@@ -109,7 +109,7 @@ namespace BitCopy
 		private void Controller_InfoMessage(object sender, InfoEventArgs e)
 		{
 			//Need to use current to make sure it is run on the correct thread.
-			UiDispatcher.CurrentAsync(this,() => HandleInfoMessage(e.Message));
+			UiDispatcher.RunOnUiThreadAsync(this,() => HandleInfoMessage(e.Message));
 		}
 		
 		/// <summary>
@@ -128,7 +128,7 @@ namespace BitCopy
 		private void Controller_ErrorMessage(object sender, Support.ErrorEventArgs e)
 		{
 			//Need to use current to make sure it is run on the correct thread.
-			UiDispatcher.CurrentAsync(this,() => HandleErrorMessage(e.Message));
+			UiDispatcher.RunOnUiThreadAsync(this,() => HandleErrorMessage(e.Message));
 		}
 		
 		/// <summary>
@@ -383,7 +383,7 @@ namespace BitCopy
 		{
 			// Posted to the UI thread like the file-read handlers, because FormatButtonLoadAndSave
 			// changes button state.
-			UiDispatcher.CurrentAsync(this,() => HandleImportReverted());
+			UiDispatcher.RunOnUiThreadAsync(this,() => HandleImportReverted());
 		}
 		
 		/// <summary>
@@ -399,7 +399,7 @@ namespace BitCopy
 		/// </summary>
 		private void Controller_Completed(object sender, EventArgs e)
 		{
-			UiDispatcher.CurrentAsync(this,() => HandleCompleted());
+			UiDispatcher.RunOnUiThreadAsync(this,() => HandleCompleted());
 		}
 		
 		/// <summary>

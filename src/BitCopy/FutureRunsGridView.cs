@@ -105,7 +105,7 @@ namespace BitCopy
             this.Rows.Clear();
 
 
-            // The busy scope must be closed by ewa after loading; an exception thrown inside the
+            // The busy scope must be closed by End after loading; an exception thrown inside the
             // loop skips that call.
             BusyScope f = new BusyScope(this.FindForm(), false);
 

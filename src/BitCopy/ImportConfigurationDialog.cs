@@ -317,7 +317,7 @@ namespace BitCopy
             this.EnableDisable_OKCancelButtons();
         }
 
-        private void CrossLinkOK_Click(object sender, EventArgs e)
+        private void mApplyButton_Click(object sender, EventArgs e)
         {
             if (TextHelper.IsNullOrEmpty(this.mImportedPathLabel.Text))
             {
@@ -377,7 +377,7 @@ namespace BitCopy
             }
         }
 
-        private void CrossLinkReset_Click(object sender, EventArgs e)
+        private void mResetButton_Click(object sender, EventArgs e)
         {
             this.mImporter.RevertImport();
 
@@ -521,7 +521,7 @@ namespace BitCopy
             this.mResetButton.Text = StringTable.ResetButtonText();
             this.mToolTip.SetToolTip(this.mResetButton, StringTable.ResetButtonToolTip());
             this.mResetButton.UseVisualStyleBackColor = true;
-            this.mResetButton.Click += new EventHandler(this.CrossLinkReset_Click);
+            this.mResetButton.Click += new EventHandler(this.mResetButton_Click);
             // 
             // mApplyButton
             // 
@@ -534,7 +534,7 @@ namespace BitCopy
             this.mApplyButton.Text = StringTable.ApplyButtonText();
             this.mToolTip.SetToolTip(this.mApplyButton, StringTable.ApplyButtonToolTip());
             this.mApplyButton.UseVisualStyleBackColor = true;
-            this.mApplyButton.Click += new EventHandler(this.CrossLinkOK_Click);
+            this.mApplyButton.Click += new EventHandler(this.mApplyButton_Click);
             // 
             // mSpecifyConfigTextBox
             // 

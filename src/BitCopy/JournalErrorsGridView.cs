@@ -186,7 +186,7 @@ namespace BitCopy
             {
                 if (this.Rows[e.RowIndex].Tag is CopyError jobEvent)
                 {
-                    // Beeps when erc returns false for the error's bhj value, giving feedback that
+                    // Beeps when OpenPathInExplorer returns false for the error's Path, giving feedback that
                     // the double-click had no effect.
                     if (!Utilities.OpenPathInExplorer(jobEvent.Path)) CopyScheduler.BeepNotice(true);
                 }

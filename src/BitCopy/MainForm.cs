@@ -348,12 +348,12 @@ namespace BitCopy
 
         private void OnLogWritten( object sender, LogWriteArgs e )
         {
-            UiDispatcher.CurrentAsync( this, () => activityLog.AppendText( e.GetMessage() + Environment.NewLine ) );
+            UiDispatcher.RunOnUiThreadAsync( this, () => activityLog.AppendText( e.GetMessage() + Environment.NewLine ) );
         }
 
         private void OnStateChanged( object sender, EventArgs e )
         {
-            UiDispatcher.CurrentAsync( this, () =>
+            UiDispatcher.RunOnUiThreadAsync( this, () =>
             {
                 grid.RefreshAllRowStates();
                 runsPanel.RefreshIfSameRun( currentNode );
@@ -363,7 +363,7 @@ namespace BitCopy
 
         private void OnRunChanged( object sender, NodeBinding e )
         {
-            UiDispatcher.CurrentAsync( this, () =>
+            UiDispatcher.RunOnUiThreadAsync( this, () =>
             {
                 if( currentNode == null || e.GetNode().GetTarget() != currentNode.GetTarget() )
                     return;
@@ -376,7 +376,7 @@ namespace BitCopy
 
         private void OnStatusMessage( object sender, InfoEventArgs e )
         {
-            UiDispatcher.CurrentAsync( this, () => statusLabel.Text = e.Message );
+            UiDispatcher.RunOnUiThreadAsync( this, () => statusLabel.Text = e.Message );
         }
 
         private void OnSettingsChanged( object sender, EventArgs e )

@@ -69,11 +69,11 @@ namespace BitCopy
             tbConfigPath.Text = CopyScheduler.Config.LastBackupRestorePath;
             dgvWrappers.LoadRows(false);
             ActiveControl = btCancel;
-            RefreshCopyState();
+            ApplyToolTipSetting();
             UpdateAllControls();
         }
 
-        internal void RefreshCopyState()
+        internal void ApplyToolTipSetting()
         {
             toolTip.Active = CopyScheduler.Config.ShowTrayNotifications;
             dgvWrappers.ApplyTooltipSettings();
@@ -171,12 +171,12 @@ namespace BitCopy
             }
             else if (Utilities.IsPathAvailable(configPath, -1))
             {
-                string[] pathNames = ConfigFile.SplitCopyPaths(configPath);
+                string[] pathNames = ConfigFile.ReadConfigLines(configPath);
                 if (0 < pathNames.Length)
                 {
                     // The first entry must carry a valid copy-set timestamp. A file without one is
                     // rejected as not being a configuration file.
-                    if (ConfigFile.GetCopySetDateTime(pathNames[0]) > DateTime.MinValue)
+                    if (ConfigFile.ParseHeaderTime(pathNames[0]) > DateTime.MinValue)
                     {
                         BusyScope ql = new BusyScope(this, false);
                         try
@@ -263,7 +263,7 @@ namespace BitCopy
             tbResultConfig.Text = Path.Combine(CopyScheduler.ScratchFolder, name);
         }
 
-        private void SpecifyDestConfig_Click(object sender, EventArgs args)
+        private void OkButton_Click(object sender, EventArgs args)
         {
             // The OK button has DialogResult.OK set in the designer. Resetting it to None keeps
             // the form open unless the whole sequence succeeds.
@@ -397,7 +397,7 @@ namespace BitCopy
             btOK.Text = StringTable.OkButtonText();
             toolTip.SetToolTip(btOK, StringTable.RestoreOkButtonTip());
             btOK.UseVisualStyleBackColor = true;
-            btOK.Click += SpecifyDestConfig_Click;
+            btOK.Click += OkButton_Click;
 
             lbConfigurationFile.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             lbConfigurationFile.AutoEllipsis = true;

@@ -14,7 +14,7 @@ namespace BitCopy {
 		}
 
 		/// <summary>Queues action to run later on the control's thread and returns at once.</summary>
-		internal static void CurrentAsync(Control control, Action action) {
+		internal static void RunOnUiThreadAsync(Control control, Action action) {
 			control.BeginInvoke(action);
 		}
 	}

@@ -25,7 +25,7 @@ namespace Support
         internal string[] ReadLines()
         {
             string[] lines = this.ReadAll().Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
-            if (lines.Length != 0 && GetCopySetDateTime(lines[0]) > DateTime.MinValue)
+            if (lines.Length != 0 && ParseHeaderTime(lines[0]) > DateTime.MinValue)
                 lines = lines.Skip(1).ToArray();
             return lines;
         }
@@ -54,7 +54,7 @@ namespace Support
         /// <summary>
         /// The non-empty lines of a config file, header included.
         /// </summary>
-        internal static string[] SplitCopyPaths(string filePath)
+        internal static string[] ReadConfigLines(string filePath)
         {
             return File.ReadAllText(filePath).Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
         }
@@ -62,7 +62,7 @@ namespace Support
         /// <summary>
         /// The time a header line gives, or DateTime.MinValue when the line is no header.
         /// </summary>
-        internal static DateTime GetCopySetDateTime(string line)
+        internal static DateTime ParseHeaderTime(string line)
         {
             if (!line.StartsWith(StringTable.HeadComm()))
                 return DateTime.MinValue;

@@ -161,7 +161,7 @@ namespace Support
       CopyRegistry.DisableDirectoryEntries();
 
       ClearTempFolder();
-      CopyRegistry.RefreshContainerTree(null);
+      CopyRegistry.CheckTimeDifferences(null);
     }
 
     /// <summary>
@@ -346,7 +346,7 @@ namespace Support
       while (newN < interval.TotalDays)
         newN *= 2;
 
-      TimeSpan test = tryPatternLength(newN, target);
+      TimeSpan test = FindScheduleWindow(newN, target);
 
       // The window is only ever shortened, never lengthened past the caller's interval.
       if (test < interval)
@@ -368,19 +368,19 @@ namespace Support
     /// within nTarget. Each probe counts across every entry, so the cost grows with both the entry
     /// count and the search depth.
     /// </summary>
-    private static TimeSpan tryPatternLength(int maximumScheduleLength, int nTarget)
+    private static TimeSpan FindScheduleWindow(int maximumScheduleLength, int nTarget)
     {
       int low = 0;
       int high = maximumScheduleLength;
       int fitOnLow = 0;
-      int fitOnHigh = tryPatternLengthScheduleCount(high);
+      int fitOnHigh = CountRunsWithinDays(high);
 
       // The loop stops when the high bound already fits, when the bounds are adjacent, or when the
       // counts stop separating.
       while (fitOnHigh > nTarget && low + 1 < high && fitOnLow < fitOnHigh)
       {
         int mid = (low + high) / 2;
-        int result = tryPatternLengthScheduleCount(mid);
+        int result = CountRunsWithinDays(mid);
         if (result > nTarget)
         {
           high = mid;
@@ -404,7 +404,7 @@ namespace Support
       return TimeSpan.FromDays(high);
     }
 
-    private static int tryPatternLengthScheduleCount(int days)
+    private static int CountRunsWithinDays(int days)
     {
       int runs = 0;
       foreach (ReminderNode node in CopyRegistry.FlatEntries())
@@ -459,7 +459,7 @@ namespace Support
                   OneTimeTrigger oneTime = copyOut.Frequency as OneTimeTrigger;
                   // A deferred one-time run passes its original missed time through RunTime, so
                   // the dialog shows the time that was first missed, not the deferred one.
-                  if (!userRunScheduleDialog(oneTime != null && oneTime.RunTime < DateTime.MaxValue ? oneTime.RunTime : task, copyOut, node))
+                  if (!ConfirmMissedRun(oneTime != null && oneTime.RunTime < DateTime.MaxValue ? oneTime.RunTime : task, copyOut, node))
                     continue;
 
                   var group = node.GetTarget() as CopyGroup;
@@ -514,7 +514,7 @@ namespace Support
     /// Returns true only when the job runs now. Jobs without AskToRun always return true. The node
     /// stays locked while the modal dialog is open, so processSchedules treats it as busy.
     /// </summary>
-    private static bool userRunScheduleDialog(DateTime missed, ScheduledCopyJob s, ReminderNode node)
+    private static bool ConfirmMissedRun(DateTime missed, ScheduledCopyJob s, ReminderNode node)
     {
       bool result = true;
 

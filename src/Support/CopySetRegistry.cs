@@ -1085,14 +1085,14 @@ namespace Support
         /// With no argument, checks every entry that supports time checks. With an argument, checks
         /// only that one.
         /// </summary>
-        internal void RefreshContainerTree (PathTimeCheck check = null)
+        internal void CheckTimeDifferences (PathTimeCheck check = null)
         {
             if (check ==
                 null) {
                 foreach (CopyItem item in AllItems ()) {
                     PathTimeCheck itemCheck;
                     if ((itemCheck = item as PathTimeCheck) != null) {
-                        RefreshContainerTree (itemCheck);
+                        CheckTimeDifferences (itemCheck);
                     }
                 }
             } else {

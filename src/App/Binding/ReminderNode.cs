@@ -1161,7 +1161,7 @@ namespace App.Binding
                     {
                         if (absoluteCopySet.GetSourceItem() is PathTimeCheck dayValue)
                         {
-                            settings.RefreshContainerTree(dayValue);
+                            settings.CheckTimeDifferences(dayValue);
                         }
                     }
 
@@ -1169,7 +1169,7 @@ namespace App.Binding
                     {
                         if (absoluteCopySet.GetTargetItem() is PathTimeCheck dayValue)
                         {
-                            settings.RefreshContainerTree(dayValue);
+                            settings.CheckTimeDifferences(dayValue);
                         }
                     }
                     break;
@@ -1178,7 +1178,7 @@ namespace App.Binding
                     {
                         if (dataTable.GetSourceItem() is PathTimeCheck dayValue)
                         {
-                            settings.RefreshContainerTree(dayValue);
+                            settings.CheckTimeDifferences(dayValue);
                         }
                     }
 
@@ -1186,7 +1186,7 @@ namespace App.Binding
                     {
                         if (dataTable.GetTargetItem() is PathTimeCheck dayValue)
                         {
-                            settings.RefreshContainerTree(dayValue);
+                            settings.CheckTimeDifferences(dayValue);
                         }
                     }
                     break;

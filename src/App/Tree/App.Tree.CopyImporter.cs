@@ -138,9 +138,9 @@ namespace App.Tree
         }
 
         /// <summary>
-        /// Matching goes from the most specific test to the least: equal ami() values, then the
-        /// item's own yj lookup, then, for ChildCopyItem entries with anc false, an equal amo
-        /// letter compared case-insensitively.
+        /// Matching goes from the most specific test to the least: equal Key() values, then the
+        /// item's own FindEquivalent lookup, then, for ChildCopyItem entries with IgnoresLetter
+        /// false, an equal MountLetter compared case-insensitively.
         /// </summary>
         private void MergeItem(CopyItem commonRoot)
         {
