@@ -28,16 +28,16 @@ namespace App.Binding
         /// <summary>
         /// Initialisiert ein neue Instanz dieser Klasse.
         /// </summary>
-        /// <param name="dataSet">Das zuzuweisende Objekt vom Typ CopyGroup.</param>
-        internal ReminderNode(CopyGroup dataSet) : base (dataSet)
+        /// <param name="group">Das zuzuweisende Objekt vom Typ CopyGroup.</param>
+        internal ReminderNode(CopyGroup group) : base (group)
         {
         }
 
         /// <summary>
         /// Initialisiert ein neue Instanz dieser Klasse.
         /// </summary>
-        /// <param name="dataTable">Das zuzuweisende Objekt vom Typ CopySetLink.</param>
-        internal ReminderNode(CopySetLink dataTable) : base (dataTable)
+        /// <param name="link">Das zuzuweisende Objekt vom Typ CopySetLink.</param>
+        internal ReminderNode(CopySetLink link) : base (link)
         {
         }
 
@@ -62,10 +62,10 @@ namespace App.Binding
                     // same instance; compare them by GetTarget() rather than by reference.
                     return new ReminderNode(copySet.Parent);
                 // Verknüpfung
-                case CopySetLink dataTable:
+                case CopySetLink link:
                     // A link always leads up to its group, even when the group lies elsewhere in
                     // the copy set tree.
-                    return new ReminderNode(dataTable.Group);
+                    return new ReminderNode(link.Group);
             }
 
             // Höchste Ebene, es gibt keinen Parent mehr.
@@ -82,10 +82,10 @@ namespace App.Binding
             switch (this.target)
             {
                 // Gruppe
-                case CopyGroup dataSet:
-                    foreach (CopySetLink dataTable in dataSet.Links)
+                case CopyGroup group:
+                    foreach (CopySetLink link in group.Links)
                     {
-                        yield return new ReminderNode(dataTable);
+                        yield return new ReminderNode(link);
                     }
                     break;
 
@@ -109,10 +109,10 @@ namespace App.Binding
             switch (this.target)
             {
                 // Gruppe
-                case CopyGroup dataSet:
-                    foreach (CopySetLink dataTable in dataSet.Links)
+                case CopyGroup group:
+                    foreach (CopySetLink link in group.Links)
                     {
-                        yield return new ReminderNode(dataTable);
+                        yield return new ReminderNode(link);
                     }
                     break;
             }
@@ -146,8 +146,8 @@ namespace App.Binding
             {
                 case CopySet copySet:
                     return copySet.Expanded || copySet.CountNodes == 1;
-                case CopyGroup dataSet:
-                    return dataSet.Expanded || dataSet.Links.Count == 0;
+                case CopyGroup group:
+                    return group.Expanded || group.Links.Count == 0;
                 default:
                     return true;
             }
@@ -165,8 +165,8 @@ namespace App.Binding
                 case CopySet copySet:
                     copySet.Expanded = value;
                     break;
-                case CopyGroup dataSet:
-                    dataSet.Expanded = value;
+                case CopyGroup group:
+                    group.Expanded = value;
                     break;
             }
         }
@@ -195,17 +195,17 @@ namespace App.Binding
         /// Setzt den Markierungszustand auf untergeordnete Knoten.
         /// </summary>
         /// <param name="value">Der zu setzende Markierungszustand.</param>
-        /// <param name="all">Wenn True werden nur die direkt untergeordneten Knoten gesetzt, ansonsten rekursiv alle.</param>
-        internal void SetExpandedRecursive(bool value, bool all = false)
+        /// <param name="directChildrenOnly">Wenn True werden nur die direkt untergeordneten Knoten gesetzt, ansonsten rekursiv alle.</param>
+        internal void SetExpandedRecursive(bool value, bool directChildrenOnly = false)
         {
-            // The "all" flag works opposite to what its name suggests: true keeps this to direct
-            // children, and false, the default, recurses through every level.
+            // True keeps this to direct children, and false, the default, recurses through every
+            // level.
             foreach (ReminderNode subNode in this.GetChildren())
             {
                 subNode.SetExpanded(value);
-                if (!all)
+                if (!directChildrenOnly)
                 {
-                    subNode.SetExpandedRecursive(value, all);
+                    subNode.SetExpandedRecursive(value, directChildrenOnly);
                 }
             }
         }
@@ -263,11 +263,11 @@ namespace App.Binding
                 case AbsoluteCopySet absoluteCopySet:
                     intervalList = absoluteCopySet.Reminders;
                     break;
-                case CopyGroup dataSet:
-                    intervalList = dataSet.Reminders;
+                case CopyGroup group:
+                    intervalList = group.Reminders;
                     break;
-                case CopySetLink dataTable:
-                    intervalList = dataTable.Reminders;
+                case CopySetLink link:
+                    intervalList = link.Reminders;
                     break;
             }
 
@@ -310,11 +310,11 @@ namespace App.Binding
                 case AbsoluteCopySet absoluteCopySet:
                     date = absoluteCopySet.StartTime;
                     break;
-                case CopyGroup dataSet:
-                    date = dataSet.StartTime;
+                case CopyGroup group:
+                    date = group.StartTime;
                     break;
-                case CopySetLink dataTable:
-                    date = dataTable.StartTime;
+                case CopySetLink link:
+                    date = link.StartTime;
                     break;
             }
 
@@ -331,11 +331,11 @@ namespace App.Binding
                 case AbsoluteCopySet absoluteCopySet:
                     absoluteCopySet.StartTime = date;
                     break;
-                case CopyGroup dataSet:
-                    dataSet.StartTime = date;
+                case CopyGroup group:
+                    group.StartTime = date;
                     break;
-                case CopySetLink dataTable:
-                    dataTable.StartTime = date;
+                case CopySetLink link:
+                    link.StartTime = date;
                     break;
             }
         }
@@ -353,11 +353,11 @@ namespace App.Binding
                 case AbsoluteCopySet absoluteCopySet:
                     date = absoluteCopySet.EndTime;
                     break;
-                case CopyGroup dataSet:
-                    date = dataSet.EndTime;
+                case CopyGroup group:
+                    date = group.EndTime;
                     break;
-                case CopySetLink dataTable:
-                    date = dataTable.EndTime;
+                case CopySetLink link:
+                    date = link.EndTime;
                     break;
             }
 
@@ -374,11 +374,11 @@ namespace App.Binding
                 case AbsoluteCopySet absoluteCopySet:
                     absoluteCopySet.EndTime = date;
                     break;
-                case CopyGroup dataSet:
-                    dataSet.EndTime = date;
+                case CopyGroup group:
+                    group.EndTime = date;
                     break;
-                case CopySetLink dataTable:
-                    dataTable.EndTime = date;
+                case CopySetLink link:
+                    link.EndTime = date;
                     break;
             }
         }
@@ -396,11 +396,11 @@ namespace App.Binding
                 case AbsoluteCopySet absoluteCopySet:
                     copyMode = absoluteCopySet.LastCopyMode;
                     break;
-                case CopyGroup dataSet:
-                    copyMode = dataSet.LastCopyMode;
+                case CopyGroup group:
+                    copyMode = group.LastCopyMode;
                     break;
-                case CopySetLink dataTable:
-                    copyMode = dataTable.LastCopyMode;
+                case CopySetLink link:
+                    copyMode = link.LastCopyMode;
                     break;
             }
 
@@ -417,11 +417,11 @@ namespace App.Binding
                 case AbsoluteCopySet absoluteCopySet:
                     absoluteCopySet.LastCopyMode = copyMode;
                     break;
-                case CopyGroup dataSet:
-                    dataSet.LastCopyMode = copyMode;
+                case CopyGroup group:
+                    group.LastCopyMode = copyMode;
                     break;
-                case CopySetLink dataTable:
-                    dataTable.LastCopyMode = copyMode;
+                case CopySetLink link:
+                    link.LastCopyMode = copyMode;
                     break;
             }
         }
@@ -509,11 +509,11 @@ namespace App.Binding
         /// <summary>
         /// Liefert die Anzahl eventueller automatischer Vorgänge nach einem Zeitraum von Tagen.
         /// </summary>
-        /// <param name="e">Anzahl an Tagen.</param>
+        /// <param name="days">Anzahl an Tagen.</param>
         /// <returns>Anzahl der automatischen Vorgänge.</returns>
-        internal int CountOccurrences(int e)
+        internal int CountOccurrences(int days)
         {
-            // Each reminder adds its runs per repetition times the frequency count for e days.
+            // Each reminder adds its runs per repetition times the frequency count for the given days.
             // Disabled reminders keep a factor of zero and add nothing.
             int num = 0;
             
@@ -547,7 +547,7 @@ namespace App.Binding
                         }
                     }
 
-                    num += (num2 * interval.Frequency.CountOccurrences(e));
+                    num += (num2 * interval.Frequency.CountOccurrences(days));
                 }
             }
 
@@ -587,8 +587,8 @@ namespace App.Binding
                 case CopySet copySet:
                     ok = copySet.IsReady;
                     break;
-                case CopySetLink dataTable:
-                    ok = dataTable.IsReady();
+                case CopySetLink link:
+                    ok = link.IsReady();
                     break;
             }
 
@@ -604,15 +604,15 @@ namespace App.Binding
             {
                 result = root.IsRunning();
             }
-            else if (target is CopySetLink table && table.CopySet is AbsoluteCopySet tableRoot)
+            else if (target is CopySetLink link && link.CopySet is AbsoluteCopySet linkedSet)
             {
-                result = tableRoot.IsRunning();
+                result = linkedSet.IsRunning();
             }
-            else if (target is CopyGroup dataset)
+            else if (target is CopyGroup group)
             {
-                foreach (CopySetLink link in dataset.Links)
+                foreach (CopySetLink member in group.Links)
                 {
-                    if (link.CopySet != null && link.CopySet.IsRunning())
+                    if (member.CopySet != null && member.CopySet.IsRunning())
                     {
                         result = true;
                         break;
@@ -633,15 +633,15 @@ namespace App.Binding
             {
                 result = root.HasJob();
             }
-            else if (target is CopySetLink table)
+            else if (target is CopySetLink link)
             {
-                result = table.CopySet?.HasJob() == true;
+                result = link.CopySet?.HasJob() == true;
             }
-            else if (target is CopyGroup dataset)
+            else if (target is CopyGroup group)
             {
-                foreach (CopySetLink link in dataset.Links)
+                foreach (CopySetLink member in group.Links)
                 {
-                    if (link.CopySet != null && link.CopySet.HasJob() == true)
+                    if (member.CopySet != null && member.CopySet.HasJob() == true)
                     {
                         result = true;
                         break;
@@ -662,23 +662,23 @@ namespace App.Binding
             {
                     root.IsCancelled = true;
             }
-            else if (GetTarget() is CopyGroup dataset)
+            else if (GetTarget() is CopyGroup group)
             {
-                foreach (CopySetLink table in dataset.Links)
+                foreach (CopySetLink link in group.Links)
                 {
-                    AbsoluteCopySet tableRoot = table.CopySet;
-                    if (tableRoot != null)
+                    AbsoluteCopySet linkedSet = link.CopySet;
+                    if (linkedSet != null)
                     {
-                        tableRoot.IsCancelled = true;
+                        linkedSet.IsCancelled = true;
                     }
                 }
             }
-            else if (GetTarget() is CopySetLink table)
+            else if (GetTarget() is CopySetLink link)
             {
-                AbsoluteCopySet tableRoot = table.CopySet;
-                if (tableRoot != null)
+                AbsoluteCopySet linkedSet = link.CopySet;
+                if (linkedSet != null)
                 {
-                    tableRoot.IsCancelled = true;
+                    linkedSet.IsCancelled = true;
                 }
             }
         }
@@ -704,12 +704,12 @@ namespace App.Binding
 
             switch (target)
             {
-                case CopySetLink table:
+                case CopySetLink link:
                     // CopySet is used without a null check here, while it is checked for null
                     // elsewhere.
-                    return table.CopySet.Lock.IsBusy();
-                case CopyGroup dataset:
-                    foreach (CopySetLink link in dataset.Links)
+                    return link.CopySet.Lock.IsBusy();
+                case CopyGroup group:
+                    foreach (CopySetLink link in group.Links)
                     {
                         if (link.CopySet.Lock.IsBusy())
                         {
@@ -738,13 +738,13 @@ namespace App.Binding
 
             switch (this.target)
             {
-                case CopySetLink dataTable:
-                    dataTable.CopySet.Lock.SetBusy(locked);
+                case CopySetLink link:
+                    link.CopySet.Lock.SetBusy(locked);
                     break;
-                case CopyGroup dataSet:
-                    foreach (CopySetLink dataTable in dataSet.Links)
+                case CopyGroup group:
+                    foreach (CopySetLink link in group.Links)
                     {
-                        dataTable.CopySet.Lock.SetBusy(locked);
+                        link.CopySet.Lock.SetBusy(locked);
                     }
                     break;
             }
@@ -766,8 +766,8 @@ namespace App.Binding
                     break;
 
                 // Verknüpfung.
-                case CopySetLink dataTable:
-                    virtualFlag = dataTable.CopySet.IncludeSubdirectories;
+                case CopySetLink link:
+                    virtualFlag = link.CopySet.IncludeSubdirectories;
                     break;
             }
 
@@ -802,8 +802,8 @@ namespace App.Binding
                     progressObject = absoluteCopySet.CurrentJob;
                     break;
                 // Verknüpfung.
-                case CopySetLink dataTable:
-                    progressObject = dataTable.CopySet?.CurrentJob;
+                case CopySetLink link:
+                    progressObject = link.CopySet?.CurrentJob;
                     break;
             }
             return progressObject;
@@ -881,13 +881,13 @@ namespace App.Binding
                     // subpath, so every copy set in one tree gives the same list.
                     progress =  copySet.Root.GetJobs(String.Empty);
                     break;
-                case CopySetLink dataTable:
-                    progress = dataTable.CopySet.GetJobs(dataTable.SubPath);
+                case CopySetLink link:
+                    progress = link.CopySet.GetJobs(link.SubPath);
                     break;
-                case CopyGroup dataSet:
-                    foreach (CopySetLink dataTable in dataSet.Links)
+                case CopyGroup group:
+                    foreach (CopySetLink link in group.Links)
                     {
-                        progress.AddRange(dataTable.CopySet.GetJobs(dataTable.SubPath));
+                        progress.AddRange(link.CopySet.GetJobs(link.SubPath));
                     }
                     break;
             }
@@ -919,9 +919,9 @@ namespace App.Binding
                 case CopySet copySet when !TextHelper.IsNullOrEmpty(copySet.Statistics.LastCopyTimestamp):
                     num = copySet.TotalCount;
                     break;
-                case CopySetLink dataTable when !TextHelper.IsNullOrEmpty(dataTable.Statistics.LastCopyTimestamp):
+                case CopySetLink link when !TextHelper.IsNullOrEmpty(link.Statistics.LastCopyTimestamp):
                     // Verknüpfung.
-                    num = dataTable.Statistics.TotalCount;
+                    num = link.Statistics.TotalCount;
                     break;
             }
 
@@ -943,9 +943,9 @@ namespace App.Binding
                 case CopySet copySet when !TextHelper.IsNullOrEmpty(copySet.Statistics.LastCopyTimestamp):
                     num = copySet.TotalSize;
                     break;
-                case CopySetLink dataTable when !TextHelper.IsNullOrEmpty(dataTable.Statistics.LastCopyTimestamp):
+                case CopySetLink link when !TextHelper.IsNullOrEmpty(link.Statistics.LastCopyTimestamp):
                     // Verknüpfung.
-                    num = dataTable.Statistics.TotalSize;
+                    num = link.Statistics.TotalSize;
                     break;
             }
 
@@ -966,9 +966,9 @@ namespace App.Binding
                 case CopySet copySet:
                     option = copySet.Statistics;
                     break;
-                case CopySetLink dataTable:
+                case CopySetLink link:
                     // Verknüpfung.
-                    option = dataTable.Statistics;
+                    option = link.Statistics;
                     break;
             }
 
@@ -1014,15 +1014,15 @@ namespace App.Binding
         /// <summary>
         /// Sperrt/Entsperrt den Ablauf der Datensicherung.
         /// </summary>
-        internal void SetCopyEnabled(bool value, bool recursiv)
+        internal void SetCopyEnabled(bool value, bool includeSelf)
         {
-            // In spite of its name, "recursiv" only decides whether this node's own flag is set;
+            // "includeSelf" only decides whether this node's own flag is set;
             // the children of a copy set and the links of a group are always set either way.
             switch (this.target)
             {
                 // CopySet
                 case CopySet copySet:
-                    if (recursiv)
+                    if (includeSelf)
                     {
                         copySet.Enabled = value;
                     }
@@ -1034,23 +1034,23 @@ namespace App.Binding
                     break;
 
                 // Gruppe.
-                case CopyGroup dataSet:
-                    if (recursiv)
+                case CopyGroup group:
+                    if (includeSelf)
                     {
-                        dataSet.Enabled = value;
+                        group.Enabled = value;
                     }
 
-                    foreach (CopySetLink dataTable in dataSet.Links)
+                    foreach (CopySetLink link in group.Links)
                     {
-                        dataTable.Enabled = value;
+                        link.Enabled = value;
                     }
                     break;
 
                 // Verknüpfung.
-                case CopySetLink dataTable:
-                    if (recursiv)
+                case CopySetLink link:
+                    if (includeSelf)
                     {
-                        dataTable.Enabled = value;
+                        link.Enabled = value;
                     }
                     break;
             }
@@ -1079,17 +1079,17 @@ namespace App.Binding
                         amount += child.CountEnabled;
                     }
                     break;
-                case CopyGroup dataSet:
+                case CopyGroup group:
                     // Gruppe.
-                    amount = dataSet.Enabled ? 1 : 0;
-                    foreach (CopySetLink dataTable in dataSet.Links)
+                    amount = group.Enabled ? 1 : 0;
+                    foreach (CopySetLink link in group.Links)
                     {
-                        amount += dataTable.Enabled ? 1 : 0;
+                        amount += link.Enabled ? 1 : 0;
                     }
                     break;
-                case CopySetLink dataTable:
+                case CopySetLink link:
                     // Verknüpfung.
-                    amount = dataTable.Enabled ? 1 : 0;
+                    amount = link.Enabled ? 1 : 0;
                     break;
             }
 
@@ -1109,12 +1109,12 @@ namespace App.Binding
                     copySet.VerifySource(isNew);
                     break;
                 // Verknüpfung.
-                case CopySetLink dataTable:
-                    dataTable.VerifySources(isNew);
+                case CopySetLink link:
+                    link.VerifySources(isNew);
                     break;
                 // Gruppe.
-                case CopyGroup dataSet:
-                    dataSet.VerifySources(isNew);
+                case CopyGroup group:
+                    group.VerifySources(isNew);
                     break;
             }
         }
@@ -1173,18 +1173,18 @@ namespace App.Binding
                         }
                     }
                     break;
-                case CopySetLink dataTable:
-                    if (dataTable.GetSourceItem() != null)
+                case CopySetLink link:
+                    if (link.GetSourceItem() != null)
                     {
-                        if (dataTable.GetSourceItem() is PathTimeCheck dayValue)
+                        if (link.GetSourceItem() is PathTimeCheck dayValue)
                         {
                             settings.CheckTimeDifferences(dayValue);
                         }
                     }
 
-                    if (dataTable.GetTargetItem() != null)
+                    if (link.GetTargetItem() != null)
                     {
-                        if (dataTable.GetTargetItem() is PathTimeCheck dayValue)
+                        if (link.GetTargetItem() is PathTimeCheck dayValue)
                         {
                             settings.CheckTimeDifferences(dayValue);
                         }
@@ -1196,7 +1196,7 @@ namespace App.Binding
         /// <summary>
         /// Entfernt die Planungsintervalle, die zum angegebenen Zeitpunkt abgelaufen sind.
         /// </summary>
-        internal void RemoveExpired(DateTime e)
+        internal void RemoveExpired(DateTime cutoff)
         {
             // Matching entries are gathered first and removed afterwards, because removing them
             // while enumerating intervalList would throw.
@@ -1206,7 +1206,7 @@ namespace App.Binding
 
             if (intervalList != null)
             {
-                List<ScheduledCopyJob> deleteList = intervalList.FindAll(item => item.IsPastDue(e));
+                List<ScheduledCopyJob> deleteList = intervalList.FindAll(item => item.IsPastDue(cutoff));
                 foreach (ScheduledCopyJob interval in deleteList)
                 {
                     intervalList.Remove(interval);
