@@ -16,11 +16,11 @@ namespace BitCopy
             this.InitializeComponent();
         }
 
-        internal void OpenFor(string s, string v, string t = "")
+        internal void OpenFor(string rootFolder, string selectedSubPath, string usage = "")
         {
-            if (!TextHelper.IsNullOrWhiteSpace(t))
-                this.Text = StringTable.fqh() + t.ToLower();
-            this.folderTree.LoadFolder(s, v);
+            if (!TextHelper.IsNullOrWhiteSpace(usage))
+                this.Text = StringTable.fqh() + usage.ToLower();
+            this.folderTree.LoadFolder(rootFolder, selectedSubPath);
             // The handler is added on every call, so calling OpenFor twice raises the dialog's
             // event twice per change.
             this.folderTree.AddPathChangedHandler(this.TreePathChanged);
@@ -120,13 +120,13 @@ namespace BitCopy
         /// </summary>
         private void ReloadButtonClick(object sender, EventArgs e)
         {
-            string t = this.SelectedPath();
-            string v = folderTree.RootPath();
+            string selectedPath = this.SelectedPath();
+            string rootPath = folderTree.RootPath();
             // The selected path always begins with the root, so the remainder after root plus
             // separator is passed back to restore the selection after reloading.
-            if (t.StartsWith(v))
+            if (selectedPath.StartsWith(rootPath))
             {
-                folderTree.LoadFolder(v, t.Substring(v.Length + 1));
+                folderTree.LoadFolder(rootPath, selectedPath.Substring(rootPath.Length + 1));
             }
         }
 

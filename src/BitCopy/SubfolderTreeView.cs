@@ -115,16 +115,16 @@ namespace BitCopy
             this.pathChanged?.Invoke(this, e);
         }
 
-        private void RaisePathChanged(string s)
+        private void RaisePathChanged(string relativePath)
         {
-            this.OnPathChanged(new PathEventArgs(s));
+            this.OnPathChanged(new PathEventArgs(relativePath));
         }
 
-        private void RaisePathChanged(TreeNode t)
+        private void RaisePathChanged(TreeNode node)
         {
-            if (t != null)
+            if (node != null)
             {
-                this.RaisePathChanged(this.GetNodePath(t));
+                this.RaisePathChanged(this.GetNodePath(node));
             }
         }
 
@@ -135,47 +135,47 @@ namespace BitCopy
             return this.rootPath;
         }
 
-        void SetRootPath(string v)
+        void SetRootPath(string path)
         {
-            this.rootPath = v;
+            this.rootPath = path;
         }
 
-        internal void LoadFolder(string s, string t = "")
+        internal void LoadFolder(string rootFolder, string selectedSubPath = "")
         {
-            if (!s.EndsWith(Path.DirectorySeparatorChar.ToString()))
-                s += Path.DirectorySeparatorChar;
+            if (!rootFolder.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                rootFolder += Path.DirectorySeparatorChar;
             // Stops with the tree unchanged when the root check fails, so an earlier tree and root
             // stay loaded.
-            if (!Utilities.IsPathAvailable(s, 5000)) return;
+            if (!Utilities.IsPathAvailable(rootFolder, 5000)) return;
             // The root is stored without a trailing backslash; every path built from it adds one
             // separator, and substrings skip RootPath().Length + 1 characters.
-            this.SetRootPath(s.TrimEnd(Path.DirectorySeparatorChar));
+            this.SetRootPath(rootFolder.TrimEnd(Path.DirectorySeparatorChar));
             this.Nodes.Clear();
 
-            TreeNode u = new TreeNode() { Text = s, Tag = new FolderNodeTag() };
-            u.ImageIndex = u.SelectedImageIndex = (int)TreeImageListIndex.FolderOpen;
-            this.Nodes.Add(u);
+            TreeNode rootNode = new TreeNode() { Text = rootFolder, Tag = new FolderNodeTag() };
+            rootNode.ImageIndex = rootNode.SelectedImageIndex = (int)TreeImageListIndex.FolderOpen;
+            this.Nodes.Add(rootNode);
 
             try
             {
-                foreach (string v in Directory.EnumerateDirectories(s, "*", System.IO.SearchOption.TopDirectoryOnly))
+                foreach (string folder in Directory.EnumerateDirectories(rootFolder, "*", System.IO.SearchOption.TopDirectoryOnly))
                 {
-                    TreeNode w = new TreeNode();
+                    TreeNode child = new TreeNode();
                     // Top-level nodes hold the name relative to the root, which is also the
                     // relative path used when they are expanded.
-                    string x = w.Text = v.Substring(this.RootPath().Length + 1);
-                    w.ImageIndex = w.SelectedImageIndex = (int)TreeImageListIndex.FolderClosed;
-                    w.Tag = new FolderNodeTag() { RelativePath = x, FolderName = x };
-                    w.Nodes.Add(new TreeNode(StringTable.fzi()));
-                    u.Nodes.Add(w);
+                    string name = child.Text = folder.Substring(this.RootPath().Length + 1);
+                    child.ImageIndex = child.SelectedImageIndex = (int)TreeImageListIndex.FolderClosed;
+                    child.Tag = new FolderNodeTag() { RelativePath = name, FolderName = name };
+                    child.Nodes.Add(new TreeNode(StringTable.fzi()));
+                    rootNode.Nodes.Add(child);
                 }
             }
             catch (Exception)
             {
             }
 
-            if (!TextHelper.IsNullOrWhiteSpace(t))
-                this.SelectPath(t);
+            if (!TextHelper.IsNullOrWhiteSpace(selectedSubPath))
+                this.SelectPath(selectedSubPath);
             else
             {
                 if (this.Nodes.Count > 0)
@@ -194,9 +194,9 @@ namespace BitCopy
             return this.RootPath() + Path.DirectorySeparatorChar + this.GetNodePath(this.SelectedNode);
         }
 
-        internal void SetSelectedPath(string v)
+        internal void SetSelectedPath(string path)
         {
-            this.SelectPath(v);
+            this.SelectPath(path);
         }
 
         #region Events Raising
@@ -283,16 +283,16 @@ namespace BitCopy
 
         private string GetNodePath(TreeNode node)
         {
-            string r = string.Empty;
+            string path = string.Empty;
             // The root node is not part of the path, so the loop stops before it; the root itself
             // yields an empty string.
-            for (TreeNode t = node; t != null && t.Parent != null; t = t.Parent)
+            for (TreeNode current = node; current != null && current.Parent != null; current = current.Parent)
             {
-                if (!TextHelper.IsNullOrEmpty(r))
-                    r = Path.DirectorySeparatorChar + r;
-                r = t.Text + r;
+                if (!TextHelper.IsNullOrEmpty(path))
+                    path = Path.DirectorySeparatorChar + path;
+                path = current.Text + path;
             }
-            return r;
+            return path;
         }
 
         /// <summary>
@@ -301,37 +301,37 @@ namespace BitCopy
         /// <param name="node"></param>
         private void LoadSubfolders(TreeNode node)
         {
-            string r = (node.Tag as FolderNodeTag).RelativePath;
-            string s = this.RootPath() + Path.DirectorySeparatorChar + r;
+            string relativePath = (node.Tag as FolderNodeTag).RelativePath;
+            string folder = this.RootPath() + Path.DirectorySeparatorChar + relativePath;
 
             node.Nodes.Clear();
             // When the folder check fails the user is told and the node is left with no children,
             // placeholder included.
-            if (!Utilities.DirectoryExists(s, -1))
+            if (!Utilities.DirectoryExists(folder, -1))
             {
-                DialogHelper.ShowMessage(this, StringTable.htx() + s + StringTable.fqk(), null, StringTable.GetString10(), false);
+                DialogHelper.ShowMessage(this, StringTable.htx() + folder + StringTable.fqk(), null, StringTable.GetString10(), false);
                 return;
             }
 
             try
             {
-                foreach (string v in Directory.EnumerateDirectories(s, "*", System.IO.SearchOption.TopDirectoryOnly))
+                foreach (string subfolder in Directory.EnumerateDirectories(folder, "*", System.IO.SearchOption.TopDirectoryOnly))
                 {
                     try
                     {
                         // Only probes whether the folder can be listed; folders whose listing
                         // throws are left out of the tree.
-                        Directory.EnumerateDirectories(v);
+                        Directory.EnumerateDirectories(subfolder);
                     }
                     catch
                     {
                         continue;
                     }
-                    string w = v.Substring(s.Length + 1);
-                    TreeNode x = new TreeNode(w, (int)TreeImageListIndex.FolderClosed, (int)TreeImageListIndex.FolderClosed);
-                    x.Tag = new FolderNodeTag() { RelativePath = r + Path.DirectorySeparatorChar + w, FolderName = w };
-                    x.Nodes.Add(new TreeNode(StringTable.fzi()));
-                    node.Nodes.Add(x);
+                    string name = subfolder.Substring(folder.Length + 1);
+                    TreeNode child = new TreeNode(name, (int)TreeImageListIndex.FolderClosed, (int)TreeImageListIndex.FolderClosed);
+                    child.Tag = new FolderNodeTag() { RelativePath = relativePath + Path.DirectorySeparatorChar + name, FolderName = name };
+                    child.Nodes.Add(new TreeNode(StringTable.fzi()));
+                    node.Nodes.Add(child);
                 }
             }
             catch { }
@@ -345,25 +345,25 @@ namespace BitCopy
             internal string RelativePath = string.Empty;
         }
 
-        private TreeNode FindNode(string[] v)
+        private TreeNode FindNode(string[] segments)
         {
-            TreeNode r = null;
+            TreeNode found = null;
 
             // An empty segment list selects the root node.
-            if (v.Length == 0)
+            if (segments.Length == 0)
                 return this.Nodes[0];
 
-            TreeNodeCollection t = this.Nodes[0].Nodes;
+            TreeNodeCollection level = this.Nodes[0].Nodes;
 
-            foreach (string s in v)
+            foreach (string segment in segments)
             {
-                bool q = false;
-                foreach (TreeNode node in t)
+                bool matched = false;
+                foreach (TreeNode node in level)
                 {
-                    FolderNodeTag u = node.Tag as FolderNodeTag;
-                    if (u == null)
+                    FolderNodeTag tag = node.Tag as FolderNodeTag;
+                    if (tag == null)
                         continue;
-                    if (u.FolderName != s)
+                    if (tag.FolderName != segment)
                         continue;
 
                     // Walking the path loads each unloaded level on the way so the next segment
@@ -371,73 +371,73 @@ namespace BitCopy
                     if (node.Nodes.Count == 1 && node.Nodes[0].Tag == null)
                         this.LoadSubfolders(node);
 
-                    t = node.Nodes;
-                    r = node;
-                    q = true;
+                    level = node.Nodes;
+                    found = node;
+                    matched = true;
 
                     break;
                 }
 
-                if (!q)
+                if (!matched)
                 {
-                    r = null;
+                    found = null;
                     break;
                 }
             }
 
-            return r;
+            return found;
         }
 
-        void SelectPath(string v)
+        void SelectPath(string path)
         {
             if (this.Nodes.Count == 0)
                 return;
 
-            if (TextHelper.IsNullOrEmpty(v))
+            if (TextHelper.IsNullOrEmpty(path))
             {
                 this.SelectedNode = this.Nodes[0];
                 return;
             }
 
-            v = v.TrimEnd('\\');
-            string[] s = v.Split(new string[] { Path.DirectorySeparatorChar.ToString() }, StringSplitOptions.RemoveEmptyEntries);
+            path = path.TrimEnd('\\');
+            string[] segments = path.Split(new string[] { Path.DirectorySeparatorChar.ToString() }, StringSplitOptions.RemoveEmptyEntries);
 
-            TreeNodeCollection node = this.Nodes[0].Nodes;
-            TreeNode r = null;
+            TreeNodeCollection level = this.Nodes[0].Nodes;
+            TreeNode found = null;
 
-            if (node.Count > 0)
+            if (level.Count > 0)
             {
-                r = this.FindNode(s);
+                found = this.FindNode(segments);
 
                 // If the direct lookup fails, the nodes are expanded step by step along the path,
                 // filling them through OnBeforeExpand, with one update batch around all of it.
-                if (r == null)
+                if (found == null)
                 {
                     this.manageUpdate = false;
                     this.BeginUpdate();
 
-                    foreach (string t in s)
+                    foreach (string segment in segments)
                     {
-                        foreach (TreeNode q in node)
+                        foreach (TreeNode candidate in level)
                         {
-                            FolderNodeTag w = q.Tag as FolderNodeTag;
-                            if (w == null)
+                            FolderNodeTag tag = candidate.Tag as FolderNodeTag;
+                            if (tag == null)
                             {
-                                r = null;
-                                node = null;
+                                found = null;
+                                level = null;
                                 break;
                             }
-                            if (w.FolderName != t)
+                            if (tag.FolderName != segment)
                                 continue;
 
-                            if (!q.IsExpanded)
-                                q.Expand();
+                            if (!candidate.IsExpanded)
+                                candidate.Expand();
 
-                            r = q;
-                            node = q.Nodes;
+                            found = candidate;
+                            level = candidate.Nodes;
                             break;
                         }
-                        if (node == null || node.Count == 0)
+                        if (level == null || level.Count == 0)
                             break;
                     }
 
@@ -446,14 +446,14 @@ namespace BitCopy
                 }
 
                 this.selecting.SetBusy(true);
-                this.SelectedNode = r;
+                this.SelectedNode = found;
                 this.selecting.SetBusy(false);
-                if (r != null)
+                if (found != null)
                 {
                     // The found node is expanded only when its path differs from the requested
                     // one, which means the walk stopped partway.
-                    if (!TextHelper.AreEqual(this.GetNodePath(r), true, v))
-                        r.Expand();
+                    if (!TextHelper.AreEqual(this.GetNodePath(found), true, path))
+                        found.Expand();
                     this.NotifySelectedNode();
                 }
                 else
