@@ -220,7 +220,7 @@ namespace App.Tests
                     gate.Wait(10000);
                 }
             };
-            CopyScheduler.AddLogListener(hold);
+            CopyScheduler.AddStateChangedListener(hold);
             try
             {
                 grid.SelectCopySet(running);
@@ -243,7 +243,7 @@ namespace App.Tests
             {
                 gate.Set();
                 WaitIdle();
-                CopyScheduler.RemoveLogListener(hold);
+                CopyScheduler.RemoveStateChangedListener(hold);
             }
 
             Assert.Empty(Directory.GetFileSystemEntries(target1));

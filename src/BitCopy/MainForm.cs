@@ -81,9 +81,9 @@ namespace BitCopy
             CopyScheduler.Config.MainWindowGeometry.Restore( this );
 
             CopyScheduler.AddLogListener( new EventHandler<LogWriteArgs>( OnLogWritten ) );
-            CopyScheduler.AddLogListener( new EventHandler<EventArgs>( OnStateChanged ) );
-            CopyScheduler.AddLogListener( new EventHandler<NodeBinding>( OnRunChanged ) );
-            CopyScheduler.AddLogListener( new EventHandler<InfoEventArgs>( OnStatusMessage ) );
+            CopyScheduler.AddStateChangedListener( new EventHandler<EventArgs>( OnStateChanged ) );
+            CopyScheduler.AddRunChangedListener( new EventHandler<NodeBinding>( OnRunChanged ) );
+            CopyScheduler.AddStatusListener( new EventHandler<InfoEventArgs>( OnStatusMessage ) );
             UserSettings.SettingsChanged += OnSettingsChanged;
 
             schedulesGrid.SetupColumns();
@@ -367,10 +367,10 @@ namespace BitCopy
             {
                 if( currentNode == null || e.GetNode().GetTarget() != currentNode.GetTarget() )
                     return;
-                if( e.Handler() == ItemSourceKind.Added )
-                    schedulesGrid.AddRow( e.Filter(), false );
+                if( e.Kind() == ItemSourceKind.Added )
+                    schedulesGrid.AddRow( e.Reminder(), false );
                 else
-                    schedulesGrid.RemoveRow( e.Filter() );
+                    schedulesGrid.RemoveRow( e.Reminder() );
             } );
         }
 
@@ -694,9 +694,9 @@ namespace BitCopy
                 grid.UnhookHandlers();
                 adBar.StopRotation();
                 CopyScheduler.RemoveLogListener( new EventHandler<LogWriteArgs>( OnLogWritten ) );
-                CopyScheduler.RemoveLogListener( new EventHandler<EventArgs>( OnStateChanged ) );
-                CopyScheduler.RemoveLogListener( new EventHandler<NodeBinding>( OnRunChanged ) );
-                CopyScheduler.RemoveLogListener( new EventHandler<InfoEventArgs>( OnStatusMessage ) );
+                CopyScheduler.RemoveStateChangedListener( new EventHandler<EventArgs>( OnStateChanged ) );
+                CopyScheduler.RemoveRunChangedListener( new EventHandler<NodeBinding>( OnRunChanged ) );
+                CopyScheduler.RemoveStatusListener( new EventHandler<InfoEventArgs>( OnStatusMessage ) );
                 UserSettings.SettingsChanged -= OnSettingsChanged;
                 HistoryLogView.Instance?.Close();
                 CopyJournalView.Current?.Close();

@@ -47,35 +47,35 @@ namespace Support {
 
 namespace App.Binding {
 	internal class NodeBinding : NodeEventArgs {
-		private ScheduledCopyJob filter;
+		private ScheduledCopyJob reminder;
 
-		private ItemSourceKind handler;
+		private ItemSourceKind kind;
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal ScheduledCopyJob Filter() {
-			return filter;
+		internal ScheduledCopyJob Reminder() {
+			return reminder;
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal void Filter( ScheduledCopyJob value ) {
-			filter = value;
+		internal void Reminder( ScheduledCopyJob value ) {
+			reminder = value;
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal ItemSourceKind Handler() {
-			return handler;
+		internal ItemSourceKind Kind() {
+			return kind;
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal void Handler( ItemSourceKind value ) {
-			handler = value;
+		internal void Kind( ItemSourceKind value ) {
+			kind = value;
 		}
 
-		internal NodeBinding( ReminderNode value, ScheduledCopyJob value2, ItemSourceKind value3 )
+		internal NodeBinding( ReminderNode node, ScheduledCopyJob reminder, ItemSourceKind kind )
 		:
-		base( value ) {
-			Filter( value2 );
-			Handler( value3 );
+		base( node ) {
+			Reminder( reminder );
+			Kind( kind );
 		}
 	}
 }

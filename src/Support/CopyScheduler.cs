@@ -943,12 +943,12 @@ namespace Support
       WriteLog(StringTable.GetString705() + (Config.EnableDataCache ? StringTable.GetString704() : StringTable.GetString703()) + StringTable.GetString158());
     }
 
-    internal static void AddLogListener(EventHandler<EventArgs> e)
+    internal static void AddStateChangedListener(EventHandler<EventArgs> e)
     {
       StateChanged += e;
     }
 
-    internal static void RemoveLogListener(EventHandler<EventArgs> e)
+    internal static void RemoveStateChangedListener(EventHandler<EventArgs> e)
     {
       StateChanged -= e;
     }
@@ -958,27 +958,27 @@ namespace Support
       StateChanged?.Invoke(null, new EventArgs());
     }
 
-    internal static void AddLogListener(EventHandler<NodeBinding> e)
+    internal static void AddRunChangedListener(EventHandler<NodeBinding> e)
     {
       RunChanged += e;
     }
 
-    internal static void RemoveLogListener(EventHandler<NodeBinding> e)
+    internal static void RemoveRunChangedListener(EventHandler<NodeBinding> e)
     {
       RunChanged -= e;
     }
 
-    internal static void RaiseRunEvent(ReminderNode what, ScheduledCopyJob setting, ItemSourceKind eventType)
+    internal static void RaiseRunEvent(ReminderNode node, ScheduledCopyJob reminder, ItemSourceKind kind)
     {
-      RunChanged?.Invoke(null, new NodeBinding(what, setting, eventType));
+      RunChanged?.Invoke(null, new NodeBinding(node, reminder, kind));
     }
 
-    internal static void AddLogListener(EventHandler<InfoEventArgs> e)
+    internal static void AddStatusListener(EventHandler<InfoEventArgs> e)
     {
       StatusMessage += e;
     }
 
-    internal static void RemoveLogListener(EventHandler<InfoEventArgs> e)
+    internal static void RemoveStatusListener(EventHandler<InfoEventArgs> e)
     {
       StatusMessage -= e;
     }
