@@ -41,89 +41,89 @@ namespace Support
 
     internal class ErrorReport
     {
-        internal CopyColumn Reason;
+        internal CopyColumn Kind;
 
-        internal string Detail;
+        internal string Text;
 
-        internal ErrorReport(CopyColumn e)
+        internal ErrorReport(CopyColumn kind)
         {
-            this.Reason = e;
+            this.Kind = kind;
         }
 
-        internal ErrorReport(CopyColumn e, string v)
+        internal ErrorReport(CopyColumn kind, string text)
         {
-            this.Reason = e;
-            this.Detail = v;
+            this.Kind = kind;
+            this.Text = text;
         }
 
-        internal static string DescribeReason(CopyColumn e)
+        internal static string DescribeKind(CopyColumn kind)
         {
             // A value with no case here keeps the default text.
-            string r = StringTable.GetString10();
-            switch (e)
+            string symbol = StringTable.GetString10();
+            switch (kind)
             {
                 case CopyColumn.Plus:
-                    r = StringTable.fte();
+                    symbol = StringTable.fte();
                     break;
 
                 case CopyColumn.Minus:
-                    r = StringTable.GetString12();
+                    symbol = StringTable.GetString12();
                     break;
 
                 case CopyColumn.Multiply:
-                    r = StringTable.ftf();
+                    symbol = StringTable.ftf();
                     break;
 
                 case CopyColumn.Divide:
-                    r = StringTable.ftg();
+                    symbol = StringTable.ftg();
                     break;
 
                 case CopyColumn.OpenParenthesis:
-                    r = StringTable.fth();
+                    symbol = StringTable.fth();
                     break;
 
                 case CopyColumn.CloseParenthesis:
-                    r = StringTable.fti();
+                    symbol = StringTable.fti();
                     break;
 
                 case CopyColumn.Equal:
-                    r = StringTable.ftj();
+                    symbol = StringTable.ftj();
                     break;
 
                 case CopyColumn.NotEqual:
-                    r = StringTable.ftk();
+                    symbol = StringTable.ftk();
                     break;
 
                 case CopyColumn.LessThan:
-                    r = StringTable.ftl();
+                    symbol = StringTable.ftl();
                     break;
 
                 case CopyColumn.GreaterThan:
-                    r = StringTable.GetString142();
+                    symbol = StringTable.GetString142();
                     break;
 
                 case CopyColumn.Number:
-                    r = StringTable.fpa();
+                    symbol = StringTable.fpa();
                     break;
 
                 case CopyColumn.Reference:
-                    r = StringTable.ftm();
+                    symbol = StringTable.ftm();
                     break;
             }
 
-            return r;
+            return symbol;
         }
 
         public override string ToString()
         {
             // The detail is appended only when it is not empty, after the separator text.
-            if (!TextHelper.IsNullOrEmpty(this.Detail))
+            if (!TextHelper.IsNullOrEmpty(this.Text))
             {
-                return DescribeReason(this.Reason) + StringTable.ftn() + this.Detail;
+                return DescribeKind(this.Kind) + StringTable.ftn() + this.Text;
             }
             else
             {
-                return DescribeReason(this.Reason);
+                return DescribeKind(this.Kind);
             }
         }
     }

@@ -204,7 +204,7 @@ namespace Support
                 for (int index = 0; index < tokens.Count; index++)
                 {
                     ErrorReport token = tokens[index];
-                    if (token.Reason == CopyColumn.Equal || token.Reason == CopyColumn.NotEqual || token.Reason == CopyColumn.GreaterThan || token.Reason == CopyColumn.LessThan)
+                    if (token.Kind == CopyColumn.Equal || token.Kind == CopyColumn.NotEqual || token.Kind == CopyColumn.GreaterThan || token.Kind == CopyColumn.LessThan)
                     {
                         operatorCount++;
                         comparison = token;
@@ -237,7 +237,7 @@ namespace Support
                 {
                     Fail((Localization.StringTable.InvalidRightOperand() + comparison.ToString()), tokens);
                 }
-                result = new BitCopy.Items.ComparisonNode(left, comparison.Reason, right);
+                result = new BitCopy.Items.ComparisonNode(left, comparison.Kind, right);
                 tokens.Clear();
             }
             return result;
@@ -257,7 +257,7 @@ namespace Support
             App.Binding.ExpressionNode result = BuildTerm(tokens, options);
             while (result != null && tokens.Count > 0)
             {
-                CopyColumn kind = tokens[0].Reason;
+                CopyColumn kind = tokens[0].Kind;
                 if (IsArithmeticOperator(kind))
                 {
                     // The operator is consumed before building the right side so it starts at its
@@ -285,9 +285,9 @@ namespace Support
         private static App.Binding.ExpressionNode BuildTerm(List<ErrorReport> tokens, SearchOptions options)
         {
             App.Binding.ExpressionNode result = BuildOperand(tokens, options);
-            while (result != null && tokens.Count > 0 && (tokens[0].Reason == CopyColumn.Multiply || tokens[0].Reason == CopyColumn.Divide))
+            while (result != null && tokens.Count > 0 && (tokens[0].Kind == CopyColumn.Multiply || tokens[0].Kind == CopyColumn.Divide))
             {
-                CopyColumn kind = tokens[0].Reason;
+                CopyColumn kind = tokens[0].Kind;
                 tokens.Remove(tokens[0]);
                 App.Binding.ExpressionNode right = BuildOperand(tokens, options);
                 if (right == null)
@@ -312,7 +312,7 @@ namespace Support
             }
             // Unary minus takes only the next operand, so "-1+2" evaluates as (-1)+2 =
             // 1.
-            if (tokens[0].Reason == CopyColumn.Minus)
+            if (tokens[0].Kind == CopyColumn.Minus)
             {
                 tokens.Remove(tokens[0]);
                 App.Binding.ExpressionNode operand = BuildOperand(tokens, options);
@@ -322,7 +322,7 @@ namespace Support
                 }
                 result = new BitCopy.Items.NegateNode(operand, CopyColumn.Minus);
             }
-            else if (tokens[0].Reason == CopyColumn.OpenParenthesis)
+            else if (tokens[0].Kind == CopyColumn.OpenParenthesis)
             {
                 // Scans for the matching close parenthesis by tracking nesting depth; depth starts
                 // at 1 for the opening token.
@@ -330,11 +330,11 @@ namespace Support
                 int depth = 1;
                 for (; index < tokens.Count; index++)
                 {
-                    if (tokens[index].Reason == CopyColumn.OpenParenthesis)
+                    if (tokens[index].Kind == CopyColumn.OpenParenthesis)
                     {
                         depth++;
                     }
-                    else if (tokens[index].Reason == CopyColumn.CloseParenthesis)
+                    else if (tokens[index].Kind == CopyColumn.CloseParenthesis)
                     {
                         if ((depth = depth - 1) == 0)
                         {
@@ -357,9 +357,9 @@ namespace Support
                     Fail(Localization.StringTable.UnbalancedParentheses(), tokens);
                 }
             }
-            else if (tokens[0].Reason == CopyColumn.Reference)
+            else if (tokens[0].Kind == CopyColumn.Reference)
             {
-                string name = tokens[0].Detail;
+                string name = tokens[0].Text;
                 // Names are checked only when options are given and restrict names; otherwise any
                 // reference is accepted.
                 if (options == null || !options.RestrictsNames() || options.KnowsName(name))
@@ -372,11 +372,11 @@ namespace Support
                 }
                 tokens.Remove(tokens[0]);
             }
-            else if (tokens[0].Reason == CopyColumn.Number)
+            else if (tokens[0].Kind == CopyColumn.Number)
             {
                 // double.Parse uses the invariant culture, so the dot is always the decimal
                 // separator.
-                result = new BitCopy.Items.ConstantNode(double.Parse(tokens[0].Detail, System.Globalization.CultureInfo.InvariantCulture));
+                result = new BitCopy.Items.ConstantNode(double.Parse(tokens[0].Text, System.Globalization.CultureInfo.InvariantCulture));
                 tokens.Remove(tokens[0]);
             }
             else

@@ -49,7 +49,7 @@ namespace BitCopy.Items
         /// </summary>
         internal override string Render(string prefix)
         {
-            return (prefix + Localization.StringTable.OpenParenthesis()) + left.Render(Localization.StringTable.GetString10()) + Localization.StringTable.Space() + Support.ErrorReport.DescribeReason(operation) + Localization.StringTable.Space() + right.Render(Localization.StringTable.GetString10()) + Localization.StringTable.CloseParenthesis();
+            return (prefix + Localization.StringTable.OpenParenthesis()) + left.Render(Localization.StringTable.GetString10()) + Localization.StringTable.Space() + Support.ErrorReport.DescribeKind(operation) + Localization.StringTable.Space() + right.Render(Localization.StringTable.GetString10()) + Localization.StringTable.CloseParenthesis();
         }
 
         internal override void Accept(Support.IVisitor visitor)

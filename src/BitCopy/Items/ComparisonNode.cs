@@ -65,7 +65,7 @@ namespace BitCopy.Items
   
         internal override string Render(string prefix)
         {
-            return Left.Render(prefix) + Localization.StringTable.Space() + Support.ErrorReport.DescribeReason(Operator) + Localization.StringTable.Space() + Right.Render(prefix);
+            return Left.Render(prefix) + Localization.StringTable.Space() + Support.ErrorReport.DescribeKind(Operator) + Localization.StringTable.Space() + Right.Render(prefix);
         }
 
         internal override void Accept(Support.IVisitor visitor)

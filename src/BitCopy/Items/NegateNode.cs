@@ -35,7 +35,7 @@ namespace BitCopy.Items
         {
             // The prefix is passed to the operand as well, so it appears twice in the rendered
             // text.
-            return ((prefix + Localization.StringTable.Space()) + Support.ErrorReport.DescribeReason(sign) + Localization.StringTable.Space()) + operand.Render(prefix);
+            return ((prefix + Localization.StringTable.Space()) + Support.ErrorReport.DescribeKind(sign) + Localization.StringTable.Space()) + operand.Render(prefix);
         }
     }
 }
