@@ -15,7 +15,7 @@ namespace BitCopy
     {
         internal bool ImportStarted;
 
-        private CopySetRegistry mCopySetManager;
+        private CopySetRegistry mLoadedRegistry;
         private CopyImporter mImporter;
 
         private IContainer components;
@@ -41,7 +41,7 @@ namespace BitCopy
         public ImportConfigurationDialog()
         {
             this.mImporter = new CopyImporter();
-            this.mCopySetManager = new CopySetRegistry();
+            this.mLoadedRegistry = new CopySetRegistry();
 
             this.InitializeComponent();
 
@@ -53,8 +53,8 @@ namespace BitCopy
         {
             Utilities.EnableDisableButton(this.mImportButton, true, Color.Tan);
             this.mSCWGridView.LoadRows(true);
-            this.mSCWGridView.IncludedChanged += new EventHandler(this.mSCWAllItemsCheckBox_CheckStateChanged);
-            this.mSCWGridView.DirectoryRequested += new EventHandler<DirectoryEventArgs>(this.mucWrappersGrid_RowDirectoryResult);
+            this.mSCWGridView.IncludedChanged += new EventHandler(this.mSCWGridView_IncludedChanged);
+            this.mSCWGridView.DirectoryRequested += new EventHandler<DirectoryEventArgs>(this.mSCWGridView_DirectoryRequested);
             this.mSpecifyConfigTextBox.Text = CopyScheduler.Config.LastImportExportPath;
             this.SetupAllItemsCheckBox();
             this.mImporter.Completed += new EventHandler<EventArgs>(this.ImportConfig_CopySetsAdded);
@@ -68,7 +68,7 @@ namespace BitCopy
             this.ActiveControl = this.mOKButton;
 
             this.UpdateToolTips();
-            this.EnableDisable_OKCancelButtons();
+            this.UpdateApplyResetButtons();
         }
 
         private void SetupAllItemsCheckBox()
@@ -82,7 +82,7 @@ namespace BitCopy
             checkBox.CheckedCountChanged += new EventHandler<EventArgs>(this.mSCWAllItemsCheckBox_ItemsRefreshed);
         }
 
-        void mucWrappersGrid_RowDirectoryResult(object sender, DirectoryEventArgs e)
+        void mSCWGridView_DirectoryRequested(object sender, DirectoryEventArgs e)
         {
             bool Existing = false;
 
@@ -130,17 +130,17 @@ namespace BitCopy
             this.mToolTip.Active = this.mSCWGridView.ShowCellToolTips = CopyScheduler.Config.ShowTrayNotifications;
         }
 
-        private void EnableDisable_OKCancelButtons()
+        private void UpdateApplyResetButtons()
         {
             // Apply and Reset are mutually exclusive: Apply is enabled only before a successful
             // import, Reset only after one.
-            bool OKButtonIsVisible = this.mImporter.ImportIsSuccessfullyDone;
+            bool importDone = this.mImporter.ImportIsSuccessfullyDone;
 
-            Utilities.EnableDisableButton(this.mApplyButton, !OKButtonIsVisible, UserSettings.SuccessColor);
-            Utilities.EnableDisableButton(this.mResetButton, OKButtonIsVisible, UserSettings.WarningColor);
+            Utilities.EnableDisableButton(this.mApplyButton, !importDone, UserSettings.SuccessColor);
+            Utilities.EnableDisableButton(this.mResetButton, importDone, UserSettings.WarningColor);
         }
 
-        private void mSCWAllItemsCheckBox_CheckStateChanged(object sender, EventArgs e)
+        private void mSCWGridView_IncludedChanged(object sender, EventArgs e)
         {
             this.mSCWAllItemsCheckBox.RefreshState(true);
         }
@@ -165,8 +165,8 @@ namespace BitCopy
         {
             // Handlers are removed by creating equal delegates, which matches the subscriptions
             // made in Load because delegate equality compares target and method.
-            this.mSCWGridView.IncludedChanged -= new EventHandler(this.mSCWAllItemsCheckBox_CheckStateChanged);
-            this.mSCWGridView.DirectoryRequested -= new EventHandler<DirectoryEventArgs>(this.mucWrappersGrid_RowDirectoryResult);
+            this.mSCWGridView.IncludedChanged -= new EventHandler(this.mSCWGridView_IncludedChanged);
+            this.mSCWGridView.DirectoryRequested -= new EventHandler<DirectoryEventArgs>(this.mSCWGridView_DirectoryRequested);
             this.mSCWGridView.UnwireMenuEvents();
 
             // The importer is detached before its events are unhooked so no late event reaches
@@ -178,23 +178,23 @@ namespace BitCopy
             this.mImporter.ErrorMessage -= new EventHandler<ErrorEventArgs>(this.mImporter_ErrorMessage);
         }
 
-        private void NewGridSyncSet()
+        private void ResetLoadedRegistry()
         {
-            this.mCopySetManager = new CopySetRegistry();
+            this.mLoadedRegistry = new CopySetRegistry();
         }
 
         private void PopulateGridFromFile(string strCopySetData)
         {
-            this.NewGridSyncSet();
+            this.ResetLoadedRegistry();
 
             // Blank lines are dropped, so a trailing newline or empty lines in the file add no
             // specs. Lines split only on the platform newline.
             foreach (string strFileLine in strCopySetData.Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries))
-                this.mCopySetManager.AddFromSpec(strFileLine);
+                this.mLoadedRegistry.AddFromSpec(strFileLine);
 
             // References are resolved after every line is added so a spec may refer to one that
             // appears later in the file.
-            this.mCopySetManager.ResolveReferences();
+            this.mLoadedRegistry.ResolveReferences();
         }
 
         private void LoadImportFile()
@@ -211,8 +211,8 @@ namespace BitCopy
             }
             else
             {
-                this.NewGridSyncSet();
-                this.mSCWGridView.LoadCopySets(this.mCopySetManager);
+                this.ResetLoadedRegistry();
+                this.mSCWGridView.LoadCopySets(this.mLoadedRegistry);
                 this.mIncomingLabel.Text = this.mSCWGridView.BuildSelectionSummary();
                 this.mImportedPathLabel.Text = string.Empty;
 
@@ -249,7 +249,7 @@ namespace BitCopy
                             // A parse failure midway through leaves a half-filled registry, so it
                             // is replaced with an empty one before the grid is reloaded below;
                             // otherwise partial copy sets would be offered for import.
-                            this.NewGridSyncSet();
+                            this.ResetLoadedRegistry();
 
                             this.ShowMessage(StringTable.ImportFileHeader() + this.Separator + StringTable.ImportNotValidText() + ex.Message, null, MessageBoxIcon.Error);
                         }
@@ -257,7 +257,7 @@ namespace BitCopy
                         // This runs even after the inner catch, so the grid is cleared and the
                         // path is still recorded as imported. The recorded path is what the apply
                         // step checks before proceeding.
-                        this.mSCWGridView.LoadCopySets(this.mCopySetManager);
+                        this.mSCWGridView.LoadCopySets(this.mLoadedRegistry);
                         this.mIncomingLabel.Text = this.mSCWGridView.BuildSelectionSummary();
                         CopyScheduler.Config.LastImportExportPath = this.mImportedPathLabel.Text = strSpecifyConfigFile;
                     }
@@ -268,7 +268,7 @@ namespace BitCopy
                 }
                 catch (Exception ex)
                 {
-                    this.NewGridSyncSet();
+                    this.ResetLoadedRegistry();
 
                     this.ShowMessage(StringTable.ZipFileHeader() + this.Separator + StringTable.ZipNotValidText() + ex.Message, null, MessageBoxIcon.Error);
                 }
@@ -313,8 +313,8 @@ namespace BitCopy
 
             // Called with a null event argument just to resync the all-items check box with the
             // freshly loaded rows.
-            this.mSCWAllItemsCheckBox_CheckStateChanged(this.mSCWGridView, null);
-            this.EnableDisable_OKCancelButtons();
+            this.mSCWGridView_IncludedChanged(this.mSCWGridView, null);
+            this.UpdateApplyResetButtons();
         }
 
         private void mApplyButton_Click(object sender, EventArgs e)
@@ -329,7 +329,7 @@ namespace BitCopy
             // The grid builds only the selected copy sets, so the entries are cloned from the
             // loaded registry and references re-resolved against that copy; later removals below
             // must not alter the loaded registry.
-            copySets.Entries = ListCloner<CopyItem>.Clone(this.mCopySetManager.Entries);
+            copySets.Entries = ListCloner<CopyItem>.Clone(this.mLoadedRegistry.Entries);
             copySets.ResolveReferences();
 
             if (!this.mIncludeUnusedEntriesCheckBox.Checked)
@@ -348,7 +348,7 @@ namespace BitCopy
             // When unticked, credentials stay whatever the grid-built collection holds; the loaded
             // credentials are copied only when the box is ticked.
             if (this.mIncludeCredentialsCheckBox.Checked)
-                copySets.Credentials = ListCloner<CopyGroup2>.Clone(this.mCopySetManager.Credentials);
+                copySets.Credentials = ListCloner<CopyGroup2>.Clone(this.mLoadedRegistry.Credentials);
 
             string newLine = Environment.NewLine;
             // A count of zero copy sets may make the formatter return null, in which case the
@@ -373,7 +373,7 @@ namespace BitCopy
                 this.ImportStarted = true;
                 this.mImporter.BeginImport(copySets, this.mKeepFiltersCheckBox.Checked, this.mImportedPathLabel.Text);
 
-                this.EnableDisable_OKCancelButtons();
+                this.UpdateApplyResetButtons();
             }
         }
 
@@ -381,7 +381,7 @@ namespace BitCopy
         {
             this.mImporter.RevertImport();
 
-            this.EnableDisable_OKCancelButtons();
+            this.UpdateApplyResetButtons();
         }
 
         private void ImportConfig_CopySetsAdded(object sender, EventArgs e)
@@ -393,7 +393,7 @@ namespace BitCopy
 
         private void ImportConfig_CopySetsAdded()
         {
-            this.EnableDisable_OKCancelButtons();
+            this.UpdateApplyResetButtons();
         }
 
         private void ImportConfig_CopySetsRemoved(object sender, EventArgs e)
@@ -403,7 +403,7 @@ namespace BitCopy
 
         private void ImportConfig_CopySetsRemoved()
         {
-            this.EnableDisable_OKCancelButtons();
+            this.UpdateApplyResetButtons();
         }
 
         private void mImporter_InfoMessage(object sender, InfoEventArgs e)
@@ -413,7 +413,7 @@ namespace BitCopy
 
         private void ShowInformation(string Message)
         {
-            this.EnableDisable_OKCancelButtons();
+            this.UpdateApplyResetButtons();
 
             this.ShowMessage(Message, null, MessageBoxIcon.Information);
         }
@@ -425,7 +425,7 @@ namespace BitCopy
 
         private void ShowError(string Message)
         {
-            this.EnableDisable_OKCancelButtons();
+            this.UpdateApplyResetButtons();
 
             this.ShowMessage(Message, null, MessageBoxIcon.Error);
         }

@@ -42,12 +42,12 @@ namespace BitCopy
         /// Holds the parsed copy sets until OK is pressed. It is swapped into CopyScheduler only by
         /// ConfirmSettings.
         /// </summary>
-        private CopySetRegistry _cfg = new CopySetRegistry();
+        private CopySetRegistry _restoredRegistry = new CopySetRegistry();
         /// <summary>
         /// Stays at defaults if the file has no parameters line. Those defaults then replace the
         /// current settings on confirm.
         /// </summary>
-        private UserSettings _dest = new UserSettings();
+        private UserSettings _restoredSettings = new UserSettings();
         /// <summary>
         /// Set only after every line of the file parsed and references resolved. It gates the OK
         /// action and the OK highlight.
@@ -129,10 +129,10 @@ namespace BitCopy
         private void ClearConfiguration()
         {
             // Очистка.
-            _cfg = new CopySetRegistry();
-            _dest = new UserSettings();
+            _restoredRegistry = new CopySetRegistry();
+            _restoredSettings = new UserSettings();
             lbConfigurationFile.Text = String.Empty;
-            dgvWrappers.LoadCopySets(_cfg);
+            dgvWrappers.LoadCopySets(_restoredRegistry);
         }
 
         private void ConfigPath_Leave(object sender, EventArgs args)
@@ -171,37 +171,37 @@ namespace BitCopy
             }
             else if (Utilities.IsPathAvailable(configPath, -1))
             {
-                string[] pathNames = ConfigFile.ReadConfigLines(configPath);
-                if (0 < pathNames.Length)
+                string[] lines = ConfigFile.ReadConfigLines(configPath);
+                if (0 < lines.Length)
                 {
                     // The first entry must carry a valid copy-set timestamp. A file without one is
                     // rejected as not being a configuration file.
-                    if (ConfigFile.ParseHeaderTime(pathNames[0]) > DateTime.MinValue)
+                    if (ConfigFile.ParseHeaderTime(lines[0]) > DateTime.MinValue)
                     {
-                        BusyScope ql = new BusyScope(this, false);
+                        BusyScope busy = new BusyScope(this, false);
                         try
                         {
-                            foreach (string vr in pathNames)
+                            foreach (string entry in lines)
                             {
                                 // Lines with these two headers are skipped. A parameters line
                                 // replaces the settings, so if several appear the last one wins.
                                 // Every other line is added as a copy set.
-                                if (vr.StartsWith(StringTable.HeadExcl()) || vr.StartsWith(StringTable.HeadComm()))
+                                if (entry.StartsWith(StringTable.HeadExcl()) || entry.StartsWith(StringTable.HeadComm()))
                                     continue;
-                                if (vr.StartsWith(StringTable.GetString672()))
+                                if (entry.StartsWith(StringTable.GetString672()))
                                 {
-                                    string line = ConfigSerializer.StripPrefix(vr, StringTable.GetString672());
-                                    _dest = new UserSettings(line);
+                                    string line = ConfigSerializer.StripPrefix(entry, StringTable.GetString672());
+                                    _restoredSettings = new UserSettings(line);
                                 }
                                 else
                                 {
-                                    _cfg.AddFromSpec(vr);
+                                    _restoredRegistry.AddFromSpec(entry);
                                 }
                             }
 
                             // References between sets can only be resolved after all sets are
                             // added, so this must follow the loop.
-                            _cfg.ResolveReferences();
+                            _restoredRegistry.ResolveReferences();
                             _configRestorationSucceeded = true;
                         }
                         catch (Exception ex)
@@ -215,11 +215,11 @@ namespace BitCopy
 
                         // Runs on both success and failure so the grid and the label always
                         // reflect the attempt.
-                        dgvWrappers.LoadCopySets(_cfg);
+                        dgvWrappers.LoadCopySets(_restoredRegistry);
                         lbConfigurationFile.Text = configPath;
                         SuggestResultConfigName();
 
-                        ql.End();
+                        busy.End();
                     }
                     else
                     {
@@ -277,7 +277,7 @@ namespace BitCopy
 
             if (DialogHelper.Confirm(this, StringTable.ConfirmRestoreConfig(), false))
             {
-                BusyScope ql = new BusyScope(this, false);
+                BusyScope busy = new BusyScope(this, false);
                 bool success = true;
                 string destPath = tbResultConfig.Text;
                 try
@@ -306,7 +306,7 @@ namespace BitCopy
                     DialogResult = System.Windows.Forms.DialogResult.OK;
                 }
 
-                ql.End();
+                busy.End();
             }
         }
 
@@ -314,8 +314,8 @@ namespace BitCopy
         {
             // Order matters. The registry is installed and sorted before copy arguments are reset,
             // sources are marked and runners are stopped, and directory entries are disabled last.
-            CopyScheduler.Config = _dest;
-            CopyScheduler.CopyRegistry = _cfg;
+            CopyScheduler.Config = _restoredSettings;
+            CopyScheduler.CopyRegistry = _restoredRegistry;
             CopyScheduler.CopyRegistry.SortEverything();
             AbsoluteCopySet.ResetCopyArgs();
             CopySessions.MarkSources();
