@@ -211,13 +211,13 @@ namespace App.Tree
         /// </summary>
         private void MergeCredentials()
         {
-            CopySetRegistry knownSystemRootLayout = CopyScheduler.CopyRegistry;
+            CopySetRegistry registry = CopyScheduler.CopyRegistry;
 
-            foreach (CopyGroup2 importedSavedSelection in importedRegistry.Credentials)
+            foreach (CopyGroup2 importedCredential in importedRegistry.Credentials)
             {
-                if (knownSystemRootLayout.FindCredentialByPrefix(importedSavedSelection.Prefix) == null)
+                if (registry.FindCredentialByPrefix(importedCredential.Prefix) == null)
                 {
-                    knownSystemRootLayout.AddCredential(importedSavedSelection);
+                    registry.AddCredential(importedCredential);
                 }
             }
         }
@@ -251,7 +251,7 @@ namespace App.Tree
 
         private CopyGroup FindSequenceClash(CopyGroup importedSequence, out bool equivalentSource)
         {
-            CopyGroup iaClash = null;
+            CopyGroup groupClash = null;
             equivalentSource = false;
 
             foreach (CopyGroup candidate in CopyScheduler.CopyRegistry.CopyGroups)
@@ -259,17 +259,17 @@ namespace App.Tree
                 if (TextHelper.AreEqual(candidate.Id, true, importedSequence.Id) == true)
                 {
                     equivalentSource = true;
-                    iaClash = candidate;
+                    groupClash = candidate;
                 }
                 else if (TextHelper.AreEqual(candidate.Name, true, importedSequence.Name) == true)
                 {
-                    iaClash = candidate;
+                    groupClash = candidate;
                 }
 
-                if (iaClash != null) { break; }
+                if (groupClash != null) { break; }
             }
 
-            return iaClash;
+            return groupClash;
         }
 
         /// <summary>
@@ -500,47 +500,47 @@ namespace App.Tree
             ArchiveStore.AddNotified(new EventHandler<ArchiveStore.ArchiveEventArgs>(OnArchiveNotified));
             ImportAll();
             int numExportedCopySetsFound = ExtractExports();
-            string lb = Environment.NewLine;
+            string newLine = Environment.NewLine;
 
             // Totals are taken from the imported data, so they include entries that were skipped
             // or replaced during merging.
             if (IsCancelled() == false)
             {
                 int numCopySets = importedRegistry.AbsoluteCopySets.Count;
-                int numSequences = importedRegistry.CopyGroups.Count;
-                int numSteps = 0;
-                foreach (CopyGroup progressSequence in importedRegistry.CopyGroups)
+                int numGroups = importedRegistry.CopyGroups.Count;
+                int numLinks = 0;
+                foreach (CopyGroup group in importedRegistry.CopyGroups)
                 {
-                    numSteps += progressSequence.Links.Count;
+                    numLinks += group.Links.Count;
                 }
-                int numSelections = importedRegistry.Credentials.Count;
-                int numObjects = importedRegistry.Entries.Count;
+                int numCredentials = importedRegistry.Credentials.Count;
+                int numEntries = importedRegistry.Entries.Count;
 
-                string er = StringTable.jep() + lb
+                string summary = StringTable.jep() + newLine
                     + StringTable.gqu() + TextHelper.FormatCount(StringTable.ggv() , numCopySets);
-                if (numSequences > 0)
+                if (numGroups > 0)
                 {
-                    er += StringTable.GetString33() + TextHelper.FormatCount(StringTable.ggx() , numSequences) + StringTable.GetString33()
-                       + TextHelper.FormatCount(StringTable.ggy() , numSteps);
+                    summary += StringTable.GetString33() + TextHelper.FormatCount(StringTable.ggx() , numGroups) + StringTable.GetString33()
+                       + TextHelper.FormatCount(StringTable.ggy() , numLinks);
                 }
 
-                if (numObjects > 0 || numSelections > 0 || numExportedCopySetsFound > 0)
+                if (numEntries > 0 || numCredentials > 0 || numExportedCopySetsFound > 0)
                 {
-                    er += StringTable.gjc() +
-                        lb + StringTable.gqu() + TextHelper.FormatCount(StringTable.jbr() , numObjects) + StringTable.GetString33()
-                            + TextHelper.FormatCount(StringTable.jbq() , numSelections) + StringTable.GetString33()
+                    summary += StringTable.gjc() +
+                        newLine + StringTable.gqu() + TextHelper.FormatCount(StringTable.jbr() , numEntries) + StringTable.GetString33()
+                            + TextHelper.FormatCount(StringTable.jbq() , numCredentials) + StringTable.GetString33()
                             + TextHelper.FormatCount(StringTable.jeq() , numExportedCopySetsFound);
                 }
 
-                ReportSuccess(er
-                    + lb + StringTable.jer()
-                    + lb + StringTable.gqu() + importPath + StringTable.GetString158());
+                ReportSuccess(summary
+                    + newLine + StringTable.jer()
+                    + newLine + StringTable.gqu() + importPath + StringTable.GetString158());
             }
             else
             {
                 ReportError(StringTable.jes()
-                   + lb + StringTable.gqu() + importPath
-                   + lb + StringTable.jbu());
+                   + newLine + StringTable.gqu() + importPath
+                   + newLine + StringTable.jbu());
             }
 
             ArchiveStore.RemoveNotified(new EventHandler<ArchiveStore.ArchiveEventArgs>(OnArchiveNotified));
@@ -557,18 +557,18 @@ namespace App.Tree
             {
                 try
                 {
-                    ArchiveStore fileCacheWriter = new ArchiveStore(importPath, ArchiveStore.OpenMode.Read);
+                    ArchiveStore archive = new ArchiveStore(importPath, ArchiveStore.OpenMode.Read);
                     // Exports are extracted only when the archive lists exactly one entry;
                     // otherwise a message is reported and nothing is extracted.
-                    if (fileCacheWriter.ListEntries().Count == 1)
+                    if (archive.ListEntries().Count == 1)
                     {
-                        exportedCopySetsFound = fileCacheWriter.ExtractAll(CopyScheduler.DataRoot , StringTable.GetString660() , StringTable.GetString2097()); // Only copy exports to cache if there's just one file in the archive
+                        exportedCopySetsFound = archive.ExtractAll(CopyScheduler.DataRoot , StringTable.GetString660() , StringTable.GetString2097()); // Only copy exports to cache if there's just one file in the archive
                     }
                     else
                     {
                         ReportError(StringTable.jet());
                     }
-                    fileCacheWriter.Close();
+                    archive.Close();
                 }
                 catch (Exception ex)
                 {

@@ -29,9 +29,9 @@ namespace App.Tree
         /// The export flag is not stored: exported files are always included because includeExports is set to
         /// true unconditionally.
         /// </summary>
-        internal void BeginExport(CopySetRegistry layoutSet, bool export, string filePath)
+        internal void BeginExport(CopySetRegistry registry, bool export, string filePath)
         {
-            exportedRegistry = layoutSet;
+            exportedRegistry = registry;
             includeExports = true;
             exportPath = filePath;
             Start();
@@ -54,17 +54,17 @@ namespace App.Tree
             // fails.
             ArchiveStore.AddNotified(new EventHandler<ArchiveStore.ArchiveEventArgs>(OnArchiveNotified));
 
-            ArchiveStore fileWriter = null;
+            ArchiveStore archive = null;
             try
             {
                 string serializedData = exportedRegistry.BuildSummary();
-                fileWriter = new ArchiveStore(exportPath, ArchiveStore.OpenMode.Create);
-                fileWriter.basePath = CopyScheduler.DataRoot;
+                archive = new ArchiveStore(exportPath, ArchiveStore.OpenMode.Create);
+                archive.basePath = CopyScheduler.DataRoot;
                 // The timestamp string is used as the folder name inside the archive, so the
                 // summary and every exported file land under the same entry prefix.
                 string timestampString = DateTime.Now.ToString(StringTable.GetString159());
                 byte[] serializedBufferData = Encoding.UTF8.GetBytes(serializedData);
-                fileWriter.AddBytes(timestampString, serializedBufferData, StringTable.ImportConfigEntryName(), true);
+                archive.AddBytes(timestampString, serializedBufferData, StringTable.ImportConfigEntryName(), true);
                 bool cancel = false;
                 int numExports = 0;
                 if (includeExports == true)
@@ -76,42 +76,42 @@ namespace App.Tree
                         // Cancellation is checked before each file, so a cancel leaves the files
                         // added so far in the archive and stops further adds.
                         if (cancel = IsCancelled()) { break; }
-                        fileWriter.AddFile(timestampString, currentPath, false);
+                        archive.AddFile(timestampString, currentPath, false);
                         ++numExports;
                     }
                 }
                 // The archive is closed before reporting so the file is complete on disk,
                 // including in the cancelled case.
-                fileWriter.Close();
-                string lb = Environment.NewLine;
+                archive.Close();
+                string newLine = Environment.NewLine;
 
                 if (cancel == false)
                 {
                     // Counts come from the in-memory registry rather than the written archive, so
                     // they describe what was summarised, not what was read back.
                     int numCopySets = exportedRegistry.AbsoluteCopySets.Count;
-                    int numSequences = exportedRegistry.CopyGroups.Count;
-                    int numSteps = 0;
-                    foreach (CopyGroup progressSequence in exportedRegistry.CopyGroups)
+                    int numGroups = exportedRegistry.CopyGroups.Count;
+                    int numLinks = 0;
+                    foreach (CopyGroup group in exportedRegistry.CopyGroups)
                     {
-                        numSteps += progressSequence.Links.Count;
+                        numLinks += group.Links.Count;
                     }
-                    int numSelections = exportedRegistry.Credentials.Count;
-                    int numObjects = exportedRegistry.Entries.Count;
+                    int numCredentials = exportedRegistry.Credentials.Count;
+                    int numEntries = exportedRegistry.Entries.Count;
 
-                    ReportSuccess(StringTable.jbo() + lb
-                        + StringTable.gqu() + exportPath + lb
-                        + StringTable.jbp() + lb
+                    ReportSuccess(StringTable.jbo() + newLine
+                        + StringTable.gqu() + exportPath + newLine
+                        + StringTable.jbp() + newLine
                         + StringTable.gqu() + TextHelper.FormatCount(StringTable.ggv() , numCopySets) + StringTable.GetString33()
-                            + TextHelper.FormatCount(StringTable.ggx() , numSequences) + StringTable.GetString33()
-                            + TextHelper.FormatCount(StringTable.ggy() , numSteps) + StringTable.gjc() + lb
-                        + StringTable.gqu() + TextHelper.FormatCount(StringTable.jbq() , numSelections) + StringTable.GetString33()
-                            + TextHelper.FormatCount(StringTable.jbr() , numObjects) + StringTable.GetString33()
+                            + TextHelper.FormatCount(StringTable.ggx() , numGroups) + StringTable.GetString33()
+                            + TextHelper.FormatCount(StringTable.ggy() , numLinks) + StringTable.gjc() + newLine
+                        + StringTable.gqu() + TextHelper.FormatCount(StringTable.jbq() , numCredentials) + StringTable.GetString33()
+                            + TextHelper.FormatCount(StringTable.jbr() , numEntries) + StringTable.GetString33()
                             + TextHelper.FormatCount(StringTable.jbs() , numExports) + StringTable.GetString158());
                 }
                 else
                 {
-                    ReportError(StringTable.jbt() + lb + StringTable.gqu() + exportPath + lb + StringTable.jbu());
+                    ReportError(StringTable.jbt() + newLine + StringTable.gqu() + exportPath + newLine + StringTable.jbu());
                     // A cancelled export leaves a partial archive, which is deleted here after
                     // reporting.
                     BitCopy.Utilities.DeleteFile(exportPath, true);
@@ -122,7 +122,7 @@ namespace App.Tree
             {
                 // Any failure while building or writing is reported as a message; the archive may
                 // be left partly written.
-                try { fileWriter?.Close(); } catch (Exception) { }
+                try { archive?.Close(); } catch (Exception) { }
                 ReportError(StringTable.jbv() + exportPath + StringTable.hny() + error.Message);
             }
 
