@@ -83,7 +83,7 @@ namespace BitCopy {
 			legend=new_label;
 			// The next line reads legend before the null check below, so a null setting throws
 			// here.
-			string tip=legend.new_toolTip;
+			string tip=legend.ToolTip;
 			if(!TextHelper.IsNullOrWhiteSpace(tip))
 				tip+=Environment.NewLine;
 			tip+=StringTable.GetString321();
@@ -91,7 +91,7 @@ namespace BitCopy {
 
 			if(legend!=null) {
 				LegendColor=legend.Value;
-				LegendText=legend.new_text;
+				LegendText=legend.Label;
 			}
 			RefreshTooltipState();
 		}
@@ -99,7 +99,7 @@ namespace BitCopy {
 		/// Needs BindLegend to have run first, because legend is dereferenced here.
 		/// </summary>
 		internal void ResetLegendColor() {
-			LegendColor=legend.reset_labelColor;
+			LegendColor=legend.ResetValue;
 		}
 
 		// events
@@ -110,7 +110,7 @@ namespace BitCopy {
 			setByClicking_unnamedMenuItem();
 		}
 		private void setByClicking_Reset(object sender,EventArgs e) {
-			LegendColor=legend.reset_labelColor;
+			LegendColor=legend.ResetValue;
 		}
 		private void setByClicking_Default(
 			object sender,EventArgs e

@@ -9,15 +9,15 @@ namespace Support
     internal class ColorSetting
     {
         internal Color Value;
-        internal readonly Color reset_labelColor;
-        internal readonly string new_text;
-        internal readonly string new_toolTip;
+        internal readonly Color ResetValue;
+        internal readonly string Label;
+        internal readonly string ToolTip;
 
         internal ColorSetting(string text, Color color, string toolTip)
         {
-            new_text = text;
-            Value = reset_labelColor = color;
-            new_toolTip = toolTip;
+            Label = text;
+            Value = ResetValue = color;
+            ToolTip = toolTip;
         }
     }
 }

@@ -6,21 +6,21 @@ namespace App.Binding
     /// </summary>
     internal class ScheduleEventArgs : System.EventArgs
     {
-        private ScheduledCopyJob miJobSchedule;
+        private ScheduledCopyJob schedule;
 
-        internal ScheduleEventArgs(ScheduledCopyJob yCopyJobSchedule)
+        internal ScheduleEventArgs(ScheduledCopyJob schedule)
         {
-            SetSchedule(yCopyJobSchedule);
+            SetSchedule(schedule);
         }
 
         internal ScheduledCopyJob GetSchedule()
         {
-            return miJobSchedule;
+            return schedule;
         }
 
-        private void SetSchedule(ScheduledCopyJob yCopyJobSchedule)
+        private void SetSchedule(ScheduledCopyJob schedule)
         {
-            miJobSchedule = yCopyJobSchedule;
+            this.schedule = schedule;
         }
     }
 }
