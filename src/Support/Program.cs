@@ -37,16 +37,16 @@ namespace Support
     {
       // Created unsignalled, so the first owner does not see a false "other instance started"
       // wake-up.
-      const bool initalRequestOwnership = false;
+      const bool initiallySignaled = false;
       bool ownedNew;
 
       // The name is shared by every instance; ownedNew is true only for the process that created
       // the event.
-      mOtherStartedEvent = new EventWaitHandle(initalRequestOwnership, EventResetMode.AutoReset, StringTable.hbs(), out ownedNew);
+      mOtherStartedEvent = new EventWaitHandle(initiallySignaled, EventResetMode.AutoReset, StringTable.hbs(), out ownedNew);
       if (ownedNew) // We own the handle, so we're the listeners
       {
-        mMemberThread = new Thread(_OtherStartedThread);
-        mMemberThread.Start();
+        mListenerThread = new Thread(_OtherStartedThread);
+        mListenerThread.Start();
       }
       else // Another BitCopy is running. Tell it we want to run too, then return false to quit
       {
@@ -92,7 +92,7 @@ namespace Support
 
     static ManualResetEvent mTerminateListenerEvent = new ManualResetEvent(false);
     static EventWaitHandle  mOtherStartedEvent;
-    static Thread           mMemberThread;
+    static Thread           mListenerThread;
 
     #endregion
   }

@@ -19,10 +19,10 @@ namespace Support
     /// This logs and raises a status event. If the mode is None, the description text is left
     /// empty.
     /// </summary>
-    internal void StartTracking(RelativeCopySet v, TrackMode s = TrackMode.Copy)
+    internal void StartTracking(RelativeCopySet copySet, TrackMode mode = TrackMode.Copy)
     {
-      TrackedSet = v;
-      State = s;
+      TrackedSet = copySet;
+      State = mode;
 
       string how = string.Empty;
       if (State == TrackMode.Copy)
@@ -30,7 +30,7 @@ namespace Support
       else if (State == TrackMode.Move)
         how = StringTable.GetString718();
 
-      CopyScheduler.LogAndNotify(StringTable.GetString719() + v.SourcePath + StringTable.GetString720() + how + StringTable.GetString721());
+      CopyScheduler.LogAndNotify(StringTable.GetString719() + copySet.SourcePath + StringTable.GetString720() + how + StringTable.GetString721());
     }
 
     /// <summary>

@@ -42,18 +42,18 @@ namespace App.Binding
 
         internal override string Serialize()
         {
-            string r = base.Serialize();
+            string text = base.Serialize();
 
             // The separator is added only when the base produced text, so an empty base result
             // does not start with a separator.
-            if (!TextHelper.IsNullOrWhiteSpace(r))
-                r += FieldSeparator;
+            if (!TextHelper.IsNullOrWhiteSpace(text))
+                text += FieldSeparator;
 
-            r += ConfigSerializer.Serialize(StringTable.gda(), ConfigSerializer.SerializeField(this.FilePath));
-            r += FieldSeparator + ConfigSerializer.Serialize(StringTable.htj(), this.EnableTimeCheck);
-            r += FieldSeparator + ConfigSerializer.Serialize(StringTable.htk(), this.PromptToIgnoreTimeDifference);
-            r += FieldSeparator + ConfigSerializer.Serialize(StringTable.htl(), this.TimeDifferenceToleranceSeconds);
-            return r;
+            text += ConfigSerializer.Serialize(StringTable.gda(), ConfigSerializer.SerializeField(this.FilePath));
+            text += FieldSeparator + ConfigSerializer.Serialize(StringTable.htj(), this.EnableTimeCheck);
+            text += FieldSeparator + ConfigSerializer.Serialize(StringTable.htk(), this.PromptToIgnoreTimeDifference);
+            text += FieldSeparator + ConfigSerializer.Serialize(StringTable.htl(), this.TimeDifferenceToleranceSeconds);
+            return text;
         }
 
         internal bool EnableTimeCheck = true;
@@ -66,21 +66,21 @@ namespace App.Binding
         /// Parses a '^'-separated list of key/value pairs; unknown keys are skipped, but a
         /// malformed bool or int value throws from Parse.
         /// </summary>
-        internal PathTimeCheck(string t) : base(t)
+        internal PathTimeCheck(string settings) : base(settings)
         {
-            foreach (string s in t.Split(FieldSeparator))
+            foreach (string part in settings.Split(FieldSeparator))
             {
-                string k, v;
-                if (ConfigSerializer.GetKeyValue(s, out k, out v))
+                string key, value;
+                if (ConfigSerializer.GetKeyValue(part, out key, out value))
                 {
-                    if (k == StringTable.gda())
-                        this.FilePath = ConfigSerializer.UnSerializeField(v);
-                    else if (k == StringTable.htj())
-                        this.EnableTimeCheck = bool.Parse(v);
-                    else if (k == StringTable.htk())
-                        this.PromptToIgnoreTimeDifference = bool.Parse(v);
-                    else if (k == StringTable.htl())
-                        this.TimeDifferenceToleranceSeconds = int.Parse(v);
+                    if (key == StringTable.gda())
+                        this.FilePath = ConfigSerializer.UnSerializeField(value);
+                    else if (key == StringTable.htj())
+                        this.EnableTimeCheck = bool.Parse(value);
+                    else if (key == StringTable.htk())
+                        this.PromptToIgnoreTimeDifference = bool.Parse(value);
+                    else if (key == StringTable.htl())
+                        this.TimeDifferenceToleranceSeconds = int.Parse(value);
                 }
             }
 
