@@ -81,8 +81,8 @@ namespace App.Tests
             {
                 new DriveItem { FilePath = @"\\server\share" + Odd, DriveLetter = 'Z', Hide = true, Name = Odd, AddedTime = stamp, EnableTimeCheck = false, TimeDifferenceToleranceSeconds = 25 },
                 new ShareItem { FilePath = @"\\server\other" + Odd, Name = Odd, AutoConnect = true, IsNetworkPath = true, PromptWhenMissing = false, PromptToIgnoreTimeDifference = false, CreationTime = stamp },
-                new FileItem { SetId = 1234567u, SetName = "stick" + Odd, MountLetter = 'E', Name = Odd, AddedTime = stamp },
-                new ChildCopyItem { SubPath = volume.SubPath, SetId = volume.VolumeId, SetName = volume.VolumeName, MountLetter = volume.DriveLetter(), IsFile = true, Name = Odd },
+                new FileItem { VolumeId = 1234567u, VolumeName = "stick" + Odd, MountLetter = 'E', Name = Odd, AddedTime = stamp },
+                new ChildCopyItem { SubPath = volume.SubPath, VolumeId = volume.VolumeId, VolumeName = volume.VolumeName, MountLetter = volume.DriveLetter(), IsFile = true, Name = Odd },
             };
 
             foreach (CopyItem item in items)

@@ -73,7 +73,7 @@ namespace BitCopy
         internal List<CopyItem2> GetJobs(string subKey)
         {
             lock (runHistories)
-                return this.GetHistory().FindAll(run => run.VersionKey == subKey);
+                return this.GetHistory().FindAll(run => run.LinkSubPath == subKey);
         }
 
         internal void AddRun(CopyItem2 run)
@@ -92,7 +92,7 @@ namespace BitCopy
         /// Writes the runs with the given sub-key that are not in the silo yet. Returns true if
         /// there were any. A run that cannot be written stays unsaved for the next call.
         /// </summary>
-        internal bool SendMissingUpdates(string subKey)
+        internal bool SaveUnsavedRuns(string subKey)
         {
             bool unsent = false;
             foreach (CopyItem2 run in this.GetJobs(subKey))
@@ -117,7 +117,7 @@ namespace BitCopy
         /// Reads the file actions of a saved run of this set back into it. False if the run is not
         /// in this set's history or its file is gone.
         /// </summary>
-        internal bool LoadVersion(CopyItem2 run)
+        internal bool LoadResults(CopyItem2 run)
         {
             if (!this.GetRuns().Contains(run) || !File.Exists(run.GetFilePath()))
                 return false;

@@ -232,7 +232,7 @@ namespace BitCopy
         #region Private methods
 
         /// <summary>
-        /// The step of a group whose run is going on, found by the job's VersionKey, which is the
+        /// The step of a group whose run is going on, found by the job's LinkSubPath, which is the
         /// step's SubPath; null while the set runs for itself.
         /// </summary>
         private CopySetLink GetRunningLink()
@@ -240,7 +240,7 @@ namespace BitCopy
             CopyItem2 job = this.CurrentJob;
             if (job == null || job.IsQueued || !job.IsGroupRun())
                 return null;
-            return CopySetLink.FindBySubPath(CopyScheduler.CopyRegistry.FindLinksToCopySet(this.Id), job.VersionKey, this.Id);
+            return CopySetLink.FindBySubPath(CopyScheduler.CopyRegistry.FindLinksToCopySet(this.Id), job.LinkSubPath, this.Id);
         }
 
         #endregion Private methods

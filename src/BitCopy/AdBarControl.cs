@@ -228,7 +228,7 @@ namespace BitCopy {
 		/// <summary>
 		/// Hiding the bar also stops the timer, so a hidden bar never rotates.
 		/// </summary>
-		void set_visibility(bool b) {
+		void SetBarVisible(bool b) {
 			this.Visible=adTimer.Enabled=b;
 		}
 
@@ -238,7 +238,7 @@ namespace BitCopy {
 		/// </summary>
 		internal void RefreshTooltipState() {
 			tipToolTip.Active=CopyScheduler.Config.ShowTrayNotifications;
-			set_visibility(CopyScheduler.Config.ShowAdBar);
+			SetBarVisible(CopyScheduler.Config.ShowAdBar);
 		}
 
 		/// <summary>

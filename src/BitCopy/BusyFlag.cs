@@ -23,7 +23,7 @@ namespace BitCopy
         /// <summary>
         /// Raises the flag, runs the action, and lowers the flag again, even if the action throws.
         /// </summary>
-        internal void ApplyBeforeAction(Action action)
+        internal void RunWhileBusy(Action action)
         {
             busy = true;
             try

@@ -34,7 +34,7 @@ namespace BitCopy
         /// The SubPath of the group step the run was started through; empty for a run of the set
         /// itself.
         /// </summary>
-        internal string VersionKey = string.Empty;
+        internal string LinkSubPath = string.Empty;
 
         internal bool IsQueued = true;
         internal bool IsFailed = false;
@@ -104,7 +104,7 @@ namespace BitCopy
             this.Schedule = plan.Timestamp;
             this.ScopeCopySet = plan.Owner;
             if (plan.Link != null)
-                this.VersionKey = plan.Link.SubPath;
+                this.LinkSubPath = plan.Link.SubPath;
             this.TimeStamp = DateTime.Now.ToFileTimeUtc().ToString(CultureInfo.InvariantCulture);
         }
 
@@ -140,7 +140,7 @@ namespace BitCopy
 
         internal bool IsGroupRun()
         {
-            return !string.IsNullOrEmpty(this.VersionKey);
+            return !string.IsNullOrEmpty(this.LinkSubPath);
         }
 
         internal string GetFromToText()
@@ -209,7 +209,7 @@ namespace BitCopy
         /// Adds a recorded action to the run's totals. Copies to the target are counted by CopySet
         /// itself through CopyCount and CopySize.
         /// </summary>
-        internal void ReportProgress(ResultList results, CopyResult result)
+        internal void AddToTotals(ResultList results, CopyResult result)
         {
             FileCopyOperation operation = result.Operation;
             if (operation.Action == CopiedFileAction.CopyToSource)
@@ -229,7 +229,7 @@ namespace BitCopy
         /// <summary>
         /// Removes the record from the silo and from its set's runs; the journal then hides it.
         /// </summary>
-        internal void FinalizeFromCache(bool log)
+        internal void DeleteRecord(bool log)
         {
             File.Delete(this.GetFilePath());
             this.IsDeleted = true;
@@ -257,7 +257,7 @@ namespace BitCopy
             lines.Add(string.Join(FIELD_SEPARATOR.ToString(), new string[]
             {
                 ConfigSerializer.SerializeField(this.TimeStamp),
-                ConfigSerializer.SerializeField(this.VersionKey),
+                ConfigSerializer.SerializeField(this.LinkSubPath),
                 ((int)this.Mode).ToString(CultureInfo.InvariantCulture),
                 this.Predict.ToString(),
                 this.Verify.ToString(),
@@ -326,7 +326,7 @@ namespace BitCopy
             result.Parent = parent;
             result.IsQueued = false;
             result.TimeStamp = ConfigSerializer.UnSerializeField(fields[0]);
-            result.VersionKey = ConfigSerializer.UnSerializeField(fields[1]);
+            result.LinkSubPath = ConfigSerializer.UnSerializeField(fields[1]);
             result.Mode = (CopySet.CopyMode)int.Parse(fields[2], CultureInfo.InvariantCulture);
             result.Predict = bool.Parse(fields[3]);
             result.Verify = bool.Parse(fields[4]);

@@ -1,7 +1,7 @@
 namespace BitCopy
 {
     /// <summary>
-    /// The entry a run's Results made for one file action; it is handed on to ReportProgress.
+    /// The entry a run's Results made for one file action; it is handed on to AddToTotals.
     /// </summary>
     internal class CopyResult
     {

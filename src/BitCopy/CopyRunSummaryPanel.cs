@@ -32,9 +32,9 @@ namespace BitCopy
         }
         internal void SetRun(ReminderNode node)
         {
-            // Works on the resolved GetTarget2 node, not the one passed in, so different nodes for
+            // Works on the resolved GetRootCopyNode node, not the one passed in, so different nodes for
             // one job compare as the same run.
-            ReminderNode run = node?.GetTarget2();
+            ReminderNode run = node?.GetRootCopyNode();
             if (run == null)
             {
                 currentRun = null;

@@ -594,7 +594,7 @@ namespace BitCopy
                             job.Counters.BackwardCopies++;
                         }
 
-                        job.ReportProgress(job.Results, copyResult);
+                        job.AddToTotals(job.Results, copyResult);
                     }
                 }
             }
@@ -664,7 +664,7 @@ namespace BitCopy
                     this.Statistics.DeleteFromTargetCount++;
                     this.Statistics.DeleteFromTargetSize += operation.Size;
                     job.Counters.Deletions++;
-                    job.ReportProgress(job.Results, copyResult);
+                    job.AddToTotals(job.Results, copyResult);
                 }
             }
             catch (Exception ex)

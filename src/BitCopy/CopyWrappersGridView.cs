@@ -389,7 +389,7 @@ namespace BitCopy {
 			this.expandAllMenuItem.Visible = (!item.AllExpanded() && item.CountDescendants() > 1);
 			this.collapseAllMenuItem.Visible = (item.GetChildCount() > 0 && item.IsExpanded());
 			this.addSubsetMenuItem.Visible = item.IsCopySet();
-			this.addSubsetMenuItem.Enabled = item.IsRelativeCopy();
+			this.addSubsetMenuItem.Enabled = item.IsIdleCopySet();
 			this.editMenuItem.ToolTipText = "The copy set name, \"" + item.GetKindLabel() + StringTable.GetString158();
 			this.editMenuItem.Enabled = !item.HasJob();
 			this.cancelCopyMenuItem.ToolTipText = StringTable.CancelCopyTooltip() + item.GetKindLabel() + StringTable.GetString158();
@@ -681,7 +681,7 @@ namespace BitCopy {
 						e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, string.Format("ID: {0}", item.IsLocked()));
 					}
 					if (item.HasJob()) {
-						CopyItem2 job = item.GetTarget2().GetCurrentJob();
+						CopyItem2 job = item.GetRootCopyNode().GetCurrentJob();
 						if (job != null) {
 							string waiting = job.IsQueued ? "Copying is waiting in queue. " : string.Empty;
 							e.ToolTipText = TextHelper.AppendNonEmptyString(e.ToolTipText, string.Concat(CopyModeExtensions.GetCopyModeLabel(job.Mode), waiting, "Refer to this label on the first wrapper in the copying directories to determine when this operation will run."));
@@ -1000,7 +1000,7 @@ namespace BitCopy {
 			if (selectedItem != null && this.rowIndexByKey.ContainsKey(selectedItem.GetTarget())) {
 				// selectionFlag suppresses ItemSelected here because the same item stays selected
 				// and only its row moved.
-				this.selectionFlag.ApplyBeforeAction(() => this.SelectRow(this.rowIndexByKey[selectedItem.GetTarget()], selectedColumn));
+				this.selectionFlag.RunWhileBusy(() => this.SelectRow(this.rowIndexByKey[selectedItem.GetTarget()], selectedColumn));
 			} else {
 				this.SelectRow(0, DefaultColumn);
 			}

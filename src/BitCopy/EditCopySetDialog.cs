@@ -49,7 +49,7 @@ namespace BitCopy
         /// Turns true after the first test starts and never resets. The extra-columns button and
         /// dialog need testColumns from a run.
         /// </summary>
-        private bool enableTesting;
+        private bool hasTested;
         private List<ColumnFilters.FilterColumn> testColumns = new List<ColumnFilters.FilterColumn>();
         private bool showMatchColumn;
         private string statusMessage = string.Empty;
@@ -186,7 +186,7 @@ namespace BitCopy
         /// A set with a parent is a child set. Its name is read-only and the parent-filter usage
         /// options apply. Root sets have no parent.
         /// </summary>
-        internal bool IsReadOnlyCopySet
+        internal bool IsChildCopySet
         {
             get { return EditedCopySet != null && EditedCopySet.Parent != null; }
         }
@@ -211,7 +211,7 @@ namespace BitCopy
             nameLabel.Text = IsFromParent && !(EditedCopySet is AbsoluteCopySet) ? StringTable.GetString2093() : StringTable.GetString2092();
             nameTextBox.Text = copySetName;
             nameTextBox.SelectionStart = 0;
-            nameTextBox.ReadOnly = IsReadOnlyCopySet;
+            nameTextBox.ReadOnly = IsChildCopySet;
 
             if (!IsFromParent)
             {
@@ -238,7 +238,7 @@ namespace BitCopy
                 EditedCopySet.TargetPath, !IsFromParent, false, isAbsoluteCopySet);
             targetFolderControl.AddChanged(TargetFolderControl_Changed);
 
-            if (IsReadOnlyCopySet)
+            if (IsChildCopySet)
             {
                 if (EditedCopySet.FilterUsage == CopySet.FileFilterUsage.ReplaceParent)
                 {
@@ -281,7 +281,7 @@ namespace BitCopy
             expressionTextBox.Text = EditedCopySet.Filter.Expression;
             includeSubdirectoriesCheckBox.Checked = EditedCopySet.IncludeSubdirectories;
             // Resets the builder's offset fields. It does not read the saved filter.
-            UpdateCheckboxesFromData();
+            ResetOffsetControls();
             expressionGridView.ClearRows();
             expressionGridView.AddStatusChangedHandler(ExpressionGridView_StatusChanged);
             tester.AddStateChanged(Tester_StateChanged);
@@ -306,7 +306,7 @@ namespace BitCopy
                 Top = (Owner.Top + Owner.Bottom) / 2 - Height / 2;
             }
 
-            if (IsFromParent || IsReadOnlyCopySet)
+            if (IsFromParent || IsChildCopySet)
             {
                 sourceFolderControl.Select();
             }
@@ -348,7 +348,7 @@ namespace BitCopy
         /// </summary>
         private void SourceFolderControl_Changed(object sender, EventArgs e)
         {
-            if (IsFromParent && !targetFolderControl.Modified && IsReadOnlyCopySet)
+            if (IsFromParent && !targetFolderControl.Modified && IsChildCopySet)
             {
                 targetFolderControl.SetPathText(sourceFolderControl.GetPathText());
             }
@@ -452,7 +452,7 @@ namespace BitCopy
 
             expressionGridView.RemoveStatusChangedHandler(ExpressionGridView_StatusChanged);
 
-            expressionGridView.ClearEvents();
+            expressionGridView.ClearResults();
 
             tester.Abort();
 
@@ -469,7 +469,7 @@ namespace BitCopy
             base.OnClosed(e);
         }
 
-        private void UpdateCheckboxesFromData()
+        private void ResetOffsetControls()
         {
             maxOffsetCheckBox.Checked = false;
             minOffsetCheckBox.Checked = false;
@@ -662,7 +662,7 @@ namespace BitCopy
                         FillFilterList(true);
                         // Selecting the new name under filterSelectionBusy keeps the just-saved
                         // expression in the text box.
-                        filterSelectionBusy.ApplyBeforeAction(() => filterComboBox.SelectedItem = filterName);
+                        filterSelectionBusy.RunWhileBusy(() => filterComboBox.SelectedItem = filterName);
                         UpdateFilterState();
                     }
                     catch (Exception saveException)
@@ -850,7 +850,7 @@ namespace BitCopy
         /// </summary>
         private void SelectFirstFilter()
         {
-            filterSelectionBusy.ApplyBeforeAction(() => filterComboBox.SelectedIndex = 0);
+            filterSelectionBusy.RunWhileBusy(() => filterComboBox.SelectedIndex = 0);
         }
 
         /// <summary>
@@ -961,12 +961,12 @@ namespace BitCopy
             Utilities.EnableDisableButton(stopButton, isRunning, UserSettings.WarningColor);
             Utilities.EnableDisableButton(buildExpressionButton, !isRunning, Color.Tan);
             // The usage options only make sense for child sets.
-            orFilterRadioButton.Enabled = andFilterRadioButton.Enabled = replaceFilterRadioButton.Enabled = useFilterRadioButton.Enabled = !isRunning && IsReadOnlyCopySet;
+            orFilterRadioButton.Enabled = andFilterRadioButton.Enabled = replaceFilterRadioButton.Enabled = useFilterRadioButton.Enabled = !isRunning && IsChildCopySet;
             expressionRadioButton.Enabled = noneRadioButton.Enabled = allRadioButton.Enabled = !isRunning && !useFilterRadioButton.Checked;
             bool usesExpression = expressionRadioButton.Checked && !useFilterRadioButton.Checked;
             bool canEditExpression = !isRunning && usesExpression;
             expressionTextBox.ReadOnly = !canEditExpression;
-            expressionExtraColumnsButton.Enabled = canEditExpression && enableTesting;
+            expressionExtraColumnsButton.Enabled = canEditExpression && hasTested;
             filterMenuButton.Enabled = filterComboBox.Enabled = expressionHelpMenuButton.Enabled = insertButton.Enabled =
                 ignoreCaseCheckBox.Enabled = showTestPanelButton.Enabled = clearExpressionButton.Enabled = canEditExpression;
             Utilities.EnableDisableButton(testButton, canEditExpression, UserSettings.SuccessColor);
@@ -983,7 +983,7 @@ namespace BitCopy
         /// </summary>
         private bool ValidateName(bool showErrors)
         {
-            if (IsReadOnlyCopySet)
+            if (IsChildCopySet)
             {
                 return true;
             }
@@ -1116,7 +1116,7 @@ namespace BitCopy
 
         private void StoreFolders()
         {
-            if (!IsReadOnlyCopySet)
+            if (!IsChildCopySet)
             {
                 AbsoluteCopySet root = EditedCopySet.Root;
                 root.SetSourceItem(sourceFolderControl.SelectedItem);
@@ -1142,7 +1142,7 @@ namespace BitCopy
                 StoreFolders();
                 ValidateExpression(false);
                 EditedCopySet.Enabled = enabledCheckBox.Checked;
-                if (IsReadOnlyCopySet)
+                if (IsChildCopySet)
                 {
                     if (useFilterRadioButton.Checked)
                     {
@@ -1296,7 +1296,7 @@ namespace BitCopy
                     expression = expression.Replace(StringTable.GetString1815(), StringTable.GetString10()).Replace(StringTable.GetString21(), StringTable.GetString10());
                     SetStatusMessage(StringTable.GetString2160() + expression, true);
                     tester.Start(sourcePath, includeSubdirectoriesCheckBox.Checked, condition, showMatchesOnlyCheckBox.Checked);
-                    enableTesting = true;
+                    hasTested = true;
                     statusTimer.Start();
                 }
                 catch (GridException gridException)
@@ -1771,7 +1771,7 @@ namespace BitCopy
         /// go to Save As, which is posted with BeginInvoke so the file dialog opens after the key
         /// event finishes.
         /// </summary>
-        private void HandleExpressionCopyShortcutKeyDown(object sender, KeyEventArgs e)
+        private void HandleExpressionSaveShortcutKeyDown(object sender, KeyEventArgs e)
         {
             if (e.Control && e.KeyCode == Keys.S)
             {
@@ -1912,7 +1912,7 @@ namespace BitCopy
             FillFilterList(false);
             if (comboBox.Items.Contains(selectedName))
             {
-                filterSelectionBusy.ApplyBeforeAction(() => comboBox.SelectedItem = selectedName);
+                filterSelectionBusy.RunWhileBusy(() => comboBox.SelectedItem = selectedName);
             }
             else
             {
@@ -1927,7 +1927,7 @@ namespace BitCopy
         /// </summary>
         private void HandleExtraFilterColumnsClick(object sender, EventArgs e)
         {
-            if (enableTesting)
+            if (hasTested)
             {
                 ExtraFilterColumnsDialog columnsDialog = new ExtraFilterColumnsDialog { SelectedColumns = extraColumns, AvailableColumns = testColumns };
                 columnsDialog.ShowDialog(this);
@@ -2363,7 +2363,7 @@ namespace BitCopy
             expressionTextBox.Size = new Size(431, 99);
             expressionTextBox.TabIndex = 13;
             expressionTextBox.TextChanged += ExpressionTextBox_TextChanged;
-            expressionTextBox.KeyDown += HandleExpressionCopyShortcutKeyDown;
+            expressionTextBox.KeyDown += HandleExpressionSaveShortcutKeyDown;
             // 
             // insertContextMenuStrip
             // 

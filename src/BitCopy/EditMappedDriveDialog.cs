@@ -139,7 +139,7 @@ namespace BitCopy {
 		/// <summary>Handles the chkRetryFailedReconnect CheckedChanged event.</summary>
 		/// <param name="sender">The object that triggered the event.</param>
 		/// <param name="e">An EventArgs object that contains the event data.</param>
-		private void PersistDriveLetterOptions_CheckedChanged(object sender, EventArgs e) {
+		private void chkRetryFailedReconnect_CheckedChanged(object sender, EventArgs e) {
 			SetControlStates();
 		}
 
@@ -200,7 +200,7 @@ namespace BitCopy {
 			chkRetryFailedReconnect.Text = "Retry failed drive";
 			toolTip.SetToolTip(chkRetryFailedReconnect, "Drive is always mapped - can't be unmapped from GUI");
 			chkRetryFailedReconnect.UseVisualStyleBackColor = true;
-			chkRetryFailedReconnect.CheckedChanged += new EventHandler(PersistDriveLetterOptions_CheckedChanged);
+			chkRetryFailedReconnect.CheckedChanged += new EventHandler(chkRetryFailedReconnect_CheckedChanged);
 			// chkHideDrive
 			chkHideDrive.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 			chkHideDrive.AutoSize = true;

@@ -20,7 +20,7 @@ namespace BitCopy
         internal void ShowColumns(List<ColumnFilters.FilterColumn> columns, bool clearResults)
         {
             shownColumns = columns;
-            if (clearResults) ClearEvents();
+            if (clearResults) ClearResults();
 
             Rows.Clear();
             Columns.Clear();
@@ -65,7 +65,7 @@ namespace BitCopy
         /// <summary>
         /// Drops the kept results.
         /// </summary>
-        internal void ClearEvents()
+        internal void ClearResults()
         {
             results.Clear();
         }

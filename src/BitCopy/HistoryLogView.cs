@@ -252,7 +252,7 @@ namespace BitCopy
       /// <summary>   Raises the 'notifications clicked' event. </summary>
       /// <param name="sender"> Source of the event. </param>
       /// <param name="e">      Key event information. </param>
-      private void OnNotificationsClick(object sender, KeyEventArgs e)
+      private void OnFormKeyDown(object sender, KeyEventArgs e)
       {
          // KeyPreview routes keys here even when a child control has focus. Common commands are
          // relayed first, then the find bar gets the key.
@@ -443,7 +443,7 @@ namespace BitCopy
          this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.OnFormClosed);
          this.Load += new System.EventHandler(this.OnFormLoad);
          this.SizeChanged += new System.EventHandler(this.OnResizeForm);
-         this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.OnNotificationsClick);
+         this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.OnFormKeyDown);
          this.headerPanel.ResumeLayout(false);
          this.headerPanel.PerformLayout();
          this.ResumeLayout(false);

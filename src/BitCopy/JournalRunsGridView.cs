@@ -230,7 +230,7 @@ namespace BitCopy
             {
                 // Selecting with the busy flag set keeps SelectRow from resetting lastSelectedRun.
                 // OnSelectionChanged then reports only if the run actually changed.
-                this.selectionSetting.ApplyBeforeAction(() => { this.SelectRow(this.journalRunsIndicies[selectedCopySet], columnIndex); });
+                this.selectionSetting.RunWhileBusy(() => { this.SelectRow(this.journalRunsIndicies[selectedCopySet], columnIndex); });
             } 
             else
             {

@@ -44,7 +44,7 @@ namespace BitCopy
             findBar.DefaultCaretPosition = FindBarControl.DefaultPosition.Start;
             
             txViewer.Font = new Font(txViewer.Font, FontStyle.Regular);
-            Utilities.LoadFromFile(txViewer, pendingText);
+            Utilities.LoadText(txViewer, pendingText);
             // Zoom is relative to the designer font size of 8.25 points. For example, a configured
             // size of 11 gives a factor of about 1.33.
             txViewer.ZoomFactor = CopyScheduler.Config.FontSize / 8.25f;
@@ -56,7 +56,7 @@ namespace BitCopy
             findBar.UpdateFindRelatedSettings();
         }
 
-        private void OnZoomFactorChanged(object sender, EventArgs args)
+        private void OnFormFontChanged(object sender, EventArgs args)
         {
             txViewer.ZoomFactor = CopyScheduler.Config.FontSize / 8.25f;
         }
@@ -166,7 +166,7 @@ namespace BitCopy
             Name = StringTable.RichTextViewName();
             Text = StringTable.RichTextViewName();
             Load += OnLoad;
-            FontChanged += OnZoomFactorChanged;
+            FontChanged += OnFormFontChanged;
             KeyDown += OnKeyDown;
             ResumeLayout(false);
         }

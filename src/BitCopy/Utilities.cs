@@ -271,7 +271,7 @@ namespace BitCopy {
 		}
 
 		/// <summary>Loads text into the box, as rich text when it is in RTF.</summary>
-		internal static void LoadFromFile(RichTextBox box, string text) {
+		internal static void LoadText(RichTextBox box, string text) {
 			if (text.StartsWith(@"{\rtf")) {
 				box.Rtf = text;
 			} else {

@@ -17,12 +17,12 @@ namespace Support
         /// <summary>
         /// The volume's id (serial number); 0 means none.
         /// </summary>
-        internal uint SetId;
+        internal uint VolumeId;
 
         /// <summary>
         /// The volume's name (label).
         /// </summary>
-        internal string SetName = string.Empty;
+        internal string VolumeName = string.Empty;
 
         /// <summary>
         /// The letter the volume was last found under; 0 means none.
@@ -46,9 +46,9 @@ namespace Support
                 if (ConfigSerializer.GetKeyValue(part, out key, out value))
                 {
                     if (key == VolumeIdKey)
-                        SetId = uint.Parse(value);
+                        VolumeId = uint.Parse(value);
                     else if (key == VolumeNameKey)
-                        SetName = ConfigSerializer.UnSerializeField(value);
+                        VolumeName = ConfigSerializer.UnSerializeField(value);
                     else if (key == MountLetterKey && value.Length > 0)
                         MountLetter = value[0];
                 }
@@ -71,8 +71,8 @@ namespace Support
         /// </summary>
         internal virtual string BuildIdentity()
         {
-            return ConfigSerializer.Serialize(VolumeIdKey, SetId)
-                + FieldSeparator + ConfigSerializer.Serialize(VolumeNameKey, ConfigSerializer.SerializeField(SetName));
+            return ConfigSerializer.Serialize(VolumeIdKey, VolumeId)
+                + FieldSeparator + ConfigSerializer.Serialize(VolumeNameKey, ConfigSerializer.SerializeField(VolumeName));
         }
 
         internal override bool IsSameItem(CopyItem item)

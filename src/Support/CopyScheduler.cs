@@ -719,13 +719,13 @@ namespace Support
       bool unsentFound = false;
       foreach (AbsoluteCopySet acs in CopyRegistry.AbsoluteCopySets)
       {
-        unsentFound |= acs.SendMissingUpdates(string.Empty);
+        unsentFound |= acs.SaveUnsavedRuns(string.Empty);
       }
       foreach (CopyGroup group in CopyRegistry.CopyGroups)
       {
         foreach (CopySetLink link in group.Links)
         {
-          unsentFound |= link.CopySet.SendMissingUpdates(link.SubPath);
+          unsentFound |= link.CopySet.SaveUnsavedRuns(link.SubPath);
         }
       }
       return unsentFound;
@@ -765,7 +765,7 @@ namespace Support
             backupLength += id.Size;
             if (backupLength > max)
             {
-              List<CopyItem2> skip = id.Parent.GetJobs(id.VersionKey);
+              List<CopyItem2> skip = id.Parent.GetJobs(id.LinkSubPath);
               skip = skip.OrderBy(iv => iv.Name).ToList<CopyItem2>();
               // The last entry, by name ascending, in each match group is always kept.
               if (id != skip.Last())
@@ -775,8 +775,8 @@ namespace Support
                 if (Config.LogNextScheduledRunTime)
                   WriteLog(string.Format(StringTable.GetString695(), limit));
 
-                if (id.Parent.LoadVersion(id))
-                  id.FinalizeFromCache(Config.LogNextScheduledRunTime);
+                if (id.Parent.LoadResults(id))
+                  id.DeleteRecord(Config.LogNextScheduledRunTime);
               }
             }
           }

@@ -201,7 +201,7 @@ namespace Support
             job.Finish(completed);
             copySet.AddRun(job);
             CopyJournalView.AddNewRun(job);
-            copySet.SendMissingUpdates(job.VersionKey);
+            copySet.SaveUnsavedRuns(job.LinkSubPath);
             EndJob(job);
 
             if (!job.IsFailed && CopyScheduler.Config.LogSuccessfulRuns)

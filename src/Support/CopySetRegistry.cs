@@ -471,8 +471,8 @@ namespace Support
                                 var child = new ChildCopyItem ();
                                 child.SubPath = record.SubPath;
                                 child.MountLetter = record.DriveLetter ();
-                                child.SetId = record.VolumeId;
-                                child.SetName = record.VolumeName;
+                                child.VolumeId = record.VolumeId;
+                                child.VolumeName = record.VolumeName;
                                 child.IsAvailable = true;
                                 try {
                                     // A failure to read the creation time is ignored, and the
@@ -652,8 +652,8 @@ namespace Support
                             var child = new ChildCopyItem ();
                             child.SubPath = record.SubPath;
                             child.MountLetter = record.DriveLetter ();
-                            child.SetId = record.VolumeId;
-                            child.SetName = record.VolumeName;
+                            child.VolumeId = record.VolumeId;
+                            child.VolumeName = record.VolumeName;
                             child.IsAvailable = true;
                             child.AddedTime = DateTime.Now;
                             try {
@@ -865,9 +865,9 @@ namespace Support
                     FileItem file;
                     if ((file = item as FileItem) !=
                         null) {
-                        if (file.SetId ==
+                        if (file.VolumeId ==
                             record.VolumeId &&
-                            file.SetName ==
+                            file.VolumeName ==
                             record.VolumeName) {
                             return file;
                         }
@@ -889,9 +889,9 @@ namespace Support
                         null) {
                         if (child.SubPath ==
                             record.SubPath &&
-                            child.SetId ==
+                            child.VolumeId ==
                             record.VolumeId &&
-                            child.SetName ==
+                            child.VolumeName ==
                             record.VolumeName) {
                             return child;
                         }

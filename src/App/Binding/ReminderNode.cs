@@ -683,9 +683,9 @@ namespace App.Binding
             }
         }
 
-        internal bool IsRelativeCopy()
+        internal bool IsIdleCopySet()
         {
-            // Only copy set nodes can count as relative; links and groups always return false.
+            // Only copy set nodes can count as idle; links and groups always return false.
             return GetTarget() is CopySet && !this.HasJob();
         }
 
@@ -1123,7 +1123,7 @@ namespace App.Binding
         /// Liefert für einen CopySet einen Knoten mit der Kopie seines absoluten CopySet.
         /// </summary>
         /// <returns></returns>
-        internal ReminderNode GetTarget2()
+        internal ReminderNode GetRootCopyNode()
         {
             ReminderNode parent = null;
 

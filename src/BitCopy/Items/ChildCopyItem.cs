@@ -36,7 +36,7 @@ namespace BitCopy.Items
 			{
 				// A record is looked up only for a non-empty sub path. With an empty sub path the
 				// item displays as the drive root.
-				var record = CopySetStore.Find(SubPath, SetId);
+				var record = CopySetStore.Find(SubPath, VolumeId);
 				if (record != null)
 					MountLetter = record.DriveLetter();
 			}
@@ -61,7 +61,7 @@ namespace BitCopy.Items
 			if (reloadStore)
 				CopySetStore.RefreshDrives();
 
-			var record = CopySetStore.Find(SubPath, SetId);
+			var record = CopySetStore.Find(SubPath, VolumeId);
 			// Availability depends on both the sub path and the parent set id matching a record.
 			if (IsAvailable = (record != null))
 				MountLetter = record.DriveLetter();

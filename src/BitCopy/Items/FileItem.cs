@@ -18,7 +18,7 @@ namespace BitCopy.Items
 		/// When the name is empty, the display text is formatted from the id. The null fallback is
 		/// reached only when IsEmpty treats null as non-empty.
 		/// </summary>
-		internal override string DisplayPath() => TextHelper.IsNullOrEmpty(SetName) ? string.Format(StringTable.GetString2955(), SetId) : SetName ?? StringTable.GetString10();
+		internal override string DisplayPath() => TextHelper.IsNullOrEmpty(VolumeName) ? string.Format(StringTable.GetString2955(), VolumeId) : VolumeName ?? StringTable.GetString10();
 
 		internal override bool IsDirectory() => false;
 
@@ -27,7 +27,7 @@ namespace BitCopy.Items
 			if (reloadStore)
 				CopySetStore.RefreshDrives();
 
-			var record = CopySetStore.Find(SetId);
+			var record = CopySetStore.Find(VolumeId);
 			// This assignment also records availability, so a failed lookup leaves MountLetter as
 			// it was. ApplyRecord still runs with a null record.
 			if (IsAvailable = (record != null))
@@ -52,11 +52,11 @@ namespace BitCopy.Items
 			{
 				CopySetRecord record = null;
 				// An id of 0 means no id, so the lookup goes straight to the name.
-				if (SetId != 0u)
-					record = CopySetStore.Find(SetId);
+				if (VolumeId != 0u)
+					record = CopySetStore.Find(VolumeId);
 
-				if (record == null && !TextHelper.IsNullOrEmpty(SetName))
-					record = CopySetStore.FindByName(SetName);
+				if (record == null && !TextHelper.IsNullOrEmpty(VolumeName))
+					record = CopySetStore.FindByName(VolumeName);
 
 				if (record != null)
 				{
