@@ -18,7 +18,7 @@ namespace App.Tests
         /// <summary>   A failed test leaves its window open: closed here, so the next test starts clean. </summary>
         public void Dispose()
         {
-            MainForm.It?.Close();
+            MainForm.Instance?.Close();
         }
 
         [Fact]

@@ -23,7 +23,7 @@ namespace App.Tests
 
             Assert.Equal(StringTable.GetString706(), shown);
             Assert.True(form.IsDisposed);
-            Assert.Null(MainForm.It);
+            Assert.Null(MainForm.Instance);
             Assert.Null(TestEnv.Find<CopyWrappersGridView>(form));
             CopyScheduler.Shutdown(false);
         }
@@ -33,20 +33,20 @@ namespace App.Tests
         {
             TestEnv.NewDataRoot();
             MainForm form = TestEnv.Start();
-            Assert.Same(form, MainForm.It);
+            Assert.Same(form, MainForm.Instance);
             Assert.NotNull(TestEnv.Find<CopyWrappersGridView>(form));
             Assert.NotNull(TestEnv.Find<SchedulersGridView>(form));
             Assert.NotNull(TestEnv.Find<CopyRunSummaryPanel>(form));
 
             form.WindowState = FormWindowState.Minimized;
-            var listener = new Thread(() => MainForm.It.ShowSelf());
+            var listener = new Thread(() => MainForm.Instance.ShowSelf());
             listener.Start();
             listener.Join();
             Application.DoEvents();
             Assert.Equal(FormWindowState.Normal, form.WindowState);
 
             form.Close();
-            Assert.Null(MainForm.It);
+            Assert.Null(MainForm.Instance);
         }
     }
 }

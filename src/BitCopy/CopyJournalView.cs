@@ -54,7 +54,7 @@ namespace BitCopy
                 if( tabs.SelectedTab == futureTab )
                     futureGrid.LoadRuns( true );
             };
-            Activated += ( s, e ) => MainForm.It?.MarkFrontWindow( MainForm.SecondaryViewType.CopyJournalType );
+            Activated += ( s, e ) => MainForm.Instance?.MarkFrontWindow( MainForm.SecondaryViewType.CopyJournalType );
         }
 
         /// <summary>   Opens the journal, or brings the open one forward. </summary>

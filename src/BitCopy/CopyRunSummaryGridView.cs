@@ -448,7 +448,7 @@ namespace BitCopy
         {
             // The run opens in its own view on double click, only for a cell backed by an item.
             if (IsValidCell(e.RowIndex, e.ColumnIndex))
-                MainForm.It.ShowCopyItem(items[e.RowIndex]);
+                MainForm.Instance.ShowCopyItem(items[e.RowIndex]);
         }
     }
 }

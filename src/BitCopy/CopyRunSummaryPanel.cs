@@ -103,7 +103,7 @@ namespace BitCopy
             CopyItem2 current = grid.GetCurrentItem();
             if (current != null)
             {
-                MainForm.It.ShowCopyItem(current);
+                MainForm.Instance.ShowCopyItem(current);
             }
             else
                 CopyScheduler.BeepNotice(true);

@@ -357,7 +357,7 @@ namespace BitCopy
             string root = Utilities.GetRootPath(path);
             while (!Utilities.IsPathAvailable(root, -1))
             {
-                if (this.Root.IsCancelled || !prompt || !MainForm.It.AskForMissingPath(MainForm.It, StringTable.MSG_PATH_MISSING_TITLE(), TextHelper.AppendNonEmptyString(caption, (isSource ? StringTable.SOURCE_LABEL() : StringTable.TARGET_LABEL()) + StringTable.MSG_PATH_MISSING_1() + root + StringTable.MSG_PATH_MISSING_2())))
+                if (this.Root.IsCancelled || !prompt || !MainForm.Instance.AskForMissingPath(MainForm.Instance, StringTable.MSG_PATH_MISSING_TITLE(), TextHelper.AppendNonEmptyString(caption, (isSource ? StringTable.SOURCE_LABEL() : StringTable.TARGET_LABEL()) + StringTable.MSG_PATH_MISSING_1() + root + StringTable.MSG_PATH_MISSING_2())))
                 {
                     result = false;
 

@@ -301,13 +301,13 @@ namespace BitCopy {
 			}
 		}
 		private void OnCancelCopyClick(object sender, EventArgs e) {
-			MainForm.It.CopySetCancelCopy(this.GetCurrentItem());
+			MainForm.Instance.CopySetCancelCopy(this.GetCurrentItem());
 		}
 		private void OnAddSubsetClick(object sender, EventArgs e) {
 			this.EditCopySet();
 		}
 		private void OnEditClick(object sender, EventArgs e) {
-			MainForm.It.EditNodeFromGrid(this.GetCurrentItem());
+			MainForm.Instance.EditNodeFromGrid(this.GetCurrentItem());
 		}
 		private void OnOpenSourceClick(object sender, EventArgs e) {
 			this.OpenSourceFolder();

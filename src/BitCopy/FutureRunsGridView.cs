@@ -243,7 +243,7 @@ namespace BitCopy
                 {
                     if (CopyScheduler.CopyRegistry.FindEntryByName(run.TargetId) != null)
                     {
-                        MainForm.It.ShowNodeSchedule(run.TargetId);
+                        MainForm.Instance.ShowNodeSchedule(run.TargetId);
                         scheduleOpenRequestedIfSubscheduleWasEditedFromDetailsView = true;
                     }
                 }

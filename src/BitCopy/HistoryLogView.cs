@@ -93,7 +93,7 @@ namespace BitCopy
       {
          // The main form gets the first chance to handle Alt+key shortcuts. Only keys it does not
          // handle reach the default processing.
-         return MainForm.It.ProcessMenuShortcut(this, keyData) // process alt+key
+         return MainForm.Instance.ProcessMenuShortcut(this, keyData) // process alt+key
                 || base.ProcessCmdKey(ref msg, keyData);
       }
 
@@ -266,14 +266,14 @@ namespace BitCopy
       private void OnClear(object sender, EventArgs e)
       {
          // Clearing is left to the main form, which owns the activity log.
-         MainForm.It.ClearActivityLogHelper();
+         MainForm.Instance.ClearActivityLogHelper();
          logContent.Clear();
       }
 
       /// <summary>   Executes the 'activated' action. </summary>
       /// <param name="sender"> Source of the event. </param>
       /// <param name="e">      Not used. </param>
-      private void OnFormActivated(object sender, EventArgs e) => MainForm.It.MarkFrontWindow(MainForm.SecondaryViewType.HistoryLogType);
+      private void OnFormActivated(object sender, EventArgs e) => MainForm.Instance.MarkFrontWindow(MainForm.SecondaryViewType.HistoryLogType);
       
       /// <summary>   Executes the 'find' menu item checked changed action. </summary>
       /// <param name="sender"> Source of the event. </param>

@@ -1027,7 +1027,7 @@ namespace BitCopy
         {
             CopyItem2 run = this.GetCurrentRun();
             if (run != null) {
-                MainForm.It.OpenRun(run);
+                MainForm.Instance.OpenRun(run);
             }
         }
 

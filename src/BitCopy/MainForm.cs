@@ -19,7 +19,7 @@ namespace BitCopy
         internal enum SecondaryViewType { HistoryLogType, CopyJournalType }
 
         /// <summary>   The one main window, or null before it is made and after it is closed. </summary>
-        internal static MainForm It;
+        internal static MainForm Instance;
 
         private MenuStrip mainMenu;
         private CopyWrappersGridView grid;
@@ -40,7 +40,7 @@ namespace BitCopy
 
         public MainForm()
         {
-            It = this;
+            Instance = this;
             Text = StringTable.MainFormTitle();
         }
 
@@ -638,10 +638,10 @@ namespace BitCopy
         /// <summary>   Gives a secondary window the main window's colours. </summary>
         internal static void ApplyColorTheme( Form form )
         {
-            if( It == null )
+            if( Instance == null )
                 return;
-            form.BackColor = It.BackColor;
-            form.ForeColor = It.ForeColor;
+            form.BackColor = Instance.BackColor;
+            form.ForeColor = Instance.ForeColor;
         }
 
         /// <summary>   Selects the node with the given key and shows its schedules. </summary>
@@ -668,7 +668,7 @@ namespace BitCopy
 
         internal static bool IsInForeground()
         {
-            return It != null && Form.ActiveForm == It;
+            return Instance != null && Form.ActiveForm == Instance;
         }
 
         #endregion
@@ -704,7 +704,7 @@ namespace BitCopy
                     WindowState == FormWindowState.Normal ? Location : RestoreBounds.Location, WindowState == FormWindowState.Maximized );
                 CopyScheduler.Shutdown( false );
             }
-            It = null;
+            Instance = null;
             base.OnFormClosed( e );
         }
     }

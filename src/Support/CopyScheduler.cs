@@ -526,7 +526,7 @@ namespace Support
         dlg.scheduledAt = missed;
         dlg.CurrentJob = node;
 
-        dlg.ShowDialog(MainForm.It);
+        dlg.ShowDialog(MainForm.Instance);
 
         node.SetLocked(false);
         var resultState = dlg.SelectedRunOption;

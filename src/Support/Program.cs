@@ -72,9 +72,9 @@ namespace Support
         {
           try
           {
-            // MainForm.It can still be null early in startup or late in shutdown, and then the
+            // MainForm.Instance can still be null early in startup or late in shutdown, and then the
             // request is dropped.
-            MainForm.It?.ShowSelf();
+            MainForm.Instance?.ShowSelf();
           }
           catch
           {

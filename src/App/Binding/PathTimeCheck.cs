@@ -176,7 +176,7 @@ namespace App.Binding
                         break;
                     }
 
-                    result = BitCopy.MainForm.It.AskAbortRetryIgnore(BitCopy.MainForm.It, StringTable.hts(), message);
+                    result = BitCopy.MainForm.Instance.AskAbortRetryIgnore(BitCopy.MainForm.Instance, StringTable.hts(), message);
                     if (writeLog)
                     {
                         string answer = string.Empty;
