@@ -14,10 +14,10 @@ namespace BitCopy
         /// </summary>
         private CopySetLink mItem = null;
         /// <summary>
-        /// While notifications are disabled, picker loads done by the OnDestChanged(CopySetLink)
-        /// overload do not raise the link-changed event.
+        /// While notifications are disabled, picker loads done by LoadLink do not raise the
+        /// link-changed event.
         /// </summary>
-        private BusyFlag mChangeListener = new BusyFlag();
+        private BusyFlag mLoading = new BusyFlag();
         private EventHandler<EventArgs> mOnLinkChangedEvents;
 
         public CopySetLinkPanel()
@@ -29,7 +29,7 @@ namespace BitCopy
 
             // Starts with no link, so both pickers load empty and disabled before any CurrentLink
             // is set.
-            OnDestChanged( null );
+            LoadLink( null );
         }
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace BitCopy
             {
                 uxDestPicker.RefreshDisplay();
             }
-            OnSetLinkUnitChanged();
+            UpdateEnabledState();
             OnCopyLinkChangedEvents();
         }
 
@@ -58,7 +58,7 @@ namespace BitCopy
             {
                 uxSourcePicker.RefreshDisplay();
             }
-            OnSetLinkUnitChanged();
+            UpdateEnabledState();
             OnCopyLinkChangedEvents();
         }
 
@@ -75,7 +75,7 @@ namespace BitCopy
             set
             {
                 if( mItem != value ) {
-                    OnDestChanged( value );
+                    LoadLink( value );
                 }
             }
         }
@@ -85,8 +85,8 @@ namespace BitCopy
         /// fired during Load do not raise the link-changed event. The flag is reset only on normal
         /// exit.
         /// </summary>
-        private void OnDestChanged(CopySetLink value) {
-            mChangeListener.SetBusy(true);
+        private void LoadLink(CopySetLink value) {
+            mLoading.SetBusy(true);
 
             mItem = value;
             if(mItem != null) {
@@ -98,8 +98,8 @@ namespace BitCopy
                 uxSourcePicker.Load( Usage.Src, null, string.Empty, string.Empty, false, false, true );
                 uxDestPicker.Load( Usage.Dst, null, string.Empty, string.Empty, false, false, true );
             }
-            OnSetLinkUnitChanged();
-            mChangeListener.SetBusy(false);
+            UpdateEnabledState();
+            mLoading.SetBusy(false);
         }
 
         internal void RefreshFromSettings()
@@ -113,7 +113,7 @@ namespace BitCopy
         /// <summary>
         /// Clear buttons are enabled only when there is a sub-path to clear.
         /// </summary>
-        private void OnSetLinkUnitChanged()
+        private void UpdateEnabledState()
         {
             uxSourcePicker.Enabled = uxDestPicker.Enabled = (mItem != null);
             uxSourceSubfolder.Enabled = mItem != null && mItem.HasSourceSubPath();
@@ -132,7 +132,7 @@ namespace BitCopy
 
         private void OnCopyLinkChangedEvents()
         {
-            if( !mChangeListener.IsBusy() )
+            if( !mLoading.IsBusy() )
             {
                 mOnLinkChangedEvents?.Invoke(this, new EventArgs());
             }
@@ -146,7 +146,7 @@ namespace BitCopy
         {
             mItem.SetSourceItem(null);
             mItem.SourcePath = string.Empty;
-            OnDestChanged( mItem );
+            LoadLink( mItem );
             OnCopyLinkChangedEvents();
         }
 
@@ -154,7 +154,7 @@ namespace BitCopy
         {
             mItem.SetTargetItem(null);
             mItem.TargetPath = string.Empty;
-            OnDestChanged( mItem );
+            LoadLink( mItem );
             OnCopyLinkChangedEvents();
         }
     }

@@ -127,12 +127,12 @@ namespace BitCopy
             SetColumnSortParams( nameColumn, true );
 
             AddRows( mAllLinks.Count );
-            CalculateLinksAndIndexLookup();
+            RebuildRowLookup();
             RefreshLayout();
             SelectRow( 0 );
         }
 
-        private void CalculateLinksAndIndexLookup()
+        private void RebuildRowLookup()
         {
             mLinkToRowLookup.Clear();
             for(int i = 0; i < mAllLinks.Count; i++)
@@ -180,11 +180,11 @@ namespace BitCopy
 
             // The lookup must be rebuilt after every reorder, or row indexes would point to the
             // wrong links.
-            CalculateLinksAndIndexLookup();
+            RebuildRowLookup();
 
             if( selectedLink != null && mLinkToRowLookup.ContainsKey( selectedLink ) )
             {
-                UpdateSelectionAndInformParent( mLinkToRowLookup[selectedLink], colIndex );
+                SelectCell( mLinkToRowLookup[selectedLink], colIndex );
             }
             else
             {
@@ -314,10 +314,10 @@ namespace BitCopy
 
         internal void SelectRow(int selectedRowIndex)
         {
-            UpdateSelectionAndInformParent( selectedRowIndex, GetCurrColumnIndex() );
+            SelectCell( selectedRowIndex, GetCurrColumnIndex() );
         }
 
-        private void UpdateSelectionAndInformParent(int selectedRowIndex, int selectedColumnIndex)
+        private void SelectCell(int selectedRowIndex, int selectedColumnIndex)
         {
             // Out-of-range requests are ignored, so SelectRow(0) on an empty grid selects nothing.
             if( ValidIndexes( selectedRowIndex, selectedColumnIndex ) )

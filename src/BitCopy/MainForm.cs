@@ -251,7 +251,7 @@ namespace BitCopy
 
         private void OnScheduleRowChanged( object sender, RowEventArgs e )
         {
-            schedulePanel.LoadSchedule( e.GetRow(), currentNode != null && currentNode.GetTarget() is CopyGroup );
+            schedulePanel.LoadSchedule( e.GetJob(), currentNode != null && currentNode.GetTarget() is CopyGroup );
         }
 
         private void OnDirectoryRequested( object sender, NodeDirectoryEventArgs e )

@@ -565,7 +565,7 @@ namespace App.Binding
 
         #region Member Variables
 
-        private ScheduledCopyJob row;
+        private ScheduledCopyJob job;
 
         #endregion
 
@@ -581,7 +581,7 @@ namespace App.Binding
         /// <param name="job"></param>
         internal RowEventArgs(ScheduledCopyJob job)
         {
-            SetRow(job);
+            SetJob(job);
         }
 
         #endregion
@@ -595,18 +595,18 @@ namespace App.Binding
         /// <summary>
         /// The scheduled copy job
         /// </summary>
-        internal ScheduledCopyJob GetRow()
+        internal ScheduledCopyJob GetJob()
         {
-            return row;
+            return job;
         }
 
         /// <summary>
         /// Set the scheduled copy job
         /// </summary>
         /// <param name="job"></param>
-        internal void SetRow(ScheduledCopyJob job)
+        internal void SetJob(ScheduledCopyJob job)
         {
-            row = job;
+            this.job = job;
         }
 
         #endregion
