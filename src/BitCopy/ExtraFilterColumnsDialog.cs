@@ -19,7 +19,7 @@ public partial class ExtraFilterColumnsDialog : BaseForm {
     /// Built-in column names offered in the list; each is shown unless a hidden entry of the same
     /// name exists in AvailableColumns.
     /// </summary>
-    string[] unedVariableNames = new string[] {
+    string[] builtInColumnNames = new string[] {
         StringTable.icy(),
         StringTable.igp(),
         StringTable.igx(),
@@ -48,14 +48,14 @@ public partial class ExtraFilterColumnsDialog : BaseForm {
     }
 
     private void OnLoad(object sender, EventArgs e) {
-        foreach (var item in unedVariableNames)
+        foreach (var item in builtInColumnNames)
         {
-            var space = ColumnFilters.CreateColumn(item);
-            // Matching is by name, case-insensitive, through ActiveFind.
-            bool active = ActiveFind(SelectedColumns, item) != null;
-            bool hideCustomized = ActiveFind(AvailableColumns, item) != null;
-            if (hideCustomized == false)
-                varSelControl.AddVariable(space, active);
+            var column = ColumnFilters.CreateColumn(item);
+            // Matching is by name, case-insensitive, through FindColumn.
+            bool active = FindColumn(SelectedColumns, item) != null;
+            bool alreadyAvailable = FindColumn(AvailableColumns, item) != null;
+            if (alreadyAvailable == false)
+                varSelControl.AddVariable(column, active);
         }
 
         // Every entry of SelectedColumns is added as checked, including any not in the built-in
@@ -80,17 +80,17 @@ public partial class ExtraFilterColumnsDialog : BaseForm {
         // SelectedColumns is rebuilt from the control's items on close; items whose name is in
         // AvailableColumns are left out.
         SelectedColumns = new List<FilterColumn>();
-        foreach (var item in getFormCompVars())
+        foreach (var item in GetSelectedColumns())
         {
             if (AvailableColumns.Find(delegate (FilterColumn x)
             {
                return TextHelper.AreEqual(x.Name, true, item.Name);
             }) == null)
-                recordCompVar(item);
+                AddSelectedColumn(item);
         }
     }
 
-    private IEnumerable<FilterColumn> getFormCompVars()
+    private IEnumerable<FilterColumn> GetSelectedColumns()
     {
         return varSelControl.SelectedVariables;
     }
@@ -98,14 +98,14 @@ public partial class ExtraFilterColumnsDialog : BaseForm {
     /// Marks the column and adds it once by name; items with SpecialName set are marked but not
     /// added.
     /// </summary>
-    private void recordCompVar(FilterColumn compVar) {
-        compVar.IsCustom = true;
-        if (ActiveFind(SelectedColumns, compVar.Name) == null && compVar.SpecialName == false)
-            SelectedColumns.Add(compVar);
+    private void AddSelectedColumn(FilterColumn column) {
+        column.IsCustom = true;
+        if (FindColumn(SelectedColumns, column.Name) == null && column.SpecialName == false)
+            SelectedColumns.Add(column);
     }
-    private FilterColumn ActiveFind(List<FilterColumn> spots, string name)
+    private FilterColumn FindColumn(List<FilterColumn> columns, string name)
     {
-        return spots.Find(delegate (FilterColumn x)
+        return columns.Find(delegate (FilterColumn x)
         {
             return TextHelper.AreEqual(x.Name, true, name);
         });
@@ -121,15 +121,15 @@ public partial class ExtraFilterColumnsDialog : BaseForm {
             nudNewExtra.Focus();
             return;
         }
-        else if (ActiveFind(AvailableColumns, newName) != null)
+        else if (FindColumn(AvailableColumns, newName) != null)
         {
             ShowError(newName + StringTable.imf(), null, System.Windows.Forms.MessageBoxIcon.Hand);
             nudNewExtra.Focus();
             return;
         }
-        FilterColumn newVar = new FilterColumn(newName, ColumnFilters.FilterColumnKind.Template, false, false);
+        FilterColumn newColumn = new FilterColumn(newName, ColumnFilters.FilterColumnKind.Template, false, false);
 
-        varSelControl.AddVariable(newVar, true);
+        varSelControl.AddVariable(newColumn, true);
     }
 
     #region Dispose
