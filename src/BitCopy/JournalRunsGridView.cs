@@ -778,28 +778,28 @@ namespace BitCopy
         private List<CopyItem2> BuildJournalData()
         {
             // First, add in the runs of every copy set
-            List<CopyItem2> hashtable = new List<CopyItem2>();
-            foreach (AbsoluteCopySet d in CopyScheduler.CopyRegistry.AbsoluteCopySets) {
-                hashtable.AddRange(d.GetRuns());
+            List<CopyItem2> runs = new List<CopyItem2>();
+            foreach (AbsoluteCopySet copySet in CopyScheduler.CopyRegistry.AbsoluteCopySets) {
+                runs.AddRange(copySet.GetRuns());
             }
 
             // Now add the runs still in progress
-            foreach (AbsoluteCopySet q in CopySessions.GetActive()) {
-                // Each active session is locked while its ActiveRun is read, so the read sees a
+            foreach (AbsoluteCopySet activeSet in CopySessions.GetActive()) {
+                // Each active session is locked while its CurrentJob is read, so the read sees a
                 // consistent run.
-                lock (q.GetSyncRoot()) {
-                    CopyItem2 h = q.CurrentJob;
+                lock (activeSet.GetSyncRoot()) {
+                    CopyItem2 run = activeSet.CurrentJob;
                     // A run in progress may already be in its copy set's run list, so it is not
                     // added twice.
-                    if ((h != null) && !hashtable.Contains(h)) {
-                        hashtable.Add(h);
+                    if ((run != null) && !runs.Contains(run)) {
+                        runs.Add(run);
                     }
                 }
             }
 
             // Order descending
-            hashtable = hashtable.OrderByDescending(journalEntry => journalEntry.TimeStamp).ToList();
-            return (hashtable);
+            runs = runs.OrderByDescending(journalEntry => journalEntry.TimeStamp).ToList();
+            return (runs);
         }
 
         /// <summary>

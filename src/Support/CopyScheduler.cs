@@ -434,32 +434,32 @@ namespace Support
         {
           // This iterates over a clone because the list can be changed inside the loop, both by
           // removing a one-time trigger and by the dialog adding a deferred run.
-          foreach (ScheduledCopyJob copyOut in ListCloner<ScheduledCopyJob>.Clone(node.GetReminders()))
+          foreach (ScheduledCopyJob reminder in ListCloner<ScheduledCopyJob>.Clone(node.GetReminders()))
           {
-            if (copyOut.Enabled)
+            if (reminder.Enabled)
             {
-              DateTime task = copyOut.GetNextRunTime(retroNow);
-              if ((task < now) && (retroNow < task) && (node.GetStartTime() != task))
+              DateTime runTime = reminder.GetNextRunTime(retroNow);
+              if ((runTime < now) && (retroNow < runTime) && (node.GetStartTime() != runTime))
               {
                 if (!node.HasJob() && !node.IsLocked())
                 {
                   // A fired one-time trigger is removed before the run starts, so it cannot fire
                   // again on the next tick.
-                  if (copyOut.Frequency is OneTimeTrigger && node.GetReminders().Remove(copyOut))
+                  if (reminder.Frequency is OneTimeTrigger && node.GetReminders().Remove(reminder))
                   {
-                    RaiseRunEvent(node, copyOut, ItemSourceKind.Removed);
+                    RaiseRunEvent(node, reminder, ItemSourceKind.Removed);
                     RaiseStateChanged();
                   }
 
                   // The start time is recorded before the dialog opens. That stops a repeat during
                   // the modal wait from matching this same run.
-                  node.SetStartTime(task);
+                  node.SetStartTime(runTime);
                   RaiseStateChanged();
 
-                  OneTimeTrigger oneTime = copyOut.Frequency as OneTimeTrigger;
+                  OneTimeTrigger oneTime = reminder.Frequency as OneTimeTrigger;
                   // A deferred one-time run passes its original missed time through RunTime, so
                   // the dialog shows the time that was first missed, not the deferred one.
-                  if (!ConfirmMissedRun(oneTime != null && oneTime.RunTime < DateTime.MaxValue ? oneTime.RunTime : task, copyOut, node))
+                  if (!ConfirmMissedRun(oneTime != null && oneTime.RunTime < DateTime.MaxValue ? oneTime.RunTime : runTime, reminder, node))
                     continue;
 
                   var group = node.GetTarget() as CopyGroup;
@@ -467,23 +467,23 @@ namespace Support
 
                   if (group != null)
                   {
-                    result.AddRange(group.StartCopy(false, copyOut.Verify, copyOut.CopyMode, task));
+                    result.AddRange(group.StartCopy(false, reminder.Verify, reminder.CopyMode, runTime));
                     // Each node starts at most one job per pass; the breaks leave the remaining
                     // reminders for that node.
                     break;
                   }
                   else if (link != null)
                   {
-                    result.AddRange(link.StartCopy(false, copyOut.Verify, copyOut.CopyMode, task));
+                    result.AddRange(link.StartCopy(false, reminder.Verify, reminder.CopyMode, runTime));
                     break;
                   }
                   else
                   {
-                    var acs = node.GetTarget() as AbsoluteCopySet;
-                    if (acs != null)
+                    var copySet = node.GetTarget() as AbsoluteCopySet;
+                    if (copySet != null)
                     {
-                      acs.Plan = new CopyPlan(false, copyOut.Verify, copyOut.CopyMode, task, null);
-                      result.Add(acs);
+                      copySet.Plan = new CopyPlan(false, reminder.Verify, reminder.CopyMode, runTime, null);
+                      result.Add(copySet);
                       break;
                     }
                   }
@@ -492,13 +492,13 @@ namespace Support
                 {
                   // The end-time comparison keeps the log line to one per missed run instead of
                   // one per tick.
-                  if (node.GetEndTime() != task)
+                  if (node.GetEndTime() != runTime)
                   {
-                    node.SetEndTime(task);
+                    node.SetEndTime(runTime);
                     RaiseStateChanged();
 
                     string action = node.HasJob() ? StringTable.GetString679() : StringTable.GetString678();
-                    WriteLog(StringTable.GetString680() + node.GetFullPath() + StringTable.GetString681() + TimeHelper.FormatForDisplay(task) + StringTable.GetString682() + action + StringTable.GetString158());
+                    WriteLog(StringTable.GetString680() + node.GetFullPath() + StringTable.GetString681() + TimeHelper.FormatForDisplay(runTime) + StringTable.GetString682() + action + StringTable.GetString158());
                   }
                 }
               }
@@ -514,11 +514,11 @@ namespace Support
     /// Returns true only when the job runs now. Jobs without AskToRun always return true. The node
     /// stays locked while the modal dialog is open, so processSchedules treats it as busy.
     /// </summary>
-    private static bool ConfirmMissedRun(DateTime missed, ScheduledCopyJob s, ReminderNode node)
+    private static bool ConfirmMissedRun(DateTime missed, ScheduledCopyJob job, ReminderNode node)
     {
       bool result = true;
 
-      if (s.AskToRun)
+      if (job.AskToRun)
       {
         node.SetLocked(true);
 
@@ -539,18 +539,18 @@ namespace Support
           // The deferred time is rounded down to the minute. The new one-time job copies the wake,
           // verify and mode settings from the original job.
           DateTime later = TimeHelper.Floor(System.DateTime.Now.Add(dlg.SelectedDelay), TimeSpan.FromMinutes(1.0));
-          ScheduledCopyJob add = new ScheduledCopyJob(later.TimeOfDay);
-          add.Frequency = new OneTimeTrigger { OneTimeDate = later.Date, RunTime = missed };
-          add.AskToRun = (resultState == RunScheduleDialog.RunOption.AskLater);
-          add.Enabled = true;
+          ScheduledCopyJob deferredJob = new ScheduledCopyJob(later.TimeOfDay);
+          deferredJob.Frequency = new OneTimeTrigger { OneTimeDate = later.Date, RunTime = missed };
+          deferredJob.AskToRun = (resultState == RunScheduleDialog.RunOption.AskLater);
+          deferredJob.Enabled = true;
 
-          add.WakeToRun = s.WakeToRun;
-          add.Verify = s.Verify;
-          add.CopyMode = s.CopyMode;
+          deferredJob.WakeToRun = job.WakeToRun;
+          deferredJob.Verify = job.Verify;
+          deferredJob.CopyMode = job.CopyMode;
 
-          node.GetReminders().Add(add);
+          node.GetReminders().Add(deferredJob);
           RaiseStateChanged();
-          RaiseRunEvent(node, add, ItemSourceKind.Added);
+          RaiseRunEvent(node, deferredJob, ItemSourceKind.Added);
 
           // The new reminder is written to the config file right away, so a deferred run survives
           // a restart.
@@ -625,18 +625,18 @@ namespace Support
       {
         if (item.IsScheduled())
         {
-          foreach (ScheduledCopyJob indy in item.GetReminders())
+          foreach (ScheduledCopyJob reminder in item.GetReminders())
           {
-            if (indy.Enabled)
+            if (reminder.Enabled)
             {
-              if (!wakeOnly || indy.WakeToRun)
+              if (!wakeOnly || reminder.WakeToRun)
               {
-                DateTime check = indy.GetNextRunTime(now);
+                DateTime check = reminder.GetNextRunTime(now);
                 if (s == null || check < s.GetNextRunTime(now))
                 {
                   if (TimeHelper.HasValue(check))
                   {
-                    s = indy;
+                    s = reminder;
                     node = item;
                   }
                 }
@@ -669,32 +669,32 @@ namespace Support
     /// </summary>
     internal static void NotifyNextRun(DateTime now)
     {
-      DateTime lowered = DateTime.MaxValue;
+      DateTime wakeTime = DateTime.MaxValue;
 
       ScheduledCopyJob scheduleItem;
       ReminderNode node;
       if (TryFindNextSchedule(now, out scheduleItem, out node, true))
       {
-        lowered = scheduleItem.GetNextRunTime(now);
+        wakeTime = scheduleItem.GetNextRunTime(now);
       }
 
-      if (TimeHelper.HasValue(lowered) && scheduleItem.WakeToRun)
+      if (TimeHelper.HasValue(wakeTime) && scheduleItem.WakeToRun)
       {
-        if (WakeTimer.GetWakeTime() != lowered)
+        if (WakeTimer.GetWakeTime() != wakeTime)
         {
           // A wake time less than a minute away is not scheduled; it is only logged once per
           // distinct time, which lastShownScheduleTime tracks.
-          if (lowered >= DateTime.Now.AddMinutes(1))
+          if (wakeTime >= DateTime.Now.AddMinutes(1))
           {
-            if (WakeTimer.ScheduleWakeUp(lowered) && Config.EnableDataCache)
+            if (WakeTimer.ScheduleWakeUp(wakeTime) && Config.EnableDataCache)
             {
-              WriteLog(StringTable.GetString691() + lowered.ToString() + StringTable.GetString158());
+              WriteLog(StringTable.GetString691() + wakeTime.ToString() + StringTable.GetString158());
             }
           }
-          else if (lowered != lastShownScheduleTime && Config.EnableDataCache)
+          else if (wakeTime != lastShownScheduleTime && Config.EnableDataCache)
           {
-            WriteLog(StringTable.GetString692() + lowered.ToString() + StringTable.GetString693());
-            lastShownScheduleTime = lowered;
+            WriteLog(StringTable.GetString692() + wakeTime.ToString() + StringTable.GetString693());
+            lastShownScheduleTime = wakeTime;
           }
         }
       }
@@ -739,51 +739,51 @@ namespace Support
     /// </summary>
     internal static bool EnforceSizeLimit()
     {
-      bool unsentFound = false;
+      bool trimmedAny = false;
 
       // This holds Config.SyncRoot for the whole pass, so settings cannot change partway through.
       lock (Config.SyncRoot)
       {
         if (Config.RunHistorySpaceLimitEnabled)
         {
-          List<CopyItem2> allData = new List<CopyItem2>();
+          List<CopyItem2> allRuns = new List<CopyItem2>();
 
-          foreach (AbsoluteCopySet ac in CopyRegistry.AbsoluteCopySets)
+          foreach (AbsoluteCopySet copySet in CopyRegistry.AbsoluteCopySets)
           {
-            allData.AddRange(ac.GetRuns());
+            allRuns.AddRange(copySet.GetRuns());
           }
           // Sorting by name in descending order means the total is built from the names at the top
           // of the list first. Everything past the limit is what gets trimmed.
-          allData = allData.OrderByDescending(iv => iv.Name).ToList<CopyItem2>();
+          allRuns = allRuns.OrderByDescending(iv => iv.Name).ToList<CopyItem2>();
 
-          long backupLength = 0;
+          long totalSize = 0;
           long limit = Config.RunHistorySpaceLimit.SizeLimitInMB;
           long max = limit * 1024L * 1024L;
 
-          foreach (CopyItem2 id in allData)
+          foreach (CopyItem2 run in allRuns)
           {
-            backupLength += id.Size;
-            if (backupLength > max)
+            totalSize += run.Size;
+            if (totalSize > max)
             {
-              List<CopyItem2> skip = id.Parent.GetJobs(id.LinkSubPath);
-              skip = skip.OrderBy(iv => iv.Name).ToList<CopyItem2>();
+              List<CopyItem2> sameLinkRuns = run.Parent.GetJobs(run.LinkSubPath);
+              sameLinkRuns = sameLinkRuns.OrderBy(iv => iv.Name).ToList<CopyItem2>();
               // The last entry, by name ascending, in each match group is always kept.
-              if (id != skip.Last())
+              if (run != sameLinkRuns.Last())
               {
-                unsentFound = true;
+                trimmedAny = true;
 
                 if (Config.LogNextScheduledRunTime)
                   WriteLog(string.Format(StringTable.GetString695(), limit));
 
-                if (id.Parent.LoadResults(id))
-                  id.DeleteRecord(Config.LogNextScheduledRunTime);
+                if (run.Parent.LoadResults(run))
+                  run.DeleteRecord(Config.LogNextScheduledRunTime);
               }
             }
           }
         }
       }
 
-      return unsentFound;
+      return trimmedAny;
     }
 
     /// <summary>
