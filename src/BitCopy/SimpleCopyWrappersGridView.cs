@@ -47,7 +47,7 @@ namespace BitCopy
         private CopySetRegistry currentCopySets;
         /// <summary>
         /// Keyed by GetTarget(), not by the CopyNode. Two wrappers over the same target share one
-        /// entry, so the lookups in IsIncludedIt and FindWrapperRowIndex work with freshly built
+        /// entry, so the lookups in IsIncluded and FindWrapperRowIndex work with freshly built
         /// CopyNode objects.
         /// </summary>
         private Dictionary<object, RowState> copySetPropsDict = new Dictionary<object, RowState>();
@@ -183,11 +183,11 @@ namespace BitCopy
         #region Events
         private void copyPathToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            ValidateSourcePath();
+            OpenSourceInExplorer();
         }
         private void openDirectoryInExplorerToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            ValidateTargetPath();
+            OpenTargetInExplorer();
         }
         private void viewLastResultsLogToolStripMenuItem_Click(object sender, EventArgs e)
         {
@@ -249,7 +249,7 @@ namespace BitCopy
                 item.Click -= findCopySettingToolStripMenuItem_Item_Click;
             }
             findCopySettingToolStripMenuItem.DropDownItems.Clear();
-            bool domissing = false;
+            bool hasLinks = false;
             AbsoluteCopySet absoluteCopySet;
             if ((absoluteCopySet = w.GetTarget() as AbsoluteCopySet) != null)
             {
@@ -268,9 +268,9 @@ namespace BitCopy
                     item.Click += findCopySettingToolStripMenuItem_Item_Click;
                     findCopySettingToolStripMenuItem.DropDownItems.Add(item);
                 }
-                if (links.Count > 0) domissing = true;
+                if (links.Count > 0) hasLinks = true;
             }
-            findCopySettingToolStripMenuItem.Visible = domissing;
+            findCopySettingToolStripMenuItem.Visible = hasLinks;
         }
 
         private void findCopySettingToolStripMenuItem_Item_Click(object sender, EventArgs e)
@@ -332,10 +332,10 @@ namespace BitCopy
             }
             else if (e.ColumnIndex == ColSourceStorageIndex)
             {
-                CopyItem FileStorageResults = wrapper.GetSourceItem();
-                if (FileStorageResults != null)
+                CopyItem sourceStorage = wrapper.GetSourceItem();
+                if (sourceStorage != null)
                 {
-                    e.ToolTipText = StringTable.StorageTipPrefix() + FileStorageResults.DisplayName() + StringTable.StorageTipSeparator() + FileStorageResults.FormatSize();
+                    e.ToolTipText = StringTable.StorageTipPrefix() + sourceStorage.DisplayName() + StringTable.StorageTipSeparator() + sourceStorage.FormatSize();
                 }
                 return;
             }
@@ -356,10 +356,10 @@ namespace BitCopy
             }
             else if (e.ColumnIndex == ColTargetStorageIndex)
             {
-                CopyItem fileStorageDest = wrapper.GetTargetItem();
-                if (fileStorageDest != null)
+                CopyItem targetStorage = wrapper.GetTargetItem();
+                if (targetStorage != null)
                 {
-                    e.ToolTipText = StringTable.StorageTipPrefix() + fileStorageDest.DisplayName() + StringTable.StorageTipSeparator() + fileStorageDest.FormatSize();
+                    e.ToolTipText = StringTable.StorageTipPrefix() + targetStorage.DisplayName() + StringTable.StorageTipSeparator() + targetStorage.FormatSize();
                 }
                 return;
             }
@@ -406,7 +406,7 @@ namespace BitCopy
 
             if (IncludeColumnVisible && e.ColumnIndex == ColIncludedIndex)
             {
-                e.Value = IsIncludedIt(wrapper);
+                e.Value = IsIncluded(wrapper);
                 return;
             }
             if (e.ColumnIndex == ColStatusIndex)
@@ -530,38 +530,38 @@ namespace BitCopy
             // The column's direction is flipped first, and the new direction is then read back as
             // the descending flag.
             ReverseColumnSortParams(e.ColumnIndex);
-            bool toggle = !IsColumnAscending(e.ColumnIndex);
+            bool descending = !IsColumnAscending(e.ColumnIndex);
             if (IncludeColumnVisible && e.ColumnIndex == ColIncludedIndex)
             {
-                SortWrappersWithSet<bool>(IsIncludedProperty, toggle);
+                SortWrappersWithSet<bool>(IsIncludedProperty, descending);
             }
             else if (e.ColumnIndex == ColStatusIndex)
             {
-                SortWrappersWithSet<string>(w => w.GetKindLabel(), toggle);
+                SortWrappersWithSet<string>(w => w.GetKindLabel(), descending);
             }
             else if (e.ColumnIndex == ColNameIndex)
             {
-                SortWrappers<string>((w) => w.GetDisplayPath(), toggle);
+                SortWrappers<string>((w) => w.GetDisplayPath(), descending);
             }
             else if (e.ColumnIndex == ColEnabledIndex)
             {
-                SortWrappersWithSet<bool>((w) => w.IsEnabled(), toggle);
+                SortWrappersWithSet<bool>((w) => w.IsEnabled(), descending);
             }
             else if (e.ColumnIndex == ColSourceStorageIndex)
             {
-                SortWrappersWithSet<string>((w) => ((int)FileStorageResources.Instance.GetImageIndex(w.GetSourceItem())).ToString(), toggle);
+                SortWrappersWithSet<string>((w) => ((int)FileStorageResources.Instance.GetImageIndex(w.GetSourceItem())).ToString(), descending);
             }
             else if (e.ColumnIndex == ColSourceIndex)
             {
-                SortWrappersWithSet<string>((w) => w.GetSourceRoot(), toggle);
+                SortWrappersWithSet<string>((w) => w.GetSourceRoot(), descending);
             }
             else if (e.ColumnIndex == ColTargetStorageIndex)
             {
-                SortWrappersWithSet<string>((w) => ((int)FileStorageResources.Instance.GetImageIndex(w.GetTargetItem())).ToString(), toggle);
+                SortWrappersWithSet<string>((w) => ((int)FileStorageResources.Instance.GetImageIndex(w.GetTargetItem())).ToString(), descending);
             }
             else if (e.ColumnIndex == ColTargetIndex)
             {
-                SortWrappersWithSet<string>((w) => w.GetTargetRoot(), toggle);
+                SortWrappersWithSet<string>((w) => w.GetTargetRoot(), descending);
             }
             else
             {
@@ -620,7 +620,7 @@ namespace BitCopy
             SetColumnSortParams(ColNameIndex, true);
 
             SuspendDrawing();
-            BusyScope operationInfoForm = new BusyScope(this.FindForm(), false);
+            BusyScope busy = new BusyScope(this.FindForm(), false);
 
             // The current cell is cleared before Rows.Clear so the grid does not try to keep a
             // cell whose row is being removed.
@@ -635,7 +635,7 @@ namespace BitCopy
             RefreshLayout();
             SelectRowColumn(0, DefaultColumnIndex);
 
-            operationInfoForm.End();
+            busy.End();
 
             ResumeDrawing(false);
         }
@@ -659,13 +659,13 @@ namespace BitCopy
             copySetPropsDict = newPropsDict;
         }
 
-        internal void ValidateSourcePath()
+        internal void OpenSourceInExplorer()
         {
             CopyNode selectedWrapper = GetCurrentEntry();
             // Beeps when nothing is selected or the path could not be opened.
             if (selectedWrapper == null || !Utilities.OpenPathInExplorer(selectedWrapper.GetFullSourcePath())) CopyScheduler.BeepNotice(true);
         }
-        internal void ValidateTargetPath()
+        internal void OpenTargetInExplorer()
         {
             CopyNode selectedWrapper = GetCurrentEntry();
             if (selectedWrapper == null || !Utilities.OpenPathInExplorer(selectedWrapper.GetFullTargetPath())) CopyScheduler.BeepNotice(true);
@@ -784,16 +784,16 @@ namespace BitCopy
         /// </summary>
         internal CopySetRegistry BuildCopySetCollection()
         {
-            CopySetRegistry fillList = new CopySetRegistry();
+            CopySetRegistry registry = new CopySetRegistry();
             foreach (CopyNode w in wrappers)
             {
-                if (IsIncludedIt(w))
+                if (IsIncluded(w))
                 {
                     AbsoluteCopySet absoluteCopySet;
                     CopyGroup group;
                     if ((absoluteCopySet = w.GetTarget() as AbsoluteCopySet) != null)
                     {
-                        fillList.AbsoluteCopySets.Add(new AbsoluteCopySet(absoluteCopySet.ToConfigString()));
+                        registry.AbsoluteCopySets.Add(new AbsoluteCopySet(absoluteCopySet.ToConfigString()));
                     }
                     else if ((group = w.GetTarget() as CopyGroup) != null)
                     {
@@ -801,8 +801,8 @@ namespace BitCopy
                         foreach (CopySetLink link in group.Links)
                         {
                             // Each link of an included group must be a key in copySetPropsDict, or
-                            // IsIncludedIt throws.
-                            if (!IsIncludedIt(new CopyNode(link)))
+                            // IsIncluded throws.
+                            if (!IsIncluded(new CopyNode(link)))
                             {
                                 CopySetLink thisLink = newGroup.Links.Find(delegate (CopySetLink other) {
                                     return other.Id == link.Id;
@@ -810,11 +810,11 @@ namespace BitCopy
                                 if (thisLink != null) newGroup.Links.Remove(thisLink);
                             }
                         }
-                        fillList.CopyGroups.Add(newGroup);
+                        registry.CopyGroups.Add(newGroup);
                     }
                 }
             }
-            return fillList;
+            return registry;
         }
         /// <summary>
         /// Counts the included sets, groups and links and joins the non-zero counts with the
@@ -841,7 +841,7 @@ namespace BitCopy
             if (!TextHelper.IsNullOrEmpty(s)) s += StringTable.SummarySuffix();
             return s;
         }
-        private bool IsIncludedIt(CopyNode w)
+        private bool IsIncluded(CopyNode w)
         {
             // Throws KeyNotFoundException for a target that is not in the map.
             return copySetPropsDict[w.GetTarget()].Included;
@@ -855,10 +855,10 @@ namespace BitCopy
         {
             if (b)
             {
-                CopySetLink linkIsWrap;
-                if ((linkIsWrap = w.GetTarget() as CopySetLink) != null)
+                CopySetLink link;
+                if ((link = w.GetTarget() as CopySetLink) != null)
                 {
-                    CopyNode absoluteWrapper = GetLookupWrapper(linkIsWrap);
+                    CopyNode absoluteWrapper = GetLookupWrapper(link);
                     if (absoluteWrapper != null)
                     {
                         SetIncluded(absoluteWrapper, true);
@@ -903,7 +903,7 @@ namespace BitCopy
         /// </summary>
         private void ToggleIncludedInOperation(CopyNode w)
         {
-            bool adding = !IsIncludedIt(w);
+            bool adding = !IsIncluded(w);
             if (adding)
             {
                 SetIncluded(w, adding);
