@@ -388,37 +388,37 @@ namespace Support
         /// </summary>
         internal string MakeUniqueCopyName (string name)
         {
-            var text = name.Trim ();
+            var baseName = name.Trim ();
             var num = 0;
-            if (text.EndsWith (StringTable.GetString558 ())) {
-                var num2 = text.LastIndexOf ('(');
-                if (num2 > -1 &&
+            if (baseName.EndsWith (StringTable.GetString558 ())) {
+                var openParenIndex = baseName.LastIndexOf ('(');
+                if (openParenIndex > -1 &&
                     int
                        .TryParse (
-                            text.Substring (
-                                 num2+1,
-                                 text.Length-num2-2),
+                            baseName.Substring (
+                                 openParenIndex+1,
+                                 baseName.Length-openParenIndex-2),
                             out num)) {
-                    text = text.Substring (
+                    baseName = baseName.Substring (
                         0,
-                        num2);
+                        openParenIndex);
                 }
             }
             // A name that was only a suffix leaves an empty base, which is replaced by a default
             // text.
-            if (TextHelper.IsNullOrEmpty (text)) {
-                text = StringTable.GetString729 ();
+            if (TextHelper.IsNullOrEmpty (baseName)) {
+                baseName = StringTable.GetString729 ();
             }
-            var text2 = name;
-            while (FindEntry (text2) != null) {
-                text2 =
-                    text
+            var candidate = name;
+            while (FindEntry (candidate) != null) {
+                candidate =
+                    baseName
                     +string
                        .Format (
                             StringTable.GetString730 (),
                             ++num);
             }
-            return text2;
+            return candidate;
         }
 
         internal bool IsNameTaken (string name)

@@ -69,8 +69,8 @@ namespace Support
         /// </summary>
         internal CopyStatistics(string serialized)
         {
-            int oldTF = 0;
-            long oldTSize = 0L;
+            int oldTotalCount = 0;
+            long oldTotalSize = 0L;
             foreach (string entry in serialized.Split(new char[] { FIELD_SEPARATOR }))
             {
                 string key, value;
@@ -90,9 +90,9 @@ namespace Support
                     else if (key == StringTable.STAT_COPY_MODE())
                         Mode = ConfigSerializer.ToEnum<CopySet.CopyMode>(value);
                     else if (key == StringTable.STAT_TOTAL_CNT())
-                        oldTF = int.Parse(value);
+                        oldTotalCount = int.Parse(value);
                     else if (key == StringTable.STAT_TOTAL_SZE())
-                        oldTSize = long.Parse(value);
+                        oldTotalSize = long.Parse(value);
                     else if (key == StringTable.STAT_COPY_TO_TGT_CNT())
                         CopyToTargetCount = int.Parse(value);
                     else if (key == StringTable.STAT_COPY_TO_TGT_SZE())
@@ -110,10 +110,10 @@ namespace Support
             }
             // Older data held only a single total. That total is moved into CopyToTarget only when
             // no split counters were read, so newer data is never overwritten.
-            if (oldTF > 0 && CopyToTargetCount == 0 && CopyToSourceCount == 0 && DeleteFromTargetCount == 0)
+            if (oldTotalCount > 0 && CopyToTargetCount == 0 && CopyToSourceCount == 0 && DeleteFromTargetCount == 0)
             {
-                CopyToTargetCount = oldTF;
-                CopyToTargetSize = oldTSize;
+                CopyToTargetCount = oldTotalCount;
+                CopyToTargetSize = oldTotalSize;
             }
         }
         #endregion Internal constructor/destructor

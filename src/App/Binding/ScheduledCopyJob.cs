@@ -164,9 +164,9 @@ namespace App.Binding {
     }
     internal DateTime GetNextRunTime(DateTime time) {
       DateTime result = DateTime.MaxValue;
-      DateTime dateTime = this.Frequency.GetNextOccurrence(time.Date);
+      DateTime nextDate = this.Frequency.GetNextOccurrence(time.Date);
       // Only today needs the time-of-day checks; other days simply start at StartTime.
-      if (dateTime == time.Date) {
+      if (nextDate == time.Date) {
         if (time.TimeOfDay < this.StartTime) {
           result = time.Date.Add(this.StartTime);
         }
@@ -188,10 +188,10 @@ namespace App.Binding {
       }
       // Looks from tomorrow on; a trigger with no further date leaves the result at MaxValue.
       if (result == System.DateTime.MaxValue) {
-        dateTime = this.Frequency.GetNextOccurrence(time.Date.AddDays(1.0));
+        nextDate = this.Frequency.GetNextOccurrence(time.Date.AddDays(1.0));
         // Comparing with MaxValue.Date avoids adding StartTime to MaxValue, which would overflow.
-        if (dateTime < System.DateTime.MaxValue.Date) {
-          result = dateTime.Add(this.StartTime);
+        if (nextDate < System.DateTime.MaxValue.Date) {
+          result = nextDate.Add(this.StartTime);
         }
       }
       return result;
@@ -221,19 +221,19 @@ namespace App.Binding {
     /// MaxValue.
     /// </summary>
     internal static DateTime GetEarliestNextRun(List<ScheduledCopyJob> jobs, DateTime time) {
-      DateTime maxValue = System.DateTime.MaxValue;
+      DateTime earliest = System.DateTime.MaxValue;
       if (jobs == null) {
-        return maxValue;
+        return earliest;
       }
       foreach (ScheduledCopyJob job in jobs) {
         if (job.Enabled) {
-          DateTime t = job.GetNextRunTime(time);
-          if (t < maxValue) {
-            maxValue = t;
+          DateTime nextRun = job.GetNextRunTime(time);
+          if (nextRun < earliest) {
+            earliest = nextRun;
           }
         }
       }
-      return maxValue;
+      return earliest;
     }
     internal static void RemoveJob(List<ScheduledCopyJob> jobs, ScheduledCopyJob job) { jobs.Remove(job); }
   }

@@ -90,9 +90,9 @@ namespace App.Tree
         private void ImportAll()
         {
             MergeCredentials();
-            foreach (CopyItem commonRoot in importedRegistry.Entries)
+            foreach (CopyItem entry in importedRegistry.Entries)
             {
-                MergeItem(commonRoot);
+                MergeItem(entry);
             }
 
             TraceRebasedItems(importedRegistry, CopyScheduler.CopyRegistry.Entries);
@@ -107,17 +107,17 @@ namespace App.Tree
         /// Redirects every reference in the imported data from an imported item to the equivalent
         /// existing one, so the merged configuration holds a single instance per item.
         /// </summary>
-        private void RebaseItem(CopyItem importedCommonRoot , CopyItem rebaseCommonRoot)
+        private void RebaseItem(CopyItem importedEntry , CopyItem existingEntry)
         {
             foreach (BitCopy.AbsoluteCopySet copySet in importedRegistry.AbsoluteCopySets)
             {
-                if (copySet.GetSourceItem() == importedCommonRoot)
+                if (copySet.GetSourceItem() == importedEntry)
                 {
-                    copySet.SetSourceItem(rebaseCommonRoot);
+                    copySet.SetSourceItem(existingEntry);
                 }
-                if (copySet.GetTargetItem() == importedCommonRoot)
+                if (copySet.GetTargetItem() == importedEntry)
                 {
-                    copySet.SetTargetItem(rebaseCommonRoot);
+                    copySet.SetTargetItem(existingEntry);
                 }
             }
 
@@ -125,13 +125,13 @@ namespace App.Tree
             {
                 foreach (CopySetLink step in sequence.Links)
                 {
-                    if (step.GetSourceItem() == importedCommonRoot)
+                    if (step.GetSourceItem() == importedEntry)
                     {
-                        step.SetSourceItem(rebaseCommonRoot);
+                        step.SetSourceItem(existingEntry);
                     }
-                    if (step.GetTargetItem() == importedCommonRoot)
+                    if (step.GetTargetItem() == importedEntry)
                     {
-                        step.SetTargetItem(rebaseCommonRoot);
+                        step.SetTargetItem(existingEntry);
                     }
                 }
             }
@@ -142,30 +142,30 @@ namespace App.Tree
         /// item's own FindEquivalent lookup, then, for ChildCopyItem entries with IgnoresLetter
         /// false, an equal MountLetter compared case-insensitively.
         /// </summary>
-        private void MergeItem(CopyItem commonRoot)
+        private void MergeItem(CopyItem entry)
         {
-            List<CopyItem> existingCommonRoots = CopyScheduler.CopyRegistry.Entries;
-            CopyItem result = existingCommonRoots.Find(delegate (CopyItem candidate)
+            List<CopyItem> existingEntries = CopyScheduler.CopyRegistry.Entries;
+            CopyItem result = existingEntries.Find(delegate (CopyItem candidate)
             {
-                return candidate.Key() == commonRoot.Key();
+                return candidate.Key() == entry.Key();
             });
 
             if (result == null)
             {
-                result = commonRoot.FindEquivalent(existingCommonRoots);
+                result = entry.FindEquivalent(existingEntries);
             }
 
             bool add = false;
 
             if (result == null)
             {
-                if (commonRoot is ChildCopyItem)
+                if (entry is ChildCopyItem)
                 {
-                    ChildCopyItem dir = commonRoot as ChildCopyItem;
+                    ChildCopyItem dir = entry as ChildCopyItem;
                     if (dir.IgnoresLetter == false)
                     {
 
-                        result = existingCommonRoots.Find(delegate (CopyItem candidate)
+                        result = existingEntries.Find(delegate (CopyItem candidate)
                         {
                             return candidate is ChildCopyItem && (candidate as ChildCopyItem).IgnoresLetter == false && Char.ToUpper((candidate as ChildCopyItem).MountLetter) == Char.ToUpper(dir.MountLetter);
                         });
@@ -193,15 +193,15 @@ namespace App.Tree
             {
                 // The imported object itself is added, so references in the imported sets already
                 // point at it and need no rebasing.
-                existingCommonRoots.Add(commonRoot);
+                existingEntries.Add(entry);
                 CopyScheduler.WriteLog(StringTable.jea()
-                    + commonRoot.DisplayName() + StringTable.frv()
-                    + commonRoot.DisplayPath() + StringTable.GetString158());
+                    + entry.DisplayName() + StringTable.frv()
+                    + entry.DisplayPath() + StringTable.GetString158());
             }
 
             else
             {
-                RebaseItem(commonRoot , result);
+                RebaseItem(entry , result);
             }
         }
 
