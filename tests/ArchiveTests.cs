@@ -29,6 +29,12 @@ namespace App.Tests
                 Export(form, archive);
                 Assert.StartsWith(StringTable.jbo(), boxes.Texts.Single());
             }
+            string bare = NewArchivePath();
+            using (new Boxes())
+                Export(form, bare, includeExports: false);
+            var exported = new App.Binding.ArchiveStore(bare, App.Binding.ArchiveStore.OpenMode.Read);
+            Assert.Equal(0, exported.ExtractAll(TestEnv.NewFolder(), "", StringTable.GetString2097())); // the unticked box leaves the saved filters out
+            exported.Close();
             form.Close();
             Application.DoEvents();
 
@@ -301,12 +307,13 @@ namespace App.Tests
             }
         }
 
-        /// <summary>   Exports every set and group to the archive through the export dialog. </summary>
-        private static void Export(MainForm form, string archive)
+        /// <summary>   Exports every set and group to the archive through the export dialog, with the saved filters or without. </summary>
+        private static void Export(MainForm form, string archive, bool includeExports = true)
         {
             TestEnv.OnDialog<ExportConfigurationDialog>(dialog =>
             {
                 Press(TestEnv.Field<AllItemsCheckBox>(dialog, "chkWrappersAll"));
+                TestEnv.Field<CheckBox>(dialog, "chkComputers").Checked = includeExports;
                 TestEnv.Field<TextBox>(dialog, "textBoxExportFile").Text = archive;
                 TestEnv.Field<Button>(dialog, "btnLoad").PerformClick();
                 var exporter = TestEnv.Field<App.Tree.ReportExporter>(dialog, "Controller");

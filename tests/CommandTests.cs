@@ -212,11 +212,15 @@ namespace App.Tests
             Assert.True(journal.Visible);
             TestEnv.Click(form, StringTable.MenuJournal());
             Assert.Same(journal, CopyJournalView.Current);
+            log.Location = new System.Drawing.Point(123, 45); // the user moves the log window
 
             form.Close();
             Assert.True(log.IsDisposed && journal.IsDisposed);
             Assert.Null(HistoryLogView.Instance);
             Assert.Null(CopyJournalView.Current);
+            form = TestEnv.Start();
+            Assert.Equal(new System.Drawing.Point(123, 45), CopyScheduler.Config.HistoryLogGeometry.Location);
+            form.Close();
         }
 
         [Fact]

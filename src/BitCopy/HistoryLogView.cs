@@ -173,9 +173,8 @@ namespace BitCopy
          // Detach from the scheduler before anything else. If this is left out, later log writes
          // would still target this closed form.
          CopyScheduler.RemoveLogListener(LogWriteEventHandler);
-         // The window position is saved on close. The false argument means visibility is not
-         // enforced.
-         UpdateWindowSettings(false);
+         // The window position is saved on close.
+         CopyScheduler.Config.HistoryLogGeometry = new WindowGeometry(Size, Location, WindowState == FormWindowState.Maximized);
          // Clearing the singleton here lets the next request create a fresh window instead of
          // reusing a disposed one.
          Instance = null;

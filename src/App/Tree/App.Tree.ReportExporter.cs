@@ -26,13 +26,12 @@ namespace App.Tree
         #region Internal Methods
 
         /// <summary>
-        /// The export flag is not stored: exported files are always included because includeExports is set to
-        /// true unconditionally.
+        /// The export flag says whether the files of the export folder go into the archive too.
         /// </summary>
         internal void BeginExport(CopySetRegistry registry, bool export, string filePath)
         {
             exportedRegistry = registry;
-            includeExports = true;
+            includeExports = export;
             exportPath = filePath;
             Start();
         }
